@@ -1,0 +1,15 @@
+namespace DorvoTec
+{
+	/// <summary>
+	/// CustomProperty.
+	/// </summary>
+	class CustomProperties
+	{
+		/// <summary>
+		/// The class declares no state, and construction does nothing.
+		/// </summary>
+		public CustomProperties()
+		{
+		}
+	}
+}
