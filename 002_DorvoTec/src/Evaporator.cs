@@ -10,7 +10,7 @@ using IxdaLio.CycadDOM.Design;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.Rendering;
+using static IxdaLio.CycadDOM.Rendering;
 using IxdaLio.Serialization;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;

@@ -6,7 +6,6 @@ using System.Collections;
 using IxdaLio;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Design;
-using IxdaLio.CycadDOM.Rendering;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;

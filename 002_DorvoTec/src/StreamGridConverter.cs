@@ -12,7 +12,6 @@ using IxdaLio.CycadDOM.Geometry3D;
 using IxdaLio.CycadDOM.Diagram;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Color;
-using IxdaLio.CycadDOM.Rendering;
 using IxdaLio.CycadDOM.Measurement;
 
 namespace DorvoTec

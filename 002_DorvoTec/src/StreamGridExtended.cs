@@ -13,7 +13,6 @@ using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Can;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Color;
-using IxdaLio.CycadDOM.Rendering;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Geometry3D;
 using IxdaLio.CycadDOM.Measurement;

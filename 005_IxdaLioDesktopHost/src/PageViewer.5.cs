@@ -4,9 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing;
 using System.Windows.Forms;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.Rendering;
 using System.Drawing.Imaging;
-using IxdaLio.CycadDOM.Rendering.Screen;
 using IxdaLio.CycadDOM.Measurement;
 using System.Collections;
 

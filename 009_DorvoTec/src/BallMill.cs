@@ -9,8 +9,6 @@ using System.Xml.Serialization;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.Rendering.Static2D;
-using IxdaLio.CycadDOM.Rendering;
 using IxdaLio.Serialization;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Design;
