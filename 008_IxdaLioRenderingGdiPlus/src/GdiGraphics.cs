@@ -27,6 +27,7 @@ namespace IxdaLio.Rendering.GdiPlus
     using Image = System.Drawing.Image;
     using ArgumentNullException = System.ArgumentNullException;
     using ArgumentException = System.ArgumentException;
+    using LineCap = System.Drawing.Drawing2D.LineCap;
     #endregion
 
     #region GdiGraphics Class
