@@ -19,7 +19,7 @@ namespace IxdaLio.Serialization
 			typeMappings = new ArrayList();
 
 			// Read all binding files from the assembly path
-			foreach (string bindingFile in System.IO.Directory.GetFiles(Utility.AssemblyLocationHelper.GetAssemblyPath(), "*.bindings"))
+			foreach (string bindingFile in System.IO.Directory.GetFiles(IxdaLio.Utility.AssemblyLocationHelper.GetAssemblyPath(), "*.bindings"))
 			{
 				// Each binding file is parsed on its own, and a file that fails to parse is
 				// skipped without stopping the others.
