@@ -5,6 +5,8 @@ namespace IxdaLio.Serialization
 	using System.Drawing;
 	using System.IO;
 
+	using IxdaLio.Utility;
+
 	/// <summary>
 	/// Structured Deserialization Archive class. Reads the data of one object from a stream, in the
 	/// order a StructuredSerializationArchive wrote it. Objects are read through the serialization

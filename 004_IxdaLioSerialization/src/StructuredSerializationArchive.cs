@@ -6,6 +6,8 @@ namespace IxdaLio.Serialization
 	using System.Globalization;
 	using System.IO;
 
+	using IxdaLio.Utility;
+
 	/// <summary>
 	/// Structured Serialization Archive class. Writes the data of one object into a stream, in the
 	/// order a StructuredDeserializationArchive reads it back. Basic values are written bare (no

@@ -1,6 +1,8 @@
-namespace IxdaLio.Serialization
+namespace IxdaLio.Utility
 {
 	using System.ComponentModel;
+
+	using IxdaLio.Serialization;
 
 	/// <summary>
 	/// Structured Deserialization Context class. The context of a StructuredDeserializationArchive.

@@ -1,4 +1,4 @@
-namespace IxdaLio.Utility
+namespace IxdaLio
 {
 	using System;
 	using System.Collections;

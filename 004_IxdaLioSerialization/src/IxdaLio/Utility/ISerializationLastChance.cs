@@ -1,6 +1,8 @@
-namespace IxdaLio.Serialization
+namespace IxdaLio.Utility
 {
 	using System.ComponentModel;
+
+	using IxdaLio.Serialization;
 
 	/// <summary>
 	/// Serialization Last Chance interface. Saves and loads objects that have no serialization

@@ -1,4 +1,4 @@
-namespace IxdaLio.Serialization
+namespace IxdaLio.Utility
 {
 	using System;
 	using System.ComponentModel;

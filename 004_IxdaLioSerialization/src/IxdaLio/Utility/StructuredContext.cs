@@ -1,6 +1,8 @@
-namespace IxdaLio.Serialization
+namespace IxdaLio.Utility
 {
 	using System.ComponentModel;
+
+	using IxdaLio.Serialization;
 
 	/// <summary>
 	/// Structured Context class. What an archive knows of the storage it writes to or reads from.

@@ -1,7 +1,9 @@
-namespace IxdaLio.Serialization
+namespace IxdaLio.Utility
 {
 	using System;
 	using System.ComponentModel;
+
+	using IxdaLio.Serialization;
 
 	/// <summary>
 	/// Structured Serialization interface. The object is written once per storage into a folder
