@@ -56,6 +56,11 @@ namespace IxdaLio.Rendering.GdiPlus
         private MeasurementUnitType unitType;
         private double zoomLevel;
 
+        // libgdiplus (the GDI+ of Mono) keeps Graphics.PageScale but does not apply it when
+        // drawing, so there the page scale is folded into Graphics.Transform instead (see
+        // UpdateTransformMatrix).
+        private static readonly bool pageScaleInTransform = ( Type.GetType( "Mono.Runtime" ) != null );
+
         #region Events
 
         [Description( "The PropertyChanged event, raised when any GdiGraphics property value is changed." )]
@@ -444,6 +449,9 @@ namespace IxdaLio.Rendering.GdiPlus
                     // it by 0.5. Values of zero or less are rejected above so the ratio stays
                     // positive and finite.
                     this.Graphics.PageScale *= (float)( this.zoomLevel / oldValue );
+                    if ( pageScaleInTransform ) {
+                        this.UpdateTransformMatrix();
+                    }
 
                     this.RaisePropertyChangedEvent( "ZoomLevel" );
                 }
@@ -1690,7 +1698,8 @@ namespace IxdaLio.Rendering.GdiPlus
             }
             point = points[0];
             Point2D model = new Point2D( point, this.Graphics, this.UnitType );
-            ZoomLevel zoomLevel = new ZoomLevel( this.ZoomLevel );
+            // Where the page scale is folded into Graphics.Transform the point is already zoomed.
+            ZoomLevel zoomLevel = new ZoomLevel( pageScaleInTransform ? 100 : this.ZoomLevel );
             model = zoomLevel.OriginalToZoomed( model );
             model = new Point2D(
                 UnitPixel.FromPixel( Math.Round( UnitPixel.ToPixel( model.X, this.DpiX ).Value ), this.DpiX, this.UnitType ),
@@ -2081,6 +2090,9 @@ namespace IxdaLio.Rendering.GdiPlus
                     // offset, and the old one is disposed, so only one matrix is live afterwards.
                     matrix = new Matrix( matrix.Elements[0], matrix.Elements[1], matrix.Elements[2], matrix.Elements[3], actOffsetSize.Width, actOffsetSize.Height );
                     newMatrix.Dispose();
+                }
+                if ( pageScaleInTransform && ( this.Graphics.PageScale != 1 ) ) {
+                    matrix.Scale( this.Graphics.PageScale, this.Graphics.PageScale, MatrixOrder.Append );
                 }
                 this.Graphics.Transform = matrix;
 
