@@ -13,9 +13,9 @@ namespace IxdaLio.CycadDOM
 	/// <list type="bullet">
 	/// <item><b>container</b>: the system of the element's container, in which its Location and
 	/// BoundingRectangle are given;</item>
-	/// <item><b>world</b>: the page's model system, shared by every element of the page; an element
-	/// inside container elements reaches it through the transform (rotation, flip) of each
-	/// enclosing container, innermost first; for a top-level element it is the container system;</item>
+	/// <item><b>world</b>: the page's logical system, shared by every element of the page;
+	/// containers (the page, element groups) add no transform of their own, so an element's
+	/// container system is the world system;</item>
 	/// <item><b>page</b>: the drawn page, reached from world through the page's scale
 	/// (Page.WorldToPage / Page.PageToWorld); without a page, world and page are the same.</item>
 	/// </list>
@@ -29,10 +29,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public static Point2D ContainerToWorld(Element element, Point2D point)
 		{
-			for (Element container = GetContainerElement(element); container != null; container = GetContainerElement(container))
-			{
-				point = container.GetTransformedPoint(point);
-			}
+			CheckElement(element);
 			return point;
 		}
 
@@ -41,13 +38,8 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public static Point2D WorldToContainer(Element element, Point2D point)
 		{
-			Element container = GetContainerElement(element);
-			if (container == null)
-			{
-				return point;
-			}
-			// The outermost container is undone first.
-			return container.GetInvertedPoint(WorldToContainer(container, point));
+			CheckElement(element);
+			return point;
 		}
 
 		/// <summary>
@@ -55,36 +47,8 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public static Size2D WorldToContainer(Element element, Size2D vector)
 		{
-			Element container = GetContainerElement(element);
-			if (container == null)
-			{
-				return vector;
-			}
-			return container.GetInvertedVector(WorldToContainer(container, vector));
-		}
-
-		/// <summary>
-		/// Converts an offset from the element's container system to the world system.
-		/// </summary>
-		private static Size2D ContainerToWorld(Element element, Size2D vector)
-		{
-			for (Element container = GetContainerElement(element); container != null; container = GetContainerElement(container))
-			{
-				vector = container.GetTransformedVector(vector);
-			}
+			CheckElement(element);
 			return vector;
-		}
-
-		/// <summary>
-		/// Converts a geometry primitive from the element's container system to the world system.
-		/// </summary>
-		private static IGeometryPrimitive ContainerToWorld(Element element, IGeometryPrimitive primitive)
-		{
-			for (Element container = GetContainerElement(element); container != null; container = GetContainerElement(container))
-			{
-				primitive = container.GetTransformedGeometryPrimitive(primitive);
-			}
-			return primitive;
 		}
 
 		#endregion
@@ -226,13 +190,12 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public static Size2D ContainerToPage(Element element, Size2D vector)
 		{
-			return WorldToPage(element, ContainerToWorld(element, vector));
+			return WorldToPage(element, vector);
 		}
 
 		/// <summary>
-		/// Converts a rectangle from the element's container system to the page; the enclosing
-		/// containers may turn it, so the result is a primitive (use its Bounds for the page
-		/// rectangle around it).
+		/// Converts a rectangle from the element's container system to the page, as a primitive
+		/// (its Bounds is the page rectangle).
 		/// </summary>
 		public static IGeometryPrimitive ContainerToPage(Element element, Rectangle2D rect)
 		{
@@ -244,7 +207,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public static IGeometryPrimitive ContainerToPage(Element element, IGeometryPrimitive primitive)
 		{
-			return WorldToPage(element, ContainerToWorld(element, primitive));
+			return WorldToPage(element, primitive);
 		}
 
 		/// <summary>
@@ -267,21 +230,17 @@ namespace IxdaLio.CycadDOM
 
 		#region Helpers
 
-		private static Element GetContainerElement(Element element)
+		private static void CheckElement(Element element)
 		{
 			if (element == null)
 			{
 				throw new ArgumentNullException("element");
 			}
-			return element.Container as Element;
 		}
 
 		private static Page GetPage(Element element)
 		{
-			if (element == null)
-			{
-				throw new ArgumentNullException("element");
-			}
+			CheckElement(element);
 			return element.Page;
 		}
 
