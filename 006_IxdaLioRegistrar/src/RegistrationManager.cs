@@ -153,7 +153,7 @@ namespace IxdaLio.Registrar
 		private void LoadRegistry(string folder)
                {
                     //load the file
-                    string filename = folder + "\\Registry.xml";
+                    string filename = Path.Combine(folder, "Registry.xml");
                     if (File.Exists(filename))
                     {
                          // Suppresses saves triggered by dirty notifications while components are
@@ -231,7 +231,7 @@ namespace IxdaLio.Registrar
 		private void SaveRegistry(string folder)
 		{
 			//save the file
-			string filename = folder + "\\Registry.xml";
+			string filename = Path.Combine(folder, "Registry.xml");
 			// Without ForceRegistryCreation, a folder with no existing file is never written.
 			if (ForceRegistryCreation || File.Exists(filename))
 			{
