@@ -11,7 +11,7 @@ using IxdaLio.EditorBase.EditorComponentManager;
 using IxdaLio.EditorBase.CommandManager;
 using Syncfusion.Windows.Forms.Tools;
 using Syncfusion.Windows.Forms;
-using CycadProcess.ImageProvider;
+using DorneNor.ImageProvider;
 
 namespace IxdaLio.EditorBase.UserInterfaceProvider
 {
