@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using IxdaLio.EditorBase.CommandManager;
+using Syncfusion.Windows.Forms.Tools;
+using Xunit;
+
+namespace CycadProcess.Tests.EditorBase
+{
+	public class MainFormTests
+	{
+		/// <summary>Every tool strip item shown in the control and its children.</summary>
+		private static IEnumerable<ToolStripItem> Items(Control control)
+		{
+			if (control is ToolStrip)
+				foreach (ToolStripItem item in ((ToolStrip)control).Items)
+					yield return item;
+			foreach (Control child in control.Controls)
+				foreach (ToolStripItem item in Items(child))
+					yield return item;
+		}
+
+		[Fact]
+		public void RibbonButtonFiresItsCommandThroughTheManager()
+		{
+			using (MainForm form = new MainForm())
+			{
+				form.Show();
+				ICommandManager manager = (ICommandManager)form.EditorComponents["CommandManager"];
+				List<string> log = new List<string>();
+				manager.CommandFiring += (s, e) => log.Add("firing " + ((ICommand)s).Name);
+				manager.CommandFired += (s, e) => log.Add("fired " + ((ICommand)s).Name);
+				Control browser = (Control)form.EditorComponents["PropertyBrowser"];
+				RibbonControlAdv ribbon = form.Controls.OfType<RibbonControlAdv>().Single();
+				List<ToolStripItem> items = Items(ribbon).ToList();
+
+				Assert.Equal("Ready", form.Controls.OfType<StatusBar>().Single().Panels[0].Text);
+				Assert.Contains(items, i => i is ToolStripTabItem && i.Text == "Home");
+				Assert.True(browser.Visible);
+
+				items.Single(i => i.Text == "Properties").PerformClick();
+				Assert.Equal(new[] { "firing Properties", "fired Properties" }, log);
+				Assert.False(browser.Visible);
+
+				// The File button opens the backstage over the window.
+				items.Single(i => i.Text == "File").PerformClick();
+				Assert.True(form.Controls.OfType<BackStage>().Single().Visible);
+			}
+		}
+	}
+}
