@@ -151,11 +151,7 @@ namespace Syncfusion.Windows.Forms.Tools
 				return;
 			}
 			Stop();
-			ToolStripSplitButton split = item as ToolStripSplitButton;
-			if (split != null)
-				split.PerformButtonClick();
-			else
-				item.PerformClick();
+			item.PerformClick();
 		}
 
 		/// <summary>

@@ -59,6 +59,13 @@ namespace Syncfusion.Windows.Forms.Tools
 		public bool GroupedButtons { get; set; }
 		public bool Transparent { get; set; }
 
+		protected override void OnBoundsChanged()
+		{
+			base.OnBoundsChanged();
+			// The inner strip takes the whole item, so that all its items are in view.
+			this.Control.Bounds = this.Bounds;
+		}
+
 		private ToolStrip Strip
 		{
 			get { return (ToolStrip)this.Control; }
