@@ -1354,6 +1354,7 @@ namespace IxdaLio.Rendering.GdiPlus
         {
             // Every exception from layout and drawing is swallowed, so a text problem never stops
             // the render. Empty text returns before any brush or font is read.
+            GraphicsState pixelTextState = null;
             try {
                 if ( text.Length == 0 ) {
                     return;
@@ -1425,6 +1426,11 @@ namespace IxdaLio.Rendering.GdiPlus
 
                 Graphics graphics = this.Graphics;
                 layoutRect = this.MeasurementUnitToGraphicsUnit( layoutRect, false );
+                // libgdiplus lays out and draws text in device pixels whatever PageUnit and
+                // PageScale say, so there the text is placed in pixel space.
+                if ( pageScaleInTransform ) {
+                    pixelTextState = this.BeginPixelText( ref layoutRect );
+                }
 
                 // Text is measured after layoutRect is converted, so both the measurement and the
                 // rectangle are in graphics units.
@@ -1474,6 +1480,64 @@ namespace IxdaLio.Rendering.GdiPlus
             }
             catch {
             }
+            finally {
+                if ( pixelTextState != null ) {
+                    this.Graphics.Restore( pixelTextState );
+                }
+            }
+        }
+
+        /// <summary>
+        /// For libgdiplus only: switches the Graphics to pixels with a transform that puts pixel
+        /// coordinates where the graphics-unit ones would go, and converts the layout rectangle.
+        /// The transform keeps the rotation of the current one but not its page scale, because
+        /// GDI+ does not scale fonts of physical units by PageScale either (the zoom is in the
+        /// zoomed font). The caller restores the returned state.
+        /// </summary>
+        private GraphicsState BeginPixelText( ref RectangleF layoutRect )
+        {
+            Graphics graphics = this.Graphics;
+            SizeF pixels = this.PixelsPerGraphicsUnit();
+            GraphicsState state = graphics.Save();
+
+            using ( Matrix matrix = new Matrix() ) {
+                matrix.Scale( 1 / pixels.Width, 1 / pixels.Height );
+                using ( Matrix current = graphics.Transform ) {
+                    matrix.Multiply( current, MatrixOrder.Append );
+                }
+                matrix.Scale( pixels.Width / graphics.PageScale, pixels.Height / graphics.PageScale, MatrixOrder.Append );
+                graphics.PageUnit = GraphicsUnit.Pixel;
+                graphics.Transform = matrix;
+            }
+
+            layoutRect = new RectangleF( layoutRect.X * pixels.Width, layoutRect.Y * pixels.Height, layoutRect.Width * pixels.Width, layoutRect.Height * pixels.Height );
+            return state;
+        }
+
+        /// <summary>
+        /// Device pixels in one graphics unit, page scale included.
+        /// </summary>
+        private SizeF PixelsPerGraphicsUnit()
+        {
+            Graphics graphics = this.Graphics;
+            float perInch;
+            switch ( graphics.PageUnit ) {
+                case GraphicsUnit.Millimeter:
+                    perInch = 25.4f;
+                    break;
+                case GraphicsUnit.Point:
+                    perInch = 72f;
+                    break;
+                case GraphicsUnit.Document:
+                    perInch = 300f;
+                    break;
+                case GraphicsUnit.Inch:
+                    perInch = 1f;
+                    break;
+                default:
+                    return new SizeF( graphics.PageScale, graphics.PageScale );
+            }
+            return new SizeF( graphics.DpiX / perInch * graphics.PageScale, graphics.DpiY / perInch * graphics.PageScale );
         }
 
         [SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity" )]
@@ -1898,6 +1962,11 @@ namespace IxdaLio.Rendering.GdiPlus
             StringFormat stringFormat = this.TextStringFormat;
             if ( ( font != null ) && ( stringFormat != null ) ) {
                 SizeF size = this.Graphics.MeasureString( text, font, PointF.Empty, stringFormat );
+                // libgdiplus measures in device pixels (see BeginPixelText).
+                if ( pageScaleInTransform ) {
+                    SizeF pixels = this.PixelsPerGraphicsUnit();
+                    size = new SizeF( size.Width / pixels.Width, size.Height / pixels.Height );
+                }
                 return this.GraphicsUnitToMeasurementUnit( size );
             }
             return SizeF.Empty;
@@ -1913,7 +1982,9 @@ namespace IxdaLio.Rendering.GdiPlus
                 // The maximum width is converted to graphics units and then cut to whole units by
                 // the int overload. Example: 12.9 measures as 12.
                 maxWidth = this.MeasurementUnitToGraphicsUnit( maxWidth );
-                SizeF size = graphics.MeasureString( text, font, (int)maxWidth, stringFormat );
+                SizeF pixels = pageScaleInTransform ? this.PixelsPerGraphicsUnit() : new SizeF( 1, 1 );
+                SizeF size = graphics.MeasureString( text, font, (int)( maxWidth * pixels.Width ), stringFormat );
+                size = new SizeF( size.Width / pixels.Width, size.Height / pixels.Height );
                 return this.GraphicsUnitToMeasurementUnit( size );
             }
             return SizeF.Empty;
