@@ -292,9 +292,7 @@ namespace DorvoTec
 				MASSBALANCELib.Solver			balanceReaction		=	null;
 				string							solverDataXml		=	"";
 
-                // The solver is created by CLSID through COM rather than by a typed constructor,
-                // so the COM class must be registered on the machine.
-                balanceReaction = (MASSBALANCELib.Solver)System.Activator.CreateInstance(System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(new System.Guid("9BDCECC4-FAC7-4674-AC18-5252A6C4D2AD")));
+                balanceReaction = new MASSBALANCELib.Solver();
                 // Event handlers are attached before Balance and detached afterwards; if Balance
                 // throws, the catch below is reached without unsubscribing.
                 subscribe(balanceReaction);
