@@ -12,13 +12,14 @@ namespace IxdaLio.CycadDOM
 
 	/// <summary>
 	/// A ratio of two quantities, such as a drawing scale (1 : 100) or the factor between two
-	/// lengths. Value is the first divided by the second.
+	/// lengths. Value is the first divided by the second. A scale does not change once made.
 	/// </summary>
 	[Serializable]
-	public struct Scale : IInlineSerialization, IEquatable<Scale>
+	public class Scale : IInlineSerialization, IEquatable<Scale>
 	{
 		private double numerator;
 		private double denominator;
+		private bool deserializing;
 
 		/// <summary>
 		/// Creates the ratio numerator : denominator.
@@ -41,7 +42,7 @@ namespace IxdaLio.CycadDOM
 		/// <summary>
 		/// The inline deserialization constructor; Deserialize fills the value.
 		/// </summary>
-		private Scale(StructuredDeserializationArchive archive)
+		protected Scale(StructuredDeserializationArchive archive)
 		{
 			this.numerator = 1.0;
 			this.denominator = 1.0;
@@ -74,30 +75,35 @@ namespace IxdaLio.CycadDOM
 			get { return ((this.numerator == 0.0) && (this.denominator == 0.0)) ? 1.0 : this.numerator / this.denominator; }
 		}
 
-		bool IInlineSerialization.Deserializing
+		[Browsable(false)]
+		public bool Deserializing
 		{
-			get { return false; }
-			set { }
+			get { return this.deserializing; }
+			set { this.deserializing = value; }
 		}
 
 		public static bool operator ==(Scale left, Scale right)
 		{
-			return left.Equals(right);
+			if (ReferenceEquals(left, right))
+			{
+				return true;
+			}
+			return !ReferenceEquals(left, null) && left.Equals(right);
 		}
 
 		public static bool operator !=(Scale left, Scale right)
 		{
-			return !left.Equals(right);
+			return !(left == right);
 		}
 
 		public bool Equals(Scale other)
 		{
-			return (this.numerator == other.numerator) && (this.denominator == other.denominator);
+			return !ReferenceEquals(other, null) && (this.numerator == other.numerator) && (this.denominator == other.denominator);
 		}
 
 		public override bool Equals(object obj)
 		{
-			return (obj is Scale) && this.Equals((Scale)obj);
+			return this.Equals(obj as Scale);
 		}
 
 		public override int GetHashCode()
