@@ -595,7 +595,7 @@ namespace DorvoTec
 			this.label18.Text = "Contact steps";
 			this.label18.Click += new System.EventHandler(this.label18_Click);
 			this.groupBoxSolver.Controls.Add(this.label18);
-			this.contactStepsNumericUpDown1.Location = new System.Drawing.Point(160, 22);
+			this.contactStepsNumericUpDown1.Location = new System.Drawing.Point(172, 22);
 			this.contactStepsNumericUpDown1.Maximum = new decimal(new int[] { 10000, 0, 0, 0 });
 			this.contactStepsNumericUpDown1.Name = "contactStepsNumericUpDown1";
 			this.contactStepsNumericUpDown1.Size = new System.Drawing.Size(140, 20);
