@@ -71,7 +71,7 @@ namespace DorvoTec
 				// Inserting the space after '>' and resetting i to 0 rescans from the start; a
 				// '->' with a space after it is skipped, so the loop ends once every arrow is
 				// followed by a space.
-				if (reaction[i]== '-' && reaction[i + 1]== '>' && i != reaction.Length - 1 && i < reaction.Length && reaction[i + 2]!= ' ')
+				if (i + 2 < reaction.Length && reaction[i]== '-' && reaction[i + 1]== '>' && reaction[i + 2]!= ' ')
 				{
 					reaction = reaction.Insert(i + 2, " ");
 					i = 0;
