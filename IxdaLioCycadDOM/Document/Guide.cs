@@ -140,13 +140,13 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Gets the guide standing at the world point's x (horizontal) or y (vertical), or null.
+		/// Gets the guide standing at the world position (an x for horizontal guides, a y for
+		/// vertical ones), or null.
 		/// </summary>
-		public Guide this[Point2D worldPoint]
+		public Guide this[MeasurementUnit position]
 		{
 			get
 			{
-				MeasurementUnit position = this.horizontal ? worldPoint.X : worldPoint.Y;
 				foreach (Guide guide in this.Items)
 				{
 					if (Math.Abs(guide.Location.Millimeter - position.Millimeter) <= Tolerance)
@@ -170,11 +170,11 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Gets whether a guide stands at the world point's x (horizontal) or y (vertical).
+		/// Gets whether a guide stands at the world position.
 		/// </summary>
-		public bool Contains(Point2D worldPoint)
+		public bool Contains(MeasurementUnit position)
 		{
-			return this[worldPoint] != null;
+			return this[position] != null;
 		}
 
 		/// <summary>

@@ -78,11 +78,12 @@ namespace IxdaLio.CycadDOM
 		/// Returns the elements whose bounds may come within <paramref name="range"/> of the page
 		/// point, in z-order.
 		/// </summary>
-		public ICollection GetElementsForHitTesting(Point2D pagePoint, MeasurementUnit range)
+		public ICollection GetElementsForHitTesting(Point2D pagePoint, IMeasurementUnit range)
 		{
 			Page page = this.container.Page;
 			Point2D world = page == null ? pagePoint : page.PageToWorld(pagePoint);
-			MeasurementUnit worldRange = page == null ? range : page.PageToWorld(range);
+			MeasurementUnit pageRange = range == null ? MeasurementUnit.Empty : new MeasurementUnit(range);
+			MeasurementUnit worldRange = page == null ? pageRange : page.PageToWorld(pageRange);
 			double r = Math.Abs(worldRange.Millimeter);
 			return this.Query(world.X.Millimeter - r, world.Y.Millimeter - r, world.X.Millimeter + r, world.Y.Millimeter + r);
 		}

@@ -3,6 +3,7 @@ namespace IxdaLio.CycadDOM
 	#region Using Directives
 
 	using System;
+	using System.Collections;
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using IxdaLio.CycadDOM.Actions;
@@ -10,6 +11,42 @@ namespace IxdaLio.CycadDOM
 	using IxdaLio.CycadDOM.Library;
 
 	#endregion
+
+	/// <summary>
+	/// Handles the building of a page's context menu.
+	/// </summary>
+	public delegate void PageContextMenuEventHandler(object sender, PageContextMenuEventArgs e);
+
+	/// <summary>
+	/// The context menu being built on a page: the objects it acts on, where it opened and the menu.
+	/// </summary>
+	public class PageContextMenuEventArgs : EventArgs
+	{
+		private IList activeObjects;
+		private ContextMenuContext context;
+		private Point2D location;
+		private ContextMenu menu;
+
+		/// <summary>
+		/// Creates the event data.
+		/// </summary>
+		public PageContextMenuEventArgs(IList activeObjects, ContextMenuContext context, Point2D location, ContextMenu menu)
+		{
+			this.activeObjects = activeObjects;
+			this.context = context;
+			this.location = location;
+			this.menu = menu;
+		}
+
+		/// <summary>Gets the objects the menu acts on.</summary>
+		public IList ActiveObjects { get { return this.activeObjects; } }
+		/// <summary>Gets where the menu was opened.</summary>
+		public ContextMenuContext Context { get { return this.context; } }
+		/// <summary>Gets the world location the menu was opened at.</summary>
+		public Point2D Location { get { return this.location; } }
+		/// <summary>Gets the menu being built.</summary>
+		public ContextMenu Menu { get { return this.menu; } }
+	}
 
 	public partial class Page
 	{
@@ -47,10 +84,24 @@ namespace IxdaLio.CycadDOM
 		public event DiagramDragEventHandler DragLeave;
 		/// <summary>Raised when something is dropped on the page (before the page places library items).</summary>
 		public event DiagramDragEventHandler DragDrop;
+		/// <summary>Raised when the context menu of the page is built; handlers add their items.</summary>
+		public event PageContextMenuEventHandler CompletingContextMenu;
 
 		#endregion
 
 		#region Raising
+
+		/// <summary>
+		/// Lets the handlers of <see cref="CompletingContextMenu"/> add their items to the
+		/// context menu opened on the page (the host adds the page commands itself).
+		/// </summary>
+		public void CompleteContextMenu(IList activeObjects, ContextMenuContext context, Point2D location, ContextMenu menu)
+		{
+			if (menu == null)
+				throw new ArgumentNullException("menu");
+			if (this.CompletingContextMenu != null)
+				this.CompletingContextMenu(this, new PageContextMenuEventArgs(activeObjects, context, location, menu));
+		}
 
 		/// <summary>Raises <see cref="Click"/>.</summary>
 		public void RaiseClickEvent(DiagramMouseEventArgs e) { if (this.Click != null) this.Click(this, e); }

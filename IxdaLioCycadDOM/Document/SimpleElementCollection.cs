@@ -122,6 +122,32 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Moves the element to the given index (its z-order place in a container's list).
+		/// </summary>
+		public void Move(Element element, int index)
+		{
+			int current = this.IndexOf(element);
+			if (current < 0)
+				throw new ArgumentException("The element is not in the list.", "element");
+			if (index < 0)
+				index = 0;
+			if (index > this.Count - 1)
+				index = this.Count - 1;
+			if (index == current)
+				return;
+			this.DelayCollectionChangedEvent(true, false);
+			try
+			{
+				this.RemoveAt(current);
+				this.Insert(index, element);
+			}
+			finally
+			{
+				this.DelayCollectionChangedEvent(false, true);
+			}
+		}
+
+		/// <summary>
 		/// Returns a new plain list holding the same elements.
 		/// </summary>
 		public object Clone()
