@@ -15,7 +15,7 @@ namespace IxdaLio.CycadDOM.Geometry2D
 	/// the unit of X.
 	/// </summary>
 	[Serializable]
-	public struct Point2D : IInlineSerialization, IEquatable<Point2D>, ICloneable
+	public struct Point2D : IPoint2DExtended, IInlineSerialization, IEquatable<Point2D>, ICloneable
 	{
 		#region Fields
 
@@ -45,6 +45,24 @@ namespace IxdaLio.CycadDOM.Geometry2D
 		{
 			this.X = x;
 			this.Y = y;
+		}
+
+		/// <summary>
+		/// Copies a point.
+		/// </summary>
+		public Point2D(Point2D point)
+		{
+			this.X = point.X;
+			this.Y = point.Y;
+		}
+
+		/// <summary>
+		/// Creates the point a size reaches from the origin.
+		/// </summary>
+		public Point2D(Size2D size)
+		{
+			this.X = size.Width;
+			this.Y = size.Height;
 		}
 
 		/// <summary>
@@ -110,6 +128,16 @@ namespace IxdaLio.CycadDOM.Geometry2D
 		public bool IsEmpty
 		{
 			get { return this.X.IsEmpty && this.Y.IsEmpty; }
+		}
+
+		MeasurementUnit IPoint2DExtended.X
+		{
+			get { return this.X; }
+		}
+
+		MeasurementUnit IPoint2DExtended.Y
+		{
+			get { return this.Y; }
 		}
 
 		bool IInlineSerialization.Deserializing

@@ -124,6 +124,11 @@ namespace IxdaLio.CycadDOM.Geometry2D
 
 		#region Methods
 
+		public static implicit operator Point2DExtended(Point2D point)
+		{
+			return new Point2DExtended(point);
+		}
+
 		public static bool operator ==(Point2DExtended a, Point2DExtended b)
 		{
 			return a.Equals(b);

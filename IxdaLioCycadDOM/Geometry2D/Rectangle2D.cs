@@ -78,6 +78,15 @@ namespace IxdaLio.CycadDOM.Geometry2D
 		}
 
 		/// <summary>
+		/// Creates a rectangle in the given unit of a rectangle in device pixels of the given
+		/// resolution.
+		/// </summary>
+		public Rectangle2D(RectangleF pixels, float dpiX, float dpiY, MeasurementUnitType unitType)
+			: this(UnitPixel.FromPixel(pixels.X, dpiX, unitType), UnitPixel.FromPixel(pixels.Y, dpiY, unitType), UnitPixel.FromPixel(pixels.Width, dpiX, unitType), UnitPixel.FromPixel(pixels.Height, dpiY, unitType))
+		{
+		}
+
+		/// <summary>
 		/// The inline deserialization constructor; Deserialize fills the rectangle.
 		/// </summary>
 		private Rectangle2D(StructuredDeserializationArchive archive)

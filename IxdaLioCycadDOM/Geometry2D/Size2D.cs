@@ -248,6 +248,22 @@ namespace IxdaLio.CycadDOM.Geometry2D
 			return new Size2D(size.width / divisor, size.height / divisor);
 		}
 
+		/// <summary>
+		/// The point the size reaches from the origin.
+		/// </summary>
+		public static implicit operator Point2D(Size2D size)
+		{
+			return new Point2D(size.width, size.height);
+		}
+
+		/// <summary>
+		/// The size that reaches from the origin to the point.
+		/// </summary>
+		public static explicit operator Size2D(Point2D point)
+		{
+			return new Size2D(point);
+		}
+
 		public static bool operator ==(Size2D left, Size2D right)
 		{
 			return left.Equals(right);

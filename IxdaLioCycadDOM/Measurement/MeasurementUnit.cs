@@ -210,6 +210,7 @@ namespace IxdaLio.CycadDOM.Measurement
 				case MeasurementUnitType.Centimeter:
 				case MeasurementUnitType.Centimeters:
 				case MeasurementUnitType.CM:
+				case MeasurementUnitType.MetricCentimetre:
 				case MeasurementUnitType.Metric:
 				case MeasurementUnitType.Metric1:
 				case MeasurementUnitType.MetersTimes100:
@@ -511,6 +512,14 @@ namespace IxdaLio.CycadDOM.Measurement
 		public static MeasurementUnit operator *(double left, MeasurementUnit right)
 		{
 			return new MeasurementUnit(left * right.value, right.unitType);
+		}
+
+		/// <summary>
+		/// The left length scaled by the number of the right one (a ratio kept as a measurement).
+		/// </summary>
+		public static MeasurementUnit operator *(MeasurementUnit left, MeasurementUnit right)
+		{
+			return new MeasurementUnit(left.value * right.value, left.unitType);
 		}
 
 		public static MeasurementUnit operator /(MeasurementUnit left, double right)

@@ -240,6 +240,8 @@ namespace IxdaLio.CycadDOM.Measurement
 		Automatic = 112,
 		/// <summary>Angle (no physical length).</summary>
 		Angle = 113,
+		/// <summary>Centimetre.</summary>
+		MetricCentimetre = 114,
 
 		#endregion
 	}

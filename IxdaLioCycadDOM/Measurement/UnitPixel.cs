@@ -153,6 +153,38 @@ namespace IxdaLio.CycadDOM
 			return (value == null) ? MeasurementUnit.Empty : new MeasurementUnit(value.value, value.unitType);
 		}
 
+		// Arithmetic where no MeasurementUnit operand brings MeasurementUnit's operators in.
+
+		public static MeasurementUnit operator *(UnitPixel left, double right)
+		{
+			return (MeasurementUnit)left * right;
+		}
+
+		public static MeasurementUnit operator *(double left, UnitPixel right)
+		{
+			return left * (MeasurementUnit)right;
+		}
+
+		public static MeasurementUnit operator /(UnitPixel left, double right)
+		{
+			return (MeasurementUnit)left / right;
+		}
+
+		public static MeasurementUnit operator +(UnitPixel left, double right)
+		{
+			return (MeasurementUnit)left + right;
+		}
+
+		public static MeasurementUnit operator -(UnitPixel left, double right)
+		{
+			return (MeasurementUnit)left - right;
+		}
+
+		public static MeasurementUnit operator -(UnitPixel value)
+		{
+			return -(MeasurementUnit)value;
+		}
+
 		public static explicit operator double(UnitPixel value)
 		{
 			return value.value;
