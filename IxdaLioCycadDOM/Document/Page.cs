@@ -128,7 +128,7 @@ namespace IxdaLio.CycadDOM
 			get { return this.elements; }
 		}
 
-		ICollection IElementContainer.Elements
+		SimpleElementCollection IElementContainer.Elements
 		{
 			get { return this.elements; }
 		}

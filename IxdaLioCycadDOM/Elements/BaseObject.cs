@@ -245,19 +245,21 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Announces that the named property is about to change. The change is recorded for undo.
+		/// Announces that the named property is about to change. The change is recorded for undo
+		/// (the old value by reference).
 		/// </summary>
 		protected void RaisePropertyChangingEvent(string propertyName)
 		{
-			this.RaisePropertyChangingEvent(propertyName, true);
+			this.RaisePropertyChangingEvent(propertyName, false);
 		}
 
 		/// <summary>
 		/// Announces that the named property is about to change. The change is recorded for undo
-		/// when <paramref name="recordAction"/> is set or the property is marked Recordable(true),
-		/// and never when it is marked Recordable(false).
+		/// unless the property is marked Recordable(false) or cannot be read and set back; with
+		/// <paramref name="undoRedoSavesState"/> the recorded values are copies of the property's
+		/// value (for values that change in place, such as styles), else the values themselves.
 		/// </summary>
-		protected void RaisePropertyChangingEvent(string propertyName, bool recordAction)
+		protected void RaisePropertyChangingEvent(string propertyName, bool undoRedoSavesState)
 		{
 			if (this.EventsSuspended)
 				return;
@@ -265,10 +267,13 @@ namespace IxdaLio.CycadDOM
 			PropertyInfo property = FindProperty(this.GetType(), propertyName);
 			bool? recordable = RecordableAttribute.GetRecordable(this.GetType(), propertyName);
 			bool record = property != null && property.CanRead && property.CanWrite &&
-				(recordable.HasValue ? recordable.Value : recordAction);
-			object oldValue = record ? CopyValue(ReadProperty(property)) : null;
+				(!recordable.HasValue || recordable.Value);
+			object oldValue = record ? ReadProperty(property) : null;
+			if (undoRedoSavesState)
+				oldValue = CopyValue(oldValue);
 
 			PropertyChangeEventArgs e = new PropertyChangeEventArgs(this, propertyName, oldValue, record);
+			e.SavesState = undoRedoSavesState;
 			if (this.pendingChanges == null)
 				this.pendingChanges = new Hashtable();
 			Stack stack = this.pendingChanges[propertyName] as Stack;
@@ -287,14 +292,14 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		protected void RaisePropertyChangedEvent(string propertyName)
 		{
-			this.RaisePropertyChangedEvent(propertyName, true);
+			this.RaisePropertyChangedEvent(propertyName, false);
 		}
 
 		/// <summary>
 		/// Announces that the named property changed; pairs with
 		/// <see cref="RaisePropertyChangingEvent(string, bool)"/>.
 		/// </summary>
-		protected void RaisePropertyChangedEvent(string propertyName, bool recordAction)
+		protected void RaisePropertyChangedEvent(string propertyName, bool undoRedoSavesState)
 		{
 			if (this.EventsSuspended)
 				return;
@@ -314,7 +319,10 @@ namespace IxdaLio.CycadDOM
 			}
 
 			if (e.Recordable)
-				e.NewValue = CopyValue(ReadProperty(FindProperty(this.GetType(), propertyName)));
+			{
+				object newValue = ReadProperty(FindProperty(this.GetType(), propertyName));
+				e.NewValue = e.SavesState ? CopyValue(newValue) : newValue;
+			}
 
 			this.OnPropertyChanged(this, e);
 		}

@@ -137,6 +137,34 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Gets where the element's start plug point lies (container coordinates), or an empty
+		/// point when it has none.
+		/// </summary>
+		[Browsable(false)]
+		public Point2D StartPoint
+		{
+			get
+			{
+				PlugPoint plug = this.plugPoints == null ? null : this.plugPoints.Find(PlugPointType.Start);
+				return plug == null ? Point2D.Empty : plug.Location;
+			}
+		}
+
+		/// <summary>
+		/// Gets where the element's end plug point lies (container coordinates), or an empty point
+		/// when it has none.
+		/// </summary>
+		[Browsable(false)]
+		public Point2D EndPoint
+		{
+			get
+			{
+				PlugPoint plug = this.plugPoints == null ? null : this.plugPoints.Find(PlugPointType.End);
+				return plug == null ? Point2D.Empty : plug.Location;
+			}
+		}
+
+		/// <summary>
 		/// Gets or sets the point the element rotates about.
 		/// </summary>
 		[Category("Appearance")]
@@ -198,20 +226,21 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public bool HasVisibleElementPoints(Type type)
 		{
-			return this.HasVisibleElementPoints(type, this.selected);
+			return this.HasVisibleElementPoints(type, true);
 		}
 
 		/// <summary>
-		/// Gets whether the element has visible points of the given kind, in the selected or the
-		/// normal state.
+		/// Gets whether the element has points of the given kind; with
+		/// <paramref name="visibleOnly"/> only points that are visible and that the behaviour
+		/// shows in the element's present state count.
 		/// </summary>
-		public virtual bool HasVisibleElementPoints(Type type, bool selectedState)
+		public virtual bool HasVisibleElementPoints(Type type, bool visibleOnly)
 		{
-			if (!this.IsElementPointKindShown(type, selectedState))
+			if (visibleOnly && !this.IsElementPointKindShown(type, this.selected))
 				return false;
 			foreach (ElementPoint point in this.GetElementPoints(type))
 			{
-				if (point.Visible)
+				if (!visibleOnly || point.Visible)
 					return true;
 			}
 			return false;
@@ -785,55 +814,56 @@ namespace IxdaLio.CycadDOM
 
 		#endregion
 
-		#region Saving connections
+		#region Saving points and connections
 
 		/// <summary>
-		/// Writes, for each plug point, the element and the connection point it is glued to.
+		/// Writes the connection points of the element, then, for each plug point, the connection
+		/// point it is glued to.
 		/// </summary>
 		private void SerializeConnections(StructuredSerializationArchive archive)
 		{
 			archive.WriteVersion(1, 0, 0, 0);
-			int count = this.plugPoints == null ? 0 : this.plugPoints.Count;
+			int count = this.connectionPoints == null ? 0 : this.connectionPoints.Count;
+			archive.Write(count);
+			for (int i = 0; i < count; i++)
+				archive.WriteObject(this.connectionPoints[i]);
+
+			count = this.plugPoints == null ? 0 : this.plugPoints.Count;
 			archive.Write(count);
 			for (int i = 0; i < count; i++)
 			{
 				ConnectionPoint target = this.plugPoints[i].ConnectedTo;
-				bool connected = target != null && target.Owner != null;
-				archive.Write(connected);
-				if (connected)
-				{
-					archive.WriteObject(target.Owner);
-					archive.Write(target.Owner.ConnectionPoints.IndexOf(target));
-					archive.Write(target.Name ?? string.Empty);
-					bool dynamic = target is DynamicConnectionPoint;
-					archive.Write(dynamic);
-					if (dynamic)
-						archive.WriteObject(ElementPoint.OffsetToPoint(target.Offset));
-				}
+				archive.WriteObject(target != null && target.Owner != null ? target : null);
 			}
 		}
 
 		/// <summary>
-		/// Reads the connections written by <see cref="SerializeConnections"/>; they are made
-		/// once the elements are in their document (<see cref="ResolvePendingConnections"/>).
+		/// Reads what <see cref="SerializeConnections"/> wrote. The plug points are glued once the
+		/// points they were glued to are back in their elements
+		/// (<see cref="ResolvePendingConnections"/>).
 		/// </summary>
 		private void DeserializeConnections(StructuredDeserializationArchive archive)
 		{
 			archive.ReadVersion(1, 0, 0, 0);
 			int count = archive.ReadInt32();
+			ConnectionPointCollection points = this.ConnectionPoints;
+			for (int i = 0; i < count; i++)
+			{
+				ConnectionPoint point = archive.ReadObject() as ConnectionPoint;
+				if (point != null && !points.Contains(point))
+					points.Add(point);
+			}
+
+			count = archive.ReadInt32();
 			this.pendingConnections = null;
 			for (int i = 0; i < count; i++)
 			{
-				if (!archive.ReadBoolean())
+				ConnectionPoint target = archive.ReadObject() as ConnectionPoint;
+				if (target == null)
 					continue;
 				PendingConnection pending = new PendingConnection();
 				pending.PlugIndex = i;
-				pending.Target = archive.ReadObject() as Element;
-				pending.PointIndex = archive.ReadInt32();
-				pending.PointName = archive.ReadString();
-				pending.Dynamic = archive.ReadBoolean();
-				if (pending.Dynamic)
-					pending.DynamicOffset = (Point2D)archive.ReadObject();
+				pending.TargetPoint = target;
 				if (this.pendingConnections == null)
 					this.pendingConnections = new ArrayList();
 				this.pendingConnections.Add(pending);
@@ -841,9 +871,9 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Glues the plug points read from an archive to their connection points, for every
-		/// element on the element's page whose points are there by now. Called when the element
-		/// becomes part of a document.
+		/// Glues the plug points waiting for their connection points (after a load or a paste),
+		/// for every element on the element's page whose points are there by now. Called when the
+		/// element becomes part of a document.
 		/// </summary>
 		protected void ResolvePendingConnections()
 		{
@@ -870,7 +900,8 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Glues this element's plug points read from an archive, where the targets are ready.
+		/// Glues this element's waiting plug points where their connection points are ready (in
+		/// an element).
 		/// </summary>
 		internal void ResolveOwnPendingConnections()
 		{
@@ -879,26 +910,21 @@ namespace IxdaLio.CycadDOM
 			for (int i = this.pendingConnections.Count - 1; i >= 0; i--)
 			{
 				PendingConnection pending = (PendingConnection)this.pendingConnections[i];
-				if (pending.Target == null || pending.PlugIndex >= this.PlugPoints.Count)
+				if (pending.PlugIndex >= this.PlugPoints.Count)
 				{
 					this.pendingConnections.RemoveAt(i);
 					continue;
 				}
-				ConnectionPoint target = null;
-				if (pending.Dynamic)
-				{
-					target = new DynamicConnectionPoint(ConnectionPointType.InputOutput, new Point2DExtended(pending.DynamicOffset));
-					pending.Target.ConnectionPoints.Add(target);
-				}
-				else
+				ConnectionPoint target = pending.TargetPoint;
+				if (target == null && pending.Target != null)
 				{
 					ConnectionPointCollection points = pending.Target.ConnectionPoints;
 					if (!string.IsNullOrEmpty(pending.PointName))
 						target = points[pending.PointName];
-					if ((target == null || string.IsNullOrEmpty(pending.PointName)) && pending.PointIndex >= 0 && pending.PointIndex < points.Count)
+					if (target == null && pending.PointIndex >= 0 && pending.PointIndex < points.Count)
 						target = points[pending.PointIndex];
 				}
-				if (target == null)
+				if (target == null || target.Owner == null)
 					continue;
 				this.PlugPoints[pending.PlugIndex].Connect(target, false);
 				this.pendingConnections.RemoveAt(i);
@@ -909,8 +935,8 @@ namespace IxdaLio.CycadDOM
 
 		/// <summary>
 		/// Records a connection of the plug point (by index) to a connection point of the target
-		/// (by index and name), made once the target's points are there (at the latest when the
-		/// element becomes part of a document).
+		/// (by name, else by index), made once the target's points are there (at the latest when
+		/// the element becomes part of a document).
 		/// </summary>
 		internal void AddPendingConnection(int plugIndex, Element target, int pointIndex, string pointName)
 		{
@@ -925,16 +951,15 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// A connection read from an archive, made once its target is ready.
+		/// A plug point connection waiting for its connection point.
 		/// </summary>
 		private class PendingConnection
 		{
 			public int PlugIndex;
+			public ConnectionPoint TargetPoint;
 			public Element Target;
 			public int PointIndex;
 			public string PointName;
-			public bool Dynamic;
-			public Point2D DynamicOffset;
 		}
 
 		#endregion

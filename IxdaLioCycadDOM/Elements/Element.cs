@@ -88,8 +88,9 @@ namespace IxdaLio.CycadDOM
 			this.controlPoints = null;
 			this.resizeHandles = null;
 			this.rotationPoints = null;
-			this.pinPoint = new ElementPinPoint(ElementPointPositionType.Center);
-			this.pinPoint.Owner = this;
+			this.pinPoint = this.CreatePinPoint();
+			if (this.pinPoint != null)
+				this.pinPoint.Owner = this;
 			this.behavior = this.BuildBehavior();
 		}
 
@@ -146,12 +147,12 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Gets the container of the element (same as <see cref="Container"/>).
+		/// Gets the element list the element is in (its container's), or null.
 		/// </summary>
 		[Browsable(false)]
 		public object Parent
 		{
-			get { return this.container; }
+			get { return this.container == null ? null : this.container.Elements; }
 		}
 
 		/// <summary>
@@ -827,11 +828,16 @@ namespace IxdaLio.CycadDOM
 			copy.href = this.href;
 			copy.mapAreaAttributes = this.mapAreaAttributes;
 			copy.behavior = this.behavior == null ? copy.BuildBehavior() : (ElementBehavior)this.behavior.Clone();
-			copy.pinPoint = (ElementPinPoint)this.pinPoint.Clone();
-			copy.pinPoint.Owner = copy;
+			if (this.pinPoint != null)
+			{
+				copy.pinPoint = (ElementPinPoint)this.pinPoint.Clone();
+				copy.pinPoint.Owner = copy;
+			}
 			if (!resetNontransferableData)
 				copy.container = this.container;
 			copy.selected = false;
+			if (this.layers != null)
+				copy.Layers.CopyFrom(this.layers);
 		}
 
 		#endregion
@@ -854,8 +860,13 @@ namespace IxdaLio.CycadDOM
 			archive.Write(this.href);
 			archive.Write(this.mapAreaAttributes);
 			archive.WriteObject(this.behavior);
-			archive.Write((int)this.pinPoint.PositionType);
-			archive.WriteObject(ElementPoint.OffsetToPoint(this.pinPoint.Offset));
+			archive.WriteObject(this.Layers);
+			archive.Write(this.pinPoint != null);
+			if (this.pinPoint != null)
+			{
+				archive.Write((int)this.pinPoint.PositionType);
+				archive.WriteObject(ElementPoint.OffsetToPoint(this.pinPoint.Offset));
+			}
 			this.SerializeConnections(archive);
 		}
 
@@ -878,8 +889,22 @@ namespace IxdaLio.CycadDOM
 			ElementBehavior readBehavior = archive.ReadObject() as ElementBehavior;
 			if (readBehavior != null)
 				this.behavior = readBehavior;
-			this.pinPoint.PositionType = (ElementPointPositionType)archive.ReadInt32();
-			this.pinPoint.Offset = new Point2DExtended((Point2D)archive.ReadObject());
+			ElementLayerCollection readLayers = archive.ReadObject() as ElementLayerCollection;
+			if (readLayers != null)
+			{
+				readLayers.Owner = this;
+				this.layers = readLayers;
+			}
+			if (archive.ReadBoolean())
+			{
+				ElementPointPositionType pinPosition = (ElementPointPositionType)archive.ReadInt32();
+				Point2D pinOffset = (Point2D)archive.ReadObject();
+				if (this.pinPoint != null)
+				{
+					this.pinPoint.PositionType = pinPosition;
+					this.pinPoint.Offset = new Point2DExtended(pinOffset);
+				}
+			}
 			this.DeserializeConnections(archive);
 		}
 

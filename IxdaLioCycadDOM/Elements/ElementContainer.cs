@@ -116,11 +116,6 @@ namespace IxdaLio.CycadDOM
 			get { return this.elements; }
 		}
 
-		ICollection IElementContainer.Elements
-		{
-			get { return this.elements; }
-		}
-
 		/// <summary>
 		/// Gets or sets whether the group's elements move only with the group.
 		/// </summary>

@@ -405,6 +405,17 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Gets whether the point may be dragged by the offset (container coordinates); with
+		/// <paramref name="allowAdjustingOffset"/> the owner may shorten the offset.
+		/// </summary>
+		public bool CanMove(ref Size2D offset, bool allowAdjustingOffset)
+		{
+			if (this.owner == null || this.locked)
+				return false;
+			return this.owner.CanMoveElementPoint(this, ref offset, allowAdjustingOffset);
+		}
+
+		/// <summary>
 		/// Drags the point by the offset (container coordinates), as far as the owner allows.
 		/// </summary>
 		public void Move(Size2D offset)

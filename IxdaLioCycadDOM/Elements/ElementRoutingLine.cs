@@ -209,7 +209,7 @@ namespace IxdaLio.CycadDOM
 		/// Gets or sets the start of the line (container coordinates).
 		/// </summary>
 		[Browsable(false)]
-		public Point2D StartPoint
+		public new Point2D StartPoint
 		{
 			get { return this.startPoint; }
 			set
@@ -228,7 +228,7 @@ namespace IxdaLio.CycadDOM
 		/// Gets or sets the end of the line (container coordinates).
 		/// </summary>
 		[Browsable(false)]
-		public Point2D EndPoint
+		public new Point2D EndPoint
 		{
 			get { return this.endPoint; }
 			set

@@ -22,7 +22,7 @@ namespace IxdaLio.CycadDOM
 	public interface IElementContainer
 	{
 		/// <summary>Gets the elements, back first.</summary>
-		ICollection Elements { get; }
+		SimpleElementCollection Elements { get; }
 
 		/// <summary>Gets whether the container's elements are locked (moved only as a whole).</summary>
 		bool Locked { get; }

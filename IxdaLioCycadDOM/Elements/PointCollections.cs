@@ -32,6 +32,15 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Enumerates the points.
+		/// </summary>
+		public new System.Collections.Generic.IEnumerator<ElementPoint> GetEnumerator()
+		{
+			foreach (ElementPoint point in this.InnerList)
+				yield return point;
+		}
+
+		/// <summary>
 		/// Gets the element the points belong to.
 		/// </summary>
 		public Element Owner
@@ -134,11 +143,27 @@ namespace IxdaLio.CycadDOM
 		private Element owner;
 
 		/// <summary>
+		/// Creates an empty list of connection points without owner.
+		/// </summary>
+		public ConnectionPointCollection()
+		{
+		}
+
+		/// <summary>
 		/// Creates an empty list of connection points of the element.
 		/// </summary>
 		public ConnectionPointCollection(Element owner)
 		{
 			this.owner = owner;
+		}
+
+		/// <summary>
+		/// Enumerates the points.
+		/// </summary>
+		public new System.Collections.Generic.IEnumerator<ConnectionPoint> GetEnumerator()
+		{
+			foreach (ConnectionPoint point in this.InnerList)
+				yield return point;
 		}
 
 		/// <summary>
@@ -288,6 +313,15 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Enumerates the points.
+		/// </summary>
+		public new System.Collections.Generic.IEnumerator<PlugPoint> GetEnumerator()
+		{
+			foreach (PlugPoint point in this.InnerList)
+				yield return point;
+		}
+
+		/// <summary>
 		/// Gets the point at the index.
 		/// </summary>
 		public PlugPoint this[int index]
@@ -385,6 +419,15 @@ namespace IxdaLio.CycadDOM
 		public PlugPoint this[int index]
 		{
 			get { return (PlugPoint)this.List[index]; }
+		}
+
+		/// <summary>
+		/// Enumerates the plug points.
+		/// </summary>
+		public new System.Collections.Generic.IEnumerator<PlugPoint> GetEnumerator()
+		{
+			foreach (PlugPoint point in this.InnerList)
+				yield return point;
 		}
 
 		/// <summary>

@@ -14,6 +14,7 @@ namespace IxdaLio.CycadDOM
 		private object oldValue;
 		private object newValue;
 		private bool recordable;
+		private bool savesState;
 
 		/// <summary>
 		/// Creates the event data.
@@ -60,6 +61,16 @@ namespace IxdaLio.CycadDOM
 		{
 			get { return this.recordable; }
 			internal set { this.recordable = value; }
+		}
+
+		/// <summary>
+		/// Gets whether the old and new values are copies of the property's value (the property
+		/// holds an object that changes in place, such as a style).
+		/// </summary>
+		public bool SavesState
+		{
+			get { return this.savesState; }
+			internal set { this.savesState = value; }
 		}
 	}
 }
