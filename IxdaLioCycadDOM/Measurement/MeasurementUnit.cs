@@ -256,9 +256,8 @@ namespace IxdaLio.CycadDOM.Measurement
 					return 6.0;
 
 				case MeasurementUnitType.Twips:
-					return 1440.0;
-
 				case MeasurementUnitType.DocumentUnit:
+					// The GDI+ document unit; the renderer hands Twips to GDI+ as such unconverted.
 					return 300.0;
 
 				case MeasurementUnitType.Thousands:
@@ -409,12 +408,11 @@ namespace IxdaLio.CycadDOM.Measurement
 					return "mi";
 				case MeasurementUnitType.Micrometer:
 					return "\u00b5m";
-				case MeasurementUnitType.Twips:
-					return "tw";
 				case MeasurementUnitType.Thousands:
 					return "thou";
 				case MeasurementUnitType.USPoints:
 					return "pt";
+				case MeasurementUnitType.Twips:
 				case MeasurementUnitType.DocumentUnit:
 					return "du";
 			}

@@ -188,7 +188,7 @@ namespace IxdaLio.CycadDOM.Measurement
 		UnitX = 86,
 		/// <summary>US printer's point (1/72.27 inch).</summary>
 		USPoints = 87,
-		/// <summary>Twip (1/1440 inch).</summary>
+		/// <summary>The GDI+ document unit (1/300 inch), as the renderer draws it.</summary>
 		Twips = 88,
 		/// <summary>Ten thousandth of an inch.</summary>
 		Ten_Thousanths_of_an_Inch = 89,
