@@ -57,6 +57,17 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Makes the rulers and grids count in the page units.
+		/// </summary>
+		private void SetRulerUnits()
+		{
+			this.horizontalRuler.UnitType = this.pageUnitType;
+			this.verticalRuler.UnitType = this.pageUnitType;
+			this.horizontalGrid.UnitType = this.pageUnitType;
+			this.verticalGrid.UnitType = this.pageUnitType;
+		}
+
+		/// <summary>
 		/// Marks the dynamic guides for rebuilding (elements moved, came or went).
 		/// </summary>
 		internal void InvalidateDynamicGuides()

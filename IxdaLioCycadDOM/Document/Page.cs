@@ -203,6 +203,7 @@ namespace IxdaLio.CycadDOM
 				{
 					this.RaisePropertyChangingEvent("PageUnitType");
 					this.pageUnitType = value;
+					this.SetRulerUnits();
 					this.RaisePropertyChangedEvent("PageUnitType");
 				}
 			}
@@ -802,6 +803,7 @@ namespace IxdaLio.CycadDOM
 			base.DeserializeData(archive);
 			archive.ReadVersion(1, 0, 0, 0);
 			this.pageUnitType = (MeasurementUnitType)archive.ReadObject();
+			this.SetRulerUnits();
 			Size2D displaySize = DomSerializationHelper.ReadSize2D(archive);
 			string paperName = archive.ReadString();
 			double scale = archive.ReadDouble();

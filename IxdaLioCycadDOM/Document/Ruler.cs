@@ -60,6 +60,7 @@ namespace IxdaLio.CycadDOM
 			this.fillProperties.Color = SystemColors.Control;
 			this.textProperties = new TextProperties();
 			this.textProperties.Color = Color.Black;
+			this.textProperties.Font = new Font(FontFamily.GenericSansSerif, 7f);
 		}
 
 		#endregion
@@ -213,13 +214,21 @@ namespace IxdaLio.CycadDOM
 		{
 			IRenderGraphics graphics = engine.Graphics;
 			IRenderGraphicsState state = graphics.SaveState();
+			Font labelFont = null;
 			try
 			{
 				graphics.Transform = null;
 				graphics.FillProperties = this.fillProperties;
 				graphics.OutlineProperties = this.outlineProperties;
-				graphics.TextProperties = this.textProperties;
 				engine.FillRectangle(rect);
+				// The numbers keep their size on screen: the font shrinks as the zoom grows.
+				double zoom = zoomLevel == null || zoomLevel.Value <= 0d ? 100d : zoomLevel.Value;
+				Font baseFont = this.textProperties.Font ?? TextProperties.DefaultFont;
+				TextProperties labels = new TextProperties();
+				labels.Color = this.textProperties.Color;
+				labelFont = new Font(baseFont.FontFamily, (float)(baseFont.SizeInPoints * 100d / zoom), baseFont.Style, GraphicsUnit.Point);
+				labels.Font = labelFont;
+				graphics.TextProperties = labels;
 
 				MeasurementUnit major = this.GetMajorTickInterval(zoomLevel, scale);
 				MeasurementUnit minor = this.GetMinorTickInterval(zoomLevel, scale);
@@ -264,6 +273,8 @@ namespace IxdaLio.CycadDOM
 			finally
 			{
 				graphics.RestoreState(state);
+				if (labelFont != null)
+					labelFont.Dispose();
 			}
 		}
 
