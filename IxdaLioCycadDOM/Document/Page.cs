@@ -410,6 +410,14 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Converts a world length given as any measurement to page units.
+		/// </summary>
+		public MeasurementUnit WorldToPage(IMeasurementUnit value)
+		{
+			return this.WorldToPage(new MeasurementUnit(value));
+		}
+
+		/// <summary>
 		/// Converts a world size to page units.
 		/// </summary>
 		public Size2D WorldToPage(Size2D value)

@@ -40,7 +40,7 @@ namespace IxdaLio.CycadDOM
 			if (displaySize == null)
 				throw new ArgumentNullException("displaySize");
 			this.displaySize = displaySize;
-			this.scale = scale;
+			this.scale = scale ?? new Scale(1f, 1f);
 		}
 
 		/// <summary>
