@@ -255,24 +255,15 @@ namespace IxdaLio.CycadDOM.Actions
 		}
 
 		/// <summary>
-		/// Records an element added to or removed from an element list.
+		/// Records an item (element, page, layer) added to or removed from its list; the kind
+		/// names the undo step.
 		/// </summary>
-		internal void RecordCollectionChange(SimpleElementCollection collection, Element element, int index, bool added)
+		internal void RecordItemChange(IList collection, object item, int index, bool added, string kind)
 		{
 			if (!this.CanRecord)
 				return;
 			this.document.OnContentChanged();
-			this.Record(new CollectionItemAction(collection, element, index, added, "Element"));
-		}
-
-		/// <summary>
-		/// Records a page added to or removed from the document.
-		/// </summary>
-		internal void RecordPageChange(PageCollection collection, Page page, int index, bool added)
-		{
-			if (!this.CanRecord)
-				return;
-			this.Record(new CollectionItemAction(collection, page, index, added, "Page"));
+			this.Record(new CollectionItemAction(collection, item, index, added, kind));
 		}
 
 		private void Record(IInternalAction action)

@@ -311,7 +311,7 @@ namespace IxdaLio.CycadDOM
 				this.isDirty = true;
 				ActionJournal journal = this.RecordingJournal;
 				if (journal != null)
-					journal.RecordPageChange(this.pages, page, this.pages.IndexOf(page), true);
+					journal.RecordItemChange(this.pages, page, this.pages.IndexOf(page), true, "Page");
 			}
 			if (this.activePage == null && !this.Deserializing)
 				this.ActivePage = page;
@@ -324,7 +324,7 @@ namespace IxdaLio.CycadDOM
 		{
 			ActionJournal journal = this.RecordingJournal;
 			if (journal != null)
-				journal.RecordPageChange(this.pages, page, index, false);
+				journal.RecordItemChange(this.pages, page, index, false, "Page");
 		}
 
 		/// <summary>

@@ -61,14 +61,14 @@ namespace IxdaLio.CycadDOM
 			this.owner.OnElementAdded(element);
 			ActionJournal journal = this.owner.Journal;
 			if (journal != null)
-				journal.RecordCollectionChange(this, element, this.IndexOf(element), true);
+				journal.RecordItemChange(this, element, this.IndexOf(element), true, "Element");
 		}
 
 		protected override void OnRemove(int index, object value)
 		{
 			ActionJournal journal = this.owner.Journal;
 			if (journal != null)
-				journal.RecordCollectionChange(this, (Element)value, index, false);
+				journal.RecordItemChange(this, value, index, false, "Element");
 			base.OnRemove(index, value);
 		}
 
@@ -90,7 +90,7 @@ namespace IxdaLio.CycadDOM
 			if (journal != null)
 			{
 				for (int i = this.Count - 1; i >= 0; i--)
-					journal.RecordCollectionChange(this, this[i], i, false);
+					journal.RecordItemChange(this, this[i], i, false, "Element");
 			}
 			base.OnClear();
 		}

@@ -6,6 +6,7 @@ namespace IxdaLio.CycadDOM
 	using System.Collections;
 	using System.Collections.Generic;
 	using System.ComponentModel;
+	using IxdaLio.CycadDOM.Actions;
 	using IxdaLio.Serialization;
 
 	#endregion
@@ -268,6 +269,17 @@ namespace IxdaLio.CycadDOM
 		protected override void OnObjectAdded(object value)
 		{
 			((Layer)value).SetPage(this.owner);
+			ActionJournal journal = this.owner.Journal;
+			if (journal != null)
+				journal.RecordItemChange(this, value, this.IndexOf((Layer)value), true, "Layer");
+		}
+
+		protected override void OnRemove(int index, object value)
+		{
+			ActionJournal journal = this.owner.Journal;
+			if (journal != null)
+				journal.RecordItemChange(this, value, index, false, "Layer");
+			base.OnRemove(index, value);
 		}
 
 		protected override void OnObjectRemoved(object value)
