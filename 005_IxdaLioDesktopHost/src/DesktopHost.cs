@@ -9,14 +9,11 @@ using System.Security.Permissions;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using IxdaLio.DrariRix;
-using IxdaLio.DrariRix.Actions;
-using IxdaLio.DrariRix.Clipboard;
-using IxdaLio.DrariRix.Geometry2D;
-using IxdaLio.DrariRix.Library;
-using IxdaLio.DrariRix.Measurement;
-using IxdaLio.DrariRix.Outline;
-using IxdaLio.DrariRix.Rendering;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Actions;
+using IxdaLio.CycadDOM.Geometry2D;
+using IxdaLio.CycadDOM.Library;
+using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.DesktopHost.Modifiers;
 using IxdaLio.DesktopHost.Tools;
 using IxdaLio.ToolBox.PageControl;
@@ -472,7 +469,7 @@ namespace IxdaLio.DesktopHost
         [Description("Zee singleton image dictionary")]
         private ImageProvider _imageProvider = ImageProvider.GetInstance;
 
-        protected DrariRix.Page ActivePage
+        protected CycadDOM.Page ActivePage
         {
             get
             {
@@ -579,7 +576,7 @@ namespace IxdaLio.DesktopHost
 
         // **EIGHT****************************************
 
-        InteractiveOperation IDiagramHost.CurrentInteractiveOperation
+        public InteractiveOperation CurrentInteractiveOperation
         {
             get { return currentInteractiveOperation; }
             set { currentInteractiveOperation = value; }
@@ -1376,14 +1373,14 @@ namespace IxdaLio.DesktopHost
         {
             get
             {
-                return IxdaLio.DrariRix.Geometry2D.Point2D.Empty;
+                return IxdaLio.CycadDOM.Geometry2D.Point2D.Empty;
             }
 
             set
             {
                 // Only an empty offset is accepted. Setting it does nothing, and any other value
                 // throws NotSupportedException.
-                if (value != IxdaLio.DrariRix.Geometry2D.Point2D.Empty)
+                if (value != IxdaLio.CycadDOM.Geometry2D.Point2D.Empty)
                 {
                     throw new NotSupportedException("Setting view offset in DesktopHost is not supported");
                 }
@@ -1691,7 +1688,7 @@ namespace IxdaLio.DesktopHost
                     {
                         // A layer has no drawing of its own here, so each of its elements is
                         // redrawn.
-                        foreach (DrariRix.Element elem in layer.Elements)
+                        foreach (CycadDOM.Element elem in layer.Elements)
                         {
                             this.PageViewer.RedrawElement(elem, false);
                         }
@@ -1799,7 +1796,7 @@ namespace IxdaLio.DesktopHost
         }
 
         // **NINE*****************************************
-        protected virtual void currentHookedStyle_ValueChanged(object sender, IxdaLio.DrariRix.StylePropertyValueChangedEventArgs e)
+        protected virtual void currentHookedStyle_ValueChanged(object sender, IxdaLio.CycadDOM.StylePropertyValueChangedEventArgs e)
         {
             UpdateModifiersWithSelection();
         }
@@ -2002,7 +1999,7 @@ namespace IxdaLio.DesktopHost
                         // throws, so RaiseEndAtomicActionEvent receives true in that case.
                         ActionUtility.RaiseStartAtomicActionEvent(InstanceId, "Convert to new type", "Convert selected elements to template instance type");
                         bool commit = false;
-                        DrariRix.Page page = this.ActivePage;
+                        CycadDOM.Page page = this.ActivePage;
                         // A selection counts as large when it has more than 30 elements, or more
                         // than half the page's elements and more than 10. For example, 12 of 20
                         // qualifies because 12 > 10 and 12 > 20/2. 12 of 30 does not, and integer
@@ -2317,7 +2314,7 @@ namespace IxdaLio.DesktopHost
         {
             if (contextMenuElements != null)
             {
-                ElementFunctionality.RotateElements(contextMenuElements, DrariRix.Measurement.Angle.Degree180);
+                ElementFunctionality.RotateElements(contextMenuElements, CycadDOM.Measurement.Angle.Degree180);
             }
         }
 
@@ -2329,7 +2326,7 @@ namespace IxdaLio.DesktopHost
         {
             if (contextMenuElements != null)
             {
-                ElementFunctionality.RotateElements(contextMenuElements, DrariRix.Measurement.Angle.Degree270);
+                ElementFunctionality.RotateElements(contextMenuElements, CycadDOM.Measurement.Angle.Degree270);
             }
         }
 
@@ -2341,7 +2338,7 @@ namespace IxdaLio.DesktopHost
         {
             if (contextMenuElements != null)
             {
-                ElementFunctionality.RotateElements(contextMenuElements, DrariRix.Measurement.Angle.Degree90);
+                ElementFunctionality.RotateElements(contextMenuElements, CycadDOM.Measurement.Angle.Degree90);
             }
         }
 
@@ -2481,7 +2478,7 @@ namespace IxdaLio.DesktopHost
             currentHookedStyle = style;
             if (currentHookedStyle != null)
             {
-                currentHookedStyle.ValueChanged += new IxdaLio.DrariRix.StylePropertyValueChangedEventHandler(currentHookedStyle_ValueChanged);
+                currentHookedStyle.ValueChanged += new IxdaLio.CycadDOM.StylePropertyValueChangedEventHandler(currentHookedStyle_ValueChanged);
             }
         }
 
@@ -2957,7 +2954,7 @@ namespace IxdaLio.DesktopHost
             // Scrolling moves the view under any tool in progress, so that tool is revoked first.
             this.PageViewer.RevokeCurrentTool(false);
 
-            DrariRix.Page page = this.ActivePage;
+            CycadDOM.Page page = this.ActivePage;
             int vertValue = vertScrollBar.Value;
             int horzValue = horzScrollBar.Value;
             if (horzScrollPositionChanged)
@@ -2982,12 +2979,12 @@ namespace IxdaLio.DesktopHost
             // current DPI and then un-zoomed, so the offset is in the same unzoomed page
             // coordinates as PadAreaRectangle. At 200% zoom, 400 pixels at 96 dpi becomes 200
             // pixels' worth of page units.
-            DrariRix.Geometry2D.Point2D offset = new Point2D(UnitPixel.FromPixel(horzValue, DpiX, page.PageUnitType), UnitPixel.FromPixel(vertValue, DpiY, page.PageUnitType));
+            CycadDOM.Geometry2D.Point2D offset = new Point2D(UnitPixel.FromPixel(horzValue, DpiX, page.PageUnitType), UnitPixel.FromPixel(vertValue, DpiY, page.PageUnitType));
             offset = this.PageViewer.AdjustedZoomLevel.ZoomedToOriginal(offset);
 
-            DrariRix.Geometry2D.Rectangle2D rectVisible = document.ActivePage.PageView.ViewRectangle;
-            DrariRix.Geometry2D.Rectangle2D paddedArea = document.ActivePage.PageView.PadAreaRectangle;
-            DrariRix.Geometry2D.Point2D ptLocation = rectVisible.Location;
+            CycadDOM.Geometry2D.Rectangle2D rectVisible = document.ActivePage.PageView.ViewRectangle;
+            CycadDOM.Geometry2D.Rectangle2D paddedArea = document.ActivePage.PageView.PadAreaRectangle;
+            CycadDOM.Geometry2D.Point2D ptLocation = rectVisible.Location;
             // Only the axis that moved takes the new coordinate. The other axis keeps the current
             // view location, so a horizontal scroll never snaps the vertical position back to the
             // scroll bar's value.
@@ -2999,7 +2996,7 @@ namespace IxdaLio.DesktopHost
             {
                 ptLocation.Y = paddedArea.Top + offset.Y;
             }
-            page.PageView.SetViewRectangle(new DrariRix.Geometry2D.Rectangle2D(ptLocation, rectVisible.Size), true);
+            page.PageView.SetViewRectangle(new CycadDOM.Geometry2D.Rectangle2D(ptLocation, rectVisible.Size), true);
         }
 
         // **SEVENTY-FIVE*******************************
@@ -3204,7 +3201,7 @@ namespace IxdaLio.DesktopHost
                 }
                 return;
             }
-            IxdaLio.DrariRix.Actions.PageFunctionality.CopyElements(col);
+            IxdaLio.CycadDOM.Actions.PageFunctionality.CopyElements(col);
         }
 
         // **EIGHTY-SIX*********************************
@@ -4168,12 +4165,12 @@ namespace IxdaLio.DesktopHost
             bool pasteable = ClipboardPageFunctionality.CanExecutePaste(this.Document.ActivePage, out itemType, out parentType);
             // A template pasted as an element needs PasteTemplate. Every element paste also needs
             // PasteElement, so a template paste requires both.
-            if (pasteable && (itemType == typeof(DrariRix.Element)) && (parentType == typeof(DrariRix.Library.Template)) &&
+            if (pasteable && (itemType == typeof(CycadDOM.Element)) && (parentType == typeof(CycadDOM.Library.Template)) &&
                 (!FeatureEnabled("Diagram", "Element", "PasteTemplate")))
             {
                 pasteable = false;
             }
-            if (pasteable && (itemType == typeof(DrariRix.Element)) &&
+            if (pasteable && (itemType == typeof(CycadDOM.Element)) &&
                 (!FeatureEnabled("Diagram", "Element", "PasteElement")))
             {
                 pasteable = false;
@@ -4266,7 +4263,7 @@ namespace IxdaLio.DesktopHost
         {
             if (currentHookedStyle != null)
             {
-                currentHookedStyle.ValueChanged -= new IxdaLio.DrariRix.StylePropertyValueChangedEventHandler(currentHookedStyle_ValueChanged);
+                currentHookedStyle.ValueChanged -= new IxdaLio.CycadDOM.StylePropertyValueChangedEventHandler(currentHookedStyle_ValueChanged);
                 currentHookedStyle = null;
             }
         }
@@ -4375,12 +4372,12 @@ namespace IxdaLio.DesktopHost
                 // read. They are reattached at the end whether or not a page exists.
                 vertScrollBar.ValueChanged -= new System.EventHandler(this.OnVerticalScrollValueChanged);
                 horzScrollBar.ValueChanged -= new System.EventHandler(this.OnHorizontalScrollValueChanged);
-                DrariRix.Page page = this.ActivePage;
+                CycadDOM.Page page = this.ActivePage;
                 if (page != null)
                 {
-                    DrariRix.ZoomLevel zoomLevel = this.PageViewer.AdjustedZoomLevel;
-                    DrariRix.Geometry2D.Rectangle2D paddedArea = page.PageView.PadAreaRectangle;
-                    DrariRix.Geometry2D.Rectangle2D visibleArea = page.PageView.ViewRectangle;
+                    CycadDOM.ZoomLevel zoomLevel = this.PageViewer.AdjustedZoomLevel;
+                    CycadDOM.Geometry2D.Rectangle2D paddedArea = page.PageView.PadAreaRectangle;
+                    CycadDOM.Geometry2D.Rectangle2D visibleArea = page.PageView.ViewRectangle;
                     paddedArea = zoomLevel.OriginalToZoomed(paddedArea);
                     visibleArea = zoomLevel.OriginalToZoomed(visibleArea);
                     //
@@ -4407,7 +4404,7 @@ namespace IxdaLio.DesktopHost
                         // SmallChange is a tenth of a page, rounded up so that it is never 0 for a
                         // non-empty client. For example, a 455-pixel page gives 46.
                         vertScrollBar.SmallChange = (int)Math.Ceiling(vertScrollBar.LargeChange / 10d);
-                        DrariRix.Measurement.MeasurementUnit topOffset = visibleArea.Top - paddedArea.Top;
+                        CycadDOM.Measurement.MeasurementUnit topOffset = visibleArea.Top - paddedArea.Top;
                         int heightOffset = (int)topOffset.GetPixel(DpiY);
                         // The offset is clamped into the scroll bar range because a ScrollBar
                         // throws when Value falls outside Minimum to Maximum. This happens when
@@ -4436,7 +4433,7 @@ namespace IxdaLio.DesktopHost
                         horzScrollBar.Enabled = true;
                         horzScrollBar.LargeChange = client.Width;
                         horzScrollBar.SmallChange = (int)Math.Ceiling(horzScrollBar.LargeChange / 10d);
-                        DrariRix.Measurement.MeasurementUnit leftOffset = visibleArea.Left - paddedArea.Left;
+                        CycadDOM.Measurement.MeasurementUnit leftOffset = visibleArea.Left - paddedArea.Left;
                         int widthOffset = (int)leftOffset.GetPixel(DpiX);
                         if (widthOffset < horzScrollBar.Minimum)
                         {
@@ -4483,7 +4480,7 @@ namespace IxdaLio.DesktopHost
             zoomTracker.SelectedIndexChanged -= new System.EventHandler(this.OnZoomTrackerSelectedIndexChanged);
             zoomTracker.LostFocus -= new System.EventHandler(this.OnZoomTrackerLostFocus);
             zoomTracker.KeyDown -= new KeyEventHandler(this.OnZoomTrackerKeyDown);
-            DrariRix.Page page = this.ActivePage;
+            CycadDOM.Page page = this.ActivePage;
             if (page == null)
             {
                 zoomTracker.Enabled = false;
@@ -4491,10 +4488,10 @@ namespace IxdaLio.DesktopHost
             else
             {
                 zoomTracker.Enabled = true;
-                DrariRix.PageZoomOption zoomOption = page.PageView.ZoomOption;
+                CycadDOM.PageZoomOption zoomOption = page.PageView.ZoomOption;
                 switch (zoomOption)
                 {
-                    case DrariRix.PageZoomOption.FixedLevel:
+                    case CycadDOM.PageZoomOption.FixedLevel:
                         if (page.PageView.ZoomLevel.PredefinedZoomValue == PredefinedZoomValue.None)
                         {
                             // A non-predefined fixed zoom has no list entry, so nothing is
@@ -4511,12 +4508,12 @@ namespace IxdaLio.DesktopHost
                         }
                         break;
 
-                    case DrariRix.PageZoomOption.PageWidth:
+                    case CycadDOM.PageZoomOption.PageWidth:
                         zoomTracker.SelectedIndex = zoomTracker.Items.Count - 1;
                         zoomTracker.Text = this.zoomTracker.GetItemText(zoomTracker.Items[zoomTracker.SelectedIndex]);
                         break;
 
-                    case DrariRix.PageZoomOption.WholePage:
+                    case CycadDOM.PageZoomOption.WholePage:
                         zoomTracker.SelectedIndex = zoomTracker.Items.Count - 2;
                         zoomTracker.Text = this.zoomTracker.GetItemText(zoomTracker.Items[zoomTracker.SelectedIndex]);
                         break;

@@ -17,6 +17,7 @@ namespace IxdaLio.DesktopHost
         public ExportJpegFileOptions( int width, int height, float dpiX, float dpiY, long compression ) : base( ExportFileType.Jpeg, width, height, dpiX, dpiY )
             {
             m_compression = compression;
+            MimeType = "image/jpeg";
             }
 
         /// <summary>

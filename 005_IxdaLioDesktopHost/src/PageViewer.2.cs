@@ -12,7 +12,6 @@ using Windows.UI.Xaml.Input;
 #endif
 using System.Linq;
 using IxdaLio.CycadDOM;
-using IxdaLio.CycadDOM.DynamicProperties;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using System.Windows.Forms;

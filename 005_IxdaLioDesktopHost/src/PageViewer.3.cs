@@ -83,7 +83,7 @@ namespace IxdaLio.DesktopHost {
 				if(Page == null) {
 					adjustedZoomLevel = new ZoomLevel(PredefinedZoomValue.ZoomX100);
 				} else {
-					ZoomOption zOption = Page.PageView.ZoomOption;
+					PageZoomOption zOption = Page.PageView.ZoomOption;
 					ZoomLevel oldZoomLevel = AdjustedZoomLevel;
 					// On the first pass there is no adjusted zoom yet, so the page zoom stands in
 					// as the "old" value for the change test below.

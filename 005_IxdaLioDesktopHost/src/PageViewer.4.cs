@@ -364,7 +364,7 @@ namespace IxdaLio.DesktopHost
 				Element closestElement = GetClosestElement(point2D, minDistance, elementsToExclude);
 				if (elementPoint is ConnectionPoint)
 				{
-					ElementPoint closestElementPoint = GetClosestElementPoint(typeof(PlugPoint), point2D, minDistance, visibleOnly: false, activeOnly: false, elementsToExclude);
+					ElementPoint closestElementPoint = GetClosestElementPoint(typeof(PlugPoint), point2D, minDistance, false, false, elementsToExclude);
 					// A plug counts only when it is unconnected and its owner shows glue either in
 					// the normal state while unselected, or in the selected state.
 					if (closestElementPoint != null && ((!closestElementPoint.Owner.Selected && (closestElementPoint.Owner.Behavior.ShowInNormalState & ElementBehavior.Glue) == ElementBehavior.Glue) || (closestElementPoint.Owner.Behavior.ShowInSelectedState & ElementBehavior.Glue) == ElementBehavior.Glue) && (closestElementPoint as PlugPoint).ConnectedTo == null)
@@ -374,7 +374,7 @@ namespace IxdaLio.DesktopHost
 				}
 				else if (elementPoint is PlugPoint)
 				{
-					ElementPoint closestElementPoint2 = GetClosestElementPoint(typeof(ConnectionPoint), point2D, minDistance, visibleOnly: false, activeOnly: false, elementsToExclude);
+					ElementPoint closestElementPoint2 = GetClosestElementPoint(typeof(ConnectionPoint), point2D, minDistance, false, false, elementsToExclude);
 					if (closestElementPoint2 != null)
 					{
 						AddSuspectGluePoint(elementPoint, closestElementPoint2, elementPoint.Owner, interactiveOffset);

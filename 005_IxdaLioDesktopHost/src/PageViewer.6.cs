@@ -7,12 +7,8 @@ using System.Windows.Forms;
 
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.Graph;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.Rendering.Winforms;
 using IxdaLio.ToolBox;
-using IxdaLio.ToolBox.CycadDOM;
-using IxdaLio.ToolboxCore.CycadDOM;
 
 using static System.Math;
 

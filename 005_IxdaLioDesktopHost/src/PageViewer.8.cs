@@ -12,8 +12,6 @@ using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.Rendering;
 using IxdaLio.DesktopHost.Tools;
 using IxdaLio.Utility;
-using IxdaLio.DesktopHost.Dialogs;
-using IxdaLio.DesktopHost.Resources;
 
 namespace IxdaLio.DesktopHost
 {

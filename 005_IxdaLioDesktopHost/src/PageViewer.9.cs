@@ -319,7 +319,7 @@ namespace IxdaLio.DesktopHost
    { 
     // With a zoom option, the pad is always normalized. Without one, it is normalized only when
     // the view is at least as wide or as tall as the elements' bounds.
-    bool mustNormalizePad = (Page.ZoomOption != ZoomOption.None);
+    bool mustNormalizePad = (Page.ZoomOption != PageZoomOption.None);
     if (!mustNormalizePad)
     {
      // Adjust the visible pad area to the zoom level.

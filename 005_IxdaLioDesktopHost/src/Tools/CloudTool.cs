@@ -81,8 +81,7 @@ namespace IxdaLio.DesktopHost.Tools
 				lines.Add(point);
 			}
 
-			// closeAsPolygon is passed in but has no effect on the element built here.
-			ElementClouds lineElement = new ElementClouds(lines);
+			Element lineElement = CreateElement(lines, closeAsPolygon);
 
 			// Begin the transaction
 			ActionUtility.RaiseStartAtomicActionEvent(Owner.InstanceId,
@@ -101,6 +100,15 @@ namespace IxdaLio.DesktopHost.Tools
 
 			// End the transaction
 			ActionUtility.RaiseEndAtomicActionEvent(Owner.InstanceId, false);
+		}
+
+		/// <summary>
+		/// Creates the element through the points; closeAsPolygon has no effect on clouds.
+		/// </summary>
+        [Description("Creates the element through the points.")]
+        protected virtual Element CreateElement(Lines lines, bool closeAsPolygon)
+		{
+			return new ElementClouds(lines);
 		}
 
 		/// <summary>

@@ -34,7 +34,7 @@ namespace IxdaLio.DesktopHost.Tools
 			compoundOffset        = Size2D.Empty;
 			horzRulerHint         = new RulerHint( MeasurementUnit.Empty );
 			vertRulerHint         = new RulerHint( MeasurementUnit.Empty );
-			currentCursor         = Cursors.Arrow; 
+			currentCursor         = System.Windows.Forms.Cursors.Arrow; 
 			lastSnappedLocation   = Point2D.Empty;
 		}
 
@@ -50,7 +50,7 @@ namespace IxdaLio.DesktopHost.Tools
 			compoundOffset        = Size2D.Empty;
 			horzRulerHint         = new RulerHint( MeasurementUnit.Empty );
 			vertRulerHint         = new RulerHint( MeasurementUnit.Empty );
-			currentCursor         = Cursors.Arrow; 
+			currentCursor         = System.Windows.Forms.Cursors.Arrow; 
 			lastSnappedLocation   = Point2D.Empty;
             
 			if( elementPoint == null )
@@ -399,7 +399,7 @@ namespace IxdaLio.DesktopHost.Tools
 
 			// While the move is refused the "no" cursor is kept, so a Control key change does not
 			// hide it.
-			if( CurrentCursor != Cursors.No )
+			if( CurrentCursor != System.Windows.Forms.Cursors.No )
 			{
 				if ( ( ( Control.ModifierKeys & Keys.Control ) == Keys.Control ) && ( elementPoint.CanCopyDuringDrag ) && ( Owner.FeatureEnabled( "Diagram", "Element", "Copy" ) ) ) 
 					SetCurrentCursor( elementPoint.DraggedCopyCursor );
@@ -433,7 +433,7 @@ namespace IxdaLio.DesktopHost.Tools
 		]
 		public override IDesktopTool OnKeyUp( KeyEventArgs keys )
 		{
-			if( ( Control.MouseButtons != MouseButtons.None ) && ( CurrentCursor != Cursors.No ) )
+			if( ( Control.MouseButtons != MouseButtons.None ) && ( CurrentCursor != System.Windows.Forms.Cursors.No ) )
 			{
 				if ( ( ( Control.ModifierKeys & Keys.Control ) == Keys.Control ) && ( elementPoint.CanCopyDuringDrag ) && ( Owner.FeatureEnabled( "Diagram", "Element", "Copy" ) ) ) 
 					SetCurrentCursor( elementPoint.DraggedCopyCursor );
@@ -696,7 +696,7 @@ namespace IxdaLio.DesktopHost.Tools
 					}
 					else
 					{
-						SetCurrentCursor( Cursors.No );
+						SetCurrentCursor( System.Windows.Forms.Cursors.No );
 					}
 				}
 				else
@@ -754,7 +754,7 @@ namespace IxdaLio.DesktopHost.Tools
 		/// </summary>
 		protected virtual void ResetCurrentCursor( )
 		{
-			SetCurrentCursor( Cursors.Arrow );
+			SetCurrentCursor( System.Windows.Forms.Cursors.Arrow );
 		}
 
 		/// <summary>

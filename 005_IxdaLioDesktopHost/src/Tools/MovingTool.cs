@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Actions;
-using IxdaLio.CycadDOM.Clipboard;
 using IxdaLio.CycadDOM.Geometry2D;
-using ImageProvider;
 using IxdaLio.Rendering.GdiPlus;
 using IxdaLio.CycadDOM.Measurement;
 using DesktopHost = IxdaLio.DesktopHost.DesktopHost;
@@ -1180,7 +1178,7 @@ namespace IxdaLio.DesktopHost.Tools
             }
             else
             {
-                if (CurrentCursor != Cursors.No)
+                if (CurrentCursor != System.Windows.Forms.Cursors.No)
                 {
                     if ((Control.ModifierKeys & Keys.Control) == Keys.Control && Owner.FeatureEnabled("Diagram", "Element", "Copy"))
                         SetCurrentCursor(ElementPointCursorHelper.MoveCopy);
@@ -1220,7 +1218,7 @@ namespace IxdaLio.DesktopHost.Tools
                 return null;
             }
 
-            if (CurrentCursor != Cursors.No)
+            if (CurrentCursor != System.Windows.Forms.Cursors.No)
             {
                 if ((Control.ModifierKeys & Keys.Control) == Keys.Control && Owner.FeatureEnabled("Diagram", "Element", "Copy"))
                     SetCurrentCursor(ElementPointCursorHelper.MoveCopy);
@@ -1266,7 +1264,7 @@ namespace IxdaLio.DesktopHost.Tools
                         SetCurrentCursor(ElementPointCursorHelper.Move);
                 }
                 else
-                    SetCurrentCursor(Cursors.No);
+                    SetCurrentCursor(System.Windows.Forms.Cursors.No);
             }
 
             return this;
