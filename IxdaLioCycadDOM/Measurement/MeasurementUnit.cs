@@ -620,7 +620,7 @@ namespace IxdaLio.CycadDOM.Measurement
 
 		public override int GetHashCode()
 		{
-			return Math.Round(ConvertValue(this.value, this.unitType, MeasurementUnitType.Inch, 96.0), 9).GetHashCode();
+			return Math.Round(ConvertValue(this.value, this.unitType, MeasurementUnitType.Inch), 9).GetHashCode();
 		}
 
 		public object Clone()
