@@ -468,9 +468,17 @@ namespace IxdaLio.CycadDOM
 			}
 			finally
 			{
+				this.deserializing = false;
+			}
+			// The object is whole now: what OnDeserialized changes is a normal change.
+			try
+			{
+				this.OnDeserialized();
+			}
+			finally
+			{
 				this.deserializing = wasDeserializing;
 			}
-			this.OnDeserialized();
 		}
 
 		/// <summary>

@@ -602,7 +602,9 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
-			if (!this.updatingBounds && this.routingPoints != null)
+			// Only a rectangle set from outside (a move, a resize) moves the points; after the
+			// points themselves changed, the rectangle already fits them.
+			if (!this.updatingBounds && this.routingPoints != null && BoundsOf(this.GetAllPoints()) != this.BoundingRectangle)
 			{
 				Rectangle2D before = this.rectangleBeforeChange;
 				Rectangle2D after = this.BoundingRectangle;

@@ -1,0 +1,247 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using IxdaLio;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Actions;
+using IxdaLio.CycadDOM.Geometry2D;
+using IxdaLio.CycadDOM.Measurement;
+using IxdaLio.Serialization;
+using IxdaLio.Utility;
+using Xunit;
+
+namespace CycadProcess.Tests.CycadDOM.Elements
+{
+	using Document = IxdaLio.CycadDOM.Document;
+
+	public class ElementTests
+	{
+		/// <summary>
+		/// A unit as the process libraries write them: its points are added when it joins a
+		/// document, an inlet on the left and an outlet on the right.
+		/// </summary>
+		private class Unit : Custom2DElement
+		{
+			public ConnectionPoint Inlet = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.Left, "Inlet");
+			public ConnectionPoint Outlet = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.Right, "Outlet");
+			public string Tag = "T-1";
+
+			public Unit() { }
+
+			protected Unit(StructuredDeserializationArchive archive) : base(archive) { }
+
+			protected override void OnAddToDiagram(Document document)
+			{
+				base.OnAddToDiagram(document);
+				if (this.ConnectionPoints.Count == 0)
+				{
+					this.ConnectionPoints.Add(this.Inlet);
+					this.ConnectionPoints.Add(this.Outlet);
+				}
+			}
+
+			protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
+			{
+				base.CloneInternals(shallowCopy, resetNontransferableData);
+				(shallowCopy as Unit).Tag = this.Tag;
+			}
+		}
+
+		private static Rectangle2D Mm(double x, double y, double w, double h)
+		{
+			return new Rectangle2D(x, y, w, h, MeasurementUnitType.Millimeter);
+		}
+
+		private static Unit AddUnit(Page page, Rectangle2D bounds)
+		{
+			Unit unit = new Unit();
+			unit.BoundingRectangle = bounds;
+			PageFunctionality.AddElementToPage(page, unit);
+			return unit;
+		}
+
+		private static double Mm(MeasurementUnit value)
+		{
+			return Math.Round(value.Millimeter, 6);
+		}
+
+		[Fact]
+		public void ClonedElementIsIndependentOfItsOriginal()
+		{
+			Unit original = new Unit();
+			original.BoundingRectangle = Mm(10, 10, 40, 20);
+			original.Style.FillProperties.Color = Color.Red;
+			original.Tag = "T-7";
+
+			Unit copy = (Unit)original.Clone();
+			copy.Move(new MeasurementUnit(5, MeasurementUnitType.Millimeter), new MeasurementUnit(0, MeasurementUnitType.Millimeter));
+			copy.Style.FillProperties.Color = Color.Blue;
+			copy.PinPoint.PositionType = ElementPointPositionType.TopLeft;
+
+			Assert.Equal("T-7", copy.Tag);
+			Assert.NotEqual(original.ObjectId, copy.ObjectId);
+			Assert.Equal(10, Mm(original.BoundingRectangle.Left));
+			Assert.Equal(15, Mm(copy.BoundingRectangle.Left));
+			Assert.Equal(Color.Red.ToArgb(), original.Style.FillProperties.Color.ToArgb());
+			Assert.Equal(ElementPointPositionType.Center, original.PinPoint.PositionType);
+			Assert.Same(original, original.PinPoint.Owner);
+			Assert.Same(copy, copy.PinPoint.Owner);
+		}
+
+		[Fact]
+		public void ConnectorGluedToTwoUnitsFollowsWhenAUnitMoves()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			Unit feed = AddUnit(page, Mm(10, 10, 20, 20));
+			Unit pump = AddUnit(page, Mm(100, 10, 20, 20));
+			RoutingConnector stream = new RoutingConnector(feed.Outlet.Location, pump.Inlet.Location);
+			PageFunctionality.AddElementToPage(page, stream);
+			Assert.True(feed.Glue(stream.PlugPoints[0], feed.Outlet));
+			Assert.True(pump.Glue(stream.PlugPoints[1], pump.Inlet));
+
+			pump.Move(new MeasurementUnit(10, MeasurementUnitType.Millimeter), new MeasurementUnit(40, MeasurementUnitType.Millimeter));
+
+			Assert.Equal(110, Mm(stream.EndPoint.X));
+			Assert.Equal(60, Mm(stream.EndPoint.Y));
+			Assert.Equal(30, Mm(stream.StartPoint.X));
+			// Both points lie on sides, so two bends halfway make right angles.
+			Point2D[] bends = stream.GetRoutingPoints();
+			Assert.Equal(2, bends.Length);
+			Assert.Equal(70, Mm(bends[0].X));
+			Assert.Equal(20, Mm(bends[0].Y));
+			Assert.Equal(70, Mm(bends[1].X));
+			Assert.Equal(60, Mm(bends[1].Y));
+			Assert.Same(stream, pump.GetConnectedElements(ConnectionFlow.Input, true)[0]);
+			Assert.Same(feed, pump.GetConnectedElements(ConnectionFlow.Input)[0]);
+			Assert.Equal(0, pump.GetConnectedElements(ConnectionFlow.Output).Count);
+		}
+
+		[Fact]
+		public void RotatedUnitPlacesItsPointsAndInvertsThem()
+		{
+			Unit unit = new Unit();
+			unit.BoundingRectangle = Mm(0, 0, 40, 20);
+			unit.ConnectionPoints.Add(unit.Outlet);
+			unit.Angle = new Angle(90, AngleUnitType.Degree);
+
+			// The right middle (40, 10) turns a quarter clockwise about the centre (20, 10).
+			Point2D outlet = unit.Outlet.Location;
+			Assert.Equal(20, Mm(outlet.X));
+			Assert.Equal(30, Mm(outlet.Y));
+			Point2D back = unit.GetInvertedPoint(outlet);
+			Assert.Equal(40, Mm(back.X));
+			Assert.Equal(10, Mm(back.Y));
+			Assert.Equal(10, Mm(unit.Bounds.Left));
+			Assert.Equal(-10, Mm(unit.Bounds.Top));
+		}
+
+		[Fact]
+		public void ConnectionPointTakesNoMorePlugsThanItsLimit()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			Unit unit = AddUnit(page, Mm(10, 10, 20, 20));
+			unit.Inlet.ConnectionsLimit = MaxLimit.One;
+			RoutingConnector first = new RoutingConnector(Point2D.Empty, unit.Inlet.Location);
+			RoutingConnector second = new RoutingConnector(Point2D.Empty, unit.Inlet.Location);
+			PageFunctionality.AddElementToPage(page, first);
+			PageFunctionality.AddElementToPage(page, second);
+
+			Assert.True(unit.Glue(first.PlugPoints[1], unit.Inlet));
+			Assert.False(unit.Glue(second.PlugPoints[1], unit.Inlet));
+			Assert.False(unit.Glue(first.PlugPoints[0], first.PlugPoints[1]));
+			first.PlugPoints[1].ConnectedTo = null;
+			Assert.Equal(0, unit.Inlet.ConnectionsCount);
+			Assert.True(unit.Glue(second.PlugPoints[1], unit.Inlet));
+		}
+
+		[Fact]
+		public void PropertyChangeReachesTheDocumentWithOldAndNewValue()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			Unit unit = AddUnit(page, Mm(10, 10, 20, 20));
+			PropertyChangeEventArgs seen = null;
+			document.PropertyChanged += (sender, e) => { if (e.PropertyName == "BoundingRectangle") seen = e as PropertyChangeEventArgs; };
+
+			unit.Move(new MeasurementUnit(5, MeasurementUnitType.Millimeter), new MeasurementUnit(0, MeasurementUnitType.Millimeter));
+
+			Assert.NotNull(seen);
+			Assert.Same(unit, seen.Source);
+			Assert.True(seen.Recordable);
+			Assert.Equal(10, Mm(((Rectangle2D)seen.OldValue).Left));
+			Assert.Equal(15, Mm(((Rectangle2D)seen.NewValue).Left));
+		}
+
+		[Fact]
+		public void StyleChangeRaisesItsEventAndSurvivesSaveAndReopen()
+		{
+			Style style = new Style();
+			object source = null;
+			style.ValueChanged += (sender, e) => source = e.Source;
+			style.OutlineProperties.Color = Color.Green;
+			Assert.Same(style.OutlineProperties, source);
+
+			style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Millimeter));
+			style.OutlineProperties.EndCap = LineCap.ArrowFilled;
+			style.FillProperties.Type = FillType.Hatched;
+			style.FillProperties.HatchType = HatchType.Vertical;
+			style.TextProperties.Font = new Font(FontFamily.GenericSansSerif, 12f, FontStyle.Bold);
+			style.TextProperties.VerticalAlignment = VerticalAlignment.Bottom;
+
+			Style loaded = (Style)SaveAndReopen(style);
+
+			Assert.True(loaded.CompareValue(style));
+			Assert.Equal(0.5, loaded.OutlineProperties.Weight.Weight.Millimeter, 6);
+			Assert.Equal(LineCapStyle.ArrowFilled, loaded.OutlineProperties.EndCap.Style);
+			Assert.Equal(HatchStyle(loaded), System.Drawing.Drawing2D.HatchStyle.Vertical);
+			Assert.Equal(FontStyle.Bold, loaded.TextProperties.Font.Style);
+			Assert.False(loaded.FillProperties.IsLocal("Color"));
+		}
+
+		private static System.Drawing.Drawing2D.HatchStyle HatchStyle(Style style)
+		{
+			return style.FillProperties.HatchType;
+		}
+
+		[Fact]
+		public void StyleFollowsItsSourceUntilSetLocally()
+		{
+			Style source = new Style();
+			Style style = new Style();
+			style.SetExternalSource(source, false);
+			int changes = 0;
+			style.ValueChanged += (sender, e) => changes++;
+
+			source.FillProperties.Color = Color.Yellow;
+			Assert.Equal(Color.Yellow, style.FillProperties.Color);
+			Assert.Equal(1, changes);
+
+			style.FillProperties.Color = Color.Navy;
+			source.FillProperties.Color = Color.Orange;
+			Assert.Equal(Color.Navy, style.FillProperties.Color);
+			style.ClearLocalValue();
+			Assert.Equal(Color.Orange, style.FillProperties.Color);
+		}
+
+		private static object SaveAndReopen(object saved)
+		{
+			XmlDocumentHeader header = new XmlDocumentHeader { FileType = "Flowsheet", DataSchema = DocumentDataSchema.BlockAllocation, SchemaVersion = DottedVersion.BuildVersion(1, 0, 0, 0) };
+			MemoryStream stream = new MemoryStream();
+			DocumentStorage storage = new DocumentStorage(stream, header, true);
+			SerializationStorage writer = new SerializationStorage(storage);
+			DocumentFile file = writer.RootFolder.CreateFile("Document");
+			writer.SaveObject(file.Stream, saved);
+			file.Close();
+			storage.Flush();
+
+			SerializationStorage reader = new SerializationStorage(new DocumentStorage(stream, new XmlDocumentHeader(), false));
+			file = reader.RootFolder.OpenFile("Document");
+			object loaded = reader.LoadObject(file.Stream);
+			file.Close();
+			return loaded;
+		}
+	}
+}
