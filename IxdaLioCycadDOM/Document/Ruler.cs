@@ -226,6 +226,8 @@ namespace IxdaLio.CycadDOM
 				Font baseFont = this.textProperties.Font ?? TextProperties.DefaultFont;
 				TextProperties labels = new TextProperties();
 				labels.Color = this.textProperties.Color;
+				labels.HorizontalAlignment = StringAlignment.Near;
+				labels.VerticalAlignment = VerticalAlignment.Top;
 				labelFont = new Font(baseFont.FontFamily, (float)(baseFont.SizeInPoints * 100d / zoom), baseFont.Style, GraphicsUnit.Point);
 				labels.Font = labelFont;
 				graphics.TextProperties = labels;
@@ -264,7 +266,7 @@ namespace IxdaLio.CycadDOM
 						string text = Math.Round(worldValue, 6).ToString(CultureInfo.CurrentCulture);
 						Rectangle2D textRect = horizontal
 							? new Rectangle2D(new MeasurementUnit(position + thicknessValue * 0.1d, this.unitType), rect.Top, new MeasurementUnit(majorValue * 0.9d, this.unitType), new MeasurementUnit(thicknessValue * 0.5d, this.unitType))
-							: new Rectangle2D(rect.Left, new MeasurementUnit(position + thicknessValue * 0.1d, this.unitType), new MeasurementUnit(thicknessValue * 0.5d, this.unitType), new MeasurementUnit(majorValue * 0.9d, this.unitType));
+							: new Rectangle2D(rect.Left, new MeasurementUnit(position + thicknessValue * 0.1d, this.unitType), new MeasurementUnit(thicknessValue, this.unitType), new MeasurementUnit(majorValue * 0.9d, this.unitType));
 						engine.DrawString(text, textRect);
 					}
 				}
