@@ -299,9 +299,10 @@ namespace IxdaLio.Rendering.GdiPlus
                     rect.Inflate( 1, 1 );
 
                     // Any previous clip on the Graphics, including one set by the caller, is
-                    // discarded before the new area is applied.
-                    graphics.ResetClip();
-                    graphics.IntersectClip( rect );
+                    // replaced by the new area. (ResetClip followed by IntersectClip does the same
+                    // in GDI+, but libgdiplus then loses the transform from the clip as soon as the
+                    // transform is set again.)
+                    graphics.SetClip( rect );
 
                     this.RaisePropertyChangedEvent( "RenderArea" );
                 }
@@ -1500,14 +1501,29 @@ namespace IxdaLio.Rendering.GdiPlus
             SizeF pixels = this.PixelsPerGraphicsUnit();
             GraphicsState state = graphics.Save();
 
-            using ( Matrix matrix = new Matrix() ) {
-                matrix.Scale( 1 / pixels.Width, 1 / pixels.Height );
+            using ( Matrix matrix = new Matrix() )
+            using ( System.Drawing.Region clip = graphics.Clip ) {
+                bool clipped = !clip.IsInfinite( graphics );
                 using ( Matrix current = graphics.Transform ) {
+                    matrix.Scale( 1 / pixels.Width, 1 / pixels.Height );
                     matrix.Multiply( current, MatrixOrder.Append );
+                    matrix.Scale( pixels.Width / graphics.PageScale, pixels.Height / graphics.PageScale, MatrixOrder.Append );
+                    // The clip is carried over into the new coordinates: to device pixels, then
+                    // back through the new transform.
+                    if ( clipped ) {
+                        current.Scale( pixels.Width / graphics.PageScale, pixels.Height / graphics.PageScale, MatrixOrder.Append );
+                        clip.Transform( current );
+                    }
                 }
-                matrix.Scale( pixels.Width / graphics.PageScale, pixels.Height / graphics.PageScale, MatrixOrder.Append );
                 graphics.PageUnit = GraphicsUnit.Pixel;
                 graphics.Transform = matrix;
+                if ( clipped ) {
+                    using ( Matrix inverse = matrix.Clone() ) {
+                        inverse.Invert();
+                        clip.Transform( inverse );
+                    }
+                    graphics.SetClip( clip, CombineMode.Replace );
+                }
             }
 
             layoutRect = new RectangleF( layoutRect.X * pixels.Width, layoutRect.Y * pixels.Height, layoutRect.Width * pixels.Width, layoutRect.Height * pixels.Height );
