@@ -323,8 +323,18 @@ namespace IxdaLio.CycadDOM
 				object newValue = ReadProperty(FindProperty(this.GetType(), propertyName));
 				e.NewValue = e.SavesState ? CopyValue(newValue) : newValue;
 			}
+			if (InvalidateOnChangedAttribute.IsSet(this.GetType(), propertyName))
+				this.OnChangeNeedsRedraw();
 
 			this.OnPropertyChanged(this, e);
+		}
+
+		/// <summary>
+		/// Called after a change of a property marked InvalidateOnChanged(true): the object is to
+		/// be drawn again.
+		/// </summary>
+		protected virtual void OnChangeNeedsRedraw()
+		{
 		}
 
 		/// <summary>

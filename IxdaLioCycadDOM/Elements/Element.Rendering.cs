@@ -24,6 +24,15 @@ namespace IxdaLio.CycadDOM
 		#region Visibility
 
 		/// <summary>
+		/// Gets whether the element raises its change events now (not while it is loaded or its
+		/// events are held back).
+		/// </summary>
+		protected bool CanRaiseEvents()
+		{
+			return !this.EventsSuspended;
+		}
+
+		/// <summary>
 		/// Gets whether the element is shown on the named device (screen, printer, image...).
 		/// </summary>
 		public virtual bool IsVisible(string deviceName)

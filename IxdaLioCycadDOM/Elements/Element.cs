@@ -787,6 +787,14 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Draws the element again after a change of a property marked InvalidateOnChanged(true).
+		/// </summary>
+		protected override void OnChangeNeedsRedraw()
+		{
+			this.Invalidate();
+		}
+
+		/// <summary>
 		/// Holds back invalidation (for several changes at once).
 		/// </summary>
 		protected void SuspendInvalidate()

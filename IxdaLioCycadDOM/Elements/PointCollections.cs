@@ -300,16 +300,22 @@ namespace IxdaLio.CycadDOM
 	/// The plug points (connector ends) of an element.
 	/// </summary>
 	[Serializable]
-	public class PlugPointCollection : CollectionBase
+	public class PlugPointCollection : ElementPointCollection
 	{
-		private Element owner;
-
 		/// <summary>
 		/// Creates an empty list of plug points of the element.
 		/// </summary>
 		public PlugPointCollection(Element owner)
+			: base(owner)
 		{
-			this.owner = owner;
+		}
+
+		/// <summary>
+		/// Gets the point at the index.
+		/// </summary>
+		public new PlugPoint this[int index]
+		{
+			get { return (PlugPoint)this.List[index]; }
 		}
 
 		/// <summary>
@@ -322,60 +328,16 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Gets the point at the index.
-		/// </summary>
-		public PlugPoint this[int index]
-		{
-			get { return (PlugPoint)this.List[index]; }
-		}
-
-		/// <summary>
-		/// Adds a point and makes the owner its owner.
-		/// </summary>
-		public void Add(PlugPoint point)
-		{
-			if (point == null)
-				throw new ArgumentNullException("point");
-			this.List.Add(point);
-		}
-
-		/// <summary>
-		/// Gets whether the list holds the point.
-		/// </summary>
-		public bool Contains(PlugPoint point)
-		{
-			return this.List.Contains(point);
-		}
-
-		/// <summary>
-		/// Gets the index of the point, or -1.
-		/// </summary>
-		public int IndexOf(PlugPoint point)
-		{
-			return this.List.IndexOf(point);
-		}
-
-		/// <summary>
 		/// Gets the first point of the given end, or null.
 		/// </summary>
 		public PlugPoint Find(PlugPointType type)
 		{
-			foreach (PlugPoint point in this.List)
+			foreach (PlugPoint point in this.InnerList)
 			{
 				if (point.Type == type)
 					return point;
 			}
 			return null;
-		}
-
-		/// <summary>
-		/// Makes the owner the owner of an added point.
-		/// </summary>
-		protected override void OnInsertComplete(int index, object value)
-		{
-			base.OnInsertComplete(index, value);
-			if (this.owner != null)
-				((PlugPoint)value).Owner = this.owner;
 		}
 
 		/// <summary>
