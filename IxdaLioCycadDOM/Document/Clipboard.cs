@@ -16,13 +16,9 @@ namespace IxdaLio.CycadDOM
 	/// </summary>
 	public enum ClipboardOperation
 	{
-		/// <summary>Copy the selection.</summary>
-		Copy,
-		/// <summary>Cut the selection.</summary>
-		Cut,
-		/// <summary>Delete the selection.</summary>
+		/// <summary>Delete the page.</summary>
 		Delete,
-		/// <summary>Paste the clipboard.</summary>
+		/// <summary>Paste the clipboard onto the page.</summary>
 		Paste
 	}
 
@@ -80,49 +76,43 @@ namespace IxdaLio.CycadDOM
 		#region Operations
 
 		/// <summary>
-		/// Runs a clipboard operation on the selection of the page.
+		/// Runs a page operation: Delete takes the page out of its document as one undoable
+		/// step; Paste puts the clipboard elements on top of the page. When the operation
+		/// fails, the caller ends the atomic action it started (with cancel).
 		/// </summary>
 		public static void Execute(Control owner, Page page, ClipboardOperation operation)
 		{
 			if (page == null)
 				throw new ArgumentNullException("page");
-			Point2D location = Point2D.Empty;
-			bool hasLocation = false;
-			Execute(owner, page, location, hasLocation, operation);
+			if (operation == ClipboardOperation.Paste)
+			{
+				Paste(page, Point2D.Empty, false);
+				return;
+			}
+			Document document = page.Document;
+			if (document == null)
+				return;
+			Guid instanceId = document.DiagramHostInstanceId;
+			ActionUtility.RaiseStartAtomicActionEvent(instanceId, "Delete Page", "Delete the page " + page.Name);
+			document.Pages.Remove(page);
+			ActionUtility.RaiseEndAtomicActionEvent(instanceId, false);
 		}
 
 		/// <summary>
-		/// Runs a clipboard operation on the selection of the page; a paste puts the elements
-		/// with their top left corner at the page location.
+		/// Runs a page operation at a world location of the page: Paste puts the clipboard
+		/// elements there (their top left corner); Delete takes the page out of its document.
 		/// </summary>
 		public static void Execute(Control owner, Page page, Point2D location, ClipboardOperation operation)
 		{
-			Execute(owner, page, location, true, operation);
-		}
-
-		private static void Execute(Control owner, Page page, Point2D location, bool hasLocation, ClipboardOperation operation)
-		{
 			if (page == null)
 				throw new ArgumentNullException("page");
-			SimpleElementCollection selection = (SimpleElementCollection)page.SelectedElements.Clone();
-			switch (operation)
-			{
-				case ClipboardOperation.Copy:
-					PageFunctionality.CopyElements(selection);
-					break;
-				case ClipboardOperation.Cut:
-					PageFunctionality.CutElements(selection);
-					break;
-				case ClipboardOperation.Delete:
-					PageFunctionality.DeleteElements(selection);
-					break;
-				case ClipboardOperation.Paste:
-					Paste(page, location, hasLocation);
-					break;
-			}
+			if (operation == ClipboardOperation.Paste)
+				Paste(page, location, true);
+			else
+				Execute(owner, page, operation);
 		}
 
-		private static void Paste(Page page, Point2D location, bool hasLocation)
+		private static void Paste(Page page, Point2D worldLocation, bool hasLocation)
 		{
 			if (clipping == null)
 				return;
@@ -142,23 +132,16 @@ namespace IxdaLio.CycadDOM
 						bounds = first ? element.Bounds : Rectangle2D.Union(bounds, element.Bounds);
 						first = false;
 					}
-					Point2D target = page.PageToWorld(location);
-					MeasurementOffset(pasted, target.X - bounds.Left, target.Y - bounds.Top);
+					foreach (Element element in pasted)
+						element.Move(worldLocation.X - bounds.Left, worldLocation.Y - bounds.Top);
 				}
-				SimpleElementCollection selection = new SimpleElementCollection(pasted);
-				PageFunctionality.SelectElements(selection);
+				PageFunctionality.SelectElements(new SimpleElementCollection(pasted));
 				success = true;
 			}
 			finally
 			{
 				ActionUtility.RaiseEndAtomicActionEvent(instanceId, !success);
 			}
-		}
-
-		private static void MeasurementOffset(ArrayList elements, IxdaLio.CycadDOM.Measurement.MeasurementUnit dx, IxdaLio.CycadDOM.Measurement.MeasurementUnit dy)
-		{
-			foreach (Element element in elements)
-				element.Move(dx, dy);
 		}
 
 		#endregion

@@ -95,9 +95,10 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Gets or sets the page shown and edited (null for none).
+		/// Gets or sets the page shown and edited (null for none). Switching pages is no undo step.
 		/// </summary>
 		[Browsable(false)]
+		[Recordable(false)]
 		public Page ActivePage
 		{
 			get { return this.activePage; }

@@ -62,9 +62,7 @@ namespace IxdaLio.CycadDOM
 		public Page(Size2D displaySize)
 		{
 			this.pageUnitType = displaySize.Width.UnitType;
-			this.UnhookPageSize();
 			this.pageSize = new PageSize(displaySize, new Scale(1f, 1f));
-			this.HookPageSize();
 			this.InitializeRulersAndGuides();
 			this.InitializeView();
 		}
@@ -89,7 +87,6 @@ namespace IxdaLio.CycadDOM
 			this.selectedElements = new SimpleElementCollection();
 			this.pageUnitType = MeasurementUnitType.Millimeter;
 			this.pageSize = new PageSize(new Size2D(new MeasurementUnit(210d, MeasurementUnitType.Millimeter), new MeasurementUnit(297d, MeasurementUnitType.Millimeter)), new Scale(1f, 1f));
-			this.HookPageSize();
 			this.coordinateSystem = CoordinateSystem2D.TopRighten;
 			this.shadowOffset = new Size2D(new MeasurementUnit(1.5d, MeasurementUnitType.Millimeter), new MeasurementUnit(1.5d, MeasurementUnitType.Millimeter));
 			this.background = new Background(false);
@@ -182,9 +179,7 @@ namespace IxdaLio.CycadDOM
 				if (value == null)
 					throw new ArgumentNullException("value");
 				this.RaisePropertyChangingEvent("PageSize");
-				this.UnhookPageSize();
 				this.pageSize = value;
-				this.HookPageSize();
 				this.RaisePropertyChangedEvent("PageSize");
 			}
 		}
@@ -724,28 +719,6 @@ namespace IxdaLio.CycadDOM
 
 		#endregion
 
-		#region Page size events
-
-		private void HookPageSize()
-		{
-			if (this.pageSize != null)
-				this.pageSize.PropertyChanged += new PropertyChangedEventHandler(this.OnPageSizePropertyChanged);
-		}
-
-		private void UnhookPageSize()
-		{
-			if (this.pageSize != null)
-				this.pageSize.PropertyChanged -= new PropertyChangedEventHandler(this.OnPageSizePropertyChanged);
-		}
-
-		private void OnPageSizePropertyChanged(object sender, PropertyChangedEventArgs e)
-		{
-			this.RaisePropertyChangingEvent("PageSize", false);
-			this.RaisePropertyChangedEvent("PageSize", false);
-		}
-
-		#endregion
-
 		#region Cloning
 
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
@@ -753,9 +726,7 @@ namespace IxdaLio.CycadDOM
 			base.CloneInternals(shallowCopy, resetNontransferableData);
 			Page copy = (Page)shallowCopy;
 			copy.pageUnitType = this.pageUnitType;
-			copy.UnhookPageSize();
 			copy.pageSize = (PageSize)this.pageSize.Clone();
-			copy.HookPageSize();
 			copy.coordinateSystem = this.coordinateSystem;
 			copy.shadowOffset = this.shadowOffset;
 			copy.background.Fill.Color = this.background.Fill.Color;
@@ -815,9 +786,7 @@ namespace IxdaLio.CycadDOM
 			Size2D displaySize = DomSerializationHelper.ReadSize2D(archive);
 			string paperName = archive.ReadString();
 			double scale = archive.ReadDouble();
-			this.UnhookPageSize();
 			this.pageSize = new PageSize(new PageDisplaySize(paperName, displaySize), new Scale((float)scale, 1f));
-			this.HookPageSize();
 			this.coordinateSystem = (CoordinateSystem2D)archive.ReadObject();
 			this.shadowOffset = DomSerializationHelper.ReadSize2D(archive);
 			this.background.Fill.Color = archive.ReadColor();

@@ -11,18 +11,14 @@ namespace IxdaLio.CycadDOM
 
 	/// <summary>
 	/// The size of a page: the display (paper) size and the scale of world to page units.
-	/// The logical size is the display size in world units.
+	/// The logical size is the display size in world units. A page size does not change; a
+	/// page gets a new one.
 	/// </summary>
 	[Description("The size of a page.")]
-	public class PageSize : INotifyPropertyChanged, ICloneable
+	public class PageSize : ICloneable
 	{
 		private PageDisplaySize displaySize;
 		private Scale scale;
-
-		/// <summary>
-		/// Raised when the display size or the scale changed.
-		/// </summary>
-		public event PropertyChangedEventHandler PropertyChanged;
 
 		/// <summary>
 		/// Creates a page size of the given display size (named "Custom") and scale.
@@ -50,13 +46,6 @@ namespace IxdaLio.CycadDOM
 		public PageDisplaySize DisplaySize
 		{
 			get { return this.displaySize; }
-			set
-			{
-				if (value == null)
-					throw new ArgumentNullException("value");
-				this.displaySize = value;
-				this.OnPropertyChanged("DisplaySize");
-			}
 		}
 
 		/// <summary>
@@ -66,13 +55,6 @@ namespace IxdaLio.CycadDOM
 		public Scale Scale
 		{
 			get { return this.scale; }
-			set
-			{
-				if (value == null)
-					throw new ArgumentNullException("value");
-				this.scale = value;
-				this.OnPropertyChanged("Scale");
-			}
 		}
 
 		/// <summary>
@@ -95,12 +77,6 @@ namespace IxdaLio.CycadDOM
 		public object Clone()
 		{
 			return new PageSize(new PageDisplaySize(this.displaySize.Name, this.displaySize.Size), new Scale((float)this.scale.Value, 1f));
-		}
-
-		private void OnPropertyChanged(string propertyName)
-		{
-			if (this.PropertyChanged != null)
-				this.PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
 		}
 	}
 

@@ -154,6 +154,25 @@ namespace CycadProcess.Tests.CycadDOM.Document
 			Assert.Same(page, middle.Container);
 		}
 
+		[Fact]
+		public void DeletedPageComesBackAtItsPlaceOnUndo()
+		{
+			Document document = new Document();
+			Page first = document.AddPage();
+			Page second = document.AddPage();
+			Page third = document.AddPage();
+			document.ActivePage = second;
+
+			ClipboardPageFunctionality.Execute(null, second, ClipboardOperation.Delete);
+			Assert.Equal(2, document.PageCount);
+			Assert.Null(second.Document);
+			Assert.NotSame(second, document.ActivePage);
+
+			document.ActionJournal.Undo();
+			Assert.Same(second, document.Pages[1]);
+			Assert.Same(document, second.Document);
+		}
+
 		private class CellEdit : IInternalAction
 		{
 			public int Undone;
