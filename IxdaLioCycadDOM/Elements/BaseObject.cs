@@ -149,8 +149,9 @@ namespace IxdaLio.CycadDOM
 		#region Cloning
 
 		/// <summary>
-		/// Returns a copy of the object that is independent of it: a new object of the same type
-		/// with its defaults, into which <see cref="CloneInternals"/> copies the internals.
+		/// Returns a copy of the object that is independent of it: a new object of the same type,
+		/// made by its own constructor (so it has its defaults and its own parts), into which
+		/// <see cref="CloneInternals"/> copies the internals.
 		/// </summary>
 		public object Clone()
 		{
@@ -158,7 +159,6 @@ namespace IxdaLio.CycadDOM
 			copy.suppressEvents++;
 			try
 			{
-				copy.InitializeToDefaultValues();
 				this.CloneInternals(copy, true);
 			}
 			finally
@@ -184,8 +184,8 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Sets the fields of the object to their defaults. Called by the constructors and on a
-		/// new copy before <see cref="CloneInternals"/>.
+		/// Sets the fields of the object to their defaults. Called by the constructors, so a copy
+		/// made by <see cref="Clone"/> has them before <see cref="CloneInternals"/>.
 		/// </summary>
 		protected virtual void InitializeToDefaultValues()
 		{

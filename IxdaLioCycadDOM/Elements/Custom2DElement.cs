@@ -67,7 +67,7 @@ namespace IxdaLio.CycadDOM
 		#region Constructors
 
 		/// <summary>
-		/// Creates an element one inch square at the origin.
+		/// Creates an element of the default size at the origin.
 		/// </summary>
 		protected Custom2DElement()
 			: base()
@@ -83,12 +83,15 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Sets the default rectangle (one inch square at the origin), no rotation, no flips.
+		/// Sets the default rectangle, no rotation, no flips. The default size is 96 pixels square
+		/// (an inch on the screen); elements see by its pixel unit that they have not been given a
+		/// size yet and take their own in OnSizePositionChanged.
 		/// </summary>
 		protected override void InitializeToDefaultValues()
 		{
 			base.InitializeToDefaultValues();
-			this.boundingRectangle = new Rectangle2D(0.0, 0.0, 1.0, 1.0, MeasurementUnitType.Inch);
+			this.boundingRectangle = new Rectangle2D(new MeasurementUnit(0.0, MeasurementUnitType.Inch), new MeasurementUnit(0.0, MeasurementUnitType.Inch),
+				new MeasurementUnit(96.0, MeasurementUnitType.Pixel), new MeasurementUnit(96.0, MeasurementUnitType.Pixel));
 			this.angle = new Angle(0.0, AngleUnitType.Degree);
 			this.flipHorizontal = false;
 			this.flipVertical = false;
