@@ -266,6 +266,17 @@ namespace IxdaLio.CycadDOM.Actions
 			this.Record(new CollectionItemAction(collection, item, index, added, kind));
 		}
 
+		/// <summary>
+		/// Records an element moved to another z-order place of its list.
+		/// </summary>
+		internal void RecordItemMove(SimpleElementCollection collection, Element element, int oldIndex, int newIndex)
+		{
+			if (!this.CanRecord)
+				return;
+			this.document.OnContentChanged();
+			this.Record(new ZOrderAction(collection, element, oldIndex, newIndex));
+		}
+
 		private void Record(IInternalAction action)
 		{
 			if (this.currentAction != null)

@@ -216,4 +216,52 @@ namespace IxdaLio.CycadDOM.Actions
 				logSystem.Log(this.item.GetType().Name, this.ActionName);
 		}
 	}
+
+	/// <summary>
+	/// A recorded change of an element's z-order place: undo moves it back.
+	/// </summary>
+	public class ZOrderAction : IInternalAction
+	{
+		private SimpleElementCollection collection;
+		private Element element;
+		private int oldIndex;
+		private int newIndex;
+
+		/// <summary>
+		/// Creates the record of an element moved from one place of its list to another.
+		/// </summary>
+		public ZOrderAction(SimpleElementCollection collection, Element element, int oldIndex, int newIndex)
+		{
+			this.collection = collection;
+			this.element = element;
+			this.oldIndex = oldIndex;
+			this.newIndex = newIndex;
+		}
+
+		public string ActionName { get { return "Change Order"; } }
+		public string ActionDescription { get { return "Change the order of " + this.element.GetType().Name; } }
+
+		public void PlaybackAction()
+		{
+			this.Redo();
+		}
+
+		public void Undo()
+		{
+			if (this.collection.Contains(this.element))
+				this.collection.Move(this.element, this.oldIndex);
+		}
+
+		public void Redo()
+		{
+			if (this.collection.Contains(this.element))
+				this.collection.Move(this.element, this.newIndex);
+		}
+
+		public void LogAction(ILogSystem logSystem)
+		{
+			if (logSystem != null)
+				logSystem.Log(this.element.GetType().Name, this.ActionName);
+		}
+	}
 }

@@ -84,6 +84,13 @@ namespace IxdaLio.CycadDOM
 			this.owner.OnElementRemoved(element);
 		}
 
+		protected override void OnElementMoved(Element element, int oldIndex, int newIndex)
+		{
+			ActionJournal journal = this.owner.Journal;
+			if (journal != null)
+				journal.RecordItemMove(this, element, oldIndex, newIndex);
+		}
+
 		protected override void OnClear()
 		{
 			ActionJournal journal = this.owner.Journal;

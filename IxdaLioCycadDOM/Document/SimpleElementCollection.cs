@@ -122,7 +122,8 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Moves the element to the given index (its z-order place in a container's list).
+		/// Moves the element to the given index (its z-order place in a container's list). The
+		/// element stays in the list: one Refresh event is raised for the whole list.
 		/// </summary>
 		public void Move(Element element, int index)
 		{
@@ -135,16 +136,18 @@ namespace IxdaLio.CycadDOM
 				index = this.Count - 1;
 			if (index == current)
 				return;
-			this.DelayCollectionChangedEvent(true, false);
-			try
-			{
-				this.RemoveAt(current);
-				this.Insert(index, element);
-			}
-			finally
-			{
-				this.DelayCollectionChangedEvent(false, true);
-			}
+			this.OnCollectionChanging(new System.ComponentModel.CollectionChangeEventArgs(System.ComponentModel.CollectionChangeAction.Refresh, null));
+			this.InnerList.RemoveAt(current);
+			this.InnerList.Insert(index, element);
+			this.OnElementMoved(element, current, index);
+			this.OnCollectionChanged(new System.ComponentModel.CollectionChangeEventArgs(System.ComponentModel.CollectionChangeAction.Refresh, null));
+		}
+
+		/// <summary>
+		/// Called after <see cref="Move"/> changed the place of an element.
+		/// </summary>
+		protected virtual void OnElementMoved(Element element, int oldIndex, int newIndex)
+		{
 		}
 
 		/// <summary>

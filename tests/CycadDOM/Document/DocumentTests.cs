@@ -155,6 +155,26 @@ namespace CycadProcess.Tests.CycadDOM.Document
 		}
 
 		[Fact]
+		public void ZOrderMoveKeepsTheElementOnThePageAndUndoes()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			ElementRectangle back = new ElementRectangle(Mm(0, 0, 10, 10));
+			ElementRectangle front = new ElementRectangle(Mm(5, 5, 10, 10));
+			PageFunctionality.AddElementToPage(page, back);
+			PageFunctionality.AddElementToPage(page, front);
+			back.Selected = true;
+
+			page.Elements.Move(back, 1);
+			Assert.Same(back, page.Elements[1]);
+			Assert.Same(page, back.Container);
+			Assert.True(back.Selected);
+
+			document.ActionJournal.Undo();
+			Assert.Same(back, page.Elements[0]);
+		}
+
+		[Fact]
 		public void DeletedPageComesBackAtItsPlaceOnUndo()
 		{
 			Document document = new Document();
