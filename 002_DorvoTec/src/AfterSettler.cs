@@ -7,7 +7,6 @@ namespace DorvoTec
     using IxdaLio.CycadDOM.Library;
     using IxdaLio.CycadDOM.Measurement;
     using IxdaLio.Serialization;
-    using FarPoint.Win;
     using FarPoint.Win.Spread;
     using FarPoint.Win.Spread.CellType;
     using System;

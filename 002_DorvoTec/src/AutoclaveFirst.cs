@@ -16,10 +16,7 @@ using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Design;
 using IxdaLio.CycadDOM.Library;
-using IxdaLio.CycadDOM.UI;
-using IxdaLio.Logging;
 using IxdaLio.Serialization;
-using CycadElements.Properties;
 
 namespace DorvoTec
 {

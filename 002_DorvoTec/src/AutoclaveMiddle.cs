@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Collections.Generic;
 
-using FarPoint.Win;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.Model;
 using FarPoint.Win.Spread.CellType;
@@ -16,7 +15,6 @@ using IxdaLio.CycadDOM;
 using IxdaLio.Serialization;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.Interactions;
 using static IxdaLio.CycadDOM.Rendering;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Design;

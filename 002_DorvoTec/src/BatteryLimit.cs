@@ -8,7 +8,6 @@ using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.Serialization;
-using IxdaLio.CORBA;
 
 namespace DorvoTec
 {

@@ -6,7 +6,6 @@ using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.Serialization;
-using IxdaLio.CORBA;
 
 namespace DorvoTec
 {

@@ -11,7 +11,6 @@ using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.Serialization;
-using IxdaLio.CORBA;
 
 namespace DorvoTec
 {
@@ -49,6 +48,10 @@ namespace DorvoTec
 		private string parameterBeta01 = "0.0";
 		private string parameterBeta1 = "0.0";
 		private string parameterBeta2 = "0.0";
+		private string parameterAlpha01 = "0.0";
+		private string parameterAlpha02 = "0.0";
+		private string parameterAlpha11 = "0.0";
+		private string parameterAlpha12 = "0.0";
 		private bool matchP80;
 
 		[Description("Flag to set whether to match the model P80 with the Required p80 by changing the value of S1.")]
@@ -188,6 +191,30 @@ namespace DorvoTec
 		{
 			get{return this.parameterBeta2;}
 			set {this.parameterBeta2= value;}
+		}
+
+		public string ParameterAlpha01 
+		{
+			get{return this.parameterAlpha01;}
+			set {this.parameterAlpha01= value;}
+		}
+
+		public string ParameterAlpha02 
+		{
+			get{return this.parameterAlpha02;}
+			set {this.parameterAlpha02= value;}
+		}
+
+		public string ParameterAlpha11 
+		{
+			get{return this.parameterAlpha11;}
+			set {this.parameterAlpha11= value;}
+		}
+
+		public string ParameterAlpha12 
+		{
+			get{return this.parameterAlpha12;}
+			set {this.parameterAlpha12= value;}
 		}		
 
 

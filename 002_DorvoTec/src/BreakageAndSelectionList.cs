@@ -73,6 +73,22 @@ namespace DorvoTec
         }
 
 
+        /// <summary>
+        /// A list over a mill's own functions (an ArrayList of BreakageAndSelectionFunction) and
+        /// its overall function. The list shares the function objects, so their parameters are
+        /// edited in place.
+        /// </summary>
+        public static BreakageAndSelectionList Of(System.Collections.ArrayList functions, BreakageAndSelectionFunction overall)
+        {
+            BreakageAndSelectionList list = new BreakageAndSelectionList();
+            foreach (BreakageAndSelectionFunction function in functions)
+            {
+                list.BreakageFunctions.Add(function);
+            }
+            list.BreakageOverall = overall;
+            return list;
+        }
+
         public List<BreakageAndSelectionFunction> BreakageFunctions
         {
             get

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using Cycad;
 using IxdaLio;
 using IxdaLio.Serialization;
 using System.ComponentModel;

@@ -10,8 +10,6 @@ using System.Xml;
 using System.Runtime.InteropServices;
 
 using IxdaLio.Serialization;
-using IxdaLio.Diagnostics;
-using IxdaLio.UI.UserInput;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Geometry2D;

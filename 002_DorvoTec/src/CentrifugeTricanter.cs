@@ -9,6 +9,7 @@ using System.Collections;
 using System.Xml;
 using System.Drawing;
 using FarPoint.Win.Spread;
+using CellType = FarPoint.Win.Spread.CellType;
 using IxdaLio.Serialization;
 using DorvoTec;
 

@@ -9,7 +9,9 @@ namespace DorvoTec
 	using FarPoint.Win.Spread;
 	using FarPoint.Win.Spread.CellType;
 	using IxdaLio.CycadDOM;
+	using Measurement = IxdaLio.CycadDOM.Measurement;
 	using IxdaLio.CycadDOM.Geometry2D;
+	using Geometry2D = IxdaLio.CycadDOM.Geometry2D;
 	using IxdaLio.Serialization;
 	using IxdaLio.CycadDOM.Library;
 	using System.Diagnostics;

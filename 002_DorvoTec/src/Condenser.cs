@@ -7,7 +7,6 @@ namespace DorvoTec
 	using IxdaLio.CycadDOM.Library;
 	using IxdaLio.Serialization;
 	using IxdaLio.CycadDOM;
-	using IxdaLio.CycadDOM.Diagram2D;
 	using IxdaLio.CycadDOM.Geometry2D;
 	using IxdaLio.CycadDOM.Measurement;
 	using IxdaLio.CycadDOM.Design;

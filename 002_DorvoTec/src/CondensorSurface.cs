@@ -8,12 +8,12 @@ namespace DorvoTec
     using System.Xml;
     using System.Xml.XPath;
 
-	using IxdaLio.BrinorioDOM;
-    using IxdaLio.BrinorioDOM.Design;
-	using IxdaLio.BrinorioDOM.Measurement;
-	using IxdaLio.BrinorioDOM.Geometry2D;
+	using IxdaLio.CycadDOM;
+    using IxdaLio.CycadDOM.Design;
+	using IxdaLio.CycadDOM.Measurement;
+	using IxdaLio.CycadDOM.Geometry2D;
 	using IxdaLio.Serialization;
-    using IxdaLio.BrinorioDOM.Library;
+    using IxdaLio.CycadDOM.Library;
     using System.ComponentModel.Design;
     using System.Drawing;
     using System.ComponentModel.Design.Serialization;
@@ -32,8 +32,8 @@ namespace DorvoTec
     [Serializable]
 	[CustomElementType("CondensorSurface", "Jordan", "Old Library")]
     [System.ComponentModel.Description("CondensorSurface")]
-    [BrinorioElementAttribute("Process Unit")]
-    [TypeConverter(typeof(BrinorioElementTypeConverter))]
+    [CycadElementAttribute("Process Unit")]
+    [TypeConverter(typeof(CycadElementTypeConverter))]
     public class CondensorSurface : Custom2DElement, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IProcessUnitResultsExtended
     {
         #region Fields and constructors
@@ -54,19 +54,19 @@ namespace DorvoTec
         private EnergyRateAndUnit heatTransferDuty = new EnergyRateAndUnit();
         private eVesselMaterialsOfConstruction materialsOfConstruction = eVesselMaterialsOfConstruction.MildSteel;
         private ControlPoint pTagControlPoint = null;
-        private IxdaLio.BrinorioDOM.Geometry2D.Point2D pTagControlPointOffset;
-        private IxdaLio.BrinorioDOM.Geometry2D.Point2D pTagControlPointLocation = new IxdaLio.BrinorioDOM.Geometry2D.Point2D(0.5, 0.5, IxdaLio.BrinorioDOM.Measurement.MeasurementUnitType.UnitsPer16mm);
+        private IxdaLio.CycadDOM.Geometry2D.Point2D pTagControlPointOffset;
+        private IxdaLio.CycadDOM.Geometry2D.Point2D pTagControlPointLocation = new IxdaLio.CycadDOM.Geometry2D.Point2D(0.5, 0.5, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.UnitsPer16mm);
         private eVesselOrientation vesselOrientation = eVesselOrientation.Horizontal;
         private EnergyLoss heatloss = new EnergyLoss();
         private HeatTransfer heatTransfer = new HeatTransfer();
         private eCondensorModel condensorModel = eCondensorModel.CondensationRate;
         private MassFlowAndUnit condensationRate = new MassFlowAndUnit();
-        private ConnectionPoint gasIn = new IxdaLio.BrinorioDOM.ConnectionPoint(IxdaLio.BrinorioDOM.ConnectionPointType.Inlet, IxdaLio.BrinorioDOM.ElementPointPositionType.TopCenter, "Gas In");
-        private ConnectionPoint gasOut = new IxdaLio.BrinorioDOM.ConnectionPoint(ConnectionPointType.Outlet, IxdaLio.BrinorioDOM.ElementPointPositionType.TopLeft, "Gas Out");
-        private ConnectionPoint condensate = new IxdaLio.BrinorioDOM.ConnectionPoint(ConnectionPointType.Outlet, IxdaLio.BrinorioDOM.ElementPointPositionType.TopRight, "Condensate");
-        private HeatTransferPoint heatTransferPtIn = new HeatTransferPoint(IxdaLio.BrinorioDOM.ConnectionPointType.Inlet, IxdaLio.BrinorioDOM.ElementPointPositionType.CenterOutside, "Heat Transfer Inlet");
-        private HeatTransferPoint heatTransferPtOut = new HeatTransferPoint(IxdaLio.BrinorioDOM.ConnectionPointType.Outlet, IxdaLio.BrinorioDOM.ElementPointPositionType.TopRight, "Heat Transfer Outlet");
-        private DesignPoint designpt = new DesignPoint(IxdaLio.BrinorioDOM.ConnectionPointType.Inlet, IxdaLio.BrinorioDOM.ElementPointPositionType.RightSideMiddle, "Design Point");
+        private ConnectionPoint gasIn = new IxdaLio.CycadDOM.ConnectionPoint(IxdaLio.CycadDOM.ConnectionPointType.Inlet, IxdaLio.CycadDOM.ElementPointPositionType.TopCenter, "Gas In");
+        private ConnectionPoint gasOut = new IxdaLio.CycadDOM.ConnectionPoint(ConnectionPointType.Outlet, IxdaLio.CycadDOM.ElementPointPositionType.TopLeft, "Gas Out");
+        private ConnectionPoint condensate = new IxdaLio.CycadDOM.ConnectionPoint(ConnectionPointType.Outlet, IxdaLio.CycadDOM.ElementPointPositionType.TopRight, "Condensate");
+        private HeatTransferPoint heatTransferPtIn = new HeatTransferPoint(IxdaLio.CycadDOM.ConnectionPointType.Inlet, IxdaLio.CycadDOM.ElementPointPositionType.CenterOutside, "Heat Transfer Inlet");
+        private HeatTransferPoint heatTransferPtOut = new HeatTransferPoint(IxdaLio.CycadDOM.ConnectionPointType.Outlet, IxdaLio.CycadDOM.ElementPointPositionType.TopRight, "Heat Transfer Outlet");
+        private DesignPoint designpt = new DesignPoint(IxdaLio.CycadDOM.ConnectionPointType.Inlet, IxdaLio.CycadDOM.ElementPointPositionType.RightSideMiddle, "Design Point");
         private ConnectionPointCollection designPoints = null;
         private int processUnitID = -1;
         private string processType = "";
@@ -134,7 +134,7 @@ namespace DorvoTec
             archive.WriteObject(heatTransferCoefficient);
             archive.WriteObject(heatTransferDuty);
             archive.Write((Int32)materialsOfConstruction);
-            IxdaLio.BrinorioDOM.DomSerializationHelper.WritePoint2D(archive, pTagControlPointLocation);
+            IxdaLio.CycadDOM.DomSerializationHelper.WritePoint2D(archive, pTagControlPointLocation);
             archive.WriteObject(heatloss);
             archive.WriteObject(heatTransfer);
             archive.Write((Int32)vesselOrientation);
@@ -186,7 +186,7 @@ namespace DorvoTec
             heatTransferCoefficient = archive.ReadObject() as HeatTransferAndUnit;
             heatTransferDuty = archive.ReadObject() as EnergyRateAndUnit;
             materialsOfConstruction = (eVesselMaterialsOfConstruction)archive.ReadInt32();
-            pTagControlPointLocation = IxdaLio.BrinorioDOM.DomSerializationHelper.ReadPoint2D(archive);
+            pTagControlPointLocation = IxdaLio.CycadDOM.DomSerializationHelper.ReadPoint2D(archive);
             heatloss = archive.ReadObject() as EnergyLoss;
             heatTransfer = archive.ReadObject() as HeatTransfer;
             vesselOrientation = (eVesselOrientation)archive.ReadInt32();
@@ -269,7 +269,7 @@ namespace DorvoTec
             (shallowCopy as CondensorSurface).ProcessType = this.processType;
             (shallowCopy as CondensorSurface).HeatTransferCoefficient = this.heatTransferCoefficient;
             (shallowCopy as CondensorSurface).HeatTransferDuty = this.heatTransferDuty;
-            (shallowCopy as CondensorSurface).Style = (IxdaLio.BrinorioDOM.Style)this.Style.Clone();
+            (shallowCopy as CondensorSurface).Style = (IxdaLio.CycadDOM.Style)this.Style.Clone();
             (shallowCopy as CondensorSurface).EquipmentType = this.equipmentType;
             (shallowCopy as CondensorSurface).pTagControlPointLocation = this.pTagControlPointLocation;
             (shallowCopy as CondensorSurface).pTagControlPointOffset = this.pTagControlPointOffset;
@@ -298,7 +298,7 @@ namespace DorvoTec
         /// <summary>
 		/// Gets/sets the visibility of the element.
 		/// </summary>
-		[Category("Appearance"), Description("Visibility"), Hookable(true), Recordable(true), InvalidateOnChanged(true), MergableProperty(false), BrinorioElement()]
+		[Category("Appearance"), Description("Visibility"), Hookable(true), Recordable(true), InvalidateOnChanged(true), MergableProperty(false), CycadElement()]
         public new bool Visible
         {
             get { return base.Visible; }
@@ -317,7 +317,7 @@ namespace DorvoTec
 		/// <summary>
 		/// Gets/sets the element style.
 		/// </summary>
-		[Category("Appearance"), Description("Style"), BrinorioElement()]
+		[Category("Appearance"), Description("Style"), CycadElement()]
         public new Style Style
         {
             get { return base.Style; }
@@ -336,7 +336,7 @@ namespace DorvoTec
 		/// <summary>
 		/// Gets the layers to which this element belongs.
 		/// </summary>
-		[Category("Appearance"), Description("Set the layer to which this drawing element belongs."), BrinorioElement()]
+		[Category("Appearance"), Description("Set the layer to which this drawing element belongs."), CycadElement()]
         public new ElementLayerCollection Layers
         {
             get { return base.Layers; }
@@ -345,7 +345,7 @@ namespace DorvoTec
 		/// <summary>
 		/// Gets/sets the element size.
 		/// </summary>
-		[Category("Appearance"), Description("Size"), BrinorioElement()]
+		[Category("Appearance"), Description("Size"), CycadElement()]
         public new Size2D Size
         {
             get { return base.Size; }
@@ -364,7 +364,7 @@ namespace DorvoTec
 		/// <summary>
 		/// Gets/sets the element opacity.
 		/// </summary>
-		[Category("Appearance"), Description("Opacity"), BrinorioElement()]
+		[Category("Appearance"), Description("Opacity"), CycadElement()]
         public new float Opacity
         {
             get { return base.Opacity; }
@@ -383,8 +383,8 @@ namespace DorvoTec
 		/// <summary>
 		/// Get/set the pinpoint of the element.
 		/// </summary>
-		[Category("Appearance"), Description("Pinpoint"), BrinorioElement()]
-        public new IxdaLio.BrinorioDOM.ElementPinPoint PinPoint
+		[Category("Appearance"), Description("Pinpoint"), CycadElement()]
+        public new IxdaLio.CycadDOM.ElementPinPoint PinPoint
         {
             get { return base.PinPoint; }
             set
@@ -403,7 +403,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets/sets the heat transfer to the element.
         /// </summary>
-        [Category("EnergyBalance"), BrinorioElement()]
+        [Category("EnergyBalance"), CycadElement()]
         [Description("Set the information required in order to calculate the heat transfer to the equipment.")]
         public HeatTransfer HeatTransfer
         {
@@ -434,7 +434,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets/sets the heat losses from the element.
         /// </summary>
-        [Category("EnergyBalance"), BrinorioElement()]
+        [Category("EnergyBalance"), CycadElement()]
         [Description("Sets the amount or returns the calculated amount of heat lost or gained from the environment.")]
         public EnergyLoss HeatLoss
         {
@@ -500,7 +500,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets Active.
         /// </summary>
-        [BrinorioElement()]
+        [CycadElement()]
         [Description("Set whether the unit is to be calculated.")]
         [Category("Calculation")]
         public bool Active
@@ -523,7 +523,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets on the ProcessUnitID property.
         /// </summary>
-        [Category("Process Unit"), ReadOnly(true), Description("The ProcessUnitID value, which is set automatically"), BrinorioElement()]
+        [Category("Process Unit"), ReadOnly(true), Description("The ProcessUnitID value, which is set automatically"), CycadElement()]
         public int ProcessUnitID
         {
             get
@@ -542,7 +542,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets the Process Type.
         /// </summary>
-        [Category("Process Unit"), Description("Gets or sets the Process Type."), BrinorioElement()]
+        [Category("Process Unit"), Description("Gets or sets the Process Type."), CycadElement()]
         public string ProcessType
         {
             get
@@ -569,7 +569,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets the Equipment Tag property.
         /// </summary>
-        [Category("Process Unit"), Description("The equipment number or tag."), BrinorioElement(), Editor(typeof(MultilineTextEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [Category("Process Unit"), Description("The equipment number or tag."), CycadElement(), Editor(typeof(MultilineTextEditor), typeof(System.Drawing.Design.UITypeEditor))]
         public string EquipmentTag
         {
             get
@@ -590,7 +590,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets the Equipment Description property.
         /// </summary>
-        [Category("Process Unit"), Description("A description of the equipment."), BrinorioElement(), Editor(typeof(MultilineTextEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [Category("Process Unit"), Description("A description of the equipment."), CycadElement(), Editor(typeof(MultilineTextEditor), typeof(System.Drawing.Design.UITypeEditor))]
         public string EquipmentDescription
         {
             get
@@ -610,7 +610,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets the Equipment Type property.
         /// </summary>
-        [Category("Process Unit"), Description("The type, model or additional name of the equipment."), BrinorioElement(), Editor(typeof(MultilineTextEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [Category("Process Unit"), Description("The type, model or additional name of the equipment."), CycadElement(), Editor(typeof(MultilineTextEditor), typeof(System.Drawing.Design.UITypeEditor))]
         public string EquipmentType
         {
             get
@@ -651,7 +651,7 @@ namespace DorvoTec
         /// Gets or sets position of the TagControlPoint
         /// </summary>
         [Category("Process Unit"), ReadOnly(true), Description("Position of the TagControlPoint")]
-        public IxdaLio.BrinorioDOM.Geometry2D.Point2D EquipmentTagControlPoint
+        public IxdaLio.CycadDOM.Geometry2D.Point2D EquipmentTagControlPoint
         {
             get
             {
@@ -659,7 +659,7 @@ namespace DorvoTec
             }
             set
             {
-                IxdaLio.BrinorioDOM.Geometry2D.Point2D newPoint = value;
+                IxdaLio.CycadDOM.Geometry2D.Point2D newPoint = value;
                 if (pTagControlPointLocation != newPoint)
                 {
                     this.RaisePropertyChangingEvent("pTagControlPoint");
@@ -685,7 +685,7 @@ namespace DorvoTec
             // instead of a fixed position type.
             if (pTagControlPoint == null)
             {
-                pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom, IxdaLio.BrinorioDOM.Geometry2D.Point2DExtended.Empty);
+                pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom, IxdaLio.CycadDOM.Geometry2D.Point2DExtended.Empty);
                 pTagControlPoint.FillColor = System.Drawing.Color.Yellow;
                 points.Add(pTagControlPoint);
             }
@@ -808,7 +808,7 @@ namespace DorvoTec
             // Replace a size given in four-foot units
             if (base.Size.GetUnitType() == MeasurementUnitType.UnitsPer4Feet)
             {
-                base.Size = new Size2D(new MeasurementUnit(2, IxdaLio.BrinorioDOM.Measurement.MeasurementUnitType.UnitsPer16mm), new MeasurementUnit(0.5, IxdaLio.BrinorioDOM.Measurement.MeasurementUnitType.UnitsPer16mm));
+                base.Size = new Size2D(new MeasurementUnit(2, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.UnitsPer16mm), new MeasurementUnit(0.5, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.UnitsPer16mm));
             }
             // The tag location is recomputed from the stored centre offset, so the tag follows the
             // element whenever it moves or resizes.
@@ -823,8 +823,8 @@ namespace DorvoTec
         /// Gets the connection point collection.
         /// </summary>
         [Category("Process Unit")]
-        [BrinorioElement()]
-        public new IxdaLio.BrinorioDOM.ConnectionPointCollection ConnectionPoints
+        [CycadElement()]
+        public new IxdaLio.CycadDOM.ConnectionPointCollection ConnectionPoints
         {
             get { return base.ConnectionPoints; }
         }
@@ -835,7 +835,7 @@ namespace DorvoTec
         /// </summary>
         [Category("Process Unit")]
         [Description("The number of pieces of equipment that is represented by this symbol.")]
-        [BrinorioElement()]
+        [CycadElement()]
         public int NumberOf
         {
             get
@@ -911,7 +911,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets the Condensation Rate property.
         /// </summary>
-        [Category("Calculation"), Description("Sets the rate of condensation."), BrinorioElement()]
+        [Category("Calculation"), Description("Sets the rate of condensation."), CycadElement()]
         public MassFlowAndUnit CondensationRate
         {
             get
@@ -930,7 +930,7 @@ namespace DorvoTec
         /// <summary>
         /// Returns the reactions property.
         /// </summary> 
-        [Category("Calculation"), Description("Reactions Property Editor"), Hookable(true), InvalidateOnChanged(true), MergableProperty(false), BrinorioElement()]
+        [Category("Calculation"), Description("Reactions Property Editor"), Hookable(true), InvalidateOnChanged(true), MergableProperty(false), CycadElement()]
         [Editor(typeof(UIReactionEventEditor), typeof(System.Drawing.Design.UITypeEditor))]
         public string Reactions
         {
@@ -967,7 +967,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets the Vessel Orientation.
         /// </summary>
-        [Category("Equipment"), BrinorioElement(), Description("Set the orientation of the equipment.")]
+        [Category("Equipment"), CycadElement(), Description("Set the orientation of the equipment.")]
         public eVesselOrientation VesselOrientation
         {
             get
@@ -989,7 +989,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets the Materials Of Construction.
         /// </summary>
-        [Category("Vessel"), Description("Vessel materials of construction"), Hookable(true), Recordable(true), InvalidateOnChanged(true), BrinorioElement()]
+        [Category("Vessel"), Description("Vessel materials of construction"), Hookable(true), Recordable(true), InvalidateOnChanged(true), CycadElement()]
         public eVesselMaterialsOfConstruction MaterialsOfConstruction
         {
             get
@@ -1006,7 +1006,7 @@ namespace DorvoTec
                 }
             }
         }
-        [Category("Calculation"), Description("The type of condensor model to be used."), BrinorioElement()]
+        [Category("Calculation"), Description("The type of condensor model to be used."), CycadElement()]
         public eCondensorModel Model
         {
             get
@@ -1026,7 +1026,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets the Temperature of the element
         /// </summary>
-        [Category("Operating Conditions"), Description("CondensorSurface Temperature"), Hookable(true), Recordable(true), InvalidateOnChanged(true), BrinorioElement()]
+        [Category("Operating Conditions"), Description("CondensorSurface Temperature"), Hookable(true), Recordable(true), InvalidateOnChanged(true), CycadElement()]
         public TemperatureAndUnit Temperature
         {
             get
@@ -1047,7 +1047,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets the Pressure of the element
         /// </summary>
-        [Category("Operating Conditions"), Description("CondensorSurface Pressure"), Hookable(true), Recordable(true), InvalidateOnChanged(true), BrinorioElement()]
+        [Category("Operating Conditions"), Description("CondensorSurface Pressure"), Hookable(true), Recordable(true), InvalidateOnChanged(true), CycadElement()]
         public PressureAndUnit Pressure
         {
             get
@@ -1068,7 +1068,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets the EnergyBalance.
         /// </summary>
-        [Category("EnergyBalance"), BrinorioElement()]
+        [Category("EnergyBalance"), CycadElement()]
         public eEnergyBalance EnergyBalance
         {
             get
@@ -1090,7 +1090,7 @@ namespace DorvoTec
         /// <summary>
         /// Gets or sets Heat Transfer Duty.
         /// </summary>
-        [Category("EnergyBalance"), BrinorioElement()]
+        [Category("EnergyBalance"), CycadElement()]
         public EnergyRateAndUnit HeatTransferDuty
         {
             get
@@ -1445,43 +1445,43 @@ namespace DorvoTec
         } 
         #endregion
 
-        private void RotateTag(IxdaLio.BrinorioDOM.IRenderEngine engine)
+        private void RotateTag(IxdaLio.CycadDOM.IRenderEngine engine)
         {
-            using (IxdaLio.BrinorioDOM.Style style = new IxdaLio.BrinorioDOM.Style())
+            using (IxdaLio.CycadDOM.Style style = new IxdaLio.CycadDOM.Style())
             {
-                style.TextProperties.VerticalAlignment = IxdaLio.BrinorioDOM.VerticalAlignment.Top;
+                style.TextProperties.VerticalAlignment = IxdaLio.CycadDOM.VerticalAlignment.Top;
                 style.TextProperties.HorizontalAlignment = System.Drawing.StringAlignment.Near;
-                style.OutlineProperties.Weight = IxdaLio.BrinorioDOM.LineWeight.Thin;
+                style.OutlineProperties.Weight = IxdaLio.CycadDOM.LineWeight.Thin;
                 using (System.Drawing.Font newFont = new System.Drawing.Font(this.Style.TextProperties.Font.Name, this.Style.TextProperties.Font.Size, this.Style.TextProperties.Font.Style))
                 {
                     style.TextProperties.Font = newFont;
                     engine.Graphics.SetStyle(style);
-                    IxdaLio.BrinorioDOM.IRenderGraphics graphics = engine.Graphics;
-                    IxdaLio.BrinorioDOM.Geometry2D.ParagraphText paragraphText = new IxdaLio.BrinorioDOM.Geometry2D.ParagraphText("", IxdaLio.BrinorioDOM.Geometry2D.Rectangle2D.Empty);
+                    IxdaLio.CycadDOM.IRenderGraphics graphics = engine.Graphics;
+                    IxdaLio.CycadDOM.Geometry2D.ParagraphText paragraphText = new IxdaLio.CycadDOM.Geometry2D.ParagraphText("", IxdaLio.CycadDOM.Geometry2D.Rectangle2D.Empty);
                     paragraphText.Text = this.equipmentTag;
-                    IxdaLio.BrinorioDOM.Geometry2D.Size2D textSize = IxdaLio.BrinorioDOM.Rendering.MeasureString(engine, this.equipmentTag);
+                    IxdaLio.CycadDOM.Geometry2D.Size2D textSize = IxdaLio.CycadDOM.Rendering.MeasureString(engine, this.equipmentTag);
                     // The text box is centred on the tag control point, using the measured size of
                     // the string.
-                    paragraphText.BoundingRectangle = new IxdaLio.BrinorioDOM.Geometry2D.Rectangle2D(this.EquipmentTagControlPoint.X - textSize.Width / 2, this.EquipmentTagControlPoint.Y - textSize.Height / 2, textSize.Width, textSize.Height);
-                    IxdaLio.BrinorioDOM.Measurement.Angle angle = new IxdaLio.BrinorioDOM.Measurement.Angle(0.0f, IxdaLio.BrinorioDOM.Measurement.AngleUnitType.Degree);
+                    paragraphText.BoundingRectangle = new IxdaLio.CycadDOM.Geometry2D.Rectangle2D(this.EquipmentTagControlPoint.X - textSize.Width / 2, this.EquipmentTagControlPoint.Y - textSize.Height / 2, textSize.Width, textSize.Height);
+                    IxdaLio.CycadDOM.Measurement.Angle angle = new IxdaLio.CycadDOM.Measurement.Angle(0.0f, IxdaLio.CycadDOM.Measurement.AngleUnitType.Degree);
                     // The graphics state is saved before the transform and outline weight are
                     // changed, and restored afterwards so that later drawing is unaffected.
-                    IxdaLio.BrinorioDOM.IRenderGraphicsState graphicsState = graphics.SaveState();
-                    IxdaLio.BrinorioDOM.Geometry2D.TransformOperationQueue transformQueue = new IxdaLio.BrinorioDOM.Geometry2D.TransformOperationQueue();
-                    IxdaLio.BrinorioDOM.Geometry2D.Point2D rotatePoint = new IxdaLio.BrinorioDOM.Geometry2D.Point2D();
+                    IxdaLio.CycadDOM.IRenderGraphicsState graphicsState = graphics.SaveState();
+                    IxdaLio.CycadDOM.Geometry2D.TransformOperationQueue transformQueue = new IxdaLio.CycadDOM.Geometry2D.TransformOperationQueue();
+                    IxdaLio.CycadDOM.Geometry2D.Point2D rotatePoint = new IxdaLio.CycadDOM.Geometry2D.Point2D();
                     if (paragraphText != null)
                     {
-                        rotatePoint = IxdaLio.BrinorioDOM.CoordinateConverter.WorldToPage(this, paragraphText.BoundingRectangle.Center);
+                        rotatePoint = IxdaLio.CycadDOM.CoordinateConverter.WorldToPage(this, paragraphText.BoundingRectangle.Center);
                     }
                     if (paragraphText == null)
                     {
                         return;
                     }
-                    transformQueue.Enqueue(new IxdaLio.BrinorioDOM.Geometry2D.TransformRotate(angle, rotatePoint));
+                    transformQueue.Enqueue(new IxdaLio.CycadDOM.Geometry2D.TransformRotate(angle, rotatePoint));
                     graphics.Transform = transformQueue.GetCompositeMatrix(graphics.UnitType);
-                    graphics.OutlineProperties.Weight = new IxdaLio.BrinorioDOM.LineWeight(new MeasurementUnit(0.5, IxdaLio.BrinorioDOM.Measurement.MeasurementUnitType.Points));
-                    IxdaLio.BrinorioDOM.CoordinateConverter.WorldToPage(this, paragraphText).RenderFill(graphics);
-                    IxdaLio.BrinorioDOM.CoordinateConverter.WorldToPage(this, paragraphText.BoundingRectangle).RenderOutline(graphics);
+                    graphics.OutlineProperties.Weight = new IxdaLio.CycadDOM.LineWeight(new MeasurementUnit(0.5, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Points));
+                    IxdaLio.CycadDOM.CoordinateConverter.WorldToPage(this, paragraphText).RenderFill(graphics);
+                    IxdaLio.CycadDOM.CoordinateConverter.WorldToPage(this, paragraphText.BoundingRectangle).RenderOutline(graphics);
                     graphics.RestoreState(graphicsState);
                 }
             }
@@ -1496,7 +1496,7 @@ namespace DorvoTec
         public void XmlProcessUnit(XmlNode node, XmlDocument doc)
         {
             XmlElement parameterList = node.OwnerDocument.CreateElement("ParameterList");
-            BrinorioXml xmlNode = new BrinorioXml();
+            CycadXml xmlNode = new CycadXml();
 
             xmlNode.AppendXmlNode(parameterList, "EquipmentTag", equipmentTag);
             xmlNode.AppendXmlNode(parameterList, "Type", this.processType);
@@ -1507,9 +1507,9 @@ namespace DorvoTec
             xmlNode.AppendXmlParameterNode(parameterList, "Energy Balance", this.energyBalance.ToString(), "");
             XmlElement energyBalance;
             
-            BrinorioXml ebNode;
+            CycadXml ebNode;
             energyBalance = parameterList.OwnerDocument.CreateElement("EnergyBalanceList");
-            ebNode = new BrinorioXml();
+            ebNode = new CycadXml();
 
             xmlNode.AppendXmlParameterNode(energyBalance, "Energy Balance", this.energyBalance.ToString(), "");
             xmlNode.AppendXmlParameterNode(energyBalance, "Heat Duty", this.heatTransferDuty.EnergyRate, this.heatTransferDuty.Unit);

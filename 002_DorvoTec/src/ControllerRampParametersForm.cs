@@ -283,9 +283,9 @@ namespace DorvoTec
             this.rampControllerUserControl1.Location = new System.Drawing.Point(247, 87);
             this.rampControllerUserControl1.Name = "rampControllerUserControl1";
             this.rampControllerUserControl1.PreferredSize = new System.Drawing.Size(425, 256);
-            this.rampControllerUserControl1.PreRenderingMode = IxdaLio.ThreadTaskManagement.PreRenderingMode.Single;
-            this.rampControllerUserControl1.RenderingMode = IxdaLio.Controls.RenderingMode.Default;
-            this.rampControllerUserControl1.ResizeMode = IxdaLio.Controls.UserControlResizeMode.Partial;
+            this.rampControllerUserControl1.PreRenderingMode = 2;
+            this.rampControllerUserControl1.RenderingMode = 0;
+            this.rampControllerUserControl1.ResizeMode = 1;
             this.rampControllerUserControl1.Size = new System.Drawing.Size(425, 256);
             this.rampControllerUserControl1.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
             this.rampControllerUserControl1.TabIndex = 22;

@@ -12,8 +12,8 @@ using IxdaLio.CycadDOM.Design;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
+using Measurement = IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Serialization;
-using FarPoint.Win;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 

@@ -1,8 +1,5 @@
 using System;
 using System.ComponentModel;
-using CycadFlowBase;
-using CycadPropertyPackage;
-using CycadProcessUnitBase;
 
 namespace DorvoTec
 {

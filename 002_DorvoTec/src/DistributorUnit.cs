@@ -10,16 +10,12 @@ using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Library;
-using IxdaLio.CycadDOM.Controllers.TransactionHandling;
 
 using IxdaLio.CycadDOM.Design;
 
-using IxdaLio.Platform;
-using QCChart2D;
 
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
-using SpreadStyle = FarPoint.Win.Spread.Style;
 using CycadStyle = IxdaLio.CycadDOM.Style;
 
 namespace DorvoTec

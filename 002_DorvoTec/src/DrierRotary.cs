@@ -8,14 +8,11 @@ using System.Xml;
 using System.Xml.Serialization;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.Geometry3D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.PipeDesign;
 using IxdaLio.Serialization;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
-using Point3D = IxdaLio.CycadDOM.Geometry3D.Point3D;
 
 namespace DorvoTec
 {

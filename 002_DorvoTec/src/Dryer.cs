@@ -1376,7 +1376,7 @@ namespace DorvoTec
             {
                 return;
             }
-            ((shallowCopy as Dryer).reactionExtList = this.reactionExtList.Clone() as ReactionExtList);
+            (shallowCopy as Dryer).reactionExtList = this.reactionExtList.Clone() as ReactionExtList;
             ((shallowCopy as Dryer).Temperature) = this.Temperature.Clone() as TemperatureAndUnit;
             (shallowCopy as Dryer).Pressure = this.Pressure.Clone() as PressureAndUnit;
 

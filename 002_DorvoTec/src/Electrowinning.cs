@@ -15,12 +15,9 @@ using FarPoint.Win.Spread.Model;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
-using IxdaLio.CycadDOM.Data;
 using IxdaLio.CycadDOM.Design;
-using IxdaLio.CycadDOM.Diagrams;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Serialization;
-using IxdaLio.CycadDOM.ElementData;
 using DorvoTec;
 
 

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Xml;
 using System.Security;
 using System.Windows.Forms;
-using FarPoint.Win;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 using System.Xml.Serialization;
@@ -11,13 +10,10 @@ using System.Collections;
 using System.ComponentModel;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.Defaults;
-using IxdaLio.CycadDOM.Xml;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.Serialization;
 using IxdaLio.CycadDOM.Design;
-using IxdaLio.CycadDOM.FlowNetwork;
 
 namespace DorvoTec
 {

@@ -7,11 +7,9 @@ using System.Xml;
 
 using IxdaLio;
 using IxdaLio.CycadDOM;
-using IxdaLio.CycadDOM.Serialization;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Library;
-using IxdaLio.CycadDOM.ComponentModel.Design;
 using IxdaLio.Serialization;
 using IxdaLio.CycadDOM.Design;
 using FarPoint.Win.Spread;
@@ -1453,7 +1451,7 @@ namespace DorvoTec
       {
 
 
-        double innerWidth = (BoundingRectangle.Right - BoundingRectangle.Left) / 2;
+        double innerWidth = (double)((BoundingRectangle.Right - BoundingRectangle.Left) / 2);
 
         MeasurementUnit elip = new MeasurementUnit();
         // The height of each end cap is one tenth of the element height. For a height of 2.5, elip

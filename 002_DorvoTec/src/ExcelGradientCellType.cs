@@ -2,7 +2,6 @@ using FarPoint.Win.Spread.CellType;
 using FarPoint.Win.Spread;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Windows.Forms;
 
 namespace DorvoTec
 {

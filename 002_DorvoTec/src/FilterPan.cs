@@ -17,7 +17,6 @@ using SC = IxdaLio.Serialization;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 using System.Xml.Serialization;
-using FarPoint.Win;
 
 
 namespace DorvoTec

@@ -3,7 +3,6 @@ using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 using System.Xml;
 using IxdaLio.CycadDOM;
-using Cycad;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Serialization;

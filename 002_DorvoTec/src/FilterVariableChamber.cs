@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Collections;
 using System.Drawing;
 using System.Xml;
-using QCChart2DNet;
 using FarPoint.Win.Spread;
 using System.Reflection.Emit;
 using System.Diagnostics;
@@ -14,7 +13,6 @@ using System.Security.Permissions;
 
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.Geometry3D;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Serialization;
 using IxdaLio.CycadDOM.Library;

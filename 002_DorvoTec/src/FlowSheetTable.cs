@@ -5,8 +5,6 @@ using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Actions;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.Imaging;
-using IxdaLio.CycadDOM.Mathematics;
 using IxdaLio.CycadDOM.Logging;
 using IxdaLio.Serialization;
 

@@ -14,7 +14,6 @@ using IxdaLio.CycadDOM;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 using FarPoint.Win.Spread.Model;
-using FarPoint.Win.Spread.DrawingSpace;
 using AxAcroPDFLib;
 
 

@@ -1,6 +1,5 @@
 using System.Xml;
 using System.Collections;
-using Cycad.DOM;
 
 
 namespace DorvoTec

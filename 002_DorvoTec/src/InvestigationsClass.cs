@@ -1,5 +1,3 @@
-using Cycad.DOM;
-using Cycad.Serialization;
 using System.Collections.Generic;
 
 namespace DorvoTec

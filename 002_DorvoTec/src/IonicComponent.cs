@@ -119,7 +119,7 @@ namespace DorvoTec
         /// </summary>
         [CycadElement]
         [Category("Component")]
-        [TypeConverterAttribute(typeof(ComponentStateConverter))]
+        [TypeConverterAttribute(typeof(IonicComponentStateConverter))]
         public Guid ObjectId
         {
             get

@@ -1,6 +1,3 @@
-using IxdaLio.DOM;
-using IxdaLio.DOM.Mapper;
-using IxdaLio.DOM.Mapper.Attributes;
 using IxdaLio.Serialization;
 using System;
 using System.ComponentModel;
@@ -28,6 +25,42 @@ namespace DorvoTec
 		public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 		{
 			return defaultUnit;
+		}
+	}
+
+	/// <summary>
+	/// Holds a length as text, with a length unit whose default is "m".
+	/// </summary>
+	[Serializable]
+	[TypeConverter(typeof(LengthAndUnitConverter))]
+	public class LengthAndUnit : TextValueAndUnit {
+
+		public LengthAndUnit() : base("Length", "m") {
+		}
+
+		/// <summary>
+		/// Goes through the property setters, so change events fire unless FromConvert is set.
+		/// </summary>
+		public LengthAndUnit(string _Length, string _unit) : base("Length", "m") {
+			Length = _Length;
+			Unit = _unit;
+		}
+
+		protected LengthAndUnit(StructuredDeserializationArchive archive) : base("Length", "m", archive) {
+		}
+
+		public string Length {
+			get { return ValueText; }
+			set { ValueText = value; }
+		}
+
+		/// <summary>
+		/// Any text is accepted; the converter only suggests "m", "cm", "mm" and "micron".
+		/// </summary>
+		[TypeConverter(typeof(LengthUnitConverter))]
+		public override string Unit {
+			get { return base.Unit; }
+			set { base.Unit = value; }
 		}
 	}
 

@@ -61,26 +61,26 @@ namespace DorvoTec
 
 		private eMaterialShape material_shape = eMaterialShape.Cubical;
 		
-		private IxdaLio.CycadDOM.DensityAndUnit bulk_density = new DensityAndUnit();
+		private DorvoTec.DensityAndUnit bulk_density = new DensityAndUnit();
 
-        private IxdaLio.CycadDOM.DensityAndUnit specific_density = new DensityAndUnit();
+        private DorvoTec.DensityAndUnit specific_density = new DensityAndUnit();
 
-        private IxdaLio.CycadDOM.ValueAndPercentage clay_percent = new ValueAndPercentage();
-		private IxdaLio.CycadDOM.WorkIndexAndUnit bond_crusher_work_index = 
+        private DorvoTec.ValueAndPercentage clay_percent = new ValueAndPercentage();
+		private DorvoTec.WorkIndexAndUnit bond_crusher_work_index = 
 			new WorkIndexAndUnit(0,"kWh/t"); 
-		private IxdaLio.CycadDOM.WorkIndexAndUnit bond_rod_work_index = 
+		private DorvoTec.WorkIndexAndUnit bond_rod_work_index = 
 			new WorkIndexAndUnit(0,"kWh/t"); 
-		private IxdaLio.CycadDOM.WorkIndexAndUnit bond_ball_work_index = 
+		private DorvoTec.WorkIndexAndUnit bond_ball_work_index = 
 			new WorkIndexAndUnit(0,"kWh/t"); 
-		private IxdaLio.CycadDOM.AbrasionIndexAndUnit bond_abrasion_index = 
+		private DorvoTec.AbrasionIndexAndUnit bond_abrasion_index = 
 			new AbrasionIndexAndUnit(0, "g"); 
-		private IxdaLio.CycadDOM.PressureAndUnit uniaxial_compressive_strength =
+		private DorvoTec.PressureAndUnit uniaxial_compressive_strength =
 			new PressureAndUnit(0, "MPa"); 
-        private IxdaLio.CycadDOM.WorkIndexAndUnit atimesb =
+        private DorvoTec.WorkIndexAndUnit atimesb =
             new WorkIndexAndUnit(0, "t/kWh");
-        private IxdaLio.CycadDOM.WorkIndexAndUnit dwi =
+        private DorvoTec.WorkIndexAndUnit dwi =
             new WorkIndexAndUnit(0, "kWh/m3");
-        private IxdaLio.CycadDOM.WorkIndexAndUnit ta =
+        private DorvoTec.WorkIndexAndUnit ta =
             new WorkIndexAndUnit(0, "");
 
 		public MaterialProperties()
@@ -199,13 +199,13 @@ namespace DorvoTec
 
 		[CycadElement]
 		[Description("Bulk density of the dry solids in the stream.")]
-		public IxdaLio.CycadDOM.DensityAndUnit BulkDensity
+		public DorvoTec.DensityAndUnit BulkDensity
 		{
 			get { return bulk_density; }
 			set { bulk_density = value;}
 		}
         [Description("Specific density of the dry solids in the stream.")]
-        public IxdaLio.CycadDOM.DensityAndUnit SpecificDensity
+        public DorvoTec.DensityAndUnit SpecificDensity
         {
             get { return specific_density; }
             set { specific_density = value; }

@@ -14,8 +14,6 @@ using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using System.Windows.Forms;
 using System.Drawing;
-using IxdaLio.CycadDOM.MenuActions;
-using IxdaLio.CycadDOM.Rebuild;
 namespace DorvoTec
 {
 	[CustomElementType("OverflowTank", "Jordan", "Old Library")]

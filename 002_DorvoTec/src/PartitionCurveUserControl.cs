@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 using com.quinncurtis.chart2dnet;
-using CycadPSD;
 
 namespace DorvoTec
 {
@@ -191,11 +190,11 @@ namespace DorvoTec
                 double[] y = new double[count];
                 for (var i = 0; i < count; i++)
                 {
-                    x[i] = d.GradationCurve.PsdXSizes[i];
+                    x[i] = (double)d.GradationCurve.PsdXSizes[i];
 
                     if (d.GradationCurveYValues.Count > 0)
                     {
-                        y[i] = d.GradationCurve.PsdXValues[i];
+                        y[i] = (double)d.GradationCurve.PsdXValues[i];
                     }
                     else
                     {
@@ -403,13 +402,13 @@ namespace DorvoTec
                 double[] y = new double[count];
                 for (var i = 0; i < count; i++)
                 {
-                    x[i] = d.PartitionCurveXValues[i];
+                    x[i] = (double)d.PartitionCurveXValues[i];
 
                     // With no Y values, every point is plotted at 0, which keeps the X range
                     // usable for scaling.
                     if (d.PartitionCurveYValues.Count > 0)
                     {
-                        y[i] = d.PartitionCurveYValues[i];
+                        y[i] = (double)d.PartitionCurveYValues[i];
                     }
                     else
                     {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using IxdaLio.Serialization;
 using System.Linq;
-using CycadERtf;
 using FarPoint.Win.Spread;
 
 

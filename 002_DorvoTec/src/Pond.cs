@@ -16,9 +16,6 @@ using IxdaLio.Serialization;
 
 using System.Xml;
 using FarPoint.Win.Spread;
-using GrapeCity.Spreadsheet;
-using Range = GrapeCity.Spreadsheet.Range;
-using Worksheet = GrapeCity.Spreadsheet.Worksheet;
 
 #endregion // Using Directives
 

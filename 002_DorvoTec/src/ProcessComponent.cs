@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using IxdaLio.Serialization;
 using System.Xml;
-using IxdaLio.DOM;
 
 namespace DorvoTec {
 	/// <summary>
@@ -58,7 +57,7 @@ namespace DorvoTec {
 
         [CycadElement]
         [Category("Component")]
-        [TypeConverter(typeof(ComponentStateConverter))]
+        [TypeConverter(typeof(IonicComponentStateConverter))]
         public string State
         {
             get { return stateText; }

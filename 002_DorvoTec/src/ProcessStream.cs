@@ -2476,8 +2476,8 @@ namespace DorvoTec
 
 		/// <summary>
 		/// Places the grid 5 mm plus half its size off the tag. On a horizontal segment it goes
-		/// below the tag for Left and above it otherwise. On a vertical segment it goes left for
-		/// Left and right otherwise.
+		/// below the tag for the Normal side and above it otherwise. On a vertical segment it goes
+		/// left for the Normal side and right otherwise.
 		/// </summary>
 		private void DrawStreamGrid(IRenderEngine engine)
         {
@@ -2494,12 +2494,12 @@ namespace DorvoTec
             if (tagOnVertOrHoriz == eRoutingDirection.Horizontal)
             {
                 xPos = ProcessStreamTagControlPointLocation.X.Millimeter;
-                if (streamGrid.Position == Position.Left) { yPos = ProcessStreamTagControlPointLocation.Y.Millimeter + (h.Millimeter / 2) + 5; }
+                if (streamGrid.Position == eOppositeSideType.Normal) { yPos = ProcessStreamTagControlPointLocation.Y.Millimeter + (h.Millimeter / 2) + 5; }
                 else { yPos = ProcessStreamTagControlPointLocation.Y.Millimeter - (h.Millimeter / 2) - 5; }
             }
             else if (tagOnVertOrHoriz == eRoutingDirection.Vertical)
             {
-                if (streamGrid.Position == Position.Left) { xPos = ProcessStreamTagControlPointLocation.X.Millimeter - (w.Millimeter / 2) - 5; }
+                if (streamGrid.Position == eOppositeSideType.Normal) { xPos = ProcessStreamTagControlPointLocation.X.Millimeter - (w.Millimeter / 2) - 5; }
                 else { xPos = ProcessStreamTagControlPointLocation.X.Millimeter + (w.Millimeter / 2) + 5; }
                 yPos = ProcessStreamTagControlPointLocation.Y.Millimeter;
             }

@@ -6,10 +6,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.Data;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Library;
-using IxdaLio.CycadDOM.Documents;
 using IxdaLio.Serialization;
 using System.Collections;
 

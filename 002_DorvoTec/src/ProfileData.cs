@@ -1,6 +1,4 @@
 using System;
-using IxdaLio.SystemTypes;
-using IxdaLio.CommonTypes;
 using IxdaLio.CycadDOM;
 using IxdaLio.Serialization;
 

@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
+using Geometry2D = IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Serialization;

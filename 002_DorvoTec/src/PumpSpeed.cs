@@ -1,5 +1,4 @@
 using IxdaLio.Serialization;
-using CycadServiceLibrary;
 using System;
 using System.ComponentModel;
 using System.Xml;

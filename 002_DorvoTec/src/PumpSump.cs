@@ -11,7 +11,6 @@ using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Design; 
 using IxdaLio.Serialization;
-using FarPoint.Win;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 

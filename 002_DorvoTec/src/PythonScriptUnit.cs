@@ -18,11 +18,8 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using IxdaLio.Serialization;
 using System.Xml.Serialization;
-using IxdaLio.CycadDOM.AnalysisDOM;
-using IxdaLio.CycadDOM.Measurement.MeasurementSystem;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
-using GrapeCity.Spreadsheet;
 using System.Xml;
 using System.Diagnostics;
 

@@ -11,11 +11,8 @@ using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.BaseClasses.Element.Custom2DElement;
 using IxdaLio.CycadDOM.Design;
 using IxdaLio.Serialization;
-using IxdaLio.CycadDOM.PropertyGrid;
-using IxdaLio.CycadDOM.Services;
 
 namespace DorvoTec
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 
-using IxdaLio.DataModel;
 using IxdaLio.Serialization;
-using IxdaLio.Fluid;
 using System.Drawing.Drawing2D;
 using FarPoint.Win.Spread;
 using DorvoTec;

@@ -1,6 +1,3 @@
-using IxdaLio.DOM;
-using IxdaLio.DOM.Mapper;
-using IxdaLio.DOM.Mapper.Attributes;
 using IxdaLio.Serialization;
 using System;
 using System.ComponentModel;

@@ -16,7 +16,6 @@ using IxdaLio.CycadDOM.Design;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.Binding;
 
 
 namespace DorvoTec

@@ -1,7 +1,6 @@
 using System;
 using IxdaLio.Serialization;
 using System.Linq;
-using CycadERtf;
 
 namespace DorvoTec
 {

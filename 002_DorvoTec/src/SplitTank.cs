@@ -6,7 +6,7 @@ using IxdaLio.Serialization;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.ScenarioCapture;
+using Geometry2D = IxdaLio.CycadDOM.Geometry2D;
 
 namespace DorvoTec
 {

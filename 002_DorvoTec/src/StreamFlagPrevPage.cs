@@ -9,7 +9,6 @@ using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Design;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.ObjectModel;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.Serialization;
 

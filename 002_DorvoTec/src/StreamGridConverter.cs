@@ -8,23 +8,20 @@ using System.Drawing.Design;
 using IxdaLio.Serialization;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.Geometry3D;
-using IxdaLio.CycadDOM.Diagram;
 using IxdaLio.CycadDOM.Library;
-using IxdaLio.CycadDOM.Color;
 using IxdaLio.CycadDOM.Measurement;
 
 namespace DorvoTec
 {	
 	/// <summary>
-	/// Gives StreamGrid objects the fixed display text "Stream Grid" in the property grid. Any
+	/// Gives StreamGridExtended objects the fixed display text "Stream Grid" in the property grid. Any
 	/// other value or target type goes to the expandable base converter.
 	/// </summary>
 	internal class StreamGridConverter : ExpandableObjectConverter
 	{
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 		{
-            if (destinationType == typeof(string) && value is StreamGrid)
+            if (destinationType == typeof(string) && value is StreamGridExtended)
 			{
                 return "Stream Grid";
 			}
@@ -62,7 +59,7 @@ namespace DorvoTec
 
             if (instance is ProcessStream)
             {
-                Element element = ((ProcessStream)instance).Container;                
+                IElementContainer element = ((ProcessStream)instance).Container;                
                 
                 // The collection editor works on the stream's "UserList" property directly. The
                 // returned value is only a marker string, not the edited collection.
@@ -72,7 +69,7 @@ namespace DorvoTec
             }
             else if (instance is ProcessStreamLarge)
             {
-                Element element = ((ProcessStreamLarge)instance).Container;
+                IElementContainer element = ((ProcessStreamLarge)instance).Container;
 
                 UserVariablesCollectionEditor.EditValue(null, (ProcessStreamLarge)instance, "UserList");
                 

@@ -10,11 +10,8 @@ using System.Windows.Forms;
 
 using IxdaLio.Serialization;
 using IxdaLio.CycadDOM;
-using IxdaLio.CycadDOM.Can;
 using IxdaLio.CycadDOM.Library;
-using IxdaLio.CycadDOM.Color;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.Geometry3D;
 using IxdaLio.CycadDOM.Measurement;
 
 namespace DorvoTec

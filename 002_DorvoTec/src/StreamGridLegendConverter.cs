@@ -8,9 +8,9 @@ internal class StreamGridLegendConverter : ExpandableObjectConverter
 {
 	public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 	{
-		// Only StreamGrid values are shown as "Legend". Anything else is handled by the base
+		// Only StreamGridLegend values are shown as "Legend". Anything else is handled by the base
 		// converter.
-		if (destinationType == typeof(string) && value is StreamGrid)
+		if (destinationType == typeof(string) && value is StreamGridLegend)
 		{
 			return "Legend";
 		}

@@ -10,8 +10,6 @@ using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Design;
-using IxdaLio.CycadDOM.Dialogs;
-using IxdaLio.CycadDOM.Drawing.Fonts;
 using System.Drawing;
 using System.IO;
 using System.Drawing.Imaging;

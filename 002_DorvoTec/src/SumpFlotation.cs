@@ -11,7 +11,6 @@ using FarPoint.Win.Spread.CellType;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.Drawing;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.Serialization;
 using IxdaLio.CycadDOM.Design;

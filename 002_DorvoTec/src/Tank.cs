@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
-using GrapeCity.Spreadsheet;
 
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Design;
@@ -25,7 +24,7 @@ namespace DorvoTec
 	[CustomElementType("Tank", "Robin", "Deprecated")]
 	[Description("Tank")]
 	[CycadElement("Process Unit")]
-	[TypeConverter(typeof(IxdaLio.CycadDOM.CycadElementTypeConverter))]
+	[TypeConverter(typeof(DorvoTec.CycadElementTypeConverter))]
 	public class Tank : Custom2DElement, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IProcessUnitResultsExtended, IShaftWork, IVolume, IEvaporationRate, IProcessUnitDynamic , IDataPointContainer
 	{
 		#region fields

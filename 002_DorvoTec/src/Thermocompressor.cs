@@ -5,8 +5,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using DorvoTec;
 using IxdaLio.CycadDOM;
-using IxdaLio.Utilities.UI;
-using IxdaLio.Java;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
@@ -14,7 +12,6 @@ using System.Collections;
 using IxdaLio.Serialization;
 using AxAcroPDFLib;
 using System.Xml;
-using IxdaLio.CAD;
 using IxdaLio;
 using IxdaLio.CycadDOM.Design;
 

@@ -9,10 +9,8 @@ using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
-using IxdaLio.CycadDOM.PropertyBrowser;
 using IxdaLio.CycadDOM.Design;
 using IxdaLio.Serialization;
-using IxdaLio.CycadDOM.Logger;
 
 
 namespace DorvoTec

@@ -14,7 +14,6 @@ using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Serialization;
 using FarPoint.Win.Spread;
 using DorvoTec;
-using GrapeCity.Spreadsheet;
 using FarPoint.Win.Spread.CellType;
 
 namespace DorvoTec

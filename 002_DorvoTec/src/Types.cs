@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Cycad.DOM;
 
 namespace DorvoTec
 {
@@ -212,6 +211,10 @@ namespace DorvoTec
         Extent = 1,
         CSTR = 2,
         PlugFLow = 3,
+        DesignSpecification = 4,
+        None = 5,
+        RModelOff = 6,
+        Conversion = 7,
     }
 
     public enum eAutoclaveModel : short
@@ -253,6 +256,7 @@ namespace DorvoTec
 
     public enum eRoutingDirection : short
     {
+        Null = 0,
         Horizontal = 1,
         Vertical = 2
     }
@@ -405,7 +409,10 @@ namespace DorvoTec
         BrickLinedMildSteel = 7,
         SS316 = 8,
         SS316L = 9,
-        PolymerConcrete = 10
+        PolymerConcrete = 10,
+        None = 11,
+        CarbonSteel = 12,
+        Steel = 13
     }
 
     public enum eHeatLossModel : short
@@ -539,7 +546,12 @@ namespace DorvoTec
     public enum eDesignMode : short
     {
         Simulate = 2,
-        Design = 1
+        Design = 1,
+        Calculate = 3,
+        Individual = 4,
+        Aerobic = 5,
+        DefineOutlet = 6,
+        Input = 7
     }
 
     /*
@@ -664,7 +676,10 @@ namespace DorvoTec
     {
 
         Isothermal = 1,
-        NonIsothermal = 2
+        NonIsothermal = 2,
+        ETemperature = 3,
+        Adiabatic = 4,
+        BalanceOff = 5
     }
 
 
@@ -869,6 +884,29 @@ namespace DorvoTec
         /// </summary>
         GradationCurveOverall = 6,
         GradationCurvesIndividual,
+        BreakageAndSelectionBasedOnBatchTesting,
+        None,
+        Simple,
+        UserInput,
+        Empirical,
+        Overall,
+        Individual,
+        ComponentSpecific,
+        Petty2018,
+        Breakage,
+        BreakageOverall,
+        ComponentBreakage,
+        OverallBreakage,
+        Batch,
+        Continuous,
+        LynchCategory,
+        BrokenDistributionOnly,
+        UnbrokenDistributionOnly,
+        PSD2,
+        mmBonds,
+        mmBondsRogers,
+        mmBondsCassini,
+        mmLimestone,
     }
 
     public enum eGasAbsorptionModelPFD : short

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using IxdaLio.CycadDOM;
-using IxdaLio.CycadMath;
 
 namespace DorvoTec
   {

@@ -1,10 +1,8 @@
 using System.ComponentModel;
 using System.Drawing;
 
-using IxdaLio.CycadMath;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Library;
-using IxdaLio.Graphics;
 using IxdaLio.Serialization;
 
 

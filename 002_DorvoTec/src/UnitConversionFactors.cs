@@ -1,5 +1,4 @@
 using System;
-using IxdaLio.CycadMath;
 
 namespace DorvoTec
   {

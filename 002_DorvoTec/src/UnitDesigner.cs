@@ -7,11 +7,13 @@ using System.Drawing;		// for draw functions
 
 using IxdaLio.Serialization;
 using IxdaLio.CycadDOM;
+using Measurement = IxdaLio.CycadDOM.Measurement;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 using System.Xml;		// for xml parsing 
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Geometry2D;
+using Geometry2D = IxdaLio.CycadDOM.Geometry2D;
 
 namespace DorvoTec {
     [CustomElementType("UnitDesigner", "Alex", "Old Library", "Steady State", "Common")]

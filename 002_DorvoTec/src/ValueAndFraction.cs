@@ -1,4 +1,3 @@
-using IxdaLio.DOM;
 using IxdaLio.Serialization;
 using System;
 using System.ComponentModel;

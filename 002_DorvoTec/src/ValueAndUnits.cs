@@ -1026,7 +1026,7 @@ namespace DorvoTec
             }
             else if (UIObject is ProcessStream)
             {
-                Element head = ((ProcessStream)UIObject).Container;
+                IElementContainer head = ((ProcessStream)UIObject).Container;
                 // User variables are edited in place through the collection editor, and the
                 // returned text is always "UserVariables".
                 UserVariablesCollectionEditor.EditValue(null, (ProcessStream)UIObject, "UserList");
@@ -1034,7 +1034,7 @@ namespace DorvoTec
             }
             else if (UIObject is ProcessStreamLarge)
             {
-                Element head = ((ProcessStreamLarge)UIObject).Container;
+                IElementContainer head = ((ProcessStreamLarge)UIObject).Container;
                 UserVariablesCollectionEditor.EditValue(null, (ProcessStreamLarge)UIObject, "UserList");
                 value = "UserVariables";
             }

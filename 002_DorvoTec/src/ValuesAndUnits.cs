@@ -191,6 +191,66 @@ namespace DorvoTec
     }
 
     /// <summary>
+    /// A mass flow with its unit, both held as strings; the unit defaults to "t/hr".
+    /// </summary>
+    [TypeConverter(typeof(MassFlowAndUnitConverter))]
+    public class MassFlowAndUnit : TextValueAndUnit
+    {
+        public MassFlowAndUnit()
+            : base("MassFlow", "t/hr")
+        {
+        }
+
+        protected MassFlowAndUnit(StructuredDeserializationArchive archive)
+            : base("MassFlow", "t/hr", archive)
+        {
+        }
+
+        public string MassFlow
+        {
+            get { return ValueText; }
+            set { ValueText = value; }
+        }
+
+        [TypeConverter(typeof(MassFlowUnitConverter))]
+        public override string Unit
+        {
+            get { return base.Unit; }
+            set { base.Unit = value; }
+        }
+    }
+
+    /// <summary>
+    /// A mass with its unit, both held as strings; the unit defaults to "t".
+    /// </summary>
+    [TypeConverter(typeof(MassAndUnitConverter))]
+    public class MassAndUnit : TextValueAndUnit
+    {
+        public MassAndUnit()
+            : base("Mass", "t")
+        {
+        }
+
+        protected MassAndUnit(StructuredDeserializationArchive archive)
+            : base("Mass", "t", archive)
+        {
+        }
+
+        public string Mass
+        {
+            get { return ValueText; }
+            set { ValueText = value; }
+        }
+
+        [TypeConverter(typeof(MassUnitConverter))]
+        public override string Unit
+        {
+            get { return base.Unit; }
+            set { base.Unit = value; }
+        }
+    }
+
+    /// <summary>
     /// Supplies the dropdown list of area-based mass-flux units for MassFluxAndUnit.Unit. Its first
     /// entry matches that class's default unit.
     /// </summary>

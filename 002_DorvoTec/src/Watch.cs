@@ -7,7 +7,6 @@ using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Design;
 using IxdaLio.CycadDOM.Library;
-using IxdaLio.CycadDOM.Services;
 using IxdaLio.Serialization;
 using System.Windows.Forms;
 

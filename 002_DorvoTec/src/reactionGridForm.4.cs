@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using CycadDOM;
 using FarPoint.Win.Spread;
 
 namespace DorvoTec

@@ -1014,6 +1014,11 @@ namespace DorvoTec
 
         }
 
+        #region IMill
+        eMillingModel IMill.MillingModel { get { return millingModel; } }
+        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } }
+        #endregion
+
         [Category("Mill Parameters"), Description("Set the load of the mill in tonnage of solids excluding media such as balls."), CycadElement]
         public MassAndUnit MillLoad
         {

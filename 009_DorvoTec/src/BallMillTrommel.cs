@@ -8,18 +8,17 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
 
-using IxdaLio.BrinorioDOM;
-using IxdaLio.BrinorioDOM.Design;
-using IxdaLio.BrinorioDOM.Geometry2D;
-using IxdaLio.BrinorioDOM.Library;
-using IxdaLio.BrinorioDOM.Measurement;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Design;
+using IxdaLio.CycadDOM.Geometry2D;
+using Geometry2D = IxdaLio.CycadDOM.Geometry2D;
+using IxdaLio.CycadDOM.Library;
+using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Serialization;
 
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
-using FarPoint.Win.Spread.Design;
 
-using BrinorioHeapLeachLibrary;
 
 using DorvoTec;
 
@@ -28,8 +27,8 @@ namespace DorvoTec
     [Serializable,
     CustomElementType("BallMillTrommel", "Morgan Lee", "Brinorio Mineral Processing Library"),
     Description("BallMillTrommel"),
-    BrinorioElement("Process Unit"),
-    TypeConverter(typeof(BrinorioElementTypeConverter))]
+    CycadElement("Process Unit"),
+    TypeConverter(typeof(CycadElementTypeConverter))]
     public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IEvaporationRate
     {
         private bool drawAsBlock;
@@ -70,11 +69,11 @@ namespace DorvoTec
         private ValueAndPercentage powerlosses = new ValueAndPercentage();
         private DensityAndUnit balldensity = new DensityAndUnit();
 
-        private IxdaLio.BrinorioDOM.Style style = new IxdaLio.BrinorioDOM.Style();
+        private IxdaLio.CycadDOM.Style style = new IxdaLio.CycadDOM.Style();
 
         private ConnectionPoint input1 = new ConnectionPoint(ConnectionPointType.Input, ElementPointPositionType.West, "Inlet");
         private ConnectionPoint output1 = new ConnectionPoint(ConnectionPointType.Output, ElementPointPositionType.East, "Outlet");
-        private IxdaLio.BrinorioDOM.ConnectionPointCollection designPoints;
+        private IxdaLio.CycadDOM.ConnectionPointCollection designPoints;
         private DesignPoint designpt = new DesignPoint(ConnectionPointType.Input, ElementPointPositionType.South, "Design Point");
 
         // Control points
@@ -101,7 +100,7 @@ namespace DorvoTec
         {
             MeasurementUnit w = new MeasurementUnit(0.75, MeasurementUnitType.Relative);
             Style.OutlineProperties.Weight = new LineWeight(w);
-            designPoints = new IxdaLio.BrinorioDOM.ConnectionPointCollection(this);
+            designPoints = new IxdaLio.CycadDOM.ConnectionPointCollection(this);
         }
 
 
@@ -237,7 +236,7 @@ namespace DorvoTec
                 // The collection is created only when entries are present; with a count of zero an
                 // existing null collection stays null.
                 if (designPoints == null && count > 0)
-                    designPoints = new IxdaLio.BrinorioDOM.ConnectionPointCollection(this);
+                    designPoints = new IxdaLio.CycadDOM.ConnectionPointCollection(this);
 
                 if (designPoints != null)
                     for (i = 0; i < count; i++)
@@ -387,7 +386,7 @@ namespace DorvoTec
         Recordable(true),
         InvalidateOnChanged(true),
         MergableProperty(false),
-        BrinorioElement()]
+        CycadElement()]
         public new string Text
         {
             get
@@ -408,7 +407,7 @@ namespace DorvoTec
 
         [Category("Appearance"),
         Description("Draw the unit as a block. Used when the drawing type is a Block Flow Diagram"),
-        BrinorioElement()]
+        CycadElement()]
         public bool DrawAsBlock
         {
             get
@@ -457,7 +456,7 @@ namespace DorvoTec
         Recordable(true),
         InvalidateOnChanged(true),
         MergableProperty(false),
-        BrinorioElement()]
+        CycadElement()]
         public new bool Visible
         {
             get
@@ -478,8 +477,8 @@ namespace DorvoTec
 
         [Category("Appearance"),
         Description("Style"),
-        BrinorioElement()]
-        public new IxdaLio.BrinorioDOM.Style Style
+        CycadElement()]
+        public new IxdaLio.CycadDOM.Style Style
         {
             get
             {
@@ -500,7 +499,7 @@ namespace DorvoTec
 
         [Category("Appearance"),
         Description("Size"),
-        BrinorioElement()]
+        CycadElement()]
         public new Size2D Size
         {
             get
@@ -521,7 +520,7 @@ namespace DorvoTec
 
         [Category("Appearance"),
         Description("Opacity"),
-        BrinorioElement()]
+        CycadElement()]
         public new float Opacity
         {
             get
@@ -542,7 +541,7 @@ namespace DorvoTec
 
         [Category("Appearance"),
         Description("Pinpoint"),
-        BrinorioElement()]
+        CycadElement()]
         public new ElementPinPoint PinPoint
         {
             get
@@ -563,7 +562,7 @@ namespace DorvoTec
 
         [Category("Process Unit"),
         Description("Connection points for the connection of input and output streams to the unit"),
-        BrinorioElement()]
+        CycadElement()]
         public new ConnectionPointCollection ConnectionPoints
         {
             get
@@ -574,7 +573,7 @@ namespace DorvoTec
 
 
 
-        [BrinorioElement(),
+        [CycadElement(),
         Category("Process Unit"),
         Description("The number of pieces of equipment that is represented by this symbol.")]
         public int NumberOf
@@ -592,7 +591,7 @@ namespace DorvoTec
         }
 
         [Browsable(false)]
-        public IxdaLio.BrinorioDOM.ConnectionPointCollection DesignPoints
+        public IxdaLio.CycadDOM.ConnectionPointCollection DesignPoints
         {
             get
             {
@@ -664,7 +663,7 @@ namespace DorvoTec
         /// If a unit is active it will be calculated. If it is not active it won't be calculated.
         /// </summary>
         [Description("Set whether the unit is to be calculated."),
-            BrinorioElement()]
+            CycadElement()]
         [Category("Calculation")]
         public bool Active
         {
@@ -688,7 +687,7 @@ namespace DorvoTec
         [Category("Process Unit"),
         Description("The ProcessUnitID value, which is set automatically"),
         ReadOnly(true),
-        BrinorioElement()]
+        CycadElement()]
         public int ProcessUnitID
         {
             get
@@ -706,7 +705,7 @@ namespace DorvoTec
 
         [Category("Process Unit"),
         Description("Gets or sets the Process Type."),
-        BrinorioElement()]
+        CycadElement()]
         public string ProcessType
         {
             get
@@ -734,7 +733,7 @@ namespace DorvoTec
 
         [Category("Process Unit"),
         Description("The equipment number or tag."),
-        BrinorioElement(),
+        CycadElement(),
         Editor(typeof(MultilineTextEditor), typeof(UITypeEditor))]
         public string EquipmentTag
         {
@@ -755,7 +754,7 @@ namespace DorvoTec
 
         [Category("Process Unit"),
         Description("A description of the equipment."),
-        BrinorioElement(),
+        CycadElement(),
         Editor(typeof(MultilineTextEditor), typeof(UITypeEditor))]
         public string EquipmentDescription
         {
@@ -776,7 +775,7 @@ namespace DorvoTec
 
         [Category("Process Unit"),
         Description("The type, model or additional name of the equipment."),
-        BrinorioElement(),
+        CycadElement(),
         Editor(typeof(MultilineTextEditor), typeof(UITypeEditor))]
         public string EquipmentType
         {
@@ -995,7 +994,7 @@ namespace DorvoTec
         }
 
         [Category("Energy Balance"),
-        BrinorioElement(),
+        CycadElement(),
         Description("Sets the amount or returns the calculated amount of heat lost or gained from the environment.")]
         public EnergyLoss HeatLoss
         {
@@ -1017,7 +1016,7 @@ namespace DorvoTec
         }
 
         [Category("Energy Balance"),
-        BrinorioElement(),
+        CycadElement(),
         Description("Sets the amount or returns the calculated amount of done by or to the unit by a rotating shaft (stirring).")]
         public Shaftwork ShaftWork
         {
@@ -1044,7 +1043,7 @@ namespace DorvoTec
         Hookable(true),
         InvalidateOnChanged(true),
         MergableProperty(false),
-        BrinorioElement()]
+        CycadElement()]
         [Editor(typeof(UIReactionEventEditor), typeof(UITypeEditor))]
         public string Reactions
         {
@@ -1135,7 +1134,7 @@ namespace DorvoTec
         Hookable(true),
         InvalidateOnChanged(true),
         MergableProperty(false),
-        BrinorioElement()]
+        CycadElement()]
         [Editor(typeof(UIMineralProcessParameterEventEditor), typeof(UITypeEditor))]
         public string Parameters
         {
@@ -1151,7 +1150,7 @@ namespace DorvoTec
 
         [Category("Calculation"),
         Description("Choose the model type for the calculation of the thickener."),
-        BrinorioElement()]
+        CycadElement()]
         public eMillingModel Model
         {
             get
@@ -1169,9 +1168,14 @@ namespace DorvoTec
             }
         }
 
+        #region IMill
+        eMillingModel IMill.MillingModel { get { return millingModel; } }
+        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } }
+        #endregion
+
         [Category("Mill Parameters"),
         Description("Set the load of the mill in tonnage of solids excluding media such as balls."),
-        BrinorioElement()]
+        CycadElement()]
         public MassAndUnit MillLoad
         {
             get
@@ -1191,7 +1195,7 @@ namespace DorvoTec
 
         [Category("Mill Parameters"),
         Description("Set the average ball diameter in mm."),
-        BrinorioElement()]
+        CycadElement()]
         public LengthAndUnit BallDiameter
         {
             get
@@ -1211,7 +1215,7 @@ namespace DorvoTec
 
         [Category("Mill Parameters"),
         Description("Set the effective mill length in meters."),
-        BrinorioElement()]
+        CycadElement()]
         public LengthAndUnit MillLength
         {
             get
@@ -1231,7 +1235,7 @@ namespace DorvoTec
 
         [Category("Mill Parameters"),
         Description("Set the effective mill diameter (inside the lifters) in meters."),
-        BrinorioElement()]
+        CycadElement()]
         public LengthAndUnit MillDiameter
         {
             get
@@ -1252,7 +1256,7 @@ namespace DorvoTec
 
         [Category("Mill Parameters"),
         Description("Set the mill lift angle in degrees."),
-        BrinorioElement()]
+        CycadElement()]
         public DegreeAndUnit LiftAngle
         {
             get
@@ -1273,7 +1277,7 @@ namespace DorvoTec
 
         [Category("Mill Parameters"),
         Description("Set the charge filling as a percentage."),
-        BrinorioElement()]
+        CycadElement()]
         public ValueAndPercentage ChargeFilling
         {
             get
@@ -1293,7 +1297,7 @@ namespace DorvoTec
 
         [Category("Mill Parameters"),
         Description("Set the balls filling as a percentage."),
-        BrinorioElement()]
+        CycadElement()]
         public ValueAndPercentage BallsFillings
         {
             get
@@ -1313,7 +1317,7 @@ namespace DorvoTec
 
         [Category("Mill Parameters"),
         Description("Set the interstitial slurry filling as a percentage."),
-        BrinorioElement()]
+        CycadElement()]
         public ValueAndPercentage InterstitialFilling
         {
             get
@@ -1333,7 +1337,7 @@ namespace DorvoTec
 
         [Category("Mill Parameters"),
         Description("Set the percentage of critical speed for the mill."),
-        BrinorioElement()]
+        CycadElement()]
         public ValueAndPercentage CriticalSpeed
         {
             get
@@ -1353,7 +1357,7 @@ namespace DorvoTec
 
         [Category("Mill Parameters"),
         Description("Set the power losses of the mill as a percentage of the gross mill power."),
-        BrinorioElement()]
+        CycadElement()]
         public ValueAndPercentage Powerlosses
         {
             get
@@ -1373,7 +1377,7 @@ namespace DorvoTec
 
         [Category("Mill Parameters"),
         Description("Set the ball density."),
-        BrinorioElement()]
+        CycadElement()]
         public DensityAndUnit BallDensity
         {
             get
@@ -1396,7 +1400,7 @@ namespace DorvoTec
         Hookable(true),
         Recordable(true),
         InvalidateOnChanged(true),
-        BrinorioElement()]
+        CycadElement()]
         public VolumeAndUnit Volume
         {
             get
@@ -1421,7 +1425,7 @@ namespace DorvoTec
         Hookable(true),
         Recordable(true),
         InvalidateOnChanged(true),
-        BrinorioElement()]
+        CycadElement()]
         public eVesselMaterialsOfConstruction MaterialsOfConstruction
         {
             get
@@ -1446,7 +1450,7 @@ namespace DorvoTec
         Hookable(true),
         Recordable(true),
         InvalidateOnChanged(true),
-        BrinorioElement()]
+        CycadElement()]
         public TemperatureAndUnit Temperature
         {
             get
@@ -1471,7 +1475,7 @@ namespace DorvoTec
         Hookable(true),
         Recordable(true),
         InvalidateOnChanged(true),
-        BrinorioElement()]
+        CycadElement()]
         public PressureAndUnit Pressure
         {
             get
@@ -1493,7 +1497,7 @@ namespace DorvoTec
 
 
         [Category("Energy Balance"),
-        BrinorioElement()]
+        CycadElement()]
         public eEnergyBalance EnergyBalance
         {
             get
@@ -1513,7 +1517,7 @@ namespace DorvoTec
 
         [Category("Calculation"),
             Description("Set the rate of evaporation of solution from the mill."),
-            BrinorioElement()]
+            CycadElement()]
         public EvaporationRateAndUnit EvaporationRate
         {
             get
@@ -1532,7 +1536,7 @@ namespace DorvoTec
         }
 
         [Category("Energy Balance"),
-        BrinorioElement()]
+        CycadElement()]
         public EnergyRateAndUnit HeatTransferDuty
         {
             get
@@ -1816,7 +1820,7 @@ namespace DorvoTec
 
                 // The thinner grating line weight is set on its own style object, disposed at the
                 // end of the block.
-                using (IxdaLio.BrinorioDOM.Style innerstyle = new IxdaLio.BrinorioDOM.Style())
+                using (IxdaLio.CycadDOM.Style innerstyle = new IxdaLio.CycadDOM.Style())
                 {
                     MeasurementUnit gratestyle = new MeasurementUnit(0.50, MeasurementUnitType.Relative);
                     innerstyle.OutlineProperties.Weight = new LineWeight(gratestyle);
@@ -1889,7 +1893,7 @@ namespace DorvoTec
 
         private void RotateTag(IRenderEngine engine)
         {
-            using (IxdaLio.BrinorioDOM.Style componentstyle = new IxdaLio.BrinorioDOM.Style())
+            using (IxdaLio.CycadDOM.Style componentstyle = new IxdaLio.CycadDOM.Style())
             {
                 componentstyle.TextProperties.VerticalAlignment = VerticalAlignment.Top;
                 componentstyle.TextProperties.HorizontalAlignment = StringAlignment.Near;
@@ -1952,7 +1956,7 @@ namespace DorvoTec
             // reactions under one ParameterList node appended to the given node.
             XmlElement processParameter = node.OwnerDocument.CreateElement("ParameterList");
 
-            BrinorioXml ParameterXml = new BrinorioXml();
+            CycadXml ParameterXml = new CycadXml();
 
             ParameterXml.AppendXmlNode(processParameter, "EquipmentTag", equipmentTag);
             ParameterXml.AppendXmlNode(processParameter, "Type", processType);
@@ -1985,7 +1989,7 @@ namespace DorvoTec
 
             XmlElement EnergyBalanceList = processParameter.OwnerDocument.CreateElement("EnergyBalanceList");
 
-            BrinorioXml EnergyBalanceXml = new BrinorioXml();
+            CycadXml EnergyBalanceXml = new CycadXml();
 
             ParameterXml.AppendXmlParameterNode(EnergyBalanceList, "Energy Balance", energyBalance.ToString(), "");
             ParameterXml.AppendXmlParameterNode(EnergyBalanceList, "Heat Duty", heatTransferDuty.EnergyRate, heatTransferDuty.Unit);

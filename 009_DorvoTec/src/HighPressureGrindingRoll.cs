@@ -538,11 +538,11 @@ namespace DorvoTec
 																ElementPointPositionType.CenterRight,
 																"Outlet");
 
-		private IxdaLio.CycadDOM.DesignPoint designpt = new DesignPoint(ConnectionPointType.Input,
+		private DorvoTec.DesignPoint designpt = new DesignPoint(ConnectionPointType.Input,
 																				ElementPointPositionType.Center,
 																				"Design Point");
 		[Browsable(false)]
-		public IxdaLio.CycadDOM.DesignPoint DesignPoint
+		public DorvoTec.DesignPoint DesignPoint
 		{
 			get { return designpt; }
 			set
@@ -1057,6 +1057,11 @@ namespace DorvoTec
                 }
             }
         }
+
+        #region IMill
+        eMillingModel IMill.MillingModel { get { return millingModel; } }
+        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } }
+        #endregion
         #endregion
 
         #region Sets the Mill load - used for Grinding models

@@ -604,6 +604,11 @@ namespace DorvoTec
             }
         }
 
+        #region IMill
+        eMillingModel IMill.MillingModel { get { return crushingModel; } }
+        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } }
+        #endregion
+
         [Category("Calculation")]
         [Description("Set the load of the mill in tonnage of solids excluding media such as balls.")]
         [CycadElement]

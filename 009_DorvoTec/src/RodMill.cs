@@ -3,7 +3,6 @@ using IxdaLio.CycadDOM.Design;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.Serialization;
 using IxdaLio.Serialization;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
@@ -1033,6 +1032,11 @@ namespace DorvoTec
 				 }
 			 }
 		 }
+
+		 #region IMill
+		 eMillingModel IMill.MillingModel { get { return millingModel; } }
+		 BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } }
+		 #endregion
 
 
 		[Category("Mill Parameters")]

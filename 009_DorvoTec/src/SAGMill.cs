@@ -1092,6 +1092,11 @@ namespace DorvoTec
             }
         }
 
+        #region IMill
+        eMillingModel IMill.MillingModel { get { return millingModel; } }
+        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } }
+        #endregion
+
 		[Category("Calculation")]
 		[Description("Set the load of the mill in tonnage of solids excluding media such as balls.")]
 		[CycadElement()]

@@ -7,7 +7,6 @@ using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Serialization;
 using DorvoTec;
 using ElementShapeType = IxdaLio.CycadDOM.ElementShapeType;
-using IxdaLio.CycadExtension;
 using System.ComponentModel;
 using IxdaLio.CycadDOM.Library;
 

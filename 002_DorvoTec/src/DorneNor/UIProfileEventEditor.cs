@@ -44,8 +44,8 @@ namespace DorneNor
                 int index1 = pt.Properties.IndexOf((string)value);
                 if (index1 == -1) return null;
 
-                uint guido = pt.Properties[index1].Guido;
-                cycadobj cobj = pt.Properties[index1].Owner.GetObjectByGuid(guido);
+                Guid guido = pt.Properties[index1].Guido;
+                BaseObject cobj = pt.Properties[index1].Owner.GetObjectByGuid(guido);
                 theobject = cobj;
             }
             if (theobject is DorvoTec.IProfileResults)
