@@ -29,7 +29,8 @@ namespace IxdaLio.CycadDOM
 	}
 
 	/// <summary>
-	/// Which end of a connector a plug point is.
+	/// Which end of a connector a plug point is. The process libraries call the start, where the
+	/// flow enters the connector, its input, and the end its output.
 	/// </summary>
 	public enum PlugPointType
 	{
@@ -38,9 +39,9 @@ namespace IxdaLio.CycadDOM
 		/// <summary>The end of the connector (it connects to incoming points).</summary>
 		End = 1,
 		/// <summary>Same as Start.</summary>
-		Output = Start,
+		Input = Start,
 		/// <summary>Same as End.</summary>
-		Input = End
+		Output = End
 	}
 
 	/// <summary>

@@ -35,15 +35,12 @@ namespace IxdaLio.CycadDOM
 
 		public static void WritePoint2D(StructuredSerializationArchive archive, Point2D point)
 		{
-			WriteMeasurementUnit(archive, point.X);
-			WriteMeasurementUnit(archive, point.Y);
+			archive.WritePoint2D(point);
 		}
 
 		public static Point2D ReadPoint2D(StructuredDeserializationArchive archive)
 		{
-			MeasurementUnit x = ReadMeasurementUnit(archive);
-			MeasurementUnit y = ReadMeasurementUnit(archive);
-			return new Point2D(x, y);
+			return archive.ReadPoint2D();
 		}
 
 		public static void WriteSize2D(StructuredSerializationArchive archive, Size2D size)

@@ -23,7 +23,7 @@ namespace IxdaLio.CycadDOM
 
 		private ShowElementAttributes showInNormalState = ShowElementAttributes.None;
 		private ShowElementAttributes showInSelectedState = ShowElementAttributes.DefaultSelected;
-		private CursorStyle cursor = CursorStyle.Automatic;
+		private CursorStyle cursor = CursorStyle.Unknown;
 		private ConnectorRouting connectorRouting = ConnectorRouting.Orthogonal;
 		private Protection protection = Protection.None;
 		private bool deserializing;
@@ -34,7 +34,7 @@ namespace IxdaLio.CycadDOM
 
 		/// <summary>
 		/// Creates the default behaviour: nothing extra shown normally, frame and points when
-		/// selected, automatic cursor, orthogonal routing, no protection.
+		/// selected, no cursor of its own, orthogonal routing, no protection.
 		/// </summary>
 		public ElementBehavior()
 		{

@@ -499,7 +499,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public PlugPoint GetPlugPoint(PlugPointType type)
 		{
-			return this.PlugPoints.Find(type == PlugPointType.Input ? PlugPointType.End : type);
+			return this.PlugPoints.Find(type);
 		}
 
 		/// <summary>
