@@ -58,8 +58,9 @@ namespace IxdaLio.Rendering.GdiPlus
 
         // libgdiplus (the GDI+ of Mono) keeps Graphics.PageScale but does not apply it when
         // drawing, so there the page scale is folded into Graphics.Transform instead (see
-        // UpdateTransformMatrix).
-        private static readonly bool pageScaleInTransform = ( Type.GetType( "Mono.Runtime" ) != null );
+        // UpdateTransformMatrix). It also lays text out in device pixels (see BeginPixelText) and
+        // draws cardinal curves without the page unit (they go through a path there).
+        private static readonly bool libgdiplus = ( Type.GetType( "Mono.Runtime" ) != null );
 
         #region Events
 
@@ -450,7 +451,7 @@ namespace IxdaLio.Rendering.GdiPlus
                     // it by 0.5. Values of zero or less are rejected above so the ratio stays
                     // positive and finite.
                     this.Graphics.PageScale *= (float)( this.zoomLevel / oldValue );
-                    if ( pageScaleInTransform ) {
+                    if ( libgdiplus ) {
                         this.UpdateTransformMatrix();
                     }
 
@@ -597,7 +598,15 @@ namespace IxdaLio.Rendering.GdiPlus
                     pen = this.GdiOutlineProperties.EmergencyPen;
                 }
                 try {
-                    this.Graphics.DrawClosedCurve( pen, points, tension, this.FillMode );
+                    if ( libgdiplus ) {
+                        using ( GraphicsPath path = new GraphicsPath( this.FillMode ) ) {
+                            path.AddClosedCurve( points, tension );
+                            this.Graphics.DrawPath( pen, path );
+                        }
+                    }
+                    else {
+                        this.Graphics.DrawClosedCurve( pen, points, tension, this.FillMode );
+                    }
                 }
                 catch ( OutOfMemoryException ) {
                 }
@@ -616,7 +625,15 @@ namespace IxdaLio.Rendering.GdiPlus
                     pen = this.GdiOutlineProperties.EmergencyPen;
                 }
                 try {
-                    this.Graphics.DrawCurve( pen, points, tension );
+                    if ( libgdiplus ) {
+                        using ( GraphicsPath path = new GraphicsPath() ) {
+                            path.AddCurve( points, tension );
+                            this.Graphics.DrawPath( pen, path );
+                        }
+                    }
+                    else {
+                        this.Graphics.DrawCurve( pen, points, tension );
+                    }
                 }
                 catch ( OutOfMemoryException ) {
                 }
@@ -1429,7 +1446,7 @@ namespace IxdaLio.Rendering.GdiPlus
                 layoutRect = this.MeasurementUnitToGraphicsUnit( layoutRect, false );
                 // libgdiplus lays out and draws text in device pixels whatever PageUnit and
                 // PageScale say, so there the text is placed in pixel space.
-                if ( pageScaleInTransform ) {
+                if ( libgdiplus ) {
                     pixelTextState = this.BeginPixelText( ref layoutRect );
                 }
 
@@ -1638,7 +1655,15 @@ namespace IxdaLio.Rendering.GdiPlus
             Brush brush = this.FillBrush;
             if ( brush != null ) {
                 try {
-                    this.Graphics.FillClosedCurve( brush, points, this.FillMode, tension );
+                    if ( libgdiplus ) {
+                        using ( GraphicsPath path = new GraphicsPath( this.FillMode ) ) {
+                            path.AddClosedCurve( points, tension );
+                            this.Graphics.FillPath( brush, path );
+                        }
+                    }
+                    else {
+                        this.Graphics.FillClosedCurve( brush, points, this.FillMode, tension );
+                    }
                 }
                 catch ( OutOfMemoryException ) {
                 }
@@ -1779,7 +1804,7 @@ namespace IxdaLio.Rendering.GdiPlus
             point = points[0];
             Point2D model = new Point2D( point, this.Graphics, this.UnitType );
             // Where the page scale is folded into Graphics.Transform the point is already zoomed.
-            ZoomLevel zoomLevel = new ZoomLevel( pageScaleInTransform ? 100 : this.ZoomLevel );
+            ZoomLevel zoomLevel = new ZoomLevel( libgdiplus ? 100 : this.ZoomLevel );
             model = zoomLevel.OriginalToZoomed( model );
             model = new Point2D(
                 UnitPixel.FromPixel( Math.Round( UnitPixel.ToPixel( model.X, this.DpiX ).Value ), this.DpiX, this.UnitType ),
@@ -1979,7 +2004,7 @@ namespace IxdaLio.Rendering.GdiPlus
             if ( ( font != null ) && ( stringFormat != null ) ) {
                 SizeF size = this.Graphics.MeasureString( text, font, PointF.Empty, stringFormat );
                 // libgdiplus measures in device pixels (see BeginPixelText).
-                if ( pageScaleInTransform ) {
+                if ( libgdiplus ) {
                     SizeF pixels = this.PixelsPerGraphicsUnit();
                     size = new SizeF( size.Width / pixels.Width, size.Height / pixels.Height );
                 }
@@ -1998,7 +2023,7 @@ namespace IxdaLio.Rendering.GdiPlus
                 // The maximum width is converted to graphics units and then cut to whole units by
                 // the int overload. Example: 12.9 measures as 12.
                 maxWidth = this.MeasurementUnitToGraphicsUnit( maxWidth );
-                SizeF pixels = pageScaleInTransform ? this.PixelsPerGraphicsUnit() : new SizeF( 1, 1 );
+                SizeF pixels = libgdiplus ? this.PixelsPerGraphicsUnit() : new SizeF( 1, 1 );
                 SizeF size = graphics.MeasureString( text, font, (int)( maxWidth * pixels.Width ), stringFormat );
                 size = new SizeF( size.Width / pixels.Width, size.Height / pixels.Height );
                 return this.GraphicsUnitToMeasurementUnit( size );
@@ -2178,7 +2203,7 @@ namespace IxdaLio.Rendering.GdiPlus
                     matrix = new Matrix( matrix.Elements[0], matrix.Elements[1], matrix.Elements[2], matrix.Elements[3], actOffsetSize.Width, actOffsetSize.Height );
                     newMatrix.Dispose();
                 }
-                if ( pageScaleInTransform && ( this.Graphics.PageScale != 1 ) ) {
+                if ( libgdiplus && ( this.Graphics.PageScale != 1 ) ) {
                     matrix.Scale( this.Graphics.PageScale, this.Graphics.PageScale, MatrixOrder.Append );
                 }
                 this.Graphics.Transform = matrix;
