@@ -33,6 +33,8 @@ namespace IxdaLio.CycadDOM
 		[NonSerialized]
 		private Hashtable pendingChanges;
 		private int suppressEvents;
+		[ThreadStatic]
+		private static int unrecordedDepth;
 
 		#endregion
 
@@ -245,6 +247,24 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Starts a stretch of changes that follow from a recorded change (and so are redone by
+		/// redoing it): they are not recorded for undo. Pairs with <see cref="EndUnrecordedChanges"/>.
+		/// </summary>
+		internal static void BeginUnrecordedChanges()
+		{
+			unrecordedDepth++;
+		}
+
+		/// <summary>
+		/// Ends a stretch started by <see cref="BeginUnrecordedChanges"/>.
+		/// </summary>
+		internal static void EndUnrecordedChanges()
+		{
+			if (unrecordedDepth > 0)
+				unrecordedDepth--;
+		}
+
+		/// <summary>
 		/// Announces that the named property is about to change. The change is recorded for undo
 		/// (the old value by reference).
 		/// </summary>
@@ -267,7 +287,7 @@ namespace IxdaLio.CycadDOM
 			PropertyInfo property = FindProperty(this.GetType(), propertyName);
 			bool? recordable = RecordableAttribute.GetRecordable(this.GetType(), propertyName);
 			bool record = property != null && property.CanRead && property.CanWrite &&
-				(!recordable.HasValue || recordable.Value);
+				(!recordable.HasValue || recordable.Value) && unrecordedDepth == 0;
 			object oldValue = record ? ReadProperty(property) : null;
 			if (undoRedoSavesState)
 				oldValue = CopyValue(oldValue);

@@ -279,6 +279,8 @@ namespace IxdaLio.CycadDOM
 				bounds = first ? elementBounds : Rectangle2D.Union(bounds, elementBounds);
 				first = false;
 			}
+			if (bounds == this.BoundingRectangle)
+				return;
 			this.updatingBounds = true;
 			try
 			{
@@ -349,7 +351,8 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Moves and scales the elements onto a rectangle set from outside.
+		/// Moves and scales the elements onto a rectangle set from outside. These moves follow
+		/// from the group's change and are not recorded for undo on their own.
 		/// </summary>
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
@@ -363,16 +366,37 @@ namespace IxdaLio.CycadDOM
 					float sx = width == 0 ? 1f : (float)(after.Width / before.Width);
 					float sy = height == 0 ? 1f : (float)(after.Height / before.Height);
 					Size2D offset = after.Location - before.Location;
-					foreach (Element element in this.elements)
+					this.updatingBounds = true;
+					BaseObject.BeginUnrecordedChanges();
+					try
 					{
-						Custom2DElement shape = element as Custom2DElement;
-						if ((sx != 1f || sy != 1f) && shape != null)
-							shape.Scale(sx, sy, before.Location);
-						element.Move(offset.Width, offset.Height);
+						foreach (Element element in this.elements)
+						{
+							Custom2DElement shape = element as Custom2DElement;
+							if ((sx != 1f || sy != 1f) && shape != null)
+								shape.Scale(sx, sy, before.Location);
+							element.Move(offset.Width, offset.Height);
+						}
+					}
+					finally
+					{
+						BaseObject.EndUnrecordedChanges();
+						this.updatingBounds = false;
 					}
 				}
 			}
 			base.OnSizePositionChanged(e);
+		}
+
+		/// <summary>
+		/// Fits the group's rectangle again when one of its elements moved or changed on its own.
+		/// </summary>
+		protected override void OnPropertyChanged(BaseObject source, PropertyChangedEventArgs e)
+		{
+			base.OnPropertyChanged(source, e);
+			Element element = source as Element;
+			if (element != null && element != this && element.Container == this && !this.updatingBounds && this.updateDepth == 0 && !this.Deserializing)
+				this.NormalizeBoundingRectangle(false);
 		}
 
 		/// <summary>
@@ -396,7 +420,6 @@ namespace IxdaLio.CycadDOM
 				shape.Move(new MeasurementUnit(nx - dx, unit), new MeasurementUnit(ny - dy, unit));
 				shape.Rotate(delta);
 			}
-			this.NormalizeBoundingRectangle(true);
 		}
 
 		#endregion

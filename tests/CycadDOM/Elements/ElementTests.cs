@@ -176,6 +176,30 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 		}
 
 		[Fact]
+		public void GroupMoveMovesItsElementsOnceThroughUndoAndRedo()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			Unit left = AddUnit(page, Mm(10, 10, 20, 20));
+			Unit right = AddUnit(page, Mm(50, 10, 20, 20));
+			Group group = ElementFunctionality.GroupElements(new SimpleElementCollection(new System.Collections.ArrayList { left, right }));
+			Assert.Equal(60, Mm(group.BoundingRectangle.Width));
+
+			document.ActionJournal.Clear();
+			group.Move(new MeasurementUnit(5, MeasurementUnitType.Millimeter), new MeasurementUnit(0, MeasurementUnitType.Millimeter));
+			Assert.Equal(55, Mm(right.BoundingRectangle.Left));
+			document.ActionJournal.Undo();
+			Assert.Equal(50, Mm(right.BoundingRectangle.Left));
+			document.ActionJournal.Redo();
+			Assert.Equal(55, Mm(right.BoundingRectangle.Left));
+			Assert.Equal(15, Mm(group.BoundingRectangle.Left));
+
+			// An element moved on its own widens the group.
+			right.Move(new MeasurementUnit(10, MeasurementUnitType.Millimeter), new MeasurementUnit(0, MeasurementUnitType.Millimeter));
+			Assert.Equal(70, Mm(group.BoundingRectangle.Width));
+		}
+
+		[Fact]
 		public void StyleChangeRaisesItsEventAndSurvivesSaveAndReopen()
 		{
 			Style style = new Style();
