@@ -1,0 +1,176 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Geometry2D;
+using IxdaLio.CycadDOM.Measurement;
+using IxdaLio.Rendering.GdiPlus;
+using Xunit;
+
+namespace CycadProcess.Tests.Rendering
+{
+	/// <summary>
+	/// The rules the engines' graphics rest on: kept and restored state, layer filter colours,
+	/// dash styles, zoom-free text measures, and world to page conversion.
+	/// </summary>
+	public class GdiGraphicsTests
+	{
+		/// <summary>A 96-dpi white bitmap drawn on in millimetres (1 mm is about 3.78 pixels).</summary>
+		private static void OnBitmap(Action<IRenderEngine, Bitmap> draw)
+		{
+			using (Bitmap bitmap = new Bitmap(400, 300))
+			{
+				bitmap.SetResolution(96, 96);
+				using (Graphics g = Graphics.FromImage(bitmap))
+				using (GdiEngine engine = new RenderToImageEngine(g, MeasurementUnitType.Millimeter))
+				{
+					g.Clear(Color.White);
+					draw(engine, bitmap);
+				}
+			}
+		}
+
+		private static Color At(Bitmap bitmap, double xMm, double yMm)
+		{
+			return bitmap.GetPixel((int)Math.Round(xMm * 96 / 25.4), (int)Math.Round(yMm * 96 / 25.4));
+		}
+
+		private static Style Filled(Color color)
+		{
+			Style style = new Style();
+			style.FillProperties.Color = color;
+			return style;
+		}
+
+		private static Rectangle2D Millimetres(double x, double y, double width, double height)
+		{
+			return new Rectangle2D(x, y, width, height, MeasurementUnitType.Millimeter);
+		}
+
+		[Fact]
+		public void RestoreStateUndoesStyleTransformAndLocalChanges()
+		{
+			OnBitmap((engine, bitmap) =>
+			{
+				IRenderGraphics graphics = engine.Graphics;
+				graphics.SetStyle(Filled(Color.Red));
+				IRenderGraphicsState state = graphics.SaveState();
+
+				graphics.SetStyle(Filled(Color.Green));
+				graphics.FillProperties.Color = Color.Yellow;
+				Matrix moved = new Matrix();
+				moved.Translate(40, 0);
+				graphics.Transform = moved;
+				graphics.Opacity = 0.5f;
+				graphics.RestoreState(state);
+
+				engine.FillRectangle(Millimetres(10, 10, 20, 20));
+				Assert.Equal(Color.Red.ToArgb(), At(bitmap, 20, 20).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), At(bitmap, 60, 20).ToArgb());
+			});
+		}
+
+		[Fact]
+		public void LayerFilterColourReplacesFillAndFollowsItsChanges()
+		{
+			OnBitmap((engine, bitmap) =>
+			{
+				IRenderGraphics graphics = engine.Graphics;
+				graphics.SetStyle(Filled(Color.Red));
+				LayerFilter filter = new LayerFilter();
+				filter.BackgroundColor = Color.Green;
+				graphics.Filter = filter;
+				engine.FillRectangle(Millimetres(10, 10, 20, 20));
+
+				filter.BackgroundColor = Color.Blue;
+				engine.FillRectangle(Millimetres(40, 10, 20, 20));
+
+				graphics.Filter = null;
+				engine.FillRectangle(Millimetres(70, 10, 20, 20));
+
+				Assert.Equal(Color.Green.ToArgb(), At(bitmap, 20, 20).ToArgb());
+				Assert.Equal(Color.Blue.ToArgb(), At(bitmap, 50, 20).ToArgb());
+				Assert.Equal(Color.Red.ToArgb(), At(bitmap, 80, 20).ToArgb());
+			});
+		}
+
+		[Fact]
+		public void DashStyleNamedByTheElementsDrawsDashes()
+		{
+			OnBitmap((engine, bitmap) =>
+			{
+				Style style = new Style();
+				style.OutlineProperties.DashStyle = LineDashStyle.Dash;
+				style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(1, MeasurementUnitType.Millimeter));
+				engine.Graphics.SetStyle(style);
+				engine.DrawLine(new Point2D(5, 20, MeasurementUnitType.Millimeter), new Point2D(95, 20, MeasurementUnitType.Millimeter));
+
+				int y = (int)Math.Round(20 * 96 / 25.4), ink = 0, gaps = 0;
+				for (int x = (int)(10 * 96 / 25.4); x < (int)(90 * 96 / 25.4); x++)
+				{
+					if (bitmap.GetPixel(x, y).R < 128)
+						ink++;
+					else
+						gaps++;
+				}
+				Assert.True(ink > 0 && gaps > 0, "ink " + ink + ", gaps " + gaps);
+			});
+		}
+
+		[Fact]
+		public void CardinalCurveIsDrawnAndFilledWhereItsPointsAre()
+		{
+			OnBitmap((engine, bitmap) =>
+			{
+				engine.Graphics.SetStyle(Filled(Color.Red));
+				engine.Graphics.ZoomLevel = 50;
+				CardinalCurve curve = new CardinalCurve(0.5f);
+				curve.Add(new Point2D(60, 20, MeasurementUnitType.Millimeter));
+				curve.Add(new Point2D(140, 20, MeasurementUnitType.Millimeter));
+				curve.Add(new Point2D(140, 100, MeasurementUnitType.Millimeter));
+				curve.Add(new Point2D(60, 100, MeasurementUnitType.Millimeter));
+				engine.FillGeometryPrimitive(curve);
+				engine.DrawGeometryPrimitive(curve);
+
+				// At zoom 50 the closed curve round (60..140, 20..100) mm covers the middle, (50, 30) mm.
+				Assert.Equal(Color.Red.ToArgb(), At(bitmap, 50, 30).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), At(bitmap, 20, 30).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), At(bitmap, 50, 70).ToArgb());
+			});
+		}
+
+		[Fact]
+		public void TextMeasuresTheSameAtEveryZoom()
+		{
+			OnBitmap((engine, bitmap) =>
+			{
+				engine.Graphics.SetStyle(new Style());
+				Size2D atHundred = engine.MeasureString("Flowsheet");
+				engine.Graphics.ZoomLevel = 300;
+				Size2D atThreeHundred = engine.MeasureString("Flowsheet");
+
+				double width = MeasurementUnit.ConvertValue(atHundred.Width, MeasurementUnitType.Millimeter);
+				Assert.InRange(width, 5, 40);
+				Assert.InRange(MeasurementUnit.ConvertValue(atThreeHundred.Width, MeasurementUnitType.Millimeter), width * 0.9, width * 1.1);
+			});
+		}
+
+		[Fact]
+		public void WorldTextIsConvertedToThePageByItsScale()
+		{
+			Page page = new Page(new Size2D(100, 80, MeasurementUnitType.Millimeter));
+			ElementRectangle element = new ElementRectangle(Millimetres(10, 10, 30, 20));
+			page.Elements.Add(element);
+			ParagraphText text = new ParagraphText("Tag", Millimetres(20, 40, 30, 10));
+
+			Assert.Same(text, CoordinateConverter.WorldToPage(element, text));
+
+			page.PageSize = new PageSize(new Size2D(100, 80, MeasurementUnitType.Millimeter), new Scale(1f, 2f));
+			ParagraphText onPage = CoordinateConverter.WorldToPage(element, text);
+			Assert.NotSame(text, onPage);
+			Assert.Equal(Millimetres(10, 20, 15, 5), onPage.BoundingRectangle);
+			Assert.Equal("Tag", onPage.Text);
+			Assert.Equal(Millimetres(20, 40, 30, 10), text.BoundingRectangle);
+		}
+	}
+}

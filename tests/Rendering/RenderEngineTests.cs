@@ -1,0 +1,191 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.Drawing.Printing;
+using System.IO;
+using System.Text.RegularExpressions;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Geometry2D;
+using IxdaLio.CycadDOM.Measurement;
+using IxdaLio.Rendering.GdiPlus;
+using IxdaLio.Rendering.GridRendering;
+using Xunit;
+
+namespace CycadProcess.Tests.Rendering
+{
+	/// <summary>
+	/// A page (100 x 80 mm) holding a red rectangle, a blue ellipse and a text, drawn through the
+	/// GDI+ engines the way the program drives them.
+	/// </summary>
+	public class RenderEngineTests
+	{
+		private static readonly Color Background = Color.White;
+
+		private static Page BuildPage()
+		{
+			Page page = new Page(new Size2D(100, 80, MeasurementUnitType.Millimeter));
+			ElementRectangle rectangle = new ElementRectangle(new Rectangle2D(10, 10, 30, 20, MeasurementUnitType.Millimeter));
+			rectangle.Style.FillProperties.Color = Color.Red;
+			rectangle.Tooltip = "Feed tank";
+			ElementEllipse ellipse = new ElementEllipse(new Rectangle2D(50, 10, 30, 20, MeasurementUnitType.Millimeter));
+			ellipse.Style.FillProperties.Color = Color.Blue;
+			ellipse.Href = "www.example.com/pump";
+			ElementParagraphText text = new ElementParagraphText("Flowsheet", new Rectangle2D(10, 50, 60, 15, MeasurementUnitType.Millimeter));
+			text.Tooltip = "Title";
+			page.Elements.Add(rectangle);
+			page.Elements.Add(ellipse);
+			page.Elements.Add(text);
+			return page;
+		}
+
+		/// <summary>Device pixel of a page position in millimetres.</summary>
+		private static Point Pixel(double xMm, double yMm, float dpi, double zoom)
+		{
+			return new Point((int)Math.Round(xMm / 25.4 * dpi * zoom / 100), (int)Math.Round(yMm / 25.4 * dpi * zoom / 100));
+		}
+
+		private static void AssertColor(Color expected, Bitmap bitmap, Point at)
+		{
+			Assert.Equal(expected.ToArgb(), bitmap.GetPixel(at.X, at.Y).ToArgb());
+		}
+
+		/// <summary>Draws the page as the image export does (background, shadow offset, contents), at a zoom.</summary>
+		private static void DrawPage(GdiEngine engine, Page page, double zoom, MeasurementUnitType unit)
+		{
+			engine.Graphics.ZoomLevel = zoom;
+			engine.Graphics.RenderArea = page.DisplayRectangle.ToRectangleF(unit);
+			page.DrawBackground(engine);
+			engine.Graphics.ShadowOffset = page.ShadowOffset.ToSizeF(unit);
+			page.DrawContents(engine);
+		}
+
+		[Fact]
+		public void PageRendersToBitmapAtZoomAndDpi()
+		{
+			const float dpi = 150;
+			const double zoom = 150;
+			Page page = BuildPage();
+			using (Bitmap bitmap = new Bitmap(Pixel(100, 80, dpi, zoom).X, Pixel(100, 80, dpi, zoom).Y, PixelFormat.Format32bppArgb))
+			{
+				bitmap.SetResolution(dpi, dpi);
+				using (Graphics g = Graphics.FromImage(bitmap))
+				using (GdiEngine engine = new RenderToImageEngine(g, MeasurementUnitType.Pixel))
+				{
+					DrawPage(engine, page, zoom, MeasurementUnitType.Pixel);
+				}
+
+				AssertColor(Color.Red, bitmap, Pixel(25, 20, dpi, zoom));
+				AssertColor(Color.Red, bitmap, Pixel(38, 28, dpi, zoom));
+				AssertColor(Color.Blue, bitmap, Pixel(65, 20, dpi, zoom));
+				// Inside the ellipse's rectangle but outside the ellipse, and beyond the elements.
+				AssertColor(Background, bitmap, Pixel(52, 12, dpi, zoom));
+				AssertColor(Background, bitmap, Pixel(45, 20, dpi, zoom));
+				AssertColor(Background, bitmap, Pixel(90, 70, dpi, zoom));
+			}
+		}
+
+		[Fact]
+		public void WebImageMapNamesEachElementArea()
+		{
+			Page page = BuildPage();
+			page.Elements.Add(new ElementRectangle(new Rectangle2D(85, 50, 10, 10, MeasurementUnitType.Millimeter)));
+			StringWriter html = new StringWriter();
+			bool written;
+			using (Bitmap bitmap = new Bitmap(Pixel(100, 80, 96, 100).X, Pixel(100, 80, 96, 100).Y))
+			using (Graphics g = Graphics.FromImage(bitmap))
+			using (RenderToWebImageEngine engine = new RenderToWebImageEngine(g, MeasurementUnitType.Pixel))
+			{
+				engine.StartRendering(html, "canvas", "", "pagemap");
+				DrawPage(engine, page, 100, MeasurementUnitType.Pixel);
+				written = engine.EndRendering();
+			}
+
+			string map = html.ToString();
+			Assert.True(written);
+			Assert.Contains("<map id=\"pagemap\" name=\"pagemap\">", map);
+			Assert.EndsWith("</map>\r\n", map);
+			// One area per element that has a tooltip, a link or a handler; the bare rectangle has none.
+			Assert.Equal(3, Regex.Matches(map, "<area shape=\"poly\"").Count);
+			Assert.Contains("title=\"Feed tank\"", map);
+			Assert.Contains("title=\"Title\"", map);
+			Assert.Contains("href=\"http://www.example.com/pump\"", map);
+			// The rectangle's area runs round its corners, in image pixels.
+			Match feed = Regex.Match(map, "title=\"Feed tank\" coords=\"([-0-9,]+)\"");
+			int[] coords = Array.ConvertAll(feed.Groups[1].Value.Split(','), int.Parse);
+			Point topLeft = Pixel(10, 10, 96, 100), bottomRight = Pixel(40, 30, 96, 100);
+			Assert.InRange(coords[0], topLeft.X - 2, topLeft.X + 2);
+			Assert.InRange(coords[1], topLeft.Y - 2, topLeft.Y + 2);
+			Assert.InRange(coords[4], bottomRight.X - 2, bottomRight.X + 2);
+			Assert.InRange(coords[5], bottomRight.Y - 2, bottomRight.Y + 2);
+		}
+
+		[Fact]
+		public void GridChunkHoldsItsPartOfThePage()
+		{
+			Page page = BuildPage();
+			// At zoom 200 and 96 dpi the rectangle covers pixels 76..302 x 76..227. Each tile has
+			// the rulers along its top and left edges.
+			using (Bitmap inside = GridRenderEngine.RenderChunk(new Size(100, 100), new Point(1, 1), 96, 96, page, new ZoomLevel(200)))
+			using (Bitmap edge = GridRenderEngine.RenderChunk(new Size(100, 100), new Point(0, 2), 96, 96, page, new ZoomLevel(200)))
+			{
+				Assert.Equal(new Size(100, 100), inside.Size);
+				AssertColor(Color.Red, inside, new Point(30, 30));
+				AssertColor(Color.Red, inside, new Point(99, 99));
+				// Tile (0, 2) is pixels 0..99 x 200..299: the rectangle's lower edge ends at 227.
+				AssertColor(Color.Red, edge, new Point(90, 20));
+				AssertColor(Background, edge, new Point(90, 40));
+				AssertColor(Background, edge, new Point(50, 99));
+			}
+		}
+
+		/// <summary>
+		/// The document prints each page through the engine. Print preview needs an installed
+		/// printer under Mono (PrintDocument.Print reads the printer's paper size), so the test
+		/// raises the page event itself, on a 100 dpi sheet, as a preview controller would.
+		/// </summary>
+		private class PagePrintDocument : PrintDocument
+		{
+			public void PrintPageOn(Graphics graphics, Rectangle bounds)
+			{
+				PrintPageEventArgs e = new PrintPageEventArgs(graphics, bounds, bounds, new PageSettings());
+				this.OnPrintPage(e);
+				Assert.False(e.HasMorePages);
+			}
+		}
+
+		[Fact]
+		public void PagePrintsThroughPrinterEngine()
+		{
+			Page page = BuildPage();
+			PagePrintDocument document = new PagePrintDocument();
+			string device = null;
+			document.PrintPage += (sender, e) =>
+			{
+				using (GdiEngine engine = new RenderToPrinterEngine(e.Graphics, MeasurementUnitType.Millimeter))
+				{
+					device = engine.DeviceName;
+					DrawPage(engine, page, 100, MeasurementUnitType.Millimeter);
+				}
+				e.HasMorePages = false;
+			};
+
+			using (Bitmap sheet = new Bitmap(850, 1100))
+			{
+				sheet.SetResolution(100, 100);
+				using (Graphics g = Graphics.FromImage(sheet))
+				{
+					g.Clear(Color.Gray);
+					document.PrintPageOn(g, new Rectangle(0, 0, 850, 1100));
+				}
+
+				Assert.Equal("Printer", device);
+				AssertColor(Color.Red, sheet, Pixel(25, 20, 100, 100));
+				AssertColor(Color.Blue, sheet, Pixel(65, 20, 100, 100));
+				AssertColor(Background, sheet, Pixel(90, 70, 100, 100));
+				// Beyond the page (and its shadow) the sheet is untouched.
+				AssertColor(Color.Gray, sheet, Pixel(150, 150, 100, 100));
+			}
+		}
+	}
+}
