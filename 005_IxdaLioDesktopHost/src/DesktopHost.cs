@@ -1777,8 +1777,8 @@ namespace IxdaLio.DesktopHost
                     zoomTracker.Items.Add(new ZoomLevel(zoomValue).Value.ToString() + "%");
                 }
             }
-            zoomTracker.Items.Add("Page Width");
             zoomTracker.Items.Add("Whole Page");
+            zoomTracker.Items.Add("Page Width");
             zoomTracker.SelectedIndexChanged += new EventHandler(OnZoomTrackerSelectedIndexChanged);
 
             zoomTracker.LostFocus += new EventHandler(OnZoomTrackerLostFocus);

@@ -274,18 +274,20 @@ namespace IxdaLio.DesktopHost
    g.Restore(graphicsState);
    if (rulerHintInvalidatedAreas.Count > 0)
    { 
-    foreach (Rectangle rect in rulerHintInvalidatedAreas)
-    {
-     Invalidate(rect);    
-    }
-    
 	   // Ruler hint areas queued by RedrawRulerHintArea are painted in a second, synchronous pass:
 	   // they are invalidated here, then Update() repaints them at once while drawingRulerHints is
 	   // set, so OnPaint takes route A and draws only the rulers instead of the whole page. The
 	   // flag must be reset afterwards, or every later paint would skip background and contents.
+	   // Each area is painted on its own: Mono joins pending invalid areas into their bounding
+	   // rectangle, which would take in page area that route A does not draw.
+	   System.Collections.ArrayList rulerHintAreas = new System.Collections.ArrayList(rulerHintInvalidatedAreas);
 	   rulerHintInvalidatedAreas.Clear();
     drawingRulerHints = true;
-    this.Update();
+    foreach (Rectangle rect in rulerHintAreas)
+    {
+     Invalidate(rect);    
+     this.Update();
+    }
     drawingRulerHints = false;
    }
   }
