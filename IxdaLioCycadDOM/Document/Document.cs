@@ -329,13 +329,14 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Called by the page list after a page left the document.
+		/// Called by the page list after pages left the document: an active page that left is
+		/// replaced by the first page (or none).
 		/// </summary>
-		internal void OnPageRemoved(Page page)
+		internal void OnPageRemoved()
 		{
 			if (!this.Deserializing)
 				this.isDirty = true;
-			if (this.activePage == page)
+			if (this.activePage != null && !this.pages.Contains(this.activePage))
 				this.ActivePage = this.pages.Count > 0 ? this.pages[0] : null;
 		}
 

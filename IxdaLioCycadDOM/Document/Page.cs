@@ -84,7 +84,7 @@ namespace IxdaLio.CycadDOM
 			base.InitializeToDefaultValues();
 			this.elements = new ElementCollection(this);
 			this.layers = new LayerCollection(this);
-			this.selectedElements = new SimpleElementCollection();
+			this.selectedElements = new SelectedElementCollection();
 			this.pageUnitType = MeasurementUnitType.Millimeter;
 			this.pageSize = new PageSize(new Size2D(new MeasurementUnit(210d, MeasurementUnitType.Millimeter), new MeasurementUnit(297d, MeasurementUnitType.Millimeter)), new Scale(1f, 1f));
 			this.coordinateSystem = CoordinateSystem2D.TopRighten;

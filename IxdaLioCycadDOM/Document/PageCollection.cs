@@ -82,7 +82,25 @@ namespace IxdaLio.CycadDOM
 			if (page.Document != null && page.Document != this.owner)
 				page.Document.Pages.Remove(page);
 			page.SetDocument(this.owner);
-			this.owner.OnPageAdded(page);
+		}
+
+		protected override void OnInsertComplete(int index, object value)
+		{
+			// The document reacts (active page) after the views heard of the new page.
+			base.OnInsertComplete(index, value);
+			this.owner.OnPageAdded((Page)value);
+		}
+
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			base.OnRemoveComplete(index, value);
+			this.owner.OnPageRemoved();
+		}
+
+		protected override void OnClearComplete()
+		{
+			base.OnClearComplete();
+			this.owner.OnPageRemoved();
 		}
 
 		protected override void OnRemove(int index, object value)
@@ -96,7 +114,6 @@ namespace IxdaLio.CycadDOM
 			Page page = (Page)value;
 			if (page.Document == this.owner)
 				page.SetDocument(null);
-			this.owner.OnPageRemoved(page);
 		}
 	}
 }
