@@ -556,8 +556,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		internal void OnElementAdded(Element element)
 		{
-			this.hitTestingGrid.Invalidate();
-			this.InvalidateDynamicGuides();
+			this.OnElementInvalidated(element);
 		}
 
 		/// <summary>
