@@ -951,6 +951,47 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Gets, for the plug point (by index), the element and the connection point (index and
+		/// name) it is glued to or waits for; false when it is free.
+		/// </summary>
+		internal bool GetPlugTarget(int plugIndex, out Element target, out int pointIndex, out string pointName)
+		{
+			target = null;
+			pointIndex = -1;
+			pointName = null;
+			ConnectionPoint point = this.PlugPoints[plugIndex].ConnectedTo;
+			if (point != null && point.Owner != null)
+			{
+				target = point.Owner;
+				pointIndex = target.ConnectionPoints.IndexOf(point);
+				pointName = point.Name;
+				return true;
+			}
+			if (this.pendingConnections != null)
+			{
+				foreach (PendingConnection pending in this.pendingConnections)
+				{
+					if (pending.PlugIndex != plugIndex)
+						continue;
+					if (pending.TargetPoint != null)
+					{
+						target = pending.TargetPoint.Owner;
+						pointIndex = target == null ? -1 : target.ConnectionPoints.IndexOf(pending.TargetPoint);
+						pointName = pending.TargetPoint.Name;
+					}
+					else
+					{
+						target = pending.Target;
+						pointIndex = pending.PointIndex;
+						pointName = pending.PointName;
+					}
+					return target != null;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
 		/// A plug point connection waiting for its connection point.
 		/// </summary>
 		private class PendingConnection

@@ -217,11 +217,12 @@ namespace IxdaLio.CycadDOM
 				Element original = (Element)originals[i];
 				for (int p = 0; p < original.PlugPoints.Count; p++)
 				{
-					ConnectionPoint target = original.PlugPoints[p].ConnectedTo;
-					if (target == null || target.Owner == null || !map.ContainsKey(target.Owner))
+					Element target;
+					int pointIndex;
+					string pointName;
+					if (!original.GetPlugTarget(p, out target, out pointIndex, out pointName) || !map.ContainsKey(target))
 						continue;
-					Element targetCopy = (Element)map[target.Owner];
-					copies[i].AddPendingConnection(p, targetCopy, target.Owner.ConnectionPoints.IndexOf(target), target.Name);
+					copies[i].AddPendingConnection(p, (Element)map[target], pointIndex, pointName);
 				}
 			}
 			foreach (Element copy in copies)

@@ -119,6 +119,32 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 		}
 
 		[Fact]
+		public void PastedCopiesAreGluedAmongThemselvesOnly()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			Unit feed = AddUnit(page, Mm(10, 10, 20, 20));
+			Unit pump = AddUnit(page, Mm(100, 10, 20, 20));
+			RoutingConnector stream = new RoutingConnector(feed.Outlet.Location, pump.Inlet.Location);
+			PageFunctionality.AddElementToPage(page, stream);
+			feed.Glue(stream.PlugPoints[0], feed.Outlet);
+			pump.Glue(stream.PlugPoints[1], pump.Inlet);
+
+			ElementClipping clipping = new ElementClipping();
+			clipping.CopyElements(new SimpleElementCollection(new System.Collections.ArrayList { feed, stream }));
+			int zOrder = page.Elements.Count;
+			System.Collections.ArrayList pasted = clipping.PasteToPage(page, ref zOrder);
+
+			Unit feedCopy = (Unit)pasted[0];
+			RoutingConnector streamCopy = (RoutingConnector)pasted[1];
+			Assert.Equal(5, page.Elements.Count);
+			Assert.Same(feedCopy.Outlet, streamCopy.PlugPoints[0].ConnectedTo);
+			Assert.Null(streamCopy.PlugPoints[1].ConnectedTo);
+			Assert.Same(stream, pump.Inlet.Connections[0].Owner);
+			Assert.Equal(1, pump.Inlet.ConnectionsCount);
+		}
+
+		[Fact]
 		public void RotatedUnitPlacesItsPointsAndInvertsThem()
 		{
 			Unit unit = new Unit();
