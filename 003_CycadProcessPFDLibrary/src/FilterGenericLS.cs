@@ -11,7 +11,6 @@ using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Geometry2D;
 
 using DorvoTec;
-using TextBox = IxdaLio.CycadDOM.Library.TextBox;
 
 namespace CycadProcessPFDLibrary
 {

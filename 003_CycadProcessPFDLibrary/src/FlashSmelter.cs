@@ -5,8 +5,6 @@ using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.Network;
-using IxdaLio.CycadDOM.PID;
 using IxdaLio.Serialization;
 using DorvoTec;
 

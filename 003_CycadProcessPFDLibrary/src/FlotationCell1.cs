@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 
 using IxdaLio.CycadDOM;
-using IxdaLio.Diagramming.Extensions;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Serialization;
@@ -157,6 +156,18 @@ namespace CycadProcessPFDLibrary
 					massPull = value;
 					RaisePropertyChangedEvent("MassPull");
 				}
+			}
+		}
+
+		/// <summary>
+		/// The flotation rates of the components, edited by the flotation rates dialog.
+		/// </summary>
+		[Browsable(false)]
+		public FlotationRatesList FlotationRates
+		{
+			get
+			{
+				return flotationRates;
 			}
 		}
 

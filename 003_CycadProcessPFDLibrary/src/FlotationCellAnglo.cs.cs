@@ -8,12 +8,8 @@ using System.Xml;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
-using CycadProcessPFDLibrary.Properties;
-using IxdaLio.CycadDOM.Toolbox;
-using IxdaLio.CycadDOM.Calculations;
 using DorvoTec;
 using FarPoint.Win.Spread.CellType;
-using IxdaLio.CycadDOM.Handling;
 
 namespace CycadProcessPFDLibrary
 {

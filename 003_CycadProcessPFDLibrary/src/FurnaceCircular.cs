@@ -4,16 +4,11 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using IxdaLio.CycadDOM;
-using IxdaLio.CycadDOM.Funcs;
-using IxdaLio.CycadDOM.Geometry1D;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.Universal;
 using DorvoTec;
 using FarPoint.Win.Spread;
-using IxdaLio.CycadDOM.Routing;
-using IxdaLio.CycadDOM.Symbols;
 
 namespace CycadProcessPFDLibrary
 {

@@ -199,6 +199,11 @@ namespace CycadProcessPFDLibrary
         }
         #endregion
 
+        #region IMill
+        eMillingModel IMill.MillingModel { get { return millingModel; } }
+        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } }
+        #endregion
+
         protected override void OnAddToDiagram(Document document)
 		{
 			base.OnAddToDiagram (document);

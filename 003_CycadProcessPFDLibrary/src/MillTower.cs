@@ -4,12 +4,6 @@ using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.Physics;
-using IxdaLio.CycadDOM.Physics.Properties;
-using IxdaLio.CycadDOM.Physics.Properties.Composition;
-using IxdaLio.CycadDOM.WorkbenchLibrary;
-using IxdaLio.Foundation;
-using IxdaLio.Foundation.Mathematics;
 using IxdaLio.Serialization;
 using DorvoTec;
 

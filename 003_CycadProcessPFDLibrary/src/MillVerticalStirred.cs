@@ -2,7 +2,6 @@ using System;
 
 using IxdaLio;
 using IxdaLio.CycadDOM;
-using IxdaLio.CycadDOM.FormatSpecification;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Geometry2D;

@@ -871,6 +871,22 @@ namespace CycadProcessPFDLibrary
         }
 
         /// <summary>
+        /// Adds each point whose name the unit does not have yet, then colours the points, so a
+        /// unit restored with its points gets no second copy.
+        /// </summary>
+        protected void AddMissingConnectionPoints(params ConnectionPoint[] points)
+        {
+            foreach (ConnectionPoint point in points)
+            {
+                if (!ConnectionPoints.Contains(point.Name))
+                {
+                    ConnectionPoints.Add(point);
+                }
+            }
+            ColorConnectionPoints();
+        }
+
+        /// <summary>
         /// OnConnectedToPlugPoint
         /// </summary>
         /// <param name="connectionPoint"></param>

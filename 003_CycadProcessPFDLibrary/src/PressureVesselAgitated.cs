@@ -3,7 +3,6 @@ using System.Linq;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.PrintingLibrary;
 using System.Drawing;
 using System.ComponentModel;
 using IxdaLio.Serialization;

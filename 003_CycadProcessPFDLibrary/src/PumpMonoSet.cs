@@ -5,7 +5,6 @@ using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Serialization;
-using IxdaLio.UI.Serialization;
 
 using DorvoTec;
 using System.ComponentModel;

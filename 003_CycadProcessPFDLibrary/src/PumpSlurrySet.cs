@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 
 using IxdaLio.CycadDOM;
-using IxdaLio.CycadDOM.Application;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;

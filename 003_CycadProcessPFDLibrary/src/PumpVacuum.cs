@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Data.OleDb;
 using System.Drawing;
 using IxdaLio.CycadDOM;
-using IxdaLio.CycadDOM.Elements;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
@@ -11,10 +10,7 @@ using IxdaLio.Serialization;
 using DorvoTec;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
-using FarPoint.Win.Spread.CommandBar;
 using FarPoint.Win.Spread.Model;
-using Measurements = DorvoTec.Measurements;
-using Rectangle = IxdaLio.CycadDOM.Geometry2D.Rectangle;
 using Style = IxdaLio.CycadDOM.Style;
 
 namespace CycadProcessPFDLibrary

@@ -9,7 +9,6 @@ using IxdaLio.Serialization;
 using DorvoTec;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.CycadDOM.Geometry2D;
-using TextBox=IxdaLio.CycadDOM.Library.TextBox;
 
 namespace CycadProcessPFDLibrary
 {

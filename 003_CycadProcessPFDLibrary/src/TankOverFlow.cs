@@ -5,15 +5,10 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Xml.Serialization;
 using IxdaLio.CycadDOM;
-using IxdaLio.CycadDOM.Constraint;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
-using IxdaLio.CycadDOM.Serialization;
-using IxdaLio.Exceptions;
-using IxdaLio.Measurement;
 using IxdaLio.Serialization;
-using IxdaLio.Utilities;
 using DorvoTec;
 
 
