@@ -1544,6 +1544,10 @@ namespace IxdaLio.Rendering.GdiPlus
             }
 
             layoutRect = new RectangleF( layoutRect.X * pixels.Width, layoutRect.Y * pixels.Height, layoutRect.Width * pixels.Width, layoutRect.Height * pixels.Height );
+            // libgdiplus measures in whole pixels and breaks a line that is a fraction of a pixel
+            // wider than its layout, so a rectangle sized by MeasureString gets a pixel of slack
+            // on each side.
+            layoutRect.Inflate( 1, 1 );
             return state;
         }
 
