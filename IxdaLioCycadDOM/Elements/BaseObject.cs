@@ -403,17 +403,6 @@ namespace IxdaLio.CycadDOM
 			property.SetValue(this, CopyValue(value), null);
 		}
 
-		/// <summary>
-		/// Gets the value of the named property (the most derived one of that name).
-		/// </summary>
-		public object GetPropertyValue(string propertyName)
-		{
-			PropertyInfo property = FindProperty(this.GetType(), propertyName);
-			if (property == null)
-				throw new ArgumentException("The object has no property named " + propertyName + ".", "propertyName");
-			return ReadProperty(property);
-		}
-
 		private object ReadProperty(PropertyInfo property)
 		{
 			if (property == null || !property.CanRead || property.GetIndexParameters().Length > 0)

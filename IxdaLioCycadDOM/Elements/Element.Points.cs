@@ -71,14 +71,6 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Makes the control points be built again when next asked for.
-		/// </summary>
-		protected void ResetControlPoints()
-		{
-			this.controlPoints = null;
-		}
-
-		/// <summary>
 		/// Builds the control points of the element; elements add theirs to the base list.
 		/// </summary>
 		protected virtual ControlPointCollection BuildControlPoints()

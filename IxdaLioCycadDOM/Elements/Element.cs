@@ -48,7 +48,6 @@ namespace IxdaLio.CycadDOM
 		[NonSerialized]
 		private ElementLayerCollection layers;
 		private bool isPartOfBulkMove;
-		private int invalidateSuspended;
 
 		#endregion
 
@@ -665,10 +664,10 @@ namespace IxdaLio.CycadDOM
 
 		#region Capabilities
 
-		/// <summary>Gets whether the element may be selected.</summary>
+		/// <summary>Gets whether the element may be selected: it is shown and not on a locked layer.</summary>
 		public virtual bool CanSelect()
 		{
-			return (this.Capabilities & ElementCapabilities.Select) != 0 && this.Visible;
+			return this.Visible && (this.layers == null || !this.layers.Locked);
 		}
 
 		/// <summary>Gets whether the element may move by the offset.</summary>
@@ -768,7 +767,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public void Invalidate(bool evenIfHidden)
 		{
-			if (this.invalidateSuspended > 0 || this.EventsSuspended)
+			if (this.EventsSuspended)
 				return;
 			if (!evenIfHidden && !this.visible)
 				return;
@@ -792,25 +791,6 @@ namespace IxdaLio.CycadDOM
 		protected override void OnChangeNeedsRedraw()
 		{
 			this.Invalidate();
-		}
-
-		/// <summary>
-		/// Holds back invalidation (for several changes at once).
-		/// </summary>
-		protected void SuspendInvalidate()
-		{
-			this.invalidateSuspended++;
-		}
-
-		/// <summary>
-		/// Ends <see cref="SuspendInvalidate"/>; invalidates once when <paramref name="invalidate"/>.
-		/// </summary>
-		protected void ResumeInvalidate(bool invalidate)
-		{
-			if (this.invalidateSuspended > 0)
-				this.invalidateSuspended--;
-			if (invalidate && this.invalidateSuspended == 0)
-				this.Invalidate();
 		}
 
 		#endregion

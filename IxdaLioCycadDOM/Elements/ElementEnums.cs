@@ -20,7 +20,6 @@ namespace IxdaLio.CycadDOM
 		ControlPoints = 0x100,
 		EditText = 0x200,
 		Snap = 0x400,
-		Select = 0x800,
 		Style = 0x1000,
 		Name = 0x2000,
 		Tag = 0x4000,
@@ -36,7 +35,7 @@ namespace IxdaLio.CycadDOM
 		Custom2 = 0x1000000,
 		/// <summary>Everything an element normally allows.</summary>
 		All = Move | Resize | Rotate | Flip | Copy | Cut | Delete | Connect | ControlPoints | EditText | Snap |
-			Select | Style | Name | Tag | Hyperlink | Layer | Lock | Undo | Serialize | Highlight | Help | DragDrop,
+			Style | Name | Tag | Hyperlink | Layer | Lock | Undo | Serialize | Highlight | Help | DragDrop,
 
 		CanMove = Move, Moveable = Move, Positioning = Move, FixedAscendOrDescend = Move, CanBounce = Move,
 		CanResize = Resize, Resizable = Resize, Resizing = Resize, CanSquash = Resize,

@@ -33,10 +33,6 @@ namespace IxdaLio.CycadDOM
 		private ElementPointShapeSize shapeSize = ElementPointShapeSize.Medium;
 		private Color fillColor = Color.White;
 		private Color outlineColor = Color.Black;
-		[NonSerialized]
-		private Point2D interactiveStart;
-		[NonSerialized]
-		private bool interactiveMove;
 
 		#endregion
 
@@ -400,8 +396,8 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public void StartInteractiveMove()
 		{
-			this.interactiveMove = true;
-			this.interactiveStart = this.Location;
+			if (this.owner != null)
+				this.owner.Invalidate();
 		}
 
 		/// <summary>
@@ -441,18 +437,8 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public void EndInteractiveMove()
 		{
-			this.interactiveMove = false;
 			if (this.owner != null)
 				this.owner.OnElementPointMoveCompleted(this);
-		}
-
-		/// <summary>
-		/// Gets whether the point is being dragged.
-		/// </summary>
-		[Browsable(false)]
-		public bool IsMovingInteractively
-		{
-			get { return this.interactiveMove; }
 		}
 
 		#endregion

@@ -122,14 +122,6 @@ namespace IxdaLio.CycadDOM
 		protected abstract IGeometryPrimitive CreateGeometry(Point2D[] points);
 
 		/// <summary>
-		/// Gets the geometry of the element (local coordinates).
-		/// </summary>
-		public IGeometryPrimitive GetGeometry()
-		{
-			return this.CreateGeometry(this.points);
-		}
-
-		/// <summary>
 		/// Replaces the points and fits the bounding rectangle to them (without moving them).
 		/// </summary>
 		protected void SetPoints(Point2D[] newPoints)

@@ -15,7 +15,6 @@ namespace IxdaLio.CycadDOM
 	/// </summary>
 	public class ShapePrimitive
 	{
-		private Shape owner;
 		private Element element;
 
 		/// <summary>
@@ -23,7 +22,6 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public ShapePrimitive(Shape owner, Rectangle2D bounds)
 		{
-			this.owner = owner;
 			ElementRectangle frame = new ElementRectangle(bounds);
 			frame.Style.FillProperties.Type = FillType.NoFill;
 			this.element = frame;
@@ -36,14 +34,7 @@ namespace IxdaLio.CycadDOM
 		{
 			if (element == null)
 				throw new ArgumentNullException("element");
-			this.owner = owner;
 			this.element = element;
-		}
-
-		/// <summary>Gets the shape the part belongs to.</summary>
-		public Shape Owner
-		{
-			get { return this.owner; }
 		}
 
 		/// <summary>Gets the element the part shows.</summary>

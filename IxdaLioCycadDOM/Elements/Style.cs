@@ -126,15 +126,6 @@ namespace IxdaLio.CycadDOM
 			}
 		}
 
-		/// <summary>
-		/// Gets whether any of the properties holds a local value.
-		/// </summary>
-		[Browsable(false)]
-		public bool HasLocalValue
-		{
-			get { return this.outlineProperties.HasLocalValue || this.fillProperties.HasLocalValue || this.textProperties.HasLocalValue; }
-		}
-
 		#endregion
 
 		#region Methods
