@@ -13,6 +13,7 @@ namespace CycadProcess.Tests.Rendering
 	/// The rules the engines' graphics rest on: kept and restored state, layer filter colours,
 	/// dash styles, zoom-free text measures, and world to page conversion.
 	/// </summary>
+	[Collection("Rendering")]
 	public class GdiGraphicsTests
 	{
 		/// <summary>A 96-dpi white bitmap drawn on in millimetres (1 mm is about 3.78 pixels).</summary>

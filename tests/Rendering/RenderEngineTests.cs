@@ -16,8 +16,10 @@ namespace CycadProcess.Tests.Rendering
 {
 	/// <summary>
 	/// A page (100 x 80 mm) holding a red rectangle, a blue ellipse and a text, drawn through the
-	/// GDI+ engines the way the program drives them.
+	/// GDI+ engines the way the program drives them (in one collection with the graphics tests,
+	/// so that they do not draw at the same time).
 	/// </summary>
+	[Collection("Rendering")]
 	public class RenderEngineTests
 	{
 		private static readonly Color Background = Color.White;
