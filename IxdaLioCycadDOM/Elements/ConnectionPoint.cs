@@ -224,7 +224,7 @@ namespace IxdaLio.CycadDOM
 
 	/// <summary>
 	/// A connection point made where a connector was glued to an element that takes glue
-	/// anywhere (a routing line); it lies on the element's outline.
+	/// anywhere; it lies on the element's outline.
 	/// </summary>
 	[Serializable]
 	public class DynamicConnectionPoint : ConnectionPoint
@@ -243,6 +243,64 @@ namespace IxdaLio.CycadDOM
 		protected DynamicConnectionPoint(StructuredDeserializationArchive archive)
 			: base(archive)
 		{
+		}
+	}
+
+	/// <summary>
+	/// A connection point made on a routing line where a connector was glued to it: it keeps its
+	/// place along the line (a fraction of the line's length from its start) when the line
+	/// changes its route.
+	/// </summary>
+	[Serializable]
+	public class RoutingLineDynamicConnectionPoint : DynamicConnectionPoint
+	{
+		private double relativeDistance;
+
+		/// <summary>
+		/// Creates the point at the fraction (0 at the start, 1 at the end) of the line's length.
+		/// </summary>
+		public RoutingLineDynamicConnectionPoint(double relativeDistance)
+			: base(ConnectionPointType.InputOutput, Point2DExtended.Empty)
+		{
+			this.relativeDistance = Math.Max(0.0, Math.Min(1.0, relativeDistance));
+		}
+
+		/// <summary>
+		/// Creates a point that is about to be read from an archive.
+		/// </summary>
+		protected RoutingLineDynamicConnectionPoint(StructuredDeserializationArchive archive)
+			: base(archive)
+		{
+		}
+
+		/// <summary>
+		/// Gets the fraction of the line's length from its start where the point lies.
+		/// </summary>
+		public double RelativeDistance
+		{
+			get { return this.relativeDistance; }
+		}
+
+		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
+		{
+			base.CloneInternals(shallowCopy, resetNontransferableData);
+			RoutingLineDynamicConnectionPoint copy = shallowCopy as RoutingLineDynamicConnectionPoint;
+			if (copy != null)
+				copy.relativeDistance = this.relativeDistance;
+		}
+
+		public override void Serialize(StructuredSerializationArchive archive)
+		{
+			base.Serialize(archive);
+			archive.WriteVersion(1, 0, 0, 0);
+			archive.Write(this.relativeDistance);
+		}
+
+		public override void Deserialize(StructuredDeserializationArchive archive)
+		{
+			base.Deserialize(archive);
+			archive.ReadVersion(1, 0, 0, 0);
+			this.relativeDistance = archive.ReadDouble();
 		}
 	}
 }

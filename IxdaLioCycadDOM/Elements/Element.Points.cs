@@ -118,10 +118,11 @@ namespace IxdaLio.CycadDOM
 					this.rotationPoints = new ElementPointCollection(this);
 					if ((this.Capabilities & ElementCapabilities.Rotate) != 0)
 					{
-						this.rotationPoints.Add(new RotationPoint(ElementPointPositionType.TopLeft));
-						this.rotationPoints.Add(new RotationPoint(ElementPointPositionType.TopRight));
-						this.rotationPoints.Add(new RotationPoint(ElementPointPositionType.BottomRight));
-						this.rotationPoints.Add(new RotationPoint(ElementPointPositionType.BottomLeft));
+						// A little outside the corners, so they do not cover the resize handles.
+						this.rotationPoints.Add(new RotationPoint(ElementPointPositionType.TopLeft, -1, -1));
+						this.rotationPoints.Add(new RotationPoint(ElementPointPositionType.TopRight, 1, -1));
+						this.rotationPoints.Add(new RotationPoint(ElementPointPositionType.BottomRight, 1, 1));
+						this.rotationPoints.Add(new RotationPoint(ElementPointPositionType.BottomLeft, -1, 1));
 					}
 				}
 				return this.rotationPoints;

@@ -132,6 +132,13 @@ namespace IxdaLio.CycadDOM
 		{
 			if (engine == null)
 				throw new ArgumentNullException("engine");
+			if (engine.RenderSelectionAttributes)
+			{
+				// The viewer's second pass over the selected elements: only their marks.
+				if (this.NeedRenderSelectionAttributes(engine))
+					this.DrawSelectionAttributes(engine);
+				return;
+			}
 			if (!this.IsVisible(engine))
 				return;
 
@@ -261,6 +268,69 @@ namespace IxdaLio.CycadDOM
 				Point2D local = this.GetInvertedPoint(point.Location);
 				MeasurementUnit size = point.GetMarkerSize(local.X.UnitType);
 				ElementPointMarker.Draw(engine, Rectangle2D.FromCenter(local, new Size2D(size, size)),
+					point.ShapeType, point.FillColor, point.OutlineColor);
+			}
+		}
+
+		/// <summary>
+		/// Draws the marks of the selected element over the page: its frame and the points its
+		/// behaviour shows in the selected state (resize and rotation handles, connection, plug
+		/// and control points, pin point), at a fixed size on the screen.
+		/// </summary>
+		protected virtual void DrawSelectionAttributes(IRenderEngine engine)
+		{
+			IRenderGraphics graphics = engine.Graphics;
+			IRenderGraphicsState state = graphics.SaveState();
+			try
+			{
+				ShowElementAttributes shown = this.behavior == null ? ShowElementAttributes.DefaultSelected : this.behavior.ShowInSelectedState;
+				if (this.HasVisibleFrame(true))
+				{
+					Rectangle2D rect = this.UntransformedBounds;
+					Point2D[] corners = new Point2D[]
+					{
+						new Point2D(rect.Left, rect.Top), new Point2D(rect.Right, rect.Top),
+						new Point2D(rect.Right, rect.Bottom), new Point2D(rect.Left, rect.Bottom)
+					};
+					PointF[] frame = new PointF[corners.Length];
+					for (int i = 0; i < corners.Length; i++)
+						frame[i] = CoordinateConverter.ContainerToPage(this, this.GetTransformedPoint(corners[i])).ToPointF(graphics.UnitType);
+					graphics.OutlineProperties = FrameOutlineProperties;
+					graphics.DrawPolygon(frame);
+				}
+				if ((shown & ShowElementAttributes.ResizeHandles) != 0)
+					this.DrawSelectionPoints(engine, this.ResizeHandles);
+				if ((shown & ShowElementAttributes.RotationPoints) != 0)
+					this.DrawSelectionPoints(engine, this.RotationPoints);
+				if ((shown & ShowElementAttributes.ConnectionPoints) != 0 && this.connectionPoints != null)
+					this.DrawSelectionPoints(engine, this.connectionPoints);
+				if ((shown & ShowElementAttributes.PlugPoints) != 0 && this.plugPoints != null)
+					this.DrawSelectionPoints(engine, this.plugPoints);
+				if ((shown & ShowElementAttributes.ControlPoints) != 0)
+					this.DrawSelectionPoints(engine, this.ControlPoints);
+				if ((shown & ShowElementAttributes.PinPoint) != 0 && this.pinPoint != null)
+					this.DrawSelectionPoints(engine, new ElementPoint[] { this.pinPoint });
+			}
+			finally
+			{
+				graphics.RestoreState(state);
+			}
+		}
+
+		/// <summary>
+		/// Draws the markers of the visible points at their page locations, sized in screen pixels.
+		/// </summary>
+		private void DrawSelectionPoints(IRenderEngine engine, System.Collections.IEnumerable points)
+		{
+			IRenderGraphics graphics = engine.Graphics;
+			double zoom = graphics.ZoomLevel > 0 ? graphics.ZoomLevel / 100.0 : 1.0;
+			foreach (ElementPoint point in points)
+			{
+				if (!point.Visible)
+					continue;
+				Point2D location = CoordinateConverter.ContainerToPage(this, point.Location);
+				MeasurementUnit size = (MeasurementUnit)UnitPixel.FromPixel((int)point.ShapeSize, graphics.DpiX, location.X.UnitType) / zoom;
+				ElementPointMarker.Draw(engine, Rectangle2D.FromCenter(location, new Size2D(size, size)),
 					point.ShapeType, point.FillColor, point.OutlineColor);
 			}
 		}

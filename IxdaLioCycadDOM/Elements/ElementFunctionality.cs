@@ -435,36 +435,16 @@ namespace IxdaLio.CycadDOM
 			foreach (Element element in ordered)
 			{
 				IElementContainer container = element.Container;
-				IList list = container == null ? null : container.Elements as IList;
+				SimpleElementCollection list = container == null ? null : container.Elements;
 				if (list == null)
 					continue;
 				int index = list.IndexOf(element);
 				int target = toEnd ? (direction > 0 ? list.Count - 1 : 0) : index + direction;
 				if (target < 0 || target >= list.Count || target == index)
 					continue;
-				if (!toEnd && elements.Contains((Element)list[target]))
+				if (!toEnd && elements.Contains(list[target]))
 					continue;
-				MoveInList(list, element, index, target);
-			}
-		}
-
-		private static void MoveInList(IList list, Element element, int index, int target)
-		{
-			BaseObjectCollection collection = list as BaseObjectCollection;
-			if (collection != null)
-				collection.DelayCollectionChangedEvent(true, true);
-			try
-			{
-				Element wasSelected = element.Selected ? element : null;
-				list.RemoveAt(index);
-				list.Insert(target, element);
-				if (wasSelected != null)
-					element.Selected = true;
-			}
-			finally
-			{
-				if (collection != null)
-					collection.DelayCollectionChangedEvent(false, true);
+				list.Move(element, target);
 			}
 		}
 

@@ -402,6 +402,8 @@ namespace IxdaLio.CycadDOM
 			if (!this.updatingBounds)
 				this.UpdateBoundingRectangle();
 			this.OnRoutingPointsCollectionChanged(sender, e);
+			if (!this.Deserializing)
+				this.UpdateGluedPlugPoints();
 			this.Invalidate();
 		}
 
@@ -533,24 +535,91 @@ namespace IxdaLio.CycadDOM
 		#region Element points
 
 		/// <summary>
-		/// The line places its plug points at its ends.
+		/// The line places its plug points at its ends and the points glued onto it along it.
 		/// </summary>
 		public override bool GetElementPointCallbackSupported(ElementPoint elementPoint)
 		{
 			if (elementPoint is PlugPoint && this.PlugPoints.Contains((PlugPoint)elementPoint))
 				return true;
+			if (elementPoint is RoutingLineDynamicConnectionPoint && elementPoint.Owner == this)
+				return true;
 			return base.GetElementPointCallbackSupported(elementPoint);
 		}
 
 		/// <summary>
-		/// Gets the location of an end.
+		/// Gets the location of an end, or of a point glued onto the line.
 		/// </summary>
 		public override Point2D GetElementPointLocationCallback(ElementPoint elementPoint)
 		{
 			PlugPoint plug = elementPoint as PlugPoint;
 			if (plug != null && this.PlugPoints.Contains(plug))
 				return plug.Type == PlugPointType.Start ? this.startPoint : this.endPoint;
+			RoutingLineDynamicConnectionPoint onLine = elementPoint as RoutingLineDynamicConnectionPoint;
+			if (onLine != null && onLine.Owner == this)
+				return this.PointAtFraction(onLine.RelativeDistance);
 			return base.GetElementPointLocationCallback(elementPoint);
+		}
+
+		/// <summary>
+		/// Makes a point glued onto the line where it is nearest to the location.
+		/// </summary>
+		protected override ConnectionPoint CreateDynamicConnectionPoint(Point2D point)
+		{
+			return new RoutingLineDynamicConnectionPoint(this.FractionAt(point));
+		}
+
+		/// <summary>
+		/// Gets the point at the fraction (0 to 1) of the line's length from its start.
+		/// </summary>
+		private Point2D PointAtFraction(double fraction)
+		{
+			Point2D[] points = this.GetAllPoints();
+			MeasurementUnitType unit = this.unitType;
+			double total = 0;
+			for (int i = 0; i < points.Length - 1; i++)
+				total += Math.Sqrt(Element.SquaredDistance(points[i], points[i + 1], unit));
+			double target = total * fraction;
+			for (int i = 0; i < points.Length - 1; i++)
+			{
+				double length = Math.Sqrt(Element.SquaredDistance(points[i], points[i + 1], unit));
+				if (target <= length || i == points.Length - 2)
+				{
+					double t = length == 0 ? 0 : Math.Min(1.0, target / length);
+					double ax = MeasurementUnit.ConvertValue(points[i].X, unit), ay = MeasurementUnit.ConvertValue(points[i].Y, unit);
+					double bx = MeasurementUnit.ConvertValue(points[i + 1].X, unit), by = MeasurementUnit.ConvertValue(points[i + 1].Y, unit);
+					return new Point2D(ax + (bx - ax) * t, ay + (by - ay) * t, unit);
+				}
+				target -= length;
+			}
+			return this.startPoint;
+		}
+
+		/// <summary>
+		/// Gets the fraction of the line's length from its start to the place nearest the point.
+		/// </summary>
+		private double FractionAt(Point2D point)
+		{
+			Point2D[] points = this.GetAllPoints();
+			MeasurementUnitType unit = this.unitType;
+			double px = MeasurementUnit.ConvertValue(point.X, unit), py = MeasurementUnit.ConvertValue(point.Y, unit);
+			double total = 0, along = 0, best = double.MaxValue;
+			for (int i = 0; i < points.Length - 1; i++)
+			{
+				double ax = MeasurementUnit.ConvertValue(points[i].X, unit), ay = MeasurementUnit.ConvertValue(points[i].Y, unit);
+				double bx = MeasurementUnit.ConvertValue(points[i + 1].X, unit), by = MeasurementUnit.ConvertValue(points[i + 1].Y, unit);
+				double dx = bx - ax, dy = by - ay;
+				double length = Math.Sqrt(dx * dx + dy * dy);
+				double t = length == 0 ? 0 : Math.Max(0, Math.Min(1, ((px - ax) * dx + (py - ay) * dy) / (length * length)));
+				double cx = ax + t * dx - px, cy = ay + t * dy - py;
+				double distance = cx * cx + cy * cy;
+				if (distance < best)
+				{
+					best = distance;
+					along = total + t * length;
+				}
+				total += length;
+			}
+			return total == 0 ? 0 : along / total;
 		}
 
 		/// <summary>

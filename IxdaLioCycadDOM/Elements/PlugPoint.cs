@@ -6,6 +6,7 @@ namespace IxdaLio.CycadDOM
 	using System.ComponentModel;
 	using System.Drawing;
 	using IxdaLio.CycadDOM.Geometry2D;
+	using IxdaLio.CycadDOM.Measurement;
 	using IxdaLio.Serialization;
 
 	#endregion
@@ -325,7 +326,16 @@ namespace IxdaLio.CycadDOM
 		/// Creates a rotation handle at an anchor of its owner's frame.
 		/// </summary>
 		public RotationPoint(ElementPointPositionType positionType)
-			: base(positionType)
+			: this(positionType, 0, 0)
+		{
+		}
+
+		/// <summary>
+		/// Creates a rotation handle twelve screen pixels from an anchor of its owner's frame, in
+		/// the directions given (-1, 0 or 1 across and down).
+		/// </summary>
+		internal RotationPoint(ElementPointPositionType positionType, int directionX, int directionY)
+			: base(positionType, new Point2DExtended(new MeasurementUnit(12.0 * directionX, MeasurementUnitType.Pixel), new MeasurementUnit(12.0 * directionY, MeasurementUnitType.Pixel)))
 		{
 			this.ShapeType = ElementPointShapeType.Circle;
 			this.ShapeSize = ElementPointShapeSize.Small;
