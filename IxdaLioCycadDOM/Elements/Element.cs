@@ -346,17 +346,33 @@ namespace IxdaLio.CycadDOM
 		private void SetStyleField(Style value)
 		{
 			if (this.style != null)
+			{
+				this.style.ValueChanging -= new StylePropertyValueChangedEventHandler(this.OnStyleValueChanging);
 				this.style.ValueChanged -= new StylePropertyValueChangedEventHandler(this.OnStyleValueChanged);
+			}
 			this.style = value;
 			if (this.style != null)
+			{
+				this.style.ValueChanging += new StylePropertyValueChangedEventHandler(this.OnStyleValueChanging);
 				this.style.ValueChanged += new StylePropertyValueChangedEventHandler(this.OnStyleValueChanged);
+			}
 		}
 
 		/// <summary>
-		/// Draws the element again when a value of its style changed.
+		/// A value of the element's style is about to change: a change of the Style property
+		/// (recorded for undo with a copy of the style).
+		/// </summary>
+		private void OnStyleValueChanging(object sender, StylePropertyValueChangedEventArgs e)
+		{
+			this.RaisePropertyChangingEvent("Style", true);
+		}
+
+		/// <summary>
+		/// A value of the element's style changed: the element is drawn again.
 		/// </summary>
 		private void OnStyleValueChanged(object sender, StylePropertyValueChangedEventArgs e)
 		{
+			this.RaisePropertyChangedEvent("Style", true);
 			this.Invalidate();
 		}
 

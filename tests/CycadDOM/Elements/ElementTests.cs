@@ -226,6 +226,22 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 		}
 
 		[Fact]
+		public void StyleValueChangeOfAnElementIsUndone()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			Unit unit = AddUnit(page, Mm(10, 10, 20, 20));
+			unit.Style.FillProperties.Color = Color.Red;
+			document.ActionJournal.Clear();
+
+			unit.Style.FillProperties.Color = Color.Blue;
+			document.ActionJournal.Undo();
+			Assert.Equal(Color.Red.ToArgb(), unit.Style.FillProperties.Color.ToArgb());
+			document.ActionJournal.Redo();
+			Assert.Equal(Color.Blue.ToArgb(), unit.Style.FillProperties.Color.ToArgb());
+		}
+
+		[Fact]
 		public void StyleChangeRaisesItsEventAndSurvivesSaveAndReopen()
 		{
 			Style style = new Style();
