@@ -95,7 +95,7 @@ namespace DorvoTec
 					archive.WriteObject((DataPoint)dataPoints[dataPointCtr]);
 				}
 			}
-			archive.WriteObject(controllerPoint);
+			archive.WriteObject(datapt);
 			if (controllerPoints == null)
 				archive.Write(0);
 			else

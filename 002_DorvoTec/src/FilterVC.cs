@@ -73,7 +73,7 @@ namespace DorvoTec
             // The order of the writes below is the file format; DeserializeObjectInfo must read
             // the same fields in the same order, so any new field goes at the end behind a new
             // version check.
-            archive.WriteVersion(2, 0, 0, 3);
+            archive.WriteVersion(2, 0, 0, 4);
             archive.Write(this.processUnitID);					// 1.0
 
             archive.WriteObject(this.cakeMoisture);
@@ -88,6 +88,8 @@ namespace DorvoTec
             archive.Write(this.active);					// 2.0
 
             archive.WriteObject(this.reactionExtList);
+            archive.Write(this.equipmentTag);						// 2.0.0.4
+            archive.Write(this.equipmentDescription);				// 2.0.0.4
 		}
 		
 		/// <summary>
@@ -100,7 +102,7 @@ namespace DorvoTec
 			// Each later field is read only when the stored version is above the build version in
 			// its check, so archives written before that field existed still load and keep the
 			// field's initial value.
-			int version = archive.ReadVersion(2, 0, 0, 3);
+			int version = archive.ReadVersion(2, 0, 0, 4);
             this.processUnitID = archive.ReadInt32();						// 1.0
             // The "as" cast gives null rather than an exception if the stored object is not a
             // ValueAndPercentage.
@@ -132,6 +134,11 @@ namespace DorvoTec
             if (version > DottedVersion.BuildVersion(1, 0, 0, 3))
             {
                 this.reactionExtList = archive.ReadObject() as ReactionExtList;
+            }
+            if (version > DottedVersion.BuildVersion(2, 0, 0, 3))
+            {
+                this.equipmentTag = archive.ReadString();					// 2.0.0.4
+                this.equipmentDescription = archive.ReadString();		// 2.0.0.4
             }
         }
         #region Properties

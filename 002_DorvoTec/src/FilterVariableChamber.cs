@@ -128,7 +128,7 @@ namespace DorvoTec
             base.SerializeObjectInfo(archive);
 			// The version written here must rise whenever a field is added at the end, and
 			// DeserializeObjectInfo needs a matching "version >" gate for it.
-			archive.WriteVersion(2, 0, 0, 4);
+			archive.WriteVersion(2, 0, 0, 5);
 			// The write order below is the read order in DeserializeObjectInfo; reordering or
 			// inserting a field in the middle breaks loading of every saved file.
 			archive.Write(processUnitID);
@@ -147,6 +147,8 @@ namespace DorvoTec
 			archive.Write(equipmentType);
 			archive.Write(active);
 			archive.WriteObject(reactionExtList);
+			archive.Write(equipmentTag);
+			archive.Write(equipmentDescription);
 		}
 
 		/// <summary>
@@ -160,7 +162,7 @@ namespace DorvoTec
 			// Files whose stored version is above 1.0.0.N carry the fields added after N; each
 			// gate has to match the order SerializeObjectInfo writes them, or later reads shift
 			// onto the wrong bytes.
-			int version = archive.ReadVersion(2, 0, 0, 4);
+			int version = archive.ReadVersion(2, 0, 0, 5);
 			processUnitID = archive.ReadInt32();
 			// The "as" casts leave the field null when the stored object has another type, and
 			// later property reads such as cakeMoisture.Percentage would then throw.
@@ -193,6 +195,11 @@ namespace DorvoTec
 			if (version > DottedVersion.BuildVersion(1, 0, 0, 4))
 			{
 				reactionExtList = archive.ReadObject() as ReactionExtList;
+			}
+			if (version > DottedVersion.BuildVersion(2, 0, 0, 4))
+			{
+				equipmentTag = archive.ReadString();
+				equipmentDescription = archive.ReadString();
 			}
 		}
 

@@ -171,9 +171,13 @@ namespace DorvoTec
             get;
         }
 
+        /// <summary>
+        /// Read and write, so the milling dialog can hand back the functions it edited.
+        /// </summary>
         BreakageAndSelectionList BreakageList
         {
             get;
+            set;
         }
     }
 

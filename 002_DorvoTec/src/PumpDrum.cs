@@ -140,7 +140,7 @@ namespace DorvoTec
                 }
             }
 
-            archive.WriteObject(controllerPoint);
+            archive.WriteObject(datapt);
             if (this.controllerPoints == null)
             {
                 archive.Write(0);

@@ -120,7 +120,7 @@ namespace DorvoTec
                     archive.WriteObject((DataPoint)this.dataPoints[i]);
                 }
             }
-            archive.WriteObject(controllerPoint);
+            archive.WriteObject(datapt);
             if (this.controllerPoints == null)
             {
                 archive.Write((Int32)0);

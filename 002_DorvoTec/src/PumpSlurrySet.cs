@@ -185,9 +185,9 @@ namespace DorvoTec
 				}
 			}
 
-			// The order here, a single point, then a count and the list, then the point again, is
-			// mirrored object for object by the reader.
-			archive.WriteObject(controllerPoint);
+			// The single data point follows its list, and the controller points follow the same
+			// order (count, list, single point); the reader mirrors this object for object.
+			archive.WriteObject(datapt);
 			if (controllerPoints == null)
 			{
 				archive.Write(0);
@@ -300,8 +300,8 @@ namespace DorvoTec
 					}
 				}
 			}
-			// This reads the single object the writer puts after the controller point count block,
-			// so it must stay in this position to keep later fields aligned.
+			// This reads the single data point the writer puts after the data point list, so it
+			// must stay in this position to keep later fields aligned.
 			datapt =  (DataPoint)archive.ReadObject() as DataPoint; 
 
 			count = 0;

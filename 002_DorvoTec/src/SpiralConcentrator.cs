@@ -114,7 +114,7 @@ namespace DorvoTec
             // The write order below is the archive format; DeserializeObjectInfo reads the same
             // fields in the same order, so any field added, removed or moved must change both
             // methods and the version passed to WriteVersion and ReadVersion.
-            archive.WriteVersion(2,0,0,1);
+            archive.WriteVersion(2,0,0,2);
             archive.Write(this.processUnitID);
             archive.Write(separationsList.Count);
             for (int i = 0; i < separationsList.Count; ++i)
@@ -154,8 +154,7 @@ namespace DorvoTec
             archive.Write(this.equipmentType);
             archive.WriteObject(massPull);
             archive.Write(this.active);
-            
-            
+            archive.WriteObject(datapt);
 
         }
 
@@ -167,7 +166,7 @@ namespace DorvoTec
         protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
         {
             base.DeserializeObjectInfo(archive);
-            int serialversion = archive.ReadVersion(2,0,0,1);
+            int serialversion = archive.ReadVersion(2,0,0,2);
 
             processUnitID= archive.ReadInt32();
             int numItems = archive.ReadInt32();
@@ -233,6 +232,10 @@ namespace DorvoTec
             if (serialversion > DottedVersion.BuildVersion(1, 0, 0, 0))
             {
                 this.active = archive.ReadBoolean();
+            }
+            if (serialversion > DottedVersion.BuildVersion(2, 0, 0, 1))
+            {
+                datapt = archive.ReadObject() as DataPoint;
             }
 
         }

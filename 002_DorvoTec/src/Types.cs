@@ -159,6 +159,7 @@ namespace DorvoTec
         Spirok = 6,
         Pneumatic = 7,
         Dual = 8,
+        NONE = 9,
     }
 
     public enum eFlowRepresentationMethods : short
@@ -294,7 +295,8 @@ namespace DorvoTec
         Coils = 2,
         Jacket = 3,
         TubeBundle = 4,
-        Electrical = 5
+        Electrical = 5,
+        USERDEFINED = 6
     }
 
     public enum eHeatExchangerModel : short
@@ -426,7 +428,8 @@ namespace DorvoTec
     public enum eWeatherModel : short
     {
         Exposed = 1,
-        Protected = 2
+        Protected = 2,
+        NoDailyWeatherConditions = 3
     }
 
     public enum eHeatTransferConfiguration : short
@@ -547,6 +550,7 @@ namespace DorvoTec
     {
         Simulate = 2,
         Design = 1,
+        DesignMode = 8,
         Calculate = 3,
         Individual = 4,
         Aerobic = 5,
@@ -799,7 +803,8 @@ namespace DorvoTec
         RecoveryFactorsKlimpelTwoParameter=8,
         RecoveryFactorsFirstOrder=9,
         RecoveryFactorsAmelunxen=10,
-        RecoveryFactorsFirstOrderBatch=11
+        RecoveryFactorsFirstOrderBatch=11,
+        RecoveryReagentDosage=12
     }
 
     public enum eWaterInConcentrateModel : short
@@ -818,7 +823,8 @@ namespace DorvoTec
         /// </summary>
         Karra = 5,
         RecoveryFactors,
-        RecoveryFactorsWithSpecifiedSolidsContent
+        RecoveryFactorsWithSpecifiedSolidsContent,
+        Simple
     }
 
     public enum eScreenModelSimple : short

@@ -204,8 +204,8 @@ namespace DorvoTec
 				}
 			}
 			#endregion
-			//Controller Point
-			archive.WriteObject(this.controllerPoint);
+			//Data Point
+			archive.WriteObject(this.datapt);
 			#region ControllerPoints
 			if (this.controllerPoints == null) 
 			{

@@ -1170,7 +1170,7 @@ namespace DorvoTec
 
         #region IMill
         eMillingModel IMill.MillingModel { get { return millingModel; } }
-        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } }
+        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } set { breakageFunctions = new ArrayList(value.BreakageFunctions); breakageOverall = value.BreakageOverall; } }
         #endregion
 
         [Category("Mill Parameters"),

@@ -606,7 +606,7 @@ namespace DorvoTec
 
         #region IMill
         eMillingModel IMill.MillingModel { get { return crushingModel; } }
-        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } }
+        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } set { breakageFunctions = new ArrayList(value.BreakageFunctions); breakageOverall = value.BreakageOverall; } }
         #endregion
 
         [Category("Calculation")]
