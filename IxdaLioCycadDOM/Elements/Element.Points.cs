@@ -587,10 +587,16 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		protected virtual ConnectionPoint CreateDynamicConnectionPoint(Point2D point)
 		{
+			// The place is kept as fractions of the width and height, so it stays on the outline
+			// when the element is resized.
 			Point2D local = this.GetInvertedPoint(point);
 			Rectangle2D rect = this.UntransformedBounds;
-			return new DynamicConnectionPoint(ConnectionPointType.InputOutput,
-				new Point2DExtended(new Point2D(local.X - rect.Left, local.Y - rect.Top)));
+			double width = rect.Width.Value, height = rect.Height.Value;
+			MeasurementUnit x = width == 0 ? new MeasurementUnit(0.0, MeasurementUnitType.WidthPercentage) :
+				new MeasurementUnit((local.X - rect.Left) / rect.Width, MeasurementUnitType.WidthPercentage);
+			MeasurementUnit y = height == 0 ? new MeasurementUnit(0.0, MeasurementUnitType.HeightPercentage) :
+				new MeasurementUnit((local.Y - rect.Top) / rect.Height, MeasurementUnitType.HeightPercentage);
+			return new DynamicConnectionPoint(ConnectionPointType.InputOutput, new Point2DExtended(x, y));
 		}
 
 		/// <summary>

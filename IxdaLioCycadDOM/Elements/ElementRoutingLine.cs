@@ -401,9 +401,11 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!this.updatingBounds)
 				this.UpdateBoundingRectangle();
+			// While the line is read its subclasses' own fields are not back yet.
+			if (this.Deserializing)
+				return;
 			this.OnRoutingPointsCollectionChanged(sender, e);
-			if (!this.Deserializing)
-				this.UpdateGluedPlugPoints();
+			this.UpdateGluedPlugPoints();
 			this.Invalidate();
 		}
 

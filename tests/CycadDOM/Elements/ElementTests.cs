@@ -145,6 +145,24 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 		}
 
 		[Fact]
+		public void ConnectorGluedOntoARectangleOutlineKeepsItsPlaceWhenResized()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			ElementRectangle box = new ElementRectangle(Mm(10, 10, 40, 20));
+			PageFunctionality.AddElementToPage(page, box);
+			RoutingConnector line = new RoutingConnector(new Point2D(0, 0, MeasurementUnitType.Millimeter), new Point2D(50, 15, MeasurementUnitType.Millimeter));
+			PageFunctionality.AddElementToPage(page, line);
+
+			Assert.NotNull(box.GlueDynamically(line.PlugPoints[1]));
+			box.BoundingRectangle = Mm(10, 10, 80, 40);
+
+			// The end sat on the right edge a quarter down; it stays there.
+			Assert.Equal(90, Mm(line.EndPoint.X));
+			Assert.Equal(20, Mm(line.EndPoint.Y));
+		}
+
+		[Fact]
 		public void RotatedUnitPlacesItsPointsAndInvertsThem()
 		{
 			Unit unit = new Unit();
