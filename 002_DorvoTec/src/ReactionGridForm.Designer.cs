@@ -506,7 +506,7 @@ namespace DorvoTec
 			this.fpSpread1_Sheet1.RowCount = 0;
 			this.fpSpread1_Sheet1.ColumnCount = 12;
 			this.SetColumns(this.fpSpread1_Sheet1, new string[] { "Reaction", "Expression", "Type", "Calculation Type", "Negative Allowed", "Max Conversion", "Initial Guess", "Parameter 1", "Parameter 2", "Tmin", "Tmax", "Source" },
-				new float[] { 240F, 160F, 80F, 170F, 70F, 70F, 70F, 70F, 70F, 50F, 50F, 100F });
+				new float[] { 240F, 160F, 80F, 210F, 70F, 70F, 70F, 70F, 70F, 50F, 50F, 100F });
 			// 
 			// tabPage5: Reaction Equilibrium
 			// 
