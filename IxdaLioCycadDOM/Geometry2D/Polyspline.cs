@@ -16,7 +16,7 @@ namespace IxdaLio.CycadDOM.Geometry2D
 	/// can be filled; segments added after that start a new figure.
 	/// </summary>
 	[Serializable]
-	public class Polyspline : GeometryPrimitive
+	public class Polyspline : GeometryPrimitive, IDisposable
 	{
 		#region Fields
 
@@ -118,6 +118,14 @@ namespace IxdaLio.CycadDOM.Geometry2D
 		{
 			this.figures.Clear();
 			this.closed.Clear();
+		}
+
+		/// <summary>
+		/// Lets the polyspline go (it holds no unmanaged resources: its segments are dropped).
+		/// </summary>
+		public void Dispose()
+		{
+			this.RemoveAll();
 		}
 
 		protected override void BuildPath(GraphicsPath path, MeasurementUnitType unitType)

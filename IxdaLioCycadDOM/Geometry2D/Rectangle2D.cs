@@ -397,6 +397,16 @@ namespace IxdaLio.CycadDOM.Geometry2D
 		}
 
 		/// <summary>
+		/// True when the point lies in the rectangle grown by the pad on every side.
+		/// </summary>
+		public bool Contains(Point2D point, IMeasurementUnit pad)
+		{
+			Rectangle2D rect = NormalizeRectangle(this);
+			rect.Inflate(new Size2D(new MeasurementUnit(pad), new MeasurementUnit(pad)));
+			return rect.Contains(point);
+		}
+
+		/// <summary>
 		/// True when the other rectangle lies wholly in this one.
 		/// </summary>
 		public bool Contains(Rectangle2D rect)

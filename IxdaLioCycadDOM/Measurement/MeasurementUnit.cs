@@ -285,27 +285,20 @@ namespace IxdaLio.CycadDOM.Measurement
 		}
 
 		/// <summary>
-		/// Converts a number between two units. A pixel is 1/dpi inch. A relative unit on either
-		/// side leaves the number as it is.
+		/// Converts a number between two units. A pixel of the source is 1/sourceDpi inch, one of
+		/// the target 1/targetDpi inch. A relative unit on either side leaves the number as it is.
 		/// </summary>
-		internal static double ConvertValue(double value, MeasurementUnitType sourceType, MeasurementUnitType targetType, double dpi)
+		internal static double ConvertValue(double value, MeasurementUnitType sourceType, MeasurementUnitType targetType, double sourceDpi, double targetDpi)
 		{
-			if (sourceType == targetType)
-			{
-				return value;
-			}
 			MeasurementUnitKind sourceKind = GetUnitKind(sourceType);
 			MeasurementUnitKind targetKind = GetUnitKind(targetType);
 			if ((sourceKind == MeasurementUnitKind.Relative) || (targetKind == MeasurementUnitKind.Relative))
 			{
 				return value;
 			}
-			if (sourceKind == targetKind && UnitsPerInch(sourceType) == UnitsPerInch(targetType))
-			{
-				return value;
-			}
-			double inches = (sourceKind == MeasurementUnitKind.Pixel) ? value / dpi : value / UnitsPerInch(sourceType);
-			return (targetKind == MeasurementUnitKind.Pixel) ? inches * dpi : inches * UnitsPerInch(targetType);
+			double sourceUnitsPerInch = (sourceKind == MeasurementUnitKind.Pixel) ? sourceDpi : UnitsPerInch(sourceType);
+			double targetUnitsPerInch = (targetKind == MeasurementUnitKind.Pixel) ? targetDpi : UnitsPerInch(targetType);
+			return (sourceUnitsPerInch == targetUnitsPerInch) ? value : value / sourceUnitsPerInch * targetUnitsPerInch;
 		}
 
 		/// <summary>
@@ -313,7 +306,7 @@ namespace IxdaLio.CycadDOM.Measurement
 		/// </summary>
 		public static double ConvertValue(double value, MeasurementUnitType sourceType, MeasurementUnitType targetType)
 		{
-			return ConvertValue(value, sourceType, targetType, UnitPixel.PrimaryOutputDeviceDpiX);
+			return ConvertValue(value, sourceType, targetType, UnitPixel.PrimaryOutputDeviceDpiX, UnitPixel.PrimaryOutputDeviceDpiX);
 		}
 
 		/// <summary>
@@ -326,7 +319,8 @@ namespace IxdaLio.CycadDOM.Measurement
 
 		/// <summary>
 		/// The number of a measurement in the page unit of a GDI+ Graphics (World and Display count
-		/// as device pixels at the Graphics' resolution).
+		/// as device pixels at the Graphics' resolution; a Pixel measurement is at the primary
+		/// output device's resolution).
 		/// </summary>
 		public static double ConvertToGraphicsUnitValue(MeasurementUnit value, Graphics graphics)
 		{
@@ -334,7 +328,7 @@ namespace IxdaLio.CycadDOM.Measurement
 			{
 				throw new ArgumentNullException("graphics");
 			}
-			return ConvertValue(value.value, value.unitType, FromGraphicsUnit(graphics.PageUnit), graphics.DpiX);
+			return ConvertValue(value.value, value.unitType, FromGraphicsUnit(graphics.PageUnit), UnitPixel.PrimaryOutputDeviceDpiX, graphics.DpiX);
 		}
 
 		/// <summary>
@@ -346,7 +340,7 @@ namespace IxdaLio.CycadDOM.Measurement
 			{
 				throw new ArgumentNullException("graphics");
 			}
-			return ConvertValue(value, FromGraphicsUnit(graphics.PageUnit), unitType, graphics.DpiX);
+			return ConvertValue(value, FromGraphicsUnit(graphics.PageUnit), unitType, graphics.DpiX, UnitPixel.PrimaryOutputDeviceDpiX);
 		}
 
 		/// <summary>
@@ -375,7 +369,7 @@ namespace IxdaLio.CycadDOM.Measurement
 		/// </summary>
 		public double GetPixel(float dpi)
 		{
-			return ConvertValue(this.value, this.unitType, MeasurementUnitType.Pixel, dpi);
+			return ConvertValue(this.value, this.unitType, MeasurementUnitType.Pixel, UnitPixel.PrimaryOutputDeviceDpiX, dpi);
 		}
 
 		/// <summary>

@@ -101,7 +101,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public static UnitPixel FromPixel(double pixels, float dpi, MeasurementUnitType unitType)
 		{
-			return new UnitPixel(MeasurementUnit.ConvertValue(pixels, MeasurementUnitType.Pixel, unitType, dpi), unitType);
+			return new UnitPixel(MeasurementUnit.ConvertValue(pixels, MeasurementUnitType.Pixel, unitType, dpi, PrimaryOutputDeviceDpiX), unitType);
 		}
 
 		/// <summary>
@@ -109,7 +109,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public static UnitPixel ToPixel(MeasurementUnit value, float dpi)
 		{
-			return new UnitPixel(MeasurementUnit.ConvertValue(value.Value, value.UnitType, MeasurementUnitType.Pixel, dpi), MeasurementUnitType.Pixel);
+			return new UnitPixel(MeasurementUnit.ConvertValue(value.Value, value.UnitType, MeasurementUnitType.Pixel, PrimaryOutputDeviceDpiX, dpi), MeasurementUnitType.Pixel);
 		}
 
 		/// <summary>

@@ -128,11 +128,11 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// The zoomed distance of a point from an origin, as a point.
+		/// The point zoomed about an origin: origin + zoom * (value - origin).
 		/// </summary>
 		public Point2D OriginalToZoomed(Point2D value, Point2D origin)
 		{
-			return new Point2D(this.OriginalToZoomed(value.X - origin.X), this.OriginalToZoomed(value.Y - origin.Y));
+			return origin + this.OriginalToZoomed(value - origin);
 		}
 
 		public Rectangle2D OriginalToZoomed(Rectangle2D value)
@@ -156,12 +156,12 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// The point whose zoomed distance from the origin is the given point (the reverse of
+		/// The point unzoomed about an origin: origin + (value - origin) / zoom (the reverse of
 		/// OriginalToZoomed(value, origin)).
 		/// </summary>
 		public Point2D ZoomedToOriginal(Point2D value, Point2D origin)
 		{
-			return new Point2D(origin.X + this.ZoomedToOriginal(value.X), origin.Y + this.ZoomedToOriginal(value.Y));
+			return origin + this.ZoomedToOriginal(value - origin);
 		}
 
 		public Rectangle2D ZoomedToOriginal(Rectangle2D value)

@@ -26,6 +26,8 @@ namespace CycadProcess.Tests.CycadDOM.Geometry
 			Assert.Equal(P(2, 4), rect.Center);
 			Assert.True(rect.Contains(P(3, 6)));
 			Assert.False(rect.Contains(P(3.01, 4)));
+			Assert.True(rect.Contains(P(3.2, 6.2), new MeasurementUnit(6.35, MeasurementUnitType.Millimeter)));
+			Assert.False(rect.Contains(P(3.3, 4), new MeasurementUnit(6.35, MeasurementUnitType.Millimeter)));
 			Assert.True(rect.Contains(new Rectangle2D(In(1.5), In(2.5), In(1), In(1))));
 		}
 

@@ -1,5 +1,7 @@
 using System;
+using System.Drawing;
 using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using Xunit;
 
@@ -25,6 +27,26 @@ namespace CycadProcess.Tests.CycadDOM.Geometry
 			Assert.Equal(25.4, UnitPixel.FromPixel(96, 96f, MeasurementUnitType.Millimeter).Value, 12);
 			Assert.Equal(300.0, UnitPixel.ToPixel(new MeasurementUnit(1, MeasurementUnitType.Inch), 300f).Value, 9);
 			Assert.Equal(2.0, new MeasurementUnit(5.08, MeasurementUnitType.Centimeter).Inch, 12);
+		}
+
+		[Fact]
+		public void PixelMeasurementsAreScreenPixelsOnAnyDevice()
+		{
+			double screenDpi = UnitPixel.PrimaryOutputDeviceDpiX;
+			using (Bitmap bitmap = new Bitmap(4, 4))
+			{
+				bitmap.SetResolution(150, 150);
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+				{
+					graphics.PageUnit = GraphicsUnit.Pixel;
+					Assert.Equal(150.0, MeasurementUnit.ConvertToGraphicsUnitValue(new MeasurementUnit(screenDpi, MeasurementUnitType.Pixel), graphics), 6);
+					Assert.Equal(screenDpi, MeasurementUnit.ConvertFromGraphicsUnitValue(150f, graphics, MeasurementUnitType.Pixel), 6);
+					graphics.PageUnit = GraphicsUnit.Point;
+					Assert.Equal(72.0, MeasurementUnit.ConvertToGraphicsUnitValue(new MeasurementUnit(screenDpi, MeasurementUnitType.Pixel), graphics), 6);
+				}
+			}
+			Assert.Equal(screenDpi, UnitPixel.FromPixel(150, 150f, MeasurementUnitType.Pixel).Value, 6);
+			Assert.Equal(150.0, new MeasurementUnit(screenDpi, MeasurementUnitType.Pixel).GetPixel(150f), 6);
 		}
 
 		[Fact]
@@ -67,6 +89,9 @@ namespace CycadProcess.Tests.CycadDOM.Geometry
 			Assert.Equal(PredefinedZoomValue.ZoomX100, new ZoomLevel(100).PredefinedZoomValue);
 			Assert.Equal(PredefinedZoomValue.None, new ZoomLevel(120).PredefinedZoomValue);
 			Assert.Equal(3.0, new ZoomLevel(150).OriginalToZoomed(new MeasurementUnit(2, MeasurementUnitType.Inch)).Value, 12);
+			Point2D origin = new Point2D(1, 1, MeasurementUnitType.Inch);
+			Assert.Equal(new Point2D(5, 3, MeasurementUnitType.Inch), new ZoomLevel(200).OriginalToZoomed(new Point2D(3, 2, MeasurementUnitType.Inch), origin));
+			Assert.Equal(new Point2D(3, 2, MeasurementUnitType.Inch), new ZoomLevel(200).ZoomedToOriginal(new Point2D(5, 3, MeasurementUnitType.Inch), origin));
 			Assert.Throws<ArgumentOutOfRangeException>(() => new ZoomLevel(0.0));
 		}
 	}
