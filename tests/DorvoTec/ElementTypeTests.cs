@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DorvoTec;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Actions;
+using IxdaLio.CycadDOM.Library;
+using IxdaLio.CycadDOM.Measurement;
+using IxdaLio.Rendering.GdiPlus;
+using Xunit;
+
+namespace CycadProcess.Tests.DorvoTec
+{
+	using Document = IxdaLio.CycadDOM.Document;
+
+	/// <summary>
+	/// Every element type the DorvoTec library offers is placed, drawn, saved, reopened and
+	/// copied as the program does it.
+	/// </summary>
+	public class ElementTypeTests
+	{
+		public static IEnumerable<object[]> ElementTypes()
+		{
+			return typeof(ProcessStream).Assembly.GetTypes()
+				.Where(t => t.GetCustomAttributes(typeof(CustomElementTypeAttribute), false).Length > 0)
+				.OrderBy(t => t.Name)
+				.Select(t => new object[] { t.Name });
+		}
+
+		private static Type Named(string name)
+		{
+			return typeof(ProcessStream).Assembly.GetTypes().Single(t => t.Name == name);
+		}
+
+		/// <summary>
+		/// The element's values as the property grid shows them (the [CycadElement] properties
+		/// other than its point collections), each as its converter's text; a property whose
+		/// getter fails on an unconnected element is left out.
+		/// </summary>
+		private static Dictionary<string, string> Shown(Element element)
+		{
+			Dictionary<string, string> texts = new Dictionary<string, string>();
+			PropertyDescriptorCollection properties = new CycadElementTypeConverter().GetProperties(null, element, null);
+			foreach (PropertyDescriptor property in properties)
+			{
+				if (typeof(ConnectionPointCollection).IsAssignableFrom(property.PropertyType))
+				{
+					continue;
+				}
+				try
+				{
+					texts[property.Name] = property.Converter.ConvertToInvariantString(property.GetValue(element));
+				}
+				catch (Exception)
+				{
+				}
+			}
+			return texts;
+		}
+
+		[Theory]
+		[MemberData(nameof(ElementTypes))]
+		public void ElementIsPlacedDrawnSavedReopenedAndCopied(string typeName)
+		{
+			Type type = Named(typeName);
+			Element element = (Element)Activator.CreateInstance(type, true);
+			Document document = new Document();
+			Page page = document.AddPage();
+			PageFunctionality.AddElementToPage(page, element);
+			Assert.Same(page, element.Page);
+
+			PropertyInfo tag = type.GetProperty("EquipmentTag");
+			if (tag != null && tag.CanWrite && tag.PropertyType == typeof(string))
+			{
+				tag.SetValue(element, "T-101", null);
+			}
+
+			using (Bitmap bitmap = new Bitmap(800, 600))
+			using (Graphics g = Graphics.FromImage(bitmap))
+			using (GdiEngine engine = new RenderToImageEngine(g, MeasurementUnitType.Millimeter))
+			{
+				g.Clear(Color.White);
+				engine.Graphics.RenderArea = page.DisplayRectangle.ToRectangleF(MeasurementUnitType.Millimeter);
+				// DrawContents hands back the selected elements among those it drew.
+				element.Selected = true;
+				Assert.Contains(element, page.DrawContents(engine).Cast<Element>());
+				element.Selected = false;
+			}
+
+			Dictionary<string, string> before = Shown(element);
+			string file = Path.GetTempFileName();
+			try
+			{
+				document.Save(file);
+				Document reopened = Document.Open(file);
+				Element again = Assert.Single(reopened.Pages[0].Elements.Cast<Element>().Where(e => e.GetType() == type));
+				Assert.Equal(element.Bounds, again.Bounds);
+				Dictionary<string, string> after = Shown(again);
+				foreach (KeyValuePair<string, string> shown in before)
+				{
+					Assert.True(after.ContainsKey(shown.Key), shown.Key + " is not shown after reopening");
+					Assert.True(shown.Value == after[shown.Key], shown.Key + ": " + shown.Value + " became " + after[shown.Key]);
+				}
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+
+			Element copy = (Element)element.Clone();
+			Assert.IsType(type, copy);
+			Assert.NotSame(element, copy);
+			Assert.Equal(element.Bounds, copy.Bounds);
+		}
+
+		[Fact]
+		public void UnitKeepsItsDataPointThroughSaveAndReopen()
+		{
+			Document document = new Document();
+			Conveyor conveyor = new Conveyor();
+			PageFunctionality.AddElementToPage(document.AddPage(), conveyor);
+			conveyor.Datapoint.Name = "Belt speed";
+
+			string file = Path.GetTempFileName();
+			try
+			{
+				document.Save(file);
+				Conveyor again = (Conveyor)Document.Open(file).Pages[0].Elements[0];
+				Assert.NotNull(again.Datapoint);
+				Assert.Equal("Belt speed", again.Datapoint.Name);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+	}
+}
