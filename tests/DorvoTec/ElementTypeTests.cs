@@ -97,7 +97,7 @@ namespace CycadProcess.Tests.DorvoTec
 			{
 				document.Save(file);
 				Document reopened = Document.Open(file);
-				Element again = Assert.Single(reopened.Pages[0].Elements.Cast<Element>().Where(e => e.GetType() == type));
+				Element again = Assert.Single(reopened.Pages[0].Elements.Cast<Element>(), e => e.GetType() == type);
 				Assert.Equal(element.Bounds, again.Bounds);
 				Dictionary<string, string> after = Shown(again);
 				foreach (KeyValuePair<string, string> shown in before)
