@@ -69,6 +69,8 @@ namespace IxdaLio.CycadDOM
 			ActionJournal journal = this.owner.Journal;
 			if (journal != null)
 				journal.RecordItemChange(this, value, index, false, "Element");
+			// Repainted while it still lies on the page: views find it there.
+			this.owner.OnElementInvalidated((Element)value);
 			base.OnRemove(index, value);
 		}
 
@@ -94,10 +96,11 @@ namespace IxdaLio.CycadDOM
 		protected override void OnClear()
 		{
 			ActionJournal journal = this.owner.Journal;
-			if (journal != null)
+			for (int i = this.Count - 1; i >= 0; i--)
 			{
-				for (int i = this.Count - 1; i >= 0; i--)
+				if (journal != null)
 					journal.RecordItemChange(this, this[i], i, false, "Element");
+				this.owner.OnElementInvalidated(this[i]);
 			}
 			base.OnClear();
 		}

@@ -157,13 +157,6 @@ namespace IxdaLio.CycadDOM
 			this.page = value;
 		}
 
-		/// <summary>
-		/// Called when an element left the page (membership is kept on the element).
-		/// </summary>
-		internal void ResetElements()
-		{
-		}
-
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
 			base.CloneInternals(shallowCopy, resetNontransferableData);

@@ -566,9 +566,6 @@ namespace IxdaLio.CycadDOM
 		{
 			this.hitTestingGrid.Invalidate();
 			this.InvalidateDynamicGuides();
-			foreach (Layer layer in this.layers)
-				layer.ResetElements();
-			this.OnElementInvalidated(element);
 		}
 
 		/// <summary>

@@ -63,9 +63,9 @@ namespace CycadProcess.Tests.CycadDOM.Document
 				RoutingConnector stream2 = Assert.IsType<RoutingConnector>(page.Elements[2]);
 				Assert.Equal(tank.BoundingRectangle, tank2.BoundingRectangle);
 				Assert.Equal(Color.Red.ToArgb(), tank2.Style.FillProperties.Color.ToArgb());
-				Assert.Equal("Outlet", tank2.ConnectionPoints[0].Name);
-				Assert.Same(tank2.ConnectionPoints[0], stream2.PlugPoints[0].ConnectedTo);
-				Assert.Same(pump2.ConnectionPoints[0], stream2.PlugPoints[1].ConnectedTo);
+				Assert.Equal("Outlet", tank2.ConnectionPoints[tank.ConnectionPoints.IndexOf(outlet)].Name);
+				Assert.Same(tank2.ConnectionPoints[tank.ConnectionPoints.IndexOf(outlet)], stream2.PlugPoints[0].ConnectedTo);
+				Assert.Same(pump2.ConnectionPoints[pump.ConnectionPoints.IndexOf(inlet)], stream2.PlugPoints[1].ConnectedTo);
 				Assert.Same(page, tank2.Page);
 				Assert.IsType<ElementEllipse>(reopened.Pages[1].Elements[0]);
 			}
@@ -257,26 +257,20 @@ namespace CycadProcess.Tests.CycadDOM.Document
 		}
 	}
 
-	[CustomElementType("Test Tank", "Tester", "Test Vessels", "Test Common")]
-	public class LibraryTestTank : ElementRectangle
-	{
-	}
-
-	[CustomElementType("Test Pump", "Tester", family: "Test Common")]
-	public class LibraryTestPump : ElementEllipse
-	{
-	}
-
 	public class LibraryDatabaseTests
 	{
 		[Fact]
 		public void LibraryListsTheElementTypesOfAnAssemblyByFamily()
 		{
-			LibraryDatabase library = new LibraryDatabase(typeof(LibraryTestTank).Assembly);
+			LibraryDatabase library = new LibraryDatabase(typeof(DorvoTec.BallMill).Assembly);
 
-			Assert.Equal(new[] { "Test Tank" }, Array.ConvertAll(library.GetElementTypes("Test Vessels"), t => t.TypeName));
-			Assert.Equal(new[] { "Test Pump", "Test Tank" }, Array.ConvertAll(library.GetElementTypes("Test Common"), t => t.TypeName).OrderBy(n => n));
-			Assert.IsType<LibraryTestPump>(library.FindElementType("Test Pump", null).CreateInstance());
+			Assert.Equal(new[] { "BallMill", "HighPressureGrindingRoll", "JawCrusher", "RodMill", "SAGMill" },
+				library.GetElementTypes("Cycad Mineral Processing Library").Select(t => t.TypeName).OrderBy(n => n));
+			// A type in several families is listed under each of them.
+			Assert.Contains("Stream Join", library.GetElementTypes("Steady State").Select(t => t.TypeName));
+			Assert.Contains("Stream Join", library.GetElementTypes("Dynamic").Select(t => t.TypeName));
+			Assert.DoesNotContain("Stream Join", library.GetElementTypes("Common").Select(t => t.TypeName));
+			Assert.IsType<DorvoTec.BallMill>(library.FindElementType("BallMill", "Cycad Mineral Processing Library").CreateInstance());
 		}
 	}
 }
