@@ -47,6 +47,13 @@ namespace DorvoTec
 			this.periodicityBox = new System.Windows.Forms.ComboBox();
 			this.controlTypeBox = new System.Windows.Forms.ComboBox();
 			this.valueUnitBox = new System.Windows.Forms.ComboBox();
+			this.cyclePeriodText.Name = "cyclePeriodText";
+			this.timeUnitBox.Name = "timeUnitBox";
+			this.initialTimeText.Name = "initialTimeText";
+			this.initialTimeUnitBox.Name = "initialTimeUnitBox";
+			this.periodicityBox.Name = "periodicityBox";
+			this.controlTypeBox.Name = "controlTypeBox";
+			this.valueUnitBox.Name = "valueUnitBox";
 			this.timeUnitBox.Items.AddRange(new object[] { "s", "hr", "day" });
 			this.initialTimeUnitBox.Items.AddRange(new object[] { "s", "hr", "day" });
 			this.periodicityBox.DropDownStyle = ComboBoxStyle.DropDownList;

@@ -33,8 +33,12 @@ namespace DorvoTec
 			this.fpSpread1_Sheet1.Columns[1].Width = 50;
 			this.fpSpread1_Sheet1.Columns[2].Width = 130;
 			this.fpSpread1_Sheet1.Columns[3].Width = 60;
+			for (int column = 5; column < 8; column++)
+			{
+				this.fpSpread1_Sheet1.Columns[column].Width = 120;
+			}
 			this.fpSpread1.Name = "fpSpread1";
-			this.InitializeParameters("Partition Curves", "Partition curve of the screen for each component:", this.fpSpread1, 780, 220);
+			this.InitializeParameters("Partition Curves", "Partition curve of the screen for each component:", this.fpSpread1, 870, 220);
 		}
 
 		private bool Individual

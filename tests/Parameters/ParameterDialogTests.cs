@@ -1,0 +1,172 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DorvoTec;
+using FarPoint.Win.Spread;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Actions;
+using Xunit;
+
+namespace CycadProcess.Tests.Parameters
+{
+	using Document = IxdaLio.CycadDOM.Document;
+
+	public class ParameterDialogTests
+	{
+		/// <summary>The first control of type T in the control and its children.</summary>
+		internal static T Find<T>(Control control, Func<T, bool> match = null) where T : Control
+		{
+			foreach (Control child in control.Controls)
+			{
+				T found = child as T;
+				if (found != null && (match == null || match(found)))
+					return found;
+				found = Find<T>(child, match);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		internal static SheetView Sheet(Control form)
+		{
+			return Find<FpSpread>(form).Sheets[0];
+		}
+
+		internal static TextBox Box(Control form, string name)
+		{
+			return Find<TextBox>(form, b => b.Name == name);
+		}
+
+		internal static ProcessComponent Component(string formula, string state)
+		{
+			return new ProcessComponent { ChemicalFormulaName = formula, State = state, Component = formula };
+		}
+
+		private static SplitTank TankSplittingHalfAndHalf()
+		{
+			SplitTank tank = new SplitTank();
+			tank.SplitList.Add(new Split("S-1", 1, 0.5));
+			tank.SplitList.Add(new Split("S-2", 2, 0.5));
+			return tank;
+		}
+
+		[Fact]
+		public void SplitFractionsThatAddUpToOneStayOnTheTankThroughSaveAndReopen()
+		{
+			Document document = new Document();
+			SplitTank tank = TankSplittingHalfAndHalf();
+			PageFunctionality.AddElementToPage(document.AddPage(), tank);
+			using (SplitterParametersForm form = new SplitterParametersForm(tank))
+			{
+				SheetView sheet = Sheet(form);
+				Assert.Equal(new[] { "S-1", "S-2" }, new[] { sheet.Cells[0, 0].Text, sheet.Cells[1, 0].Text });
+				sheet.Cells[0, 1].Text = "0.3";
+				sheet.Cells[1, 1].Text = "0.7";
+				Assert.Null(form.ApplyParameters());
+			}
+
+			string file = Path.GetTempFileName();
+			try
+			{
+				document.Save(file);
+				SplitTank reopened = Document.Open(file).Pages[0].Elements.OfType<SplitTank>().Single();
+				Assert.Equal(new[] { 0.3, 0.7 }, reopened.SplitList.Cast<Split>().Select(s => s.SplitFraction));
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		[Theory]
+		[InlineData("0.3", "0.6")]
+		[InlineData("0.3", "seven tenths")]
+		public void SplitFractionsTheDialogRejectsLeaveTheTankAsItWas(string first, string second)
+		{
+			SplitTank tank = TankSplittingHalfAndHalf();
+			using (SplitterParametersForm form = new SplitterParametersForm(tank))
+			{
+				Sheet(form).Cells[0, 1].Text = first;
+				Sheet(form).Cells[1, 1].Text = second;
+				Assert.NotNull(form.ApplyParameters());
+			}
+			Assert.Equal(new[] { 0.5, 0.5 }, tank.SplitList.Cast<Split>().Select(s => s.SplitFraction));
+		}
+
+		[Fact]
+		public void SeparationsDialogAddsARowPerComponentAndHandsTheFactorsToTheUnit()
+		{
+			SpiralConcentrator spiral = new SpiralConcentrator();
+			spiral.ComponentsList = new ArrayList { Component("SiO2", "(s)"), Component("FeTiO3", "(s)") };
+			spiral.SeparationsList = new ArrayList { new Separation("SiO2", "(s)", "SiO2", "0.1", "") };
+			using (SeparationsForm form = new SeparationsForm(spiral))
+			{
+				SheetView sheet = Sheet(form);
+				Assert.Equal(2, sheet.RowCount);
+				Assert.Equal("0.0", sheet.Cells[1, 2].Text);
+				sheet.Cells[1, 2].Text = "0.95";
+				Assert.Null(form.ApplyParameters());
+			}
+			Assert.Equal(new[] { "SiO2 0.1", "FeTiO3 0.95" },
+				spiral.SeparationsList.Cast<Separation>().Select(s => s.ChemicalFormulaName + " " + s.Expression));
+		}
+
+		[Fact]
+		public void TimerDialogWritesItsSettingsAndActionsToTheController()
+		{
+			TimerController timer = new TimerController();
+			using (ControllerTimerParametersForm form = new ControllerTimerParametersForm(timer))
+			{
+				Box(form, "cyclePeriodText").Text = "24";
+				SheetView sheet = Sheet(form);
+				sheet.Cells[0, 0].Text = "1";
+				sheet.Cells[0, 1].Text = "3";
+				sheet.Cells[0, 2].Text = "40";
+				Assert.Null(form.ApplyParameters());
+			}
+			Assert.Equal("24", timer.CyclePeriod.Time);
+			DataXYZ action = (DataXYZ)timer.Data.Cast<object>().Single();
+			Assert.Equal(new[] { 1.0, 3.0, 40.0 }, new[] { action.X, action.Y, action.Z });
+		}
+
+		[Fact]
+		public void PidDialogRejectsAGainThatIsNotANumberAndWritesOneThatIs()
+		{
+			UnitDesigner designer = new UnitDesigner();
+			using (ControllerParametersForm form = new ControllerParametersForm(designer))
+			{
+				double gain = designer.PIDControllerGainConstant;
+				Box(form, "gainBox").Text = "fast";
+				Assert.NotNull(form.ApplyParameters());
+				Assert.Equal(gain, designer.PIDControllerGainConstant);
+
+				Box(form, "gainBox").Text = "2.5";
+				Box(form, "integralTimeBox").Text = "30";
+				Assert.Null(form.ApplyParameters());
+			}
+			Assert.Equal(2.5, designer.PIDControllerGainConstant);
+			Assert.Equal(30.0, designer.PIDIntegralTimeConstant);
+		}
+
+		[Fact]
+		public void RampDialogShowsTheRampAndApplyReadsTheEditedPoints()
+		{
+			RampController ramp = new RampController();
+			ramp.Data.Add(new DataXY(0, 20));
+			ramp.Data.Add(new DataXY(4, 80));
+			using (ControllerRampParametersForm form = new ControllerRampParametersForm(ramp))
+			{
+				form.Show();
+				SheetView sheet = Sheet(form);
+				Assert.Equal("80", sheet.Cells[1, 1].Text);
+				sheet.Cells[2, 0].Text = "8";
+				sheet.Cells[2, 1].Text = "20";
+				Find<Button>(form, b => b.Text == "Apply").PerformClick();
+			}
+			Assert.Equal(new[] { 0.0, 4.0, 8.0 }, ramp.Data.Cast<DataXY>().Select(p => p.X));
+		}
+	}
+}
