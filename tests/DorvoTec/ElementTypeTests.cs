@@ -13,7 +13,7 @@ using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Rendering.GdiPlus;
 using Xunit;
 
-namespace CycadProcess.Tests.DorvoTec
+namespace CycadProcess.Tests.DorvoTecAssembly
 {
 	using Document = IxdaLio.CycadDOM.Document;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DorvoTec;
 using Xunit;
 
-namespace CycadProcess.Tests.DorvoTec
+namespace CycadProcess.Tests.DorvoTecAssembly
 {
 	/// <summary>
 	/// The gradation dialog's curve fit: the simplex search finds the curve the user's points lie on.

@@ -7,7 +7,7 @@ using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using Xunit;
 
-namespace CycadProcess.Tests.DorvoTec
+namespace CycadProcess.Tests.DorvoTecAssembly
 {
 	using Document = IxdaLio.CycadDOM.Document;
 

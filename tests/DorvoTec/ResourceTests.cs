@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using DorvoTec;
 using Xunit;
 
-namespace CycadProcess.Tests.DorvoTec
+namespace CycadProcess.Tests.DorvoTecAssembly
 {
 	/// <summary>
 	/// The resources the DorvoTec forms and editors read by name are in the assembly.

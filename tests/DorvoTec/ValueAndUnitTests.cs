@@ -3,7 +3,7 @@ using System.ComponentModel;
 using DorvoTec;
 using Xunit;
 
-namespace CycadProcess.Tests.DorvoTec
+namespace CycadProcess.Tests.DorvoTecAssembly
 {
 	/// <summary>
 	/// Values with units: the conversion factors between units, and the "value, unit" text the
