@@ -98,22 +98,22 @@ namespace DorvoTec
 			this.groupBoxState.Size = new System.Drawing.Size(340, 46);
 			this.groupBoxState.TabStop = false;
 			this.groupBoxState.Text = "State";
-			this.radioButtonSolid.AutoSize = true;
 			this.radioButtonSolid.Checked = true;
-			this.radioButtonSolid.Location = new System.Drawing.Point(10, 18);
+			this.radioButtonSolid.Location = new System.Drawing.Point(10, 16);
 			this.radioButtonSolid.Name = "radioButtonSolid";
+			this.radioButtonSolid.Size = new System.Drawing.Size(75, 20);
 			this.radioButtonSolid.Text = "Solid";
-			this.radioButtonLiquid.AutoSize = true;
-			this.radioButtonLiquid.Location = new System.Drawing.Point(90, 18);
+			this.radioButtonLiquid.Location = new System.Drawing.Point(90, 16);
 			this.radioButtonLiquid.Name = "radioButtonLiquid";
+			this.radioButtonLiquid.Size = new System.Drawing.Size(75, 20);
 			this.radioButtonLiquid.Text = "Liquid";
-			this.radioButtonGas.AutoSize = true;
-			this.radioButtonGas.Location = new System.Drawing.Point(170, 18);
+			this.radioButtonGas.Location = new System.Drawing.Point(170, 16);
 			this.radioButtonGas.Name = "radioButtonGas";
+			this.radioButtonGas.Size = new System.Drawing.Size(75, 20);
 			this.radioButtonGas.Text = "Gas";
-			this.radioButtonAqueous.AutoSize = true;
-			this.radioButtonAqueous.Location = new System.Drawing.Point(240, 18);
+			this.radioButtonAqueous.Location = new System.Drawing.Point(250, 16);
 			this.radioButtonAqueous.Name = "radioButtonAqueous";
+			this.radioButtonAqueous.Size = new System.Drawing.Size(75, 20);
 			this.radioButtonAqueous.Text = "Aqueous";
 			// 
 			// buttonOK
