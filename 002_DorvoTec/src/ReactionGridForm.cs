@@ -627,7 +627,7 @@ namespace DorvoTec
             {
                 for(int i = 0; i < fpSpread4_Sheet1.RowCount; i++)
                 {
-                    ((ThermoParameters)thermoParametersList[i]).GibbsInclude = (bool)fpSpread4_Sheet1.Cells[i, 2].Value;
+                    ((ThermoParameters)thermoParametersList[i]).GibbsInclude = (bool)fpSpread4_Sheet1.Cells[i, 3].Value;
                 }		
             }
             else if(tabControl1.SelectedTab.Text == "Methods for Non-Idealities")

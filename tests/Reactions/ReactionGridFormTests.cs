@@ -163,5 +163,25 @@ namespace CycadProcess.Tests.Reactions
 				File.Delete(file);
 			}
 		}
+
+		[Fact]
+		public void AddOnTheGibbsTabKeepsTheIncludeTicksOfItsGrid()
+		{
+			Tank tank = TankWith("Fe (s) + O2 (g) -> Fe2O3 (s)");
+			tank.ReactionList.EquilibriumMethod = eEquilibriumMethod.GibbsFreeEnergy;
+			using (ReactionGridForm form = new ReactionGridForm(tank))
+			{
+				form.Show();
+				TabControl tabs = (TabControl)typeof(ReactionGridForm).GetField("tabControl1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+				tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "Gibbs Free Energy Minimization");
+				SheetView gibbs = (SheetView)typeof(ReactionGridForm).GetField("fpSpread4_Sheet1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+				Assert.Equal("Fe2O3", gibbs.Cells[2, 0].Text);
+				gibbs.Cells[2, 3].Value = false;
+				Call(form, "addButton_Click");
+				Call(form, "okButton_Click");
+			}
+			tank.ReactionList.noUpdateToThermoParametersList = true;
+			Assert.Equal(new[] { true, true, false, true, true, true }, tank.ReactionList.ThermoParametersList.ConvertAll(p => p.GibbsInclude));
+		}
 	}
 }
