@@ -2146,6 +2146,7 @@ namespace IxdaLio.Rendering.GdiPlus
                     this.needMeasurementUnitToGraphicsUnitConversion = false;
                     break;
                 case MeasurementUnitType.DevicePixel:
+                case MeasurementUnitType.GdiScreen:
                     this.Graphics.PageUnit = GraphicsUnit.Point;
                     this.needMeasurementUnitToGraphicsUnitConversion = true;
                     break;

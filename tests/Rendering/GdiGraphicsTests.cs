@@ -141,6 +141,25 @@ namespace CycadProcess.Tests.Rendering
 		}
 
 		[Fact]
+		public void ScreenPixelUnitDrawsAtThePixels()
+		{
+			using (Bitmap bitmap = new Bitmap(200, 100))
+			{
+				bitmap.SetResolution((float)UnitPixel.PrimaryOutputDeviceDpiX, (float)UnitPixel.PrimaryOutputDeviceDpiY);
+				using (Graphics g = Graphics.FromImage(bitmap))
+				using (GdiEngine engine = new RenderToScreenEngine(g, MeasurementUnitType.GdiScreen))
+				{
+					g.Clear(Color.White);
+					engine.Graphics.SetStyle(Filled(Color.Red));
+					engine.FillRectangle(new Rectangle2D(100, 20, 50, 30, MeasurementUnitType.GdiScreen));
+				}
+				Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(110, 30).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(90, 30).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(110, 60).ToArgb());
+			}
+		}
+
+		[Fact]
 		public void TextMeasuresTheSameAtEveryZoom()
 		{
 			OnBitmap((engine, bitmap) =>
