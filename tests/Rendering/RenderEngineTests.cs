@@ -142,51 +142,41 @@ namespace CycadProcess.Tests.Rendering
 		}
 
 		/// <summary>
-		/// The document prints each page through the engine. Print preview needs an installed
-		/// printer under Mono (PrintDocument.Print reads the printer's paper size), so the test
-		/// raises the page event itself, on a 100 dpi sheet, as a preview controller would.
+		/// The document prints each page through the engine, here into a print preview. Under
+		/// Mono PrintDocument.Print needs an installed printer queue (a CUPS PDF printer does).
+		/// The handler lays a grey sheet first, so that what the page leaves untouched shows.
 		/// </summary>
-		private class PagePrintDocument : PrintDocument
-		{
-			public void PrintPageOn(Graphics graphics, Rectangle bounds)
-			{
-				PrintPageEventArgs e = new PrintPageEventArgs(graphics, bounds, bounds, new PageSettings());
-				this.OnPrintPage(e);
-				Assert.False(e.HasMorePages);
-			}
-		}
-
 		[Fact]
 		public void PagePrintsThroughPrinterEngine()
 		{
 			Page page = BuildPage();
-			PagePrintDocument document = new PagePrintDocument();
+			PrintDocument document = new PrintDocument();
+			PreviewPrintController preview = new PreviewPrintController();
+			document.PrintController = preview;
 			string device = null;
+			float dpi = 0;
 			document.PrintPage += (sender, e) =>
 			{
+				e.Graphics.Clear(Color.Gray);
 				using (GdiEngine engine = new RenderToPrinterEngine(e.Graphics, MeasurementUnitType.Millimeter))
 				{
 					device = engine.DeviceName;
+					dpi = engine.Graphics.DpiX;
 					DrawPage(engine, page, 100, MeasurementUnitType.Millimeter);
 				}
 				e.HasMorePages = false;
 			};
+			document.Print();
 
-			using (Bitmap sheet = new Bitmap(850, 1100))
+			PreviewPageInfo sheet = Assert.Single(preview.GetPreviewPageInfo());
+			using (Bitmap image = new Bitmap(sheet.Image))
 			{
-				sheet.SetResolution(100, 100);
-				using (Graphics g = Graphics.FromImage(sheet))
-				{
-					g.Clear(Color.Gray);
-					document.PrintPageOn(g, new Rectangle(0, 0, 850, 1100));
-				}
-
 				Assert.Equal("Printer", device);
-				AssertColor(Color.Red, sheet, Pixel(25, 20, 100, 100));
-				AssertColor(Color.Blue, sheet, Pixel(65, 20, 100, 100));
-				AssertColor(Background, sheet, Pixel(90, 70, 100, 100));
+				AssertColor(Color.Red, image, Pixel(25, 20, dpi, 100));
+				AssertColor(Color.Blue, image, Pixel(65, 20, dpi, 100));
+				AssertColor(Background, image, Pixel(90, 70, dpi, 100));
 				// Beyond the page (and its shadow) the sheet is untouched.
-				AssertColor(Color.Gray, sheet, Pixel(150, 150, 100, 100));
+				AssertColor(Color.Gray, image, Pixel(150, 150, dpi, 100));
 			}
 		}
 	}
