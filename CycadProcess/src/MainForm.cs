@@ -16,7 +16,7 @@ namespace CycadProcess
 	/// fire it by name through the command manager.
 	/// </summary>
 	[Description("Main Form class.")]
-	public class MainForm : Form, IEditorComponentContainer
+	public partial class MainForm : Form, IEditorComponentContainer
 	{
 		#region Constructors
 
@@ -47,6 +47,8 @@ namespace CycadProcess
 
 			AddCommand("Exit", "Exit", "Close the program", delegate { Close(); });
 			AddCommand("Properties", "Properties", "Show or hide the property browser", delegate { ShowPropertyBrowser(!this.propertyBrowser.Visible); });
+			CreateCanvas();
+			AddCanvasCommands();
 			this.commandManager.MakeContainerActive(this.commands, true);
 
 			BuildBackStage();
@@ -62,6 +64,7 @@ namespace CycadProcess
 		[Description("Fills the File backstage.")]
 		private void BuildBackStage()
 		{
+			BuildFileBackStage();
 			BackStageButton exit = new BackStageButton();
 			exit.Text = "Exit";
 			exit.Click += Fire("Exit");
@@ -76,6 +79,7 @@ namespace CycadProcess
 		{
 			ToolStripTabItem home = this.userInterface.CreateToolStripTabItem("Home", "H");
 			this.userInterface.AddRibbonTabItem(home, "H");
+			BuildCanvasGroups(home);
 
 			ToolStripEx view = AddGroup(home, "View");
 			AddButton(view, "Properties", "HomeClipProp.png", "P");

@@ -256,12 +256,13 @@ namespace IxdaLio.DesktopHost.Tools
         }
 
         /// <summary>
-        /// The flag that tells whether the end point of the element follows the mouse.
+        /// The flag that tells whether the end point of the element follows the mouse: for a tool
+        /// that creates elements, the point dragged with a button held is the end point.
         /// </summary>
         [Description("The flag that tells whether the end point of the element follows the mouse.")]
         public virtual bool ChangingEndPointOnMouseMove
         {
-            get { return false; }
+            get { return ElementCreationTool && (Control.MouseButtons != MouseButtons.None); }
         }
 
         /// <summary>

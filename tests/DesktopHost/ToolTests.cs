@@ -1,0 +1,194 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Geometry2D;
+using IxdaLio.CycadDOM.Measurement;
+using Xunit;
+
+namespace CycadProcess.Tests.DesktopHostTests
+{
+	[Collection("DesktopHost")]
+	public class ToolTests
+	{
+		private static double Mm(MeasurementUnit value)
+		{
+			return MeasurementUnit.ConvertValue(value, MeasurementUnitType.Millimeter);
+		}
+
+		/// <summary>The one element on the page.</summary>
+		private static Element Single(Canvas canvas)
+		{
+			return Assert.Single(canvas.Page.Elements.Cast<Element>());
+		}
+
+		private static ElementRectangle AddRectangle(Canvas canvas, Point from, Point to)
+		{
+			canvas.Host.CurrentTool = "Rectangle";
+			canvas.Drag(from, to);
+			return (ElementRectangle)canvas.Page.Elements[canvas.Page.Elements.Count - 1];
+		}
+
+		[Fact]
+		public void RectangleDragAddsItsSizeSelectionDragMovesItUndoPutsItBack()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				AddRectangle(canvas, new Point(100, 100), new Point(220, 160));
+
+				ElementRectangle rectangle = Assert.IsType<ElementRectangle>(Single(canvas));
+				SizeF size = canvas.PixelsToMillimetres(120, 60);
+				Assert.Equal(size.Width, Mm(rectangle.BoundingRectangle.Width), 0.05);
+				Assert.Equal(size.Height, Mm(rectangle.BoundingRectangle.Height), 0.05);
+
+				canvas.Host.CurrentTool = "Selection";
+				double left = Mm(rectangle.BoundingRectangle.Left);
+				double top = Mm(rectangle.BoundingRectangle.Top);
+				canvas.Drag(new Point(160, 130), new Point(260, 180));
+				SizeF offset = canvas.PixelsToMillimetres(100, 50);
+				Assert.Equal(left + offset.Width, Mm(rectangle.BoundingRectangle.Left), 0.05);
+				Assert.Equal(top + offset.Height, Mm(rectangle.BoundingRectangle.Top), 0.05);
+
+				Assert.True(canvas.Host.AllowUndoExecution());
+				canvas.Document.ActionJournal.Undo();
+				Assert.Equal(left, Mm(rectangle.BoundingRectangle.Left), 0.05);
+				Assert.Equal(top, Mm(rectangle.BoundingRectangle.Top), 0.05);
+			}
+		}
+
+		[Theory]
+		[InlineData("Ellipse", typeof(ElementEllipse))]
+		[InlineData("Line", typeof(ElementLine))]
+		[InlineData("FreehandLine", typeof(ElementFreeline))]
+		[InlineData("CardinalCurve", typeof(ElementCardinalCurve))]
+		public void OneDragToolsAddTheirShape(string tool, Type shape)
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				canvas.Host.CurrentTool = tool;
+				canvas.Drag(new Point(100, 100), new Point(260, 180));
+				Assert.IsType(shape, Single(canvas));
+			}
+		}
+
+		[Theory]
+		[InlineData("CircularArc", typeof(ElementCircularArc), 2)]
+		[InlineData("Curve", typeof(ElementCurve), 2)]
+		[InlineData("Bezier", typeof(ElementBezierCurve), 3)]
+		public void CurveToolsTakeTheLineThenEachControlPointByDrag(string tool, Type shape, int drags)
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				canvas.Host.CurrentTool = tool;
+				canvas.Drag(new Point(100, 200), new Point(300, 200));
+				Assert.Empty(canvas.Page.Elements);
+				canvas.Drag(new Point(180, 200), new Point(180, 120));
+				if (drags == 3)
+					canvas.Drag(new Point(240, 200), new Point(240, 280));
+				Assert.IsType(shape, Single(canvas));
+			}
+		}
+
+		[Theory]
+		[InlineData("LineToLine", typeof(ElementPolyspline))]
+		[InlineData("CloudConnector", typeof(ElementClouds))]
+		public void PointByPointToolsFinishOnReturnOrCancelOnEscape(string tool, Type shape)
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				canvas.Host.CurrentTool = tool;
+				canvas.Drag(new Point(100, 100), new Point(200, 100));
+				canvas.Click(new Point(200, 200));
+				canvas.Key(Keys.Escape);
+				Assert.Empty(canvas.Page.Elements);
+
+				// Escape with no drawing under way also gives the default tool back.
+				Assert.Equal("Selection", canvas.Host.CurrentTool);
+				canvas.Host.CurrentTool = tool;
+				canvas.Drag(new Point(100, 100), new Point(200, 100));
+				canvas.Click(new Point(200, 200));
+				canvas.Key(Keys.Return);
+				Element built = Single(canvas);
+				Assert.IsType(shape, built);
+				Assert.Equal(3, ((PrimitiveElement)built).Points.Length);
+			}
+		}
+
+		[Fact]
+		public void BezierToBezierChainsCurvesUntilReturn()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				canvas.Host.CurrentTool = "BezierToBezier";
+				canvas.Drag(new Point(100, 200), new Point(200, 200));
+				canvas.Drag(new Point(150, 200), new Point(150, 150));
+				canvas.Drag(new Point(300, 200), new Point(300, 250));
+				canvas.Key(Keys.Return);
+				Assert.IsType<ElementBezierCurves>(Single(canvas));
+			}
+		}
+
+		[Fact]
+		public void ConnectorDrawnFromShapeToShapeIsGluedToBoth()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				ElementRectangle first = AddRectangle(canvas, new Point(80, 80), new Point(180, 160));
+				ElementRectangle second = AddRectangle(canvas, new Point(380, 80), new Point(480, 160));
+				// The ends glue where they snap onto the outlines.
+				canvas.Page.SnapTo = SnappingOptions.Outlines;
+				canvas.Host.CurrentTool = "Connector";
+				canvas.Drag(new Point(180, 120), new Point(380, 120));
+
+				RoutingConnector connector = Assert.IsType<RoutingConnector>(canvas.Page.Elements[2]);
+				ConnectionPoint start = connector.PlugPoints[0].ConnectedTo;
+				ConnectionPoint end = connector.PlugPoints[1].ConnectedTo;
+				Assert.NotNull(start);
+				Assert.NotNull(end);
+				Assert.Equal(new Element[] { first, second }, new Element[] { start.Owner, end.Owner });
+			}
+		}
+
+		[Theory]
+		[InlineData("ArtisticText", typeof(ElementArtisticText))]
+		[InlineData("ParagraphText", typeof(ElementParagraphText))]
+		public void TextToolsEditTheTextInPlace(string tool, Type shape)
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				canvas.Host.CurrentTool = tool;
+				canvas.Drag(new Point(100, 100), new Point(300, 160));
+				TextBox editor = Assert.Single(canvas.Viewer.Controls.OfType<TextBox>());
+				editor.Text = "Tank farm";
+				// A press elsewhere with another tool ends the edit and keeps the text.
+				canvas.Host.CurrentTool = "Selection";
+				canvas.Click(new Point(400, 400));
+
+				Element text = Single(canvas);
+				Assert.IsType(shape, text);
+				Assert.Equal("Tank farm", text.Text);
+				Assert.Empty(canvas.Viewer.Controls.OfType<TextBox>());
+			}
+		}
+
+		[Fact]
+		public void ZoomToolDoublesOnClickAndPanToolDragsTheView()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				double zoom = canvas.Page.ZoomLevel.Value;
+				canvas.Host.CurrentTool = "Zoom";
+				canvas.Click(new Point(300, 300));
+				// A click waits out the double-click time before it zooms.
+				canvas.Wait(SystemInformation.DoubleClickTime + 300);
+				Assert.Equal(zoom * 2, canvas.Page.ZoomLevel.Value, 0.5);
+
+				canvas.Host.CurrentTool = "Pan";
+				double left = Mm(canvas.Page.PageView.ViewRectangle.Left);
+				canvas.Drag(new Point(300, 300), new Point(200, 300));
+				Assert.True(Mm(canvas.Page.PageView.ViewRectangle.Left) > left);
+			}
+		}
+	}
+}
