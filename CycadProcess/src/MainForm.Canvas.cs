@@ -94,6 +94,8 @@ namespace CycadProcess
 		{
 			Document document = new Document();
 			document.AddPage();
+			// The first page is no step of the drawing's history: undo cannot take it away.
+			document.ActionJournal.Clear();
 			document.IsDirty = false;
 			return document;
 		}
