@@ -59,7 +59,8 @@ namespace IxdaLio.Rendering.GdiPlus
         // libgdiplus (the GDI+ of Mono) keeps Graphics.PageScale but does not apply it when
         // drawing, so there the page scale is folded into Graphics.Transform instead (see
         // UpdateTransformMatrix). It also lays text out in device pixels (see BeginPixelText) and
-        // draws cardinal curves without the page unit (they go through a path there).
+        // draws cardinal curves without the page unit (they go through a path there) and images
+        // onto points without the transform (they are drawn in device space there).
         private static readonly bool libgdiplus = ( Type.GetType( "Mono.Runtime" ) != null );
 
         #region Events
@@ -804,7 +805,12 @@ namespace IxdaLio.Rendering.GdiPlus
                 RectangleF graphicsSrcRect = image.GetBounds( ref unit );
 
                 try {
-                    graphics.DrawImage( image, pts, graphicsSrcRect, unit );
+                    if ( libgdiplus ) {
+                        this.DrawImageInDeviceSpace( image, pts, graphicsSrcRect, unit, null );
+                    }
+                    else {
+                        graphics.DrawImage( image, pts, graphicsSrcRect, unit );
+                    }
                 }
                 catch ( OutOfMemoryException ) {
                 }
@@ -906,7 +912,12 @@ namespace IxdaLio.Rendering.GdiPlus
                     using ( ImageAttributes imageAttributes = new System.Drawing.Imaging.ImageAttributes() ) {
                         imageAttributes.SetColorMatrix( colorMatrix );
 
-                        graphics.DrawImage( image, pts, graphicsSrcRect, unit, imageAttributes );
+                        if ( libgdiplus ) {
+                            this.DrawImageInDeviceSpace( image, pts, graphicsSrcRect, unit, imageAttributes );
+                        }
+                        else {
+                            graphics.DrawImage( image, pts, graphicsSrcRect, unit, imageAttributes );
+                        }
                     }
                 }
                 catch ( OutOfMemoryException ) {
@@ -1552,6 +1563,35 @@ namespace IxdaLio.Rendering.GdiPlus
         }
 
         /// <summary>
+        /// For libgdiplus only: draws the image onto the parallelogram given in graphics units.
+        /// libgdiplus ignores the world transform for an image drawn onto points and converts only
+        /// their location by the page unit, so the points are taken to device pixels here and the
+        /// image is drawn with no transform, the clip carried over.
+        /// </summary>
+        private void DrawImageInDeviceSpace( Image image, PointF[] pts, RectangleF srcRect, GraphicsUnit unit, ImageAttributes imageAttributes )
+        {
+            Graphics graphics = this.Graphics;
+            SizeF pixels = this.PixelsPerGraphicsUnit();
+            GraphicsState state = graphics.Save();
+            using ( Matrix toDevice = graphics.Transform )
+            using ( System.Drawing.Region clip = graphics.Clip ) {
+                bool clipped = !clip.IsInfinite( graphics );
+                toDevice.Scale( pixels.Width / graphics.PageScale, pixels.Height / graphics.PageScale, MatrixOrder.Append );
+                toDevice.TransformPoints( pts );
+                if ( clipped ) {
+                    clip.Transform( toDevice );
+                }
+                graphics.PageUnit = GraphicsUnit.Pixel;
+                graphics.ResetTransform();
+                if ( clipped ) {
+                    graphics.SetClip( clip, CombineMode.Replace );
+                }
+                graphics.DrawImage( image, pts, srcRect, unit, imageAttributes );
+            }
+            graphics.Restore( state );
+        }
+
+        /// <summary>
         /// Device pixels in one graphics unit, page scale included.
         /// </summary>
         private SizeF PixelsPerGraphicsUnit()
@@ -1632,7 +1672,12 @@ namespace IxdaLio.Rendering.GdiPlus
                             new PointF( rect.Left, rect.Top ),
                             new PointF( rect.Right, rect.Top ),
                             new PointF( rect.Left, rect.Bottom ) };
-                        this.Graphics.DrawImage( image, pts, rect, GraphicsUnit.Pixel, imageAttributes );
+                        if ( libgdiplus ) {
+                            this.DrawImageInDeviceSpace( image, pts, rect, GraphicsUnit.Pixel, imageAttributes );
+                        }
+                        else {
+                            this.Graphics.DrawImage( image, pts, rect, GraphicsUnit.Pixel, imageAttributes );
+                        }
                     }
                 }
                 catch ( OutOfMemoryException ) {

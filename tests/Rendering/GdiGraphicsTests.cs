@@ -160,6 +160,29 @@ namespace CycadProcess.Tests.Rendering
 		}
 
 		[Fact]
+		public void ImageFillsItsRectangleAtZoomAlsoHalfOpaque()
+		{
+			OnBitmap((engine, bitmap) =>
+			{
+				using (Bitmap image = new Bitmap(80, 50))
+				{
+					using (Graphics g = Graphics.FromImage(image))
+						g.Clear(Color.Red);
+					engine.Graphics.ZoomLevel = 150;
+					engine.Graphics.DrawImage(image, Millimetres(5, 5, 30, 20).ToRectangleF(MeasurementUnitType.Millimeter), true);
+					engine.Graphics.DrawImage(image, Millimetres(40, 5, 20, 20).ToRectangleF(MeasurementUnitType.Millimeter), true, 0.5f);
+				}
+
+				// At zoom 150 the images cover (7.5..52.5, 7.5..37.5) mm and (60..90, 7.5..37.5) mm.
+				Assert.Equal(Color.Red.ToArgb(), At(bitmap, 50, 35).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), At(bitmap, 55, 35).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), At(bitmap, 50, 40).ToArgb());
+				Color half = At(bitmap, 87, 35);
+				Assert.True(half.R == 255 && half.G > 100 && half.G < 155, half.ToString());
+			});
+		}
+
+		[Fact]
 		public void TextMeasuresTheSameAtEveryZoom()
 		{
 			OnBitmap((engine, bitmap) =>
