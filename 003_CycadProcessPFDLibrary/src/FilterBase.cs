@@ -36,11 +36,11 @@ namespace CycadProcessPFDLibrary
 		{
 			base.OnAddToDiagram(document);
 
-			if (ConnectionPoints.Contains("Outlet"))
+			if (ConnectionPoints.Contains(output1))
 			{
 				ConnectionPoints.Remove(output1);
 			}
-			AddMissingConnectionPoints(filtrate, cake, washWater);
+			AddConnectionPoints(filtrate, cake, washWater);
 		}
 	}
 }

@@ -201,7 +201,7 @@ namespace CycadProcessPFDLibrary
 
         #region IMill
         eMillingModel IMill.MillingModel { get { return millingModel; } }
-        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } }
+        BreakageAndSelectionList IMill.BreakageList { get { return BreakageAndSelectionList.Of(breakageFunctions, breakageOverall); } set { breakageFunctions = new ArrayList(value.BreakageFunctions); breakageOverall = value.BreakageOverall; } }
         #endregion
 
         protected override void OnAddToDiagram(Document document)

@@ -871,14 +871,15 @@ namespace CycadProcessPFDLibrary
         }
 
         /// <summary>
-        /// Adds each point whose name the unit does not have yet, then colours the points, so a
-        /// unit restored with its points gets no second copy.
+        /// Adds the points of a kind of unit to a new unit, one that holds the common points just
+        /// given to it above; a unit restored with its points keeps them as they are. The points
+        /// are coloured either way.
         /// </summary>
-        protected void AddMissingConnectionPoints(params ConnectionPoint[] points)
+        protected void AddConnectionPoints(params ConnectionPoint[] points)
         {
-            foreach (ConnectionPoint point in points)
+            if (ConnectionPoints.Contains(input1))
             {
-                if (!ConnectionPoints.Contains(point.Name))
+                foreach (ConnectionPoint point in points)
                 {
                     ConnectionPoints.Add(point);
                 }

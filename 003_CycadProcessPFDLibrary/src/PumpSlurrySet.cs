@@ -347,9 +347,9 @@ namespace CycadProcessPFDLibrary
             PositionConnectionPoints();
             if (Size.GetUnitType() == MeasurementUnitType.Empty)
                 Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Standard), new MeasurementUnit(1, MeasurementUnitType.Standard));
-            // Gland Seal Water is added to the collection only when it exists.
+            // Gland Seal Water is added once; a pump restored with it keeps its own.
             // PositionConnectionPoints skips it until it is present.
-            if (this.glandsealwater != null)
+            if (this.glandsealwater != null && !ConnectionPoints.Contains("Gland Seal Water"))
             {
                 ConnectionPoints.Add(this.glandsealwater);
             }

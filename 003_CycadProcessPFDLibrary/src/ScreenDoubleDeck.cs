@@ -276,7 +276,8 @@ namespace CycadProcessPFDLibrary
 
      #region Add and position connection points
 
-     ConnectionPoints.Add(this.outputA);
+     if (!ConnectionPoints.Contains("TopDeck"))
+      ConnectionPoints.Add(this.outputA);
 
      base.ColorConnectionPoints();
      this.PositionConnectionPoints();

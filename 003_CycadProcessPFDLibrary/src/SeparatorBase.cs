@@ -68,7 +68,7 @@ namespace CycadProcessPFDLibrary
 			if (!(shallowCopy is SeparatorBase))
 				return;
 
-			(shallowCopy as SeparatorBase).separationsList = (ArrayList)this.separationsList.Clone();
+			(shallowCopy as SeparatorBase).separationsList = new Separation().CloneSeparations(this.separationsList);
 		}
 		#endregion
 
@@ -103,7 +103,7 @@ namespace CycadProcessPFDLibrary
 		{
 			base.OnAddToDiagram(document);
 
-			AddMissingConnectionPoints(inputA, outputA);
+			AddConnectionPoints(inputA, outputA);
 		}
 
 		/// <summary>

@@ -38,7 +38,7 @@ namespace CycadProcessPFDLibrary
 		{
 			base.OnAddToDiagram(document);
 
-			AddMissingConnectionPoints(input2, gasIn, gasOut, flashOut);
+			AddConnectionPoints(input2, gasIn, gasOut, flashOut);
 		}
 	}
 }

@@ -79,6 +79,25 @@ namespace CycadProcessPFDLibrary
         }
 
 
+        [Description("Deserializes the object info part for the element.")]
+        protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
+        {
+            base.DeserializeObjectInfo(archive);
+
+
+            // Read in the order SerializeObjectInfo writes: point count, list count, list items.
+            archive.ReadVersion(2, 0, 0, 7);
+
+
+            numberOutputPoints = archive.ReadInt32();
+            int count = archive.ReadInt32();
+            for (int i = 0; i < count; i++)
+            {
+                overFlowList.Add(archive.ReadObject());
+            }
+        }
+
+
         protected override void DrawShape(IRenderEngine engine)
         {
             base.DrawShape(engine);
