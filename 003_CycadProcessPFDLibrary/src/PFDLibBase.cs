@@ -98,8 +98,8 @@ namespace CycadProcessPFDLibrary
             double width = 1.0;
             double height = 1.0;
 
-            width = BoundingRectangle.Width.Value / (1.0);
-            height = BoundingRectangle.Height.Value / (1.0);
+            width = BoundingRectangle.Width.Inch / (1.0);
+            height = BoundingRectangle.Height.Inch / (1.0);
 
             ElePicture.Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(width,
                 IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Length),

@@ -78,8 +78,8 @@ namespace CycadProcessPFDLibrary
         protected void DrawSymbol(IRenderEngine engine)
         {
             double ratiow = 1, ratioh = 1;
-            ratiow = BoundingRectangle.Width.Value / 1;
-            ratioh = BoundingRectangle.Height.Value / 1;
+            ratiow = BoundingRectangle.Width.Inch / 1;
+            ratioh = BoundingRectangle.Height.Inch / 1;
             // The stirrer is sized relative to the vessel: half its width and 1.15 times its
             // height. Because it is taller than the vessel, it sticks out above the vessel top.
             agitator.Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(new MeasurementUnit(0.5 * ratiow), new MeasurementUnit(1.15 * ratioh));

@@ -116,8 +116,8 @@ namespace CycadProcessPFDLibrary
         {
             double l = 1.0;
             double d = 1.0;
-            l = this.BoundingRectangle.Width.Value / 1.0;
-            d = this.BoundingRectangle.Height.Value / 1.0;
+            l = this.BoundingRectangle.Width.Inch / 1.0;
+            d = this.BoundingRectangle.Height.Inch / 1.0;
 
 
             // The agitator is half the tank width and 1.15 times its height, so it reaches above
