@@ -1,6 +1,7 @@
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Actions;
 using IxdaLio.CycadDOM.Logging;
+using IxdaLio.CycadDOM.Measurement;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -9,7 +10,9 @@ namespace DorvoTec
 	/// <summary>
 	/// Undo step for inserting or removing one row or column of a table. It is built before the
 	/// change with the index the change applies to; for a removal it keeps the texts of the cells
-	/// removed, so undoing puts them back.
+	/// removed (and the height or width of an extended table's row or column), so undoing puts
+	/// them back. The removal of the last row or column is refused by the table, and then undo and
+	/// redo change nothing.
 	/// </summary>
 	internal abstract class TableStructureAction : IInternalAction
 	{
@@ -17,6 +20,8 @@ namespace DorvoTec
 		private bool isRow;
 		private bool isInsert;
 		private List<string> removedCells = new List<string>();
+		private MeasurementUnit removedSize;
+		private bool refused;
 		private TableElement tableElement;
 
 		protected TableStructureAction(int index, TableElement tableElement, bool isRow, bool isInsert)
@@ -31,6 +36,12 @@ namespace DorvoTec
 				for (int i = 0; i < count; i++)
 				{
 					removedCells.Add(isRow ? tableElement[i, index] : tableElement[index, i]);
+				}
+				refused = (isRow ? tableElement.NumberOfRows : tableElement.NumberOfColumns) == 1;
+				TableElementExtended extended = tableElement as TableElementExtended;
+				if (extended != null && !refused)
+				{
+					removedSize = (MeasurementUnit)(isRow ? extended.Rows : extended.Columns)[index];
 				}
 			}
 		}
@@ -63,6 +74,10 @@ namespace DorvoTec
 		[Description("This is called to undo an action recorded as an undoable event.")]
 		public void Undo()
 		{
+			if (refused)
+			{
+				return;
+			}
 			if (isInsert)
 			{
 				Remove();
@@ -70,6 +85,15 @@ namespace DorvoTec
 			else
 			{
 				Insert();
+				TableElementExtended extended = tableElement as TableElementExtended;
+				if (extended != null && isRow)
+				{
+					extended.SetRowHeight(index, removedSize);
+				}
+				else if (extended != null)
+				{
+					extended.SetColWidth(index, removedSize);
+				}
 				for (int i = 0; i < removedCells.Count; i++)
 				{
 					if (isRow)
@@ -88,6 +112,10 @@ namespace DorvoTec
 		[Description("This is called to redo an action recorded as an undoable event.")]
 		public void Redo()
 		{
+			if (refused)
+			{
+				return;
+			}
 			if (isInsert)
 			{
 				Insert();

@@ -594,23 +594,21 @@ namespace DorvoTec
                             // draw cell with index 2 in every row, if table contains more than 1 row
                             if (i < 1)
                             {
-                                // This column starts after colWidth1 + colWidth2 and is drawn
-                                // colWidth2 wide.
                                 cellArea = new Rectangle2D(BoundingRectangle.Location.X + colWidth1 + colWidth2,
                                     BoundingRectangle.Location.Y + i * rowHeight,
-                                    colWidth2, rowHeight);
+                                    colWidth, rowHeight);
                             }
                             else if (i == 1)
                             {
                                 cellArea = new Rectangle2D(BoundingRectangle.Location.X + colWidth1 + colWidth2,
                                     BoundingRectangle.Location.Y + i * rowHeight,
-                                    colWidth2, rowHeight1);
+                                    colWidth, rowHeight1);
                             }
                             else if (i > 1)
                             {
                                 cellArea = new Rectangle2D(BoundingRectangle.Location.X + colWidth1 + colWidth2,
                                     BoundingRectangle.Location.Y + (i - 1) * rowHeight + rowHeight1,
-                                    colWidth2, rowHeight);
+                                    colWidth, rowHeight);
                             }
 
                             // write cell text into current drawing area
@@ -998,13 +996,14 @@ namespace DorvoTec
         {
             base.SerializeObjectInfo(archive);
 
-            // The version and the four sizes are written in this order. DeserializeObjectInfo must
+            // The version and the five sizes are written in this order. DeserializeObjectInfo must
             // read them back in the same order.
-            archive.WriteVersion((byte) 2, (byte) 0, (byte) 0, (byte) 1);
+            archive.WriteVersion((byte) 2, (byte) 0, (byte) 0, (byte) 2);
             DomSerializationHelper.WriteMeasurementUnit(archive, rowHeight);
             DomSerializationHelper.WriteMeasurementUnit(archive, colWidth);
             DomSerializationHelper.WriteMeasurementUnit(archive, colWidth1);
             DomSerializationHelper.WriteMeasurementUnit(archive, colWidth2);
+            DomSerializationHelper.WriteMeasurementUnit(archive, rowHeight1);
         }
 
         /// <summary>
@@ -1022,11 +1021,13 @@ namespace DorvoTec
             base.DeserializeObjectInfo(archive);
 
             // The read order must match the write order in SerializeObjectInfo.
-            archive.ReadVersion((byte) 2, (byte) 0, (byte) 0, (byte) 1);
+            int version = archive.ReadVersion((byte) 2, (byte) 0, (byte) 0, (byte) 2);
             this.rowHeight = DomSerializationHelper.ReadMeasurementUnit(archive);
             this.colWidth = DomSerializationHelper.ReadMeasurementUnit(archive);
             this.colWidth1 = DomSerializationHelper.ReadMeasurementUnit(archive);
             this.colWidth2 = DomSerializationHelper.ReadMeasurementUnit(archive);
+            if (version > DottedVersion.BuildVersion(2, 0, 0, 1))
+                this.rowHeight1 = DomSerializationHelper.ReadMeasurementUnit(archive);
         }
 
         /// <summary>

@@ -688,7 +688,6 @@ namespace DorvoTec
 
         protected override void OnDoubleClick(DiagramMouseEventArgs e)
         {
-            base.OnDoubleClick(e);
             SelectCellFromMouseLocation(e.DiagramPoint);
             EnterText(SelectedColumn, SelectedRow);
             Invalidate();

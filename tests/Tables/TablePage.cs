@@ -1,0 +1,136 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Windows.Forms;
+using DorvoTec;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Actions;
+using IxdaLio.CycadDOM.Geometry2D;
+using IxdaLio.CycadDOM.Library;
+using IxdaLio.CycadDOM.Measurement;
+using IxdaLio.DesktopHost;
+
+namespace CycadProcess.Tests.Tables
+{
+	using Document = IxdaLio.CycadDOM.Document;
+
+	/// <summary>
+	/// A one-page document shown by a DesktopHost (so the tables' undo steps go to this
+	/// document's journal alone), with tables placed from the DorvoTec library, and the user's
+	/// moves on them: double-click, right-click menu (as the host completes it), dialog answers.
+	/// </summary>
+	internal sealed class TablePage : IDisposable
+	{
+		public readonly DesktopHost Host;
+		public readonly Document Document;
+		public readonly Page Page;
+
+		public TablePage()
+		{
+			Host = new DesktopHost(true);
+			Host.SetInstanceId(Guid.NewGuid());
+			Document = new Document();
+			Page = Document.AddPage();
+			Host.Document = Document;
+			watch.Tick += OnWatch;
+		}
+
+		/// <summary>Places the library's element type of that toolbox name, 60 x 30 mm at (10, 10) mm.</summary>
+		public T Place<T>(string typeName) where T : TableElement
+		{
+			return Put((T)new LibraryDatabase(typeof(TableElement).Assembly).FindElementType(typeName, "Internal").CreateInstance(), 60, 30);
+		}
+
+		/// <summary>Puts the table on the page at (10, 10) mm, width x height mm large.</summary>
+		public T Put<T>(T table, double width, double height) where T : TableElement
+		{
+			PageFunctionality.AddElementToPage(Page, table);
+			table.BoundingRectangle = new Rectangle2D(10, 10, width, height, MeasurementUnitType.Millimeter);
+			Document.ActionJournal.Clear();
+			return table;
+		}
+
+		/// <summary>The page point at (x, y) mm from the table's top left corner.</summary>
+		public static Point2D At(TableElement table, double x, double y)
+		{
+			Rectangle2D bounds = table.BoundingRectangle;
+			return CoordinateConverter.ContainerToPage(table, new Point2D(
+				bounds.Left + new MeasurementUnit(x, MeasurementUnitType.Millimeter),
+				bounds.Top + new MeasurementUnit(y, MeasurementUnitType.Millimeter)));
+		}
+
+		public static void DoubleClick(TableElement table, Point2D at)
+		{
+			table.RaiseDoubleClickEvent(new DiagramMouseEventArgs(new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0), at));
+		}
+
+		/// <summary>Right-clicks the table at the point and chooses the menu item on the path.</summary>
+		public static void Choose(TableElement table, Point2D at, params string[] path)
+		{
+			ContextMenu menu = new ContextMenu();
+			// The host completes the menu of the element under the mouse with the Page context.
+			table.CompleteContextMenu(new ArrayList { table }, ContextMenuContext.Page, at, menu);
+			Menu item = menu;
+			foreach (string text in path)
+			{
+				item = item.MenuItems.Cast<MenuItem>().Single(i => i.Text == text);
+			}
+			((MenuItem)item).PerformClick();
+		}
+
+		/// <summary>Dialogs that showed with no answer waiting (cancelled, so that no test hangs on them).</summary>
+		public int UnexpectedDialogs;
+
+		private readonly Timer watch = new Timer { Interval = 50 };
+		private readonly System.Collections.Generic.Queue<Func<Form, bool>> answers = new System.Collections.Generic.Queue<Func<Form, bool>>();
+		private readonly System.Collections.Generic.HashSet<Form> seen = new System.Collections.Generic.HashSet<Form>();
+
+		/// <summary>
+		/// Does what the user does in the next dialog, of type T, once it shows. A dialog that
+		/// shows with no answer waiting is cancelled and counted in <see cref="UnexpectedDialogs"/>.
+		/// </summary>
+		public void Answer<T>(Action<T> user) where T : Form
+		{
+			answers.Enqueue(form =>
+			{
+				if (!(form is T))
+					return false;
+				user((T)form);
+				return true;
+			});
+			watch.Start();
+		}
+
+		private void OnWatch(object sender, EventArgs e)
+		{
+			foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+			{
+				if (!seen.Add(form))
+					continue;
+				if (answers.Count == 0 || !answers.Dequeue()(form))
+				{
+					UnexpectedDialogs++;
+					form.DialogResult = DialogResult.Cancel;
+				}
+			}
+		}
+
+		/// <summary>Types the value into an entry dialog's number box and presses OK.</summary>
+		public static void Enter(EntryForm dialog, decimal value)
+		{
+			dialog.Controls.OfType<NumericUpDown>().Single().Value = value;
+			((Button)dialog.AcceptButton).PerformClick();
+		}
+
+		public static double Mm(object value)
+		{
+			return MeasurementUnit.ConvertValue((MeasurementUnit)value, MeasurementUnitType.Millimeter);
+		}
+
+		public void Dispose()
+		{
+			watch.Dispose();
+			Host.Dispose();
+		}
+	}
+}
