@@ -14,6 +14,7 @@ namespace CycadProcess.Tests.Parameters
 {
 	using Document = IxdaLio.CycadDOM.Document;
 
+	[Collection("Parameter dialogs")]
 	public class MillingDialogTests
 	{
 		/// <summary>
@@ -66,22 +67,22 @@ namespace CycadProcess.Tests.Parameters
 		}
 
 		[Fact]
-		public void MillingDialogEditsACopyOfTheMillsGradationCurve()
+		public void GradationCurveSetInTheMillingDialogStaysOnTheMill()
 		{
 			GradedMill mill = new GradedMill();
 			mill.Model = eMillingModel.GradationCurveOverall;
-			using (MillingParametersForm form = new MillingParametersForm(mill))
+			GradationCurves before = mill.GradationCurves;
+			EditInDialog<MillingParametersForm>(new UIMineralProcessParameterEventEditor(), mill, form =>
 			{
 				SheetView sheet = Sheet(form);
 				Assert.Equal("Overall", sheet.Cells[0, 0].Text);
 				sheet.Cells[0, 4].Text = "150";
 				sheet.Cells[0, 5].Text = "1.1";
-				Assert.Null(form.ApplyParameters());
-
-				Gradation edited = form.GradationCurves.GradationOverallCurve;
-				Assert.Equal(new[] { "150", "1.1" }, new[] { edited.GradationCurveParameter1, edited.GradationCurveParameter2 });
-				Assert.Equal("100.0", mill.GradationCurves.GradationOverallCurve.GradationCurveParameter1);
-			}
+				ClickOK(form);
+			});
+			Gradation curve = mill.GradationCurves.GradationOverallCurve;
+			Assert.Equal(new[] { "150", "1.1" }, new[] { curve.GradationCurveParameter1, curve.GradationCurveParameter2 });
+			Assert.Equal("100.0", before.GradationOverallCurve.GradationCurveParameter1);
 		}
 
 		[Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
+using System.Drawing.Design;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -13,6 +15,7 @@ namespace CycadProcess.Tests.Parameters
 {
 	using Document = IxdaLio.CycadDOM.Document;
 
+	[Collection("Parameter dialogs")]
 	public class ParameterDialogTests
 	{
 		/// <summary>The first control of type T in the control and its children.</summary>
@@ -40,6 +43,44 @@ namespace CycadProcess.Tests.Parameters
 			return Find<TextBox>(form, b => b.Name == name);
 		}
 
+		/// <summary>The grid's "..." context: only the instance the editor edits.</summary>
+		private class EditContext : ITypeDescriptorContext
+		{
+			public EditContext(object instance) { this.Instance = instance; }
+			public object Instance { get; }
+			public IContainer Container { get { return null; } }
+			public PropertyDescriptor PropertyDescriptor { get { return null; } }
+			public void OnComponentChanged() { }
+			public bool OnComponentChanging() { return true; }
+			public object GetService(Type serviceType) { return null; }
+		}
+
+		/// <summary>
+		/// Clicks "..." of a unit's property: runs the editor, and does what the user does in the
+		/// dialog it opens (of type T) once the dialog shows.
+		/// </summary>
+		internal static void EditInDialog<T>(UITypeEditor editor, object unit, Action<T> user) where T : Form
+		{
+			Timer timer = new Timer { Interval = 50 };
+			timer.Tick += (s, e) =>
+			{
+				T dialog = Application.OpenForms.OfType<T>().FirstOrDefault();
+				if (dialog != null && dialog.Visible)
+				{
+					timer.Stop();
+					user(dialog);
+				}
+			};
+			timer.Start();
+			editor.EditValue(new EditContext(unit), null, "Parameters");
+			timer.Dispose();
+		}
+
+		internal static void ClickOK(Form dialog)
+		{
+			Find<Button>(dialog, b => b.Text == "OK").PerformClick();
+		}
+
 		internal static ProcessComponent Component(string formula, string state)
 		{
 			return new ProcessComponent { ChemicalFormulaName = formula, State = state, Component = formula };
@@ -59,14 +100,14 @@ namespace CycadProcess.Tests.Parameters
 			Document document = new Document();
 			SplitTank tank = TankSplittingHalfAndHalf();
 			PageFunctionality.AddElementToPage(document.AddPage(), tank);
-			using (SplitterParametersForm form = new SplitterParametersForm(tank))
+			EditInDialog<SplitterParametersForm>(new UIParameterEventEditor(), tank, form =>
 			{
 				SheetView sheet = Sheet(form);
 				Assert.Equal(new[] { "S-1", "S-2" }, new[] { sheet.Cells[0, 0].Text, sheet.Cells[1, 0].Text });
 				sheet.Cells[0, 1].Text = "0.3";
 				sheet.Cells[1, 1].Text = "0.7";
-				Assert.Null(form.ApplyParameters());
-			}
+				ClickOK(form);
+			});
 
 			string file = Path.GetTempFileName();
 			try
