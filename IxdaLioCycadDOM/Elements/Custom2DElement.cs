@@ -97,6 +97,17 @@ namespace IxdaLio.CycadDOM
 			this.flipVertical = false;
 		}
 
+		/// <summary>
+		/// Adds a connection point in the middle of each edge that connectors glue to from either
+		/// end (for a connector drawn from inside one shape to inside another).
+		/// </summary>
+		protected void AddEdgeConnectionPoints()
+		{
+			foreach (ElementPointPositionType position in new ElementPointPositionType[] { ElementPointPositionType.TopCenter,
+				ElementPointPositionType.MiddleRight, ElementPointPositionType.BottomCenter, ElementPointPositionType.MiddleLeft })
+				this.ConnectionPoints.Add(new ConnectionPoint(ConnectionPointType.InputOutput, position));
+		}
+
 		#endregion
 
 		#region Geometry properties

@@ -163,6 +163,22 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 		}
 
 		[Fact]
+		public void ConnectorBetweenTwoRectanglesTakesTheFacingEdgeMiddles()
+		{
+			ElementRectangle feed = new ElementRectangle(Mm(10, 10, 40, 20));
+			ElementEllipse pump = new ElementEllipse(Mm(100, 40, 20, 20));
+			RoutingConnector line = new RoutingConnector(new Point2D(30, 20, MeasurementUnitType.Millimeter), new Point2D(110, 50, MeasurementUnitType.Millimeter));
+			ConnectionPoint start, end;
+			ElementFunctionality.GetClosestConnectionPoints(feed, pump, line.PlugPoints[0], line.PlugPoints[1], out start, out end);
+
+			Assert.Equal(new Point2D(50, 20, MeasurementUnitType.Millimeter), start.Location);
+			Assert.Equal(new Point2D(100, 50, MeasurementUnitType.Millimeter), end.Location);
+			// Copies and reopened shapes have the four points once.
+			Assert.Equal(4, ((Element)feed.Clone()).ConnectionPoints.Count);
+			Assert.Equal(4, ((Element)SaveAndReopen(pump)).ConnectionPoints.Count);
+		}
+
+		[Fact]
 		public void RotatedUnitPlacesItsPointsAndInvertsThem()
 		{
 			Unit unit = new Unit();
