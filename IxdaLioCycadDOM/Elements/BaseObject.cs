@@ -304,6 +304,9 @@ namespace IxdaLio.CycadDOM
 			}
 			stack.Push(e);
 
+			// Drawn again where it still is, so that the old drawing is erased too.
+			if (InvalidateOnChangedAttribute.IsSet(this.GetType(), propertyName))
+				this.OnChangeNeedsRedraw();
 			this.OnPropertyChanging(this, e);
 		}
 

@@ -240,6 +240,15 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Gets whether the point is visible and of a kind the behaviour shows in the element's
+		/// present state (normal or selected).
+		/// </summary>
+		private bool IsElementPointShown(ElementPoint point)
+		{
+			return point.Visible && this.IsElementPointKindShown(point.GetType(), this.selected);
+		}
+
+		/// <summary>
 		/// Gets whether the behaviour shows points of the kind in the state.
 		/// </summary>
 		private bool IsElementPointKindShown(Type type, bool selectedState)
@@ -271,7 +280,7 @@ namespace IxdaLio.CycadDOM
 			bool first = true;
 			foreach (ElementPoint point in this.GetElementPoints(type))
 			{
-				if (onlyVisible && !point.Visible)
+				if (onlyVisible && !this.IsElementPointShown(point))
 					continue;
 				Rectangle2D bounds = point.Bounds;
 				if (first)
@@ -306,7 +315,7 @@ namespace IxdaLio.CycadDOM
 			MeasurementUnitType unitType = location.X.UnitType;
 			foreach (ElementPoint point in this.GetElementPoints(type))
 			{
-				if (onlyVisible && !point.Visible)
+				if (onlyVisible && !this.IsElementPointShown(point))
 					continue;
 				double distance = SquaredDistance(point.Location, location, unitType);
 				if (distance < best)
@@ -329,14 +338,15 @@ namespace IxdaLio.CycadDOM
 			double best = double.MaxValue;
 			foreach (ElementPoint point in this.GetElementPoints(type))
 			{
-				if (onlyVisible && !point.Visible)
+				if (onlyVisible && !this.IsElementPointShown(point))
 					continue;
 				Rectangle2D bounds = point.Bounds;
 				Rectangle2D grown = Rectangle2D.FromLTRB(bounds.Left - pad, bounds.Top - pad, bounds.Right + pad, bounds.Bottom + pad);
 				if (grown.Contains(location))
 				{
+					// On a tie the later kind wins: a resize handle over an edge's connection point.
 					double distance = SquaredDistance(point.Location, location, unitType);
-					if (distance < best)
+					if (distance <= best)
 					{
 						best = distance;
 						closest = point;

@@ -48,6 +48,8 @@ namespace IxdaLio.CycadDOM
 		[NonSerialized]
 		private ElementLayerCollection layers;
 		private bool isPartOfBulkMove;
+		[NonSerialized]
+		private bool invalidating;
 
 		#endregion
 
@@ -787,7 +789,18 @@ namespace IxdaLio.CycadDOM
 				return;
 			if (!evenIfHidden && !this.visible)
 				return;
-			this.OnInvalidated(EventArgs.Empty);
+			// An element that moves its points while it is invalidated is not invalidated again.
+			if (this.invalidating)
+				return;
+			this.invalidating = true;
+			try
+			{
+				this.OnInvalidated(EventArgs.Empty);
+			}
+			finally
+			{
+				this.invalidating = false;
+			}
 		}
 
 		/// <summary>

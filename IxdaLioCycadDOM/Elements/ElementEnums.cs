@@ -149,14 +149,15 @@ namespace IxdaLio.CycadDOM
 	}
 
 	/// <summary>
-	/// Where a context menu was asked for.
+	/// Where a context menu was asked for: in an object browser, or in the viewer (the page,
+	/// its drawing area and interactive editing are one context there).
 	/// </summary>
 	public enum ContextMenuContext
 	{
 		Object = 0,
 		Page = 1,
-		DiagramArea = 2,
-		Interactive = 3
+		DiagramArea = Page,
+		Interactive = Page
 	}
 
 	/// <summary>

@@ -33,6 +33,8 @@ namespace IxdaLio.CycadDOM
 		private ElementPointShapeSize shapeSize = ElementPointShapeSize.Medium;
 		private Color fillColor = Color.White;
 		private Color outlineColor = Color.Black;
+		[NonSerialized]
+		internal bool isProxy;
 
 		#endregion
 
@@ -125,8 +127,12 @@ namespace IxdaLio.CycadDOM
 			get { return this.offset; }
 			set
 			{
+				IPoint2DExtended old = this.offset;
 				this.offset = value ?? Point2DExtended.Empty;
-				this.InvalidateOwner();
+				// Compared by value: the same coordinates set again (also made as another type)
+				// are no change.
+				if (old.X != this.offset.X || old.Y != this.offset.Y)
+					this.InvalidateOwner();
 			}
 		}
 
@@ -371,7 +377,8 @@ namespace IxdaLio.CycadDOM
 
 		private void InvalidateOwner()
 		{
-			if (this.owner != null)
+			// A proxy (a stand-alone point drawn as a hint) leaves its owner as it is.
+			if (this.owner != null && !this.isProxy)
 				this.owner.Invalidate();
 		}
 

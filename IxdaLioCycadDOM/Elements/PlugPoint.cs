@@ -65,6 +65,7 @@ namespace IxdaLio.CycadDOM
 		{
 			PlugPoint proxy = new PlugPoint(type, positionType);
 			proxy.Owner = element;
+			proxy.isProxy = true;
 			return proxy;
 		}
 

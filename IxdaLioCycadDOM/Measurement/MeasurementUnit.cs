@@ -602,6 +602,11 @@ namespace IxdaLio.CycadDOM.Measurement
 			{
 				return this.value == other.value;
 			}
+			if ((GetUnitKind(this.unitType) == MeasurementUnitKind.Relative) || (GetUnitKind(other.unitType) == MeasurementUnitKind.Relative))
+			{
+				// A relative value is a fraction of something else: equal only to one of its own unit.
+				return false;
+			}
 			double converted = ConvertValue(other, this.unitType);
 			return Math.Abs(this.value - converted) <= 1e-12 * Math.Max(Math.Abs(this.value), Math.Abs(converted));
 		}

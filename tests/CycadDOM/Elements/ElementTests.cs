@@ -179,6 +179,55 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 		}
 
 		[Fact]
+		public void OnlyThePointsTheElementShowsNowAreHit()
+		{
+			ElementRectangle box = new ElementRectangle(Mm(10, 10, 40, 20));
+			MeasurementUnit pad = new MeasurementUnit(1, MeasurementUnitType.Millimeter);
+			Point2D center = new Point2D(30, 20, MeasurementUnitType.Millimeter);
+			Point2D rightMiddle = new Point2D(50, 20, MeasurementUnitType.Millimeter);
+
+			Assert.Null(box.HitTestElementPoint(typeof(ElementPoint), center, pad, true));
+			Assert.Same(box.PinPoint, box.HitTestElementPoint(typeof(ElementPoint), center, pad, false));
+			box.Selected = true;
+			Assert.Same(box.PinPoint, box.HitTestElementPoint(typeof(ElementPoint), center, pad, true));
+			// The handle on the right edge wins over the connection point under it.
+			Assert.IsType<ResizeHandle>(box.HitTestElementPoint(typeof(ElementPoint), rightMiddle, pad, true));
+		}
+
+		/// <summary>A shape that places its point again whenever it is invalidated (as the PFD symbols do).</summary>
+		private class SelfPlacingShape : ElementRectangle
+		{
+			public int Invalidations;
+			public Angle AngleSeen = new Angle(-1, AngleUnitType.Degree);
+
+			protected override void OnInvalidated(EventArgs e)
+			{
+				if (this.Invalidations++ == 0)
+					this.AngleSeen = this.Angle;
+				ConnectionPoint point = this.ConnectionPoints[0];
+				point.Offset = new Point2D(0, 2, MeasurementUnitType.Millimeter);
+				point.PositionType = point.PositionType == ElementPointPositionType.TopLeft ? ElementPointPositionType.TopCenter : ElementPointPositionType.TopLeft;
+				base.OnInvalidated(e);
+			}
+		}
+
+		[Fact]
+		public void InvalidationComesBeforeAChangeAndNeverNested()
+		{
+			SelfPlacingShape shape = new SelfPlacingShape();
+			shape.Angle = new Angle(30, AngleUnitType.Degree);
+			int invalidations = shape.Invalidations;
+
+			// First where it was (to erase it); moving its point inside OnInvalidated does not recurse.
+			Assert.Equal(0.0, shape.AngleSeen.Degree);
+			Assert.InRange(invalidations, 2, 3);
+			// The same offset again (made as another type) and a hint proxy's offset are no change.
+			shape.ConnectionPoints[0].Offset = new Point2DExtended(new MeasurementUnit(0, MeasurementUnitType.Millimeter), new MeasurementUnit(2, MeasurementUnitType.Millimeter));
+			PlugPoint.CreateProxy(shape, PlugPointType.End, ElementPointPositionType.Constant).Offset = new Point2D(5, 5, MeasurementUnitType.Millimeter);
+			Assert.Equal(invalidations, shape.Invalidations);
+		}
+
+		[Fact]
 		public void RotatedUnitPlacesItsPointsAndInvertsThem()
 		{
 			Unit unit = new Unit();

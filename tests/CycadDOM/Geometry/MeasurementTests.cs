@@ -55,6 +55,7 @@ namespace CycadProcess.Tests.CycadDOM.Geometry
 			MeasurementUnit half = new MeasurementUnit(0.5, MeasurementUnitType.Relative);
 
 			Assert.Equal(0.5, MeasurementUnit.ConvertValue(half, MeasurementUnitType.Millimeter));
+			Assert.NotEqual(new MeasurementUnit(0.5, MeasurementUnitType.Millimeter), half);
 			Assert.Equal(MeasurementUnitKind.Relative, MeasurementUnit.GetUnitKind(MeasurementUnitType.PercentOfBoundingRectangle));
 		}
 
