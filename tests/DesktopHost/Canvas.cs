@@ -91,6 +91,7 @@ namespace CycadProcess.Tests.DesktopHostTests
 			for (int i = 1; i <= 4; i++)
 				Move(new Point(from.X + (to.X - from.X) * i / 4, from.Y + (to.Y - from.Y) * i / 4), button);
 			Up(to, button);
+			Application.DoEvents();
 		}
 
 		public void Click(Point point, MouseButtons button = MouseButtons.Left)
@@ -98,6 +99,7 @@ namespace CycadProcess.Tests.DesktopHostTests
 			Move(point);
 			Down(point, button);
 			Up(point, button);
+			Application.DoEvents();
 		}
 
 		/// <summary>Handles the messages (timers, paints) of the given time.</summary>
