@@ -1,0 +1,118 @@
+using System.Linq;
+using System.Windows.Forms;
+using DorvoTec;
+using Xunit;
+
+namespace CycadProcess.Tests.Tables
+{
+	/// <summary>
+	/// The Rows and Columns menus of a table, chosen on the cell under the right-click.
+	/// </summary>
+	[Collection("Tables")]
+	public class RowColumnTests
+	{
+		private static double[] Widths(TableElementExtended table)
+		{
+			return table.Columns.Cast<object>().Select(TablePage.Mm).ToArray();
+		}
+
+		private static double[] Heights(TableElementExtended table)
+		{
+			return table.Rows.Cast<object>().Select(TablePage.Mm).ToArray();
+		}
+
+		[Fact]
+		public void InsertRowPutsAnEmptyRowAtTheClickedOneAndUndoTakesItOut()
+		{
+			using (TablePage sheet = new TablePage())
+			{
+				TableElement table = sheet.Place<TableElement>("Table Element");
+				table[0, 0] = "Tag";
+				table[0, 1] = "P-101";
+				double height = TablePage.Mm(table.BoundingRectangle.Height);
+
+				// Row 1 of the 60 x 30 mm table is its last 1.5 mm.
+				TablePage.Choose(table, TablePage.At(table, 1, 29), "Rows", "Insert Row");
+
+				Assert.Equal(3, table.NumberOfRows);
+				Assert.Equal(new[] { "Tag", "", "P-101" }, new[] { table[0, 0], table[0, 1], table[0, 2] });
+				Assert.True(TablePage.Mm(table.BoundingRectangle.Height) > height);
+				sheet.Document.ActionJournal.Undo();
+				Assert.Equal(2, table.NumberOfRows);
+				Assert.Equal("P-101", table[0, 1]);
+				Assert.Equal(height, TablePage.Mm(table.BoundingRectangle.Height), 6);
+			}
+		}
+
+		[Fact]
+		public void RemovedRowAndColumnComeBackWithTheirTextsAndSizesOnUndo()
+		{
+			using (TablePage sheet = new TablePage())
+			{
+				TableElementExtended table = sheet.Place<TableElementExtended>("Table Element Extended");
+				TablePage.Choose(table, TablePage.At(table, 40, 20), "Columns", "Insert Column");
+				TablePage.Choose(table, TablePage.At(table, 40, 20), "Rows", "Insert Row");
+				table.SetColWidth(2, new IxdaLio.CycadDOM.Measurement.MeasurementUnit(25, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Millimeter));
+				table.SetRowHeight(2, new IxdaLio.CycadDOM.Measurement.MeasurementUnit(8, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Millimeter));
+				table[2, 0] = "Flow";
+				table[0, 2] = "P-102";
+				double[] widths = Widths(table), heights = Heights(table);
+				sheet.Document.ActionJournal.Clear();
+
+				// Columns 30, 0.5, 25 mm wide and rows 15, 15, 8 mm high: (40, 35) is in column 2, row 2.
+				TablePage.Choose(table, TablePage.At(table, 40, 35), "Columns", "Remove Column");
+				TablePage.Choose(table, TablePage.At(table, 10, 35), "Rows", "Remove Row");
+
+				Assert.Equal(2, table.NumberOfColumns);
+				Assert.Equal(2, table.NumberOfRows);
+				sheet.Document.ActionJournal.Undo();
+				sheet.Document.ActionJournal.Undo();
+				Assert.Equal(widths, Widths(table));
+				Assert.Equal(heights, Heights(table));
+				Assert.Equal("Flow", table[2, 0]);
+				Assert.Equal("P-102", table[0, 2]);
+			}
+		}
+
+		[Fact]
+		public void SetRowHeightAndSetColumnWidthResizeTheClickedRowAndColumnButNotToZero()
+		{
+			using (TablePage sheet = new TablePage())
+			{
+				TableElementExtended table = sheet.Place<TableElementExtended>("Table Element Extended");
+				sheet.Answer<RowHeightForm>(dialog => TablePage.Enter(dialog, 12));
+				sheet.Answer<ColumnWidthForm>(dialog => TablePage.Enter(dialog, 0));
+				sheet.Answer<ColumnWidthForm>(dialog => TablePage.Enter(dialog, 20));
+
+				TablePage.Choose(table, TablePage.At(table, 40, 20), "Rows", "Set Row Height");
+				TablePage.Choose(table, TablePage.At(table, 40, 20), "Columns", "Set Column Width");
+				TablePage.Choose(table, TablePage.At(table, 40, 20), "Columns", "Set Column Width");
+
+				Assert.Equal(new[] { 15d, 12d }, Heights(table));
+				Assert.Equal(new[] { 30d, 20d }, Widths(table));
+				Assert.Equal(27, TablePage.Mm(table.BoundingRectangle.Height), 6);
+				Assert.Equal(50, TablePage.Mm(table.BoundingRectangle.Width), 6);
+				Assert.Equal(0, sheet.UnexpectedDialogs);
+			}
+		}
+
+		[Fact]
+		public void LastRowIsKeptAndItsRemovalUndoesToNothing()
+		{
+			using (TablePage sheet = new TablePage())
+			{
+				TableElement table = sheet.Place<TableElement>("Table Element");
+				TablePage.Choose(table, TablePage.At(table, 1, 29), "Rows", "Remove Row");
+				sheet.Answer<Form>(warning => warning.Close());
+
+				TablePage.Choose(table, TablePage.At(table, 1, 1), "Rows", "Remove Row");
+				Assert.Equal(1, table.NumberOfRows);
+				sheet.Document.ActionJournal.Undo();
+				Assert.Equal(1, table.NumberOfRows);
+				sheet.Document.ActionJournal.Undo();
+				Assert.Equal(2, table.NumberOfRows);
+				Assert.Equal(0, sheet.UnexpectedDialogs);
+			}
+		}
+	}
+}
