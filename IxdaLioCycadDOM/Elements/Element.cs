@@ -297,6 +297,9 @@ namespace IxdaLio.CycadDOM
 				if (value && !this.CanSelect())
 					return;
 				this.RaisePropertyChangingEvent("Selected", false);
+				// Drawn again with the points of both states, so that the marks shown only in the
+				// old state are erased too.
+				this.Invalidate();
 				this.selected = value;
 				Page page = this.Page;
 				if (page != null && page.SelectedElements != null)
@@ -319,6 +322,7 @@ namespace IxdaLio.CycadDOM
 		{
 			if (this.selected != value)
 			{
+				this.Invalidate();
 				this.selected = value;
 				this.Invalidate();
 			}

@@ -192,6 +192,13 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 			Assert.Same(box.PinPoint, box.HitTestElementPoint(typeof(ElementPoint), center, pad, true));
 			// The handle on the right edge wins over the connection point under it.
 			Assert.IsType<ResizeHandle>(box.HitTestElementPoint(typeof(ElementPoint), rightMiddle, pad, true));
+
+			// Deselecting draws again where the handles were.
+			Rectangle2D shown = box.GetRenderArea(typeof(ElementPoint));
+			Rectangle2D redrawn = Rectangle2D.Empty;
+			box.Invalidated += (sender, e) => redrawn = Rectangle2D.Union(redrawn, box.GetRenderArea(typeof(ElementPoint)));
+			box.Selected = false;
+			Assert.True(redrawn.Contains(shown));
 		}
 
 		/// <summary>A shape that places its point again whenever it is invalidated (as the PFD symbols do).</summary>
