@@ -31,6 +31,7 @@ namespace IxdaLio.CycadDOM
 		private ActionJournal actionJournal;
 		private Background background;
 		private string fileName;
+		private readonly Guid instanceId = Guid.NewGuid();
 
 		#endregion
 
@@ -178,13 +179,13 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Gets the instance id of the host (Guid.Empty without one): atomic actions raised with
-		/// this id are recorded in this document's journal.
+		/// Gets the instance id of the host (without one an id of the document's own): atomic
+		/// actions raised with this id are recorded in this document's journal.
 		/// </summary>
 		[Browsable(false)]
 		public Guid DiagramHostInstanceId
 		{
-			get { return this.application == null ? Guid.Empty : this.application.InstanceId; }
+			get { return this.application == null ? this.instanceId : this.application.InstanceId; }
 		}
 
 		/// <summary>

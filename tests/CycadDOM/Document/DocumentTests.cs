@@ -112,23 +112,31 @@ namespace CycadProcess.Tests.CycadDOM.Document
 		}
 
 		[Fact]
-		public void CancelledAtomicActionRollsBackAndLeavesNoUndoStep()
+		public void CancelledAtomicActionRollsBackItsDocumentOnlyAndLeavesNoUndoStep()
 		{
 			Document document = new Document();
 			Page page = document.AddPage();
 			ElementRectangle box = new ElementRectangle(Mm(10, 10, 20, 20));
 			PageFunctionality.AddElementToPage(page, box);
 			document.ActionJournal.Clear();
+			// A second document without a host, changed meanwhile, keeps its change as its own step.
+			Document other = new Document();
+			ElementRectangle otherBox = new ElementRectangle(Mm(10, 10, 20, 20));
+			PageFunctionality.AddElementToPage(other.AddPage(), otherBox);
+			other.ActionJournal.Clear();
 
-			ActionUtility.RaiseStartAtomicActionEvent(Guid.Empty, "Insert", "Insert and move");
+			ActionUtility.RaiseStartAtomicActionEvent(document.DiagramHostInstanceId, "Insert", "Insert and move");
 			ElementEllipse added = new ElementEllipse(Mm(0, 0, 5, 5));
 			PageFunctionality.AddElementToPage(page, added);
 			box.BoundingRectangle = Mm(70, 70, 20, 20);
-			ActionUtility.RaiseEndAtomicActionEvent(Guid.Empty, true);
+			otherBox.BoundingRectangle = Mm(30, 30, 20, 20);
+			ActionUtility.RaiseEndAtomicActionEvent(document.DiagramHostInstanceId, true);
 
 			Assert.False(page.Elements.Contains(added));
 			Assert.Equal(Mm(10, 10, 20, 20), box.BoundingRectangle);
 			Assert.False(document.ActionJournal.CanUndo);
+			Assert.Equal(Mm(30, 30, 20, 20), otherBox.BoundingRectangle);
+			Assert.True(other.ActionJournal.CanUndo);
 		}
 
 		[Fact]
