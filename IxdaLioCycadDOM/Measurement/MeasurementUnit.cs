@@ -167,7 +167,6 @@ namespace IxdaLio.CycadDOM.Measurement
 				case MeasurementUnitType.WidthPercentage:
 				case MeasurementUnitType.HeightPercentage:
 				case MeasurementUnitType.PercentageOfPageWidth:
-				case MeasurementUnitType.Factor:
 				case MeasurementUnitType.Ratio:
 				case MeasurementUnitType.Normalized:
 				case MeasurementUnitType.NormalizedWorld:

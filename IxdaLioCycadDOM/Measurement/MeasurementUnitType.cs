@@ -48,7 +48,7 @@ namespace IxdaLio.CycadDOM.Measurement
 		Micrometer = 16,
 		/// <summary>Fraction of the bounding rectangle (no physical size).</summary>
 		PercentOfBoundingRectangle = 17,
-		/// <summary>Factor (no physical size).</summary>
+		/// <summary>Drawing unit sizes are given in (the PFD tanks), measured in inches.</summary>
 		Factor = 18,
 		/// <summary>Inch.</summary>
 		inches = 19,

@@ -27,6 +27,8 @@ namespace CycadProcess.Tests.CycadDOM.Geometry
 			Assert.Equal(25.4, UnitPixel.FromPixel(96, 96f, MeasurementUnitType.Millimeter).Value, 12);
 			Assert.Equal(300.0, UnitPixel.ToPixel(new MeasurementUnit(1, MeasurementUnitType.Inch), 300f).Value, 9);
 			Assert.Equal(2.0, new MeasurementUnit(5.08, MeasurementUnitType.Centimeter).Inch, 12);
+			// The PFD tanks give their size in Factor: a length (an inch), not a fraction.
+			Assert.Equal(25.4, MeasurementUnit.ConvertValue(new MeasurementUnit(1, MeasurementUnitType.Factor), MeasurementUnitType.Millimeter), 12);
 		}
 
 		[Fact]
