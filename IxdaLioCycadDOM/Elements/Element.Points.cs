@@ -446,6 +446,8 @@ namespace IxdaLio.CycadDOM
 				return (this.Capabilities & ElementCapabilities.Resize) != 0 && (this.behavior == null || (this.behavior.Protection & Protection.Sizable) == 0);
 			if (point is RotationPoint)
 				return (this.Capabilities & ElementCapabilities.Rotate) != 0 && (this.behavior == null || (this.behavior.Protection & Protection.RotationProtection) == 0);
+			if (this.MovesOwnElementPoint(point))
+				return true;
 			return this.CanMoveElementPointCallback(point, ref offset, allowAdjustingOffset);
 		}
 
@@ -466,12 +468,33 @@ namespace IxdaLio.CycadDOM
 				this.RotateByHandle(rotation, offset);
 				return;
 			}
+			if (this.MovesOwnElementPoint(point))
+			{
+				this.MoveOwnElementPoint(point, offset);
+				return;
+			}
 			if (point is ElementPinPoint || !this.GetElementPointCallbackSupported(point))
 			{
 				this.MovePointOffset(point, offset);
 				return;
 			}
 			this.MoveElementPointCallback(point, offset);
+		}
+
+		/// <summary>
+		/// Gets whether the point is one the element moves itself, past the callbacks its
+		/// subclasses override (a routing line's ends).
+		/// </summary>
+		internal virtual bool MovesOwnElementPoint(ElementPoint point)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Drags a point the element moves itself by the offset (container coordinates).
+		/// </summary>
+		internal virtual void MoveOwnElementPoint(ElementPoint point, Size2D offset)
+		{
 		}
 
 		/// <summary>

@@ -625,30 +625,25 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Ends may be dragged anywhere.
+		/// The line's own ends are dragged by the line itself (subclasses' callbacks see only
+		/// the points they claim).
 		/// </summary>
-		public override bool CanMoveElementPointCallback(ElementPoint elementPoint, ref Size2D offset, bool allowAdjustingOffset)
+		internal override bool MovesOwnElementPoint(ElementPoint point)
 		{
-			return base.CanMoveElementPointCallback(elementPoint, ref offset, allowAdjustingOffset);
+			return point is PlugPoint && this.PlugPoints.Contains((PlugPoint)point);
 		}
 
 		/// <summary>
 		/// Drags an end.
 		/// </summary>
-		public override void MoveElementPointCallback(ElementPoint elementPoint, Size2D offset)
+		internal override void MoveOwnElementPoint(ElementPoint point, Size2D offset)
 		{
-			PlugPoint plug = elementPoint as PlugPoint;
-			if (plug != null && this.PlugPoints.Contains(plug))
-			{
-				if (plug.Type == PlugPointType.Start)
-					this.StartPoint = this.startPoint + offset;
-				else
-					this.EndPoint = this.endPoint + offset;
-				if (this.rerouteAutomatically)
-					this.Reroute(false);
-				return;
-			}
-			base.MoveElementPointCallback(elementPoint, offset);
+			if (((PlugPoint)point).Type == PlugPointType.Start)
+				this.StartPoint = this.startPoint + offset;
+			else
+				this.EndPoint = this.endPoint + offset;
+			if (this.rerouteAutomatically)
+				this.Reroute(false);
 		}
 
 		#endregion

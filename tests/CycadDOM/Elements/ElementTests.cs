@@ -234,6 +234,37 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 			Assert.Equal(invalidations, shape.Invalidations);
 		}
 
+		/// <summary>A stream as the process units write it: its callbacks handle its tag point only.</summary>
+		private class TaggedStream : RoutingConnector
+		{
+			public int TagMoves;
+
+			public TaggedStream() : base(new Point2D(0, 0, MeasurementUnitType.Millimeter), new Point2D(50, 0, MeasurementUnitType.Millimeter)) { }
+
+			public override bool CanMoveElementPointCallback(ElementPoint elementPoint, ref Size2D offset, bool allowAdjustingOffset)
+			{
+				return allowAdjustingOffset;
+			}
+
+			public override void MoveElementPointCallback(ElementPoint elementPoint, Size2D offset)
+			{
+				this.TagMoves++;
+			}
+		}
+
+		[Fact]
+		public void ConnectorEndsAreDraggedPastASubclassesCallbacks()
+		{
+			TaggedStream stream = new TaggedStream();
+			Size2D offset = new Size2D(new MeasurementUnit(10, MeasurementUnitType.Millimeter), new MeasurementUnit(5, MeasurementUnitType.Millimeter));
+
+			Assert.True(stream.PlugPoints[0].CanMove(ref offset, false));
+			stream.PlugPoints[0].Move(offset);
+
+			Assert.Equal(new Point2D(10, 5, MeasurementUnitType.Millimeter), stream.StartPoint);
+			Assert.Equal(0, stream.TagMoves);
+		}
+
 		[Fact]
 		public void RotatedUnitPlacesItsPointsAndInvertsThem()
 		{
