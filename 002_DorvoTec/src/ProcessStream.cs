@@ -3464,9 +3464,9 @@ namespace DorvoTec
             paramVal = cx.ReadXmlNode(pNode, "BorderLineWeight");
             // double.Parse uses the current culture, like the ToString call that wrote the value.
             // A missing or empty value throws, and SetStreamParameters catches it.
-            this.processStreamTagAndPosition.BorderLineWeight = new MeasurementUnit(double.Parse(paramVal), MeasurementUnitType.Pixel);
+            this.processStreamTagAndPosition.BorderLineWeight = new MeasurementUnit(double.Parse(paramVal), MeasurementUnitType.PointSize);
             paramVal = cx.ReadXmlNode(pNode, "TagSpacing");
-            this.processStreamTagAndPosition.TagSpacing = new MeasurementUnit(double.Parse(paramVal), MeasurementUnitType.Pixel);
+            this.processStreamTagAndPosition.TagSpacing = new MeasurementUnit(double.Parse(paramVal), MeasurementUnitType.Millimeter);
             
         }
 

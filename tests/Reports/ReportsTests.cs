@@ -1,0 +1,202 @@
+using System.IO;
+using System.Linq;
+using System.Xml;
+using DorvoTec;
+using FarPoint.Win.Spread;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Actions;
+using IxdaLio.CycadDOM.Measurement;
+using Xunit;
+
+namespace CycadProcess.Tests.Reporting
+{
+	using Document = IxdaLio.CycadDOM.Document;
+
+	/// <summary>
+	/// The equipment list, the design criteria and the solver file of a flowsheet: a feed flag, a
+	/// tank, a pump and a product flag joined by three streams.
+	/// </summary>
+	public class ReportsTests
+	{
+		private readonly Document document = new Document();
+		private readonly Page page;
+		private readonly Tank tank = new Tank();
+		private readonly Pump pump = new Pump();
+		private readonly ProcessStream feed, transfer, product;
+
+		public ReportsTests()
+		{
+			this.page = this.document.AddPage();
+			StreamFlagFeed feedFlag = new StreamFlagFeed();
+			StreamFlagProduct productFlag = new StreamFlagProduct();
+			PageFunctionality.AddElementToPage(this.page, feedFlag);
+			PageFunctionality.AddElementToPage(this.page, this.tank);
+			PageFunctionality.AddElementToPage(this.page, this.pump);
+			PageFunctionality.AddElementToPage(this.page, productFlag);
+			this.tank.EquipmentTag = "T-101";
+			this.tank.Temperature = new TemperatureAndUnit(80, "Celcius");
+			this.tank.Pressure = new PressureAndUnit(150, "kPa G");
+			this.tank.Volume.Volume = "12";
+			this.pump.EquipmentTag = "P-101";
+			this.pump.Temperature = new TemperatureAndUnit(60, "Celcius");
+
+			this.feed = Join(feedFlag, "Feed Stream", this.tank, "Inlet1", "S-1");
+			this.transfer = Join(this.tank, "Main Outlet", this.pump, "Inlet", "S-2");
+			this.product = Join(this.pump, "Outlet", productFlag, "Product Stream", "S-3");
+			this.feed.MBStream.StreamTotalMassLiquid = 30;
+		}
+
+		/// <summary>
+		/// A stream glued from a point of one element to a point of another, as the connector
+		/// tool glues it.
+		/// </summary>
+		private ProcessStream Join(Element from, string fromPoint, Element to, string toPoint, string tag)
+		{
+			ConnectionPoint start = from.ConnectionPoints.Cast<ConnectionPoint>().First(p => p.Name == fromPoint);
+			ConnectionPoint end = to.ConnectionPoints.Cast<ConnectionPoint>().First(p => p.Name == toPoint);
+			ProcessStream stream = new ProcessStream(start.Location, end.Location);
+			PageFunctionality.AddElementToPage(this.page, stream);
+			Assert.True(from.Glue(stream.PlugPoints[0], start));
+			Assert.True(to.Glue(stream.PlugPoints[1], end));
+			stream.ProcessStreamTag = tag;
+			return stream;
+		}
+
+		[Fact]
+		public void EquipmentListHasOneRowPerUnitInTagOrderWithItsTypeTemperaturePressureAndVolume()
+		{
+			SheetView sheet = Reports.EquipmentList(this.document);
+
+			Assert.Equal(2, sheet.RowCount);
+			Assert.Equal(new[] { "P-101", "T-101" }, new[] { sheet.Cells[0, 0].Text, sheet.Cells[1, 0].Text });
+			Assert.Equal(this.pump.ProcessType, sheet.Cells[0, 1].Text);
+			Assert.Equal("60.0000, Celcius", sheet.Cells[0, 3].Text);
+			Assert.Equal("Tank", sheet.Cells[1, 1].Text);
+			Assert.Equal("12, m3", sheet.Cells[1, 2].Text);
+			Assert.Equal("80.0000, Celcius", sheet.Cells[1, 3].Text);
+			Assert.Equal("150.00, kPa G", sheet.Cells[1, 4].Text);
+			Assert.Equal(30.0, (double)sheet.Cells[1, 8].Value, 6);
+		}
+
+		[Fact]
+		public void DesignCriteriaGiveEachUnitsDesignBasisBelowItsTag()
+		{
+			SheetView sheet = Reports.ProcessDesignCriteria(this.document);
+
+			int tankRow = Enumerable.Range(0, sheet.RowCount).Single(r => sheet.Cells[r, 0].Text == "T-101");
+			Assert.True(Enumerable.Range(0, sheet.RowCount).Single(r => sheet.Cells[r, 0].Text == "P-101") < tankRow);
+			int volume = Enumerable.Range(tankRow, sheet.RowCount - tankRow).First(r => sheet.Cells[r, 1].Text == "Volume");
+			Assert.Equal("12", sheet.Cells[volume, 3].Text);
+			int temperature = Enumerable.Range(tankRow, sheet.RowCount - tankRow).First(r => sheet.Cells[r, 1].Text == "Temperature");
+			Assert.Equal("80.0000", sheet.Cells[temperature, 3].Text);
+		}
+
+		[Fact]
+		public void SolverFileHoldsEachUnitsParametersAndEachStreamsTagAndFlowUnderItsNumber()
+		{
+			XmlDocument xml = SolverFile.Write(this.document);
+
+			XmlNodeList units = xml.SelectNodes("Project/ProcessUnitList/ProcessUnit");
+			Assert.Equal(new[] { "P-101", "T-101" }, units.Cast<XmlNode>().Select(u => u.SelectSingleNode("ParameterList/EquipmentTag").InnerText));
+			Assert.Equal(this.tank.ProcessUnitID.ToString(), units[1].SelectSingleNode("ProcessUnitID").InnerText);
+			Assert.NotEqual(this.pump.ProcessUnitID, this.tank.ProcessUnitID);
+			Assert.Equal("12", units[1].SelectSingleNode("ParameterList/Parameter[Name='Volume']/Value").InnerText);
+			Assert.Equal("80.0000", units[1].SelectSingleNode("ParameterList/Parameter[Name='Temperature']/Value").InnerText);
+
+			XmlNodeList streams = xml.SelectNodes("Project/ProcessStreamList/ProcessStream");
+			Assert.Equal(new[] { "S-1", "S-2", "S-3" }, streams.Cast<XmlNode>().Select(s => s.SelectSingleNode("Tag").InnerText));
+			Assert.Equal(3, streams.Cast<XmlNode>().Select(s => s.SelectSingleNode("ProcessStreamID").InnerText).Distinct().Count());
+			Assert.Equal("30", streams[0].SelectSingleNode("ParameterList/Parameter[Name='Total Mass Liquid']/Value").InnerText);
+			Assert.Equal("SteadyState", xml.SelectSingleNode("Project/ProjectTable/Module").InnerText);
+		}
+
+		[Fact]
+		public void FlowEditedInTheFileComesBackOnTheStreamWithItsTagAsItWas()
+		{
+			string file = Path.GetTempFileName();
+			try
+			{
+				SolverFile.Export(this.document, file);
+				XmlDocument xml = new XmlDocument();
+				xml.Load(file);
+				XmlNode s2 = xml.SelectSingleNode("Project/ProcessStreamList/ProcessStream[Tag='S-2']");
+				s2.SelectSingleNode("ParameterList/Parameter[Name='Total Mass Liquid']/Value").InnerText = "42.5";
+				xml.Save(file);
+
+				SolverFile.Import(this.document, file);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+
+			Assert.Equal(42.5, this.transfer.MBStream.StreamTotalMassLiquid);
+			Assert.Equal(30, this.feed.MBStream.StreamTotalMassLiquid);
+			Assert.Equal("S-2", this.transfer.ProcessStreamTag);
+			Assert.Equal(0.1, this.transfer.ProcessStreamTagAndPosition.TagSpacing.Inch, 6);
+			Assert.Equal(new MeasurementUnit(0.3, MeasurementUnitType.PointSize).Millimeter, this.transfer.ProcessStreamTagAndPosition.BorderLineWeight.Millimeter, 6);
+		}
+
+		[Fact]
+		public void ResultsGoToTheUnitOfTheirNumberAndUnknownNumbersArePassedOver()
+		{
+			StreamJoin first = new StreamJoin(), second = new StreamJoin();
+			PageFunctionality.AddElementToPage(this.page, first);
+			PageFunctionality.AddElementToPage(this.page, second);
+			first.ProcessUnitID = 7;
+			second.ProcessUnitID = 7;
+			XmlDocument xml = SolverFile.Write(this.document);
+			Assert.Equal(7, first.ProcessUnitID);
+			Assert.True(second.ProcessUnitID > 7);
+
+			XmlNode secondNode = xml.SelectSingleNode("Project/ProcessUnitList/ProcessUnit[ProcessUnitID='" + second.ProcessUnitID + "']");
+			secondNode.SelectSingleNode("ParameterList/Parameter[Name='Temperature']/Value").InnerText = "95";
+			xml.SelectSingleNode("Project/ProcessUnitList/ProcessUnit/ProcessUnitID").InnerText = "999";
+			SolverFile.Read(this.document, xml);
+
+			Assert.Equal("95.0000", second.Temperature.Temperature);
+			Assert.NotEqual("95.0000", first.Temperature.Temperature);
+		}
+
+		[Fact]
+		public void HeatOfReactionInTheResultsComesBackOntoTheUnitsReaction()
+		{
+			Reaction reaction = new Reaction();
+			reaction.ReactionText = "4 Fe + 3 O2 -> 2 Fe2O3";
+			this.tank.ReactionList.ReactionList.Add(reaction);
+			XmlDocument xml = SolverFile.Write(this.document);
+
+			XmlNode node = xml.SelectSingleNode("Project/ProcessUnitList/ProcessUnit[ParameterList/EquipmentTag='T-101']/ParameterList/ReactionList/Reaction");
+			new CycadXml().AppendXmlNode(node, "HeatOfReaction", "-1648");
+			SolverFile.Read(this.document, xml);
+
+			Assert.Equal("-1648", reaction.HeatOfReaction);
+			Assert.Equal("4 Fe + 3 O2 -> 2 Fe2O3", reaction.ReactionText);
+		}
+
+		[Fact]
+		public void UnitWithoutATagIsListedUnderItsDescription()
+		{
+			this.pump.EquipmentTag = "";
+			this.pump.EquipmentDescription = "Agitator";
+
+			SheetView sheet = Reports.EquipmentList(this.document);
+
+			Assert.Equal(new[] { "Agitator", "T-101" }, new[] { sheet.Cells[0, 0].Text, sheet.Cells[1, 0].Text });
+		}
+
+		[Fact]
+		public void EmptyPageGivesEmptyReportsAndAnEmptySolverFile()
+		{
+			Document empty = new Document();
+			empty.AddPage();
+
+			Assert.Equal(0, Reports.EquipmentList(empty).RowCount);
+			Assert.Equal(0, Reports.ProcessDesignCriteria(empty).RowCount);
+			XmlDocument xml = SolverFile.Write(empty);
+			Assert.Empty(xml.SelectNodes("Project/ProcessUnitList/*"));
+			Assert.Empty(xml.SelectNodes("Project/ProcessStreamList/*"));
+			SolverFile.Read(empty, xml);
+		}
+	}
+}
