@@ -1741,9 +1741,9 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size in inches is replaced by the 0.5 × 2.5 m default. Setting base.Size skips
+            // A size still in pixels (not sized yet) is replaced by the 0.5 × 2.5 m default. Setting base.Size skips
             // this class's change events.
-            if (Size.GetUnitType() == MeasurementUnitType.Inch)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
                 base.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter), new MeasurementUnit(2.5, MeasurementUnitType.Meter));
 
             // Move Tag Point

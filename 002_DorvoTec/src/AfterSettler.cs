@@ -639,9 +639,9 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            // A size in unit type 4 is replaced with a fixed 1.5 by 1.0 size in unit type 1. This
+            // A size still in pixels (not sized yet) is replaced with a fixed 1.5 by 1.0 size in unit type 1. This
             // assigns base.Size directly, which bypasses the change events of the Size property.
-            if (this.Size.GetUnitType() == (MeasurementUnitType)4)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
                 base.Size = new Size2D((IMeasurementUnit)new MeasurementUnit(1.5, (MeasurementUnitType)1), (IMeasurementUnit)new MeasurementUnit(1.0, (MeasurementUnitType)1));
             // The tag follows the element by keeping its stored offset from the bounding-box
             // centre.

@@ -1068,9 +1068,9 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // Sizes in this unit type are replaced by a relative 1.25 × 2.5 size, the same 1:2
+            // Sizes still in pixels (not sized yet) are replaced by a relative 1.25 × 2.5 size, the same 1:2
             // width-to-height shape the outline is drawn for.
-            if (base.Size.GetUnitType() == (MeasurementUnitType)4)
+            if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(
                     new MeasurementUnit(1.25, MeasurementUnitType.Relative),

@@ -1480,9 +1480,9 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size still in log units is replaced by a default of 4 cm by 2 cm before any tag
+            // A size still in pixels (not sized yet) is replaced by a default of 4 cm by 2 cm before any tag
             // position is worked out.
-            if (base.Size.GetUnitType() == MeasurementUnitType.LogUnit)
+            if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
                 base.Size = new Size2D(new MeasurementUnit(4.0, MeasurementUnitType.MetricCentimetre), new MeasurementUnit(2.0, MeasurementUnitType.MetricCentimetre));
 
             this.BoundingRectangle.SetUnitType(MeasurementUnitType.MetricCentimetre);

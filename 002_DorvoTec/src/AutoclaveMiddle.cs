@@ -1189,9 +1189,9 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            // A percentage based size is replaced by a fixed 2 by 2 inch size so the geometry
+            // A size still in pixels (not sized yet) is replaced by a fixed 2 by 2 inch size so the geometry
             // below works in absolute units.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Percentage)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inches), new MeasurementUnit(2, MeasurementUnitType.Inches));
             }

@@ -1043,10 +1043,10 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size still in PixelsXY is replaced with a fixed 2 by 1 inch. The assignment goes
+            // A size still in pixels (not sized yet) is replaced with a fixed 2 by 1 inch. The assignment goes
             // through base.Size, which bypasses the property-changing events raised by the Size
             // setter.
-            if (this.Size.GetUnitType() == MeasurementUnitType.PixelsXY)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
                 base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inches), new MeasurementUnit(1, MeasurementUnitType.Inches));
             //Set up offsets and move ControlPoint relative to rectangle based on adjusted position
             Point2D position = new Point2D(this.BoundingRectangle.Center.X, this.BoundingRectangle.Center.Y);

@@ -926,7 +926,7 @@ namespace DorvoTec
 			base.OnSizePositionChanged(e);
 
 			//prevent flattening
-			if(base.Size.GetUnitType() == MeasurementUnitType.Normalized)
+			if(base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 				base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Unit), new MeasurementUnit(1, MeasurementUnitType.Unit));
 
 			// Recalculate Process Unit ReferencePoint

@@ -1120,9 +1120,9 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            // When the size uses the measurement unit type with value 4, it is reset to 0.75 by
+            // When the size is still in pixels (not sized yet), it is reset to 0.75 by
             // 1.5 inches.
-            if (this.Size.GetUnitType() == (Measurement.MeasurementUnitType)4)
+            if (this.Size.GetUnitType() == Measurement.MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new Measurement.MeasurementUnit(0.75, Measurement.MeasurementUnitType.Inch), new Measurement.MeasurementUnit(1.5, Measurement.MeasurementUnitType.Inch));
             }

@@ -1068,11 +1068,11 @@ namespace DorvoTec
         
         protected override void OnSizePositionChanged(EventArgs e)
         {
-            //make sure the size is not set to automatic (size 0,0)
+            //make sure the size is not left at the default (in pixels)
             base.OnSizePositionChanged(e);
-            // An Automatic size would leave the unit without extent. It is replaced by a 2 cm ×
+            // A size still in pixels (not sized yet) is replaced by a 2 cm ×
             // 0.5 cm box.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Automatic)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Centimeter), new MeasurementUnit(.5, MeasurementUnitType.Centimeter));
             }

@@ -893,8 +893,8 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size in English1 units is replaced by a fixed 0.75 x 1.5 Metric1 size.
-            if( base.Size.GetUnitType( ) == MeasurementUnitType.English1 )
+            // A size still in pixels (not sized yet) is replaced by a fixed 0.75 x 1.5 Metric1 size.
+            if( base.Size.GetUnitType( ) == MeasurementUnitType.Pixel )
             {
                 base.Size = new Size2D( new MeasurementUnit( 0.75, MeasurementUnitType.Metric1 ), new MeasurementUnit( 1.5, MeasurementUnitType.Metric1 ) );
             }

@@ -805,8 +805,8 @@ namespace DorvoTec
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged (e);
-            // Replace a size given in four-foot units
-            if (base.Size.GetUnitType() == MeasurementUnitType.UnitsPer4Feet)
+            // Replace a size still in pixels (not sized yet)
+            if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new MeasurementUnit(2, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.UnitsPer16mm), new MeasurementUnit(0.5, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.UnitsPer16mm));
             }

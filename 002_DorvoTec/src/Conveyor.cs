@@ -870,8 +870,8 @@ namespace DorvoTec
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			// An element with no size unit yet gets a default size of 4 by 0.25 page units.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Unknown)
+			// An element not sized yet (size in pixels) gets a default size of 4 by 0.25 page units.
+			if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(4d, MeasurementUnitType.Page), new MeasurementUnit(0.25d, MeasurementUnitType.Page));
 			}

@@ -927,8 +927,8 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged (e);
 
-			// A size in page units is replaced by a default of 2 m by 2.5 m in world units.
-			if (Size.GetUnitType() == Measurement.MeasurementUnitType.PageUnit)
+			// A size still in pixels (not sized yet) is replaced by a default of 2 m by 2.5 m in world units.
+			if (Size.GetUnitType() == Measurement.MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(2, Measurement.MeasurementUnitType.Meter), new IxdaLio.CycadDOM.Measurement.MeasurementUnit(2.5, Measurement.MeasurementUnitType.Meter));
 			}

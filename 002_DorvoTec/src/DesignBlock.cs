@@ -1441,9 +1441,9 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged (e);
 
-			// A fractional size is replaced with a fixed 0.5 by 0.5 inch size. The new size raises
-			// this event again, but at that point it is no longer fractional.
-			if( this.Size.GetUnitType() == MeasurementUnitType.Fractional )
+			// A size still in pixels (not sized yet) is replaced with a fixed 0.5 by 0.5 inch size. The new size raises
+			// this event again, but at that point it is no longer in pixels.
+			if( this.Size.GetUnitType() == MeasurementUnitType.Pixel )
 				this.Size = new Size2D( new MeasurementUnit( 0.5, MeasurementUnitType.Inch ), new MeasurementUnit( 0.5, MeasurementUnitType.Inch ) );
 
 		}

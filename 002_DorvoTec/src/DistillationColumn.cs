@@ -1596,9 +1596,9 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged(e);
 		
-			// When the size is in display units, the element is given its default size of 0.5 by
+			// When the size is still in pixels (not sized yet), the element is given its default size of 0.5 by
 			// 1.5 inches.
-			if (this.Size.GetUnitType() == MeasurementUnitType.Display)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Inch), new MeasurementUnit(1.5, MeasurementUnitType.Inch));
 			}

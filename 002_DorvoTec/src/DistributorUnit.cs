@@ -139,9 +139,9 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged (e);
 
-			// A percentage size cannot position the connection points in absolute terms, so it is
-			// swapped for a fixed 1 m by 12.5 m box.
-			if (base.Size.GetUnitType() ==  MeasurementUnitType.Percentage)
+			// A size still in pixels (not sized yet) is swapped for a fixed 1 m by 12.5 m box, so
+			// the connection points are positioned in absolute terms.
+			if (base.Size.GetUnitType() ==  MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit (1.0, MeasurementUnitType.Meter), new MeasurementUnit (12.5, MeasurementUnitType.Meter));
 			}

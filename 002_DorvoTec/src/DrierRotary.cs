@@ -809,9 +809,9 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            // A size in millimetres is replaced with a fixed 2 cm by 1 cm; setting base.Size
+            // A size still in pixels (not sized yet) is replaced with a fixed 2 cm by 1 cm; setting base.Size
             // bypasses the Size property, so no property-change events are raised for it.
-            if (Size.GetUnitType() == MeasurementUnitType.Millimeters)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Centimeters),
                     new MeasurementUnit(1.0, MeasurementUnitType.Centimeters));

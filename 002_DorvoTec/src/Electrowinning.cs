@@ -767,9 +767,9 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e); // This is important when implementing code for this function
-            // A size given in percent is replaced by a fixed 2.5 by 1.5 inch size; setting Size
+            // A size still in pixels (not sized yet) is replaced by a fixed 2.5 by 1.5 inch size; setting Size
             // here raises this event again, but then the unit is inches and the branch is skipped.
-            if (this.Size.GetUnitType() == MeasurementUnitType.MeasurementUnit_Percent)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 this.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.MeasurementUnit_Inches), new MeasurementUnit(1.5, MeasurementUnitType.MeasurementUnit_Inches));
             }

@@ -526,9 +526,9 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size held in centimetres is replaced by the fixed default of 0.75 in by 1.50 in.
+            // A size still in pixels (not sized yet) is replaced by the fixed default of 0.75 in by 1.50 in.
             // The assignment goes through base.Size, so it raises no Size property events.
-            if ((Size).GetUnitType() == MeasurementUnitType.Centimeter)
+            if ((Size).GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Inch),
                     new MeasurementUnit(1.50, MeasurementUnitType.Inch));

@@ -1056,9 +1056,9 @@ namespace DorvoTec
     {
       base.OnSizePositionChanged(e);
 
-      // A size expressed in percent is replaced with a fixed 0.75 by 2.5 distance size. This
+      // A size still in pixels (not sized yet) is replaced with a fixed 0.75 by 2.5 distance size. This
       // assigns to base.Size directly, so no change event is raised.
-      if (Size.GetUnitType() == MeasurementUnitType.Percent)
+      if (Size.GetUnitType() == MeasurementUnitType.Pixel)
       {
         base.Size = new Size2D(new MeasurementUnit(0.750, MeasurementUnitType.Distance), new MeasurementUnit(2.5, MeasurementUnitType.Distance));
       }

@@ -1036,10 +1036,10 @@ namespace DorvoTec
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged (e);
-            // A normalised size means no real size has been set yet. The symbol then falls back to
+            // A size in pixels means no real size has been set yet. The symbol then falls back to
             // 2 x 0.5 inches. Assigning base.Size directly skips the property-changing events
             // raised by this class's Size setter.
-            if(Size.GetUnitType() == Measurement.MeasurementUnitType.Normalized)
+            if(Size.GetUnitType() == Measurement.MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new Measurement.MeasurementUnit(2.0, Measurement.MeasurementUnitType.Inch), 
                     new Measurement.MeasurementUnit(.5, Measurement.MeasurementUnitType.Inch));

@@ -1158,7 +1158,7 @@ namespace DorvoTec
 			base.OnSizePositionChanged (e);
 			// A size still in pixels means the element has no real size yet. It is replaced by the
 			// default 1.5 in by 1.35 in symbol.
-			if(base.Size.GetUnitType() == MeasurementUnitType.Pixels)
+			if(base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 				base.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inches), new MeasurementUnit(1.35, MeasurementUnitType.Inches));
 			
 			// 2. Update the tag control point position.

@@ -1191,9 +1191,9 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged(e);
 
-			// A size in English units is replaced by a fixed metric size of 1.5 by 0.6. Assigning
+			// A size still in pixels (not sized yet) is replaced by a fixed metric size of 1.5 by 0.6. Assigning
 			// base.Size bypasses the change events raised by the Size property.
-			if (Size.GetUnitType() == MeasurementUnitType.English)
+			if (Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(1.5,
 					MeasurementUnitType.Metric), new MeasurementUnit(0.6,

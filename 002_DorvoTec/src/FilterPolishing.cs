@@ -819,8 +819,8 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged (e);
 
-			// A size still in points is taken as unset and replaced with a 1 cm by 1.5 cm default.
-			if (Size.GetUnitType() == MeasurementUnitType.Points)
+			// A size still in pixels is taken as unset and replaced with a 1 cm by 1.5 cm default.
+			if (Size.GetUnitType() == MeasurementUnitType.Pixel)
 				base.Size = new Size2D (new MeasurementUnit(1, MeasurementUnitType.Centimeters), new MeasurementUnit(1.5,MeasurementUnitType.Centimeters));
             // The tag follows the element by keeping its stored offset from the bounding centre,
             // e.g. centre (2, 3) with offset (0, 1.1) puts the tag at (2, 4.1).

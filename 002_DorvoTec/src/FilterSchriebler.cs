@@ -1013,9 +1013,9 @@ namespace DorvoTec
 			{
 			base.OnSizePositionChanged (e);
 
-			// A size still in normalised units is replaced with a fixed 2 ft by 1.2 ft, so the
+			// A size still in pixels (not sized yet) is replaced with a fixed 2 ft by 1.2 ft, so the
 			// symbol always gets a real-world size.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Normalized)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Foot), 
 					new MeasurementUnit(1.2, MeasurementUnitType.Foot));

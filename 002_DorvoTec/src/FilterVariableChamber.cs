@@ -953,8 +953,8 @@ namespace DorvoTec
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			// Sizes in angle units are reset to the default size.
-            if (Size.GetUnitType() == MeasurementUnitType.Angle)
+			// Sizes still in pixels (not sized yet) are reset to the default size.
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.Normalized), new MeasurementUnit(2.2, MeasurementUnitType.Normalized));
             }

@@ -1528,7 +1528,7 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged(e);
 
-			if (base.Size.GetUnitType() == MeasurementUnitType.Miles)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Inches), new MeasurementUnit(1.5, MeasurementUnitType.Inches));
 			}

@@ -1004,13 +1004,13 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// When the size is given as a percentage, it is replaced with a fixed 4 in by 1.5 in,
+        /// When the size is still in pixels (not sized yet), it is replaced with a fixed 4 in by 1.5 in,
         /// because the drawing and connection point layout are worked out from absolute lengths.
         /// </summary>
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            if (Size.GetUnitType() == MeasurementUnitType.Percentage)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.inches), new MeasurementUnit(1.5, MeasurementUnitType.inches));
             }

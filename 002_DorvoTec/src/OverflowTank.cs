@@ -985,9 +985,9 @@ typeof(UITypeEditor))
 			base.OnSizePositionChanged(e);
 
 
-			// A size in Relative units is replaced with fixed percentages, 1.25 wide by 1.0 high,
+			// A size still in pixels (not sized yet) is replaced with fixed percentages, 1.25 wide by 1.0 high,
 			// before the tag location is recomputed.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Relative)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(1.25, MeasurementUnitType.Percentage), new MeasurementUnit(1.0, MeasurementUnitType.Percentage));
 			}

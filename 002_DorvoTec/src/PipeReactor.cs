@@ -1226,9 +1226,9 @@ namespace DorvoTec
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged (e);
-			// A line-type size is replaced with a relative 1.75 by 1 size so the symbol keeps its
+			// A size still in pixels (not sized yet) is replaced with a relative 1.75 by 1 size so the symbol keeps its
 			// wide aspect.
-			if(base.Size.GetUnitType() == MeasurementUnitType.Line)
+			if(base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(1.75,MeasurementUnitType.Relative),new MeasurementUnit(1, MeasurementUnitType.Relative));
 			}

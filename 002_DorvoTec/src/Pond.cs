@@ -737,10 +737,10 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size in inches is replaced with a 4 by 0.75 world-unit box. The assignment goes to
+            // A size still in pixels (not sized yet) is replaced with a 4 by 0.75 world-unit box. The assignment goes to
             // base.Size, which skips the change events and invalidation raised by the Size
             // property.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Inches)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
                 base.Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.World),
                     new MeasurementUnit(0.75, MeasurementUnitType.World));
 

@@ -1023,8 +1023,8 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged(e);
 
-			// A size with no unit is replaced by a 0.5 in square before the tag is placed.
-			if (Size.GetUnitType() == MeasurementUnitType.Unspecified)
+			// A size still in pixels (not sized yet) is replaced by a 0.5 in square before the tag is placed.
+			if (Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Inches), new MeasurementUnit(0.5, MeasurementUnitType.Inches));
 			}

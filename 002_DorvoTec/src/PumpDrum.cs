@@ -1075,9 +1075,9 @@ namespace DorvoTec
             // performs other necessary processing.
             base.OnSizePositionChanged(e);            
 
-            // A newly created element has no unit on its size, so it gets the default 1.25 in ×
+            // A newly created element has its size in pixels, so it gets the default 1.25 in ×
             // 1.5 in symbol size before the tag is placed.
-            if (Size.GetUnitType() == MeasurementUnitType.Unspecified)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 Size = new Size2D(new MeasurementUnit(1.25, MeasurementUnitType.Inch),
                     new MeasurementUnit(1.5, MeasurementUnitType.Inch));

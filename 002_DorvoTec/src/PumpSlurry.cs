@@ -936,8 +936,8 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(System.EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            // A size in page units is replaced by a fixed 0.5 in square.
-            if (Size.GetUnitType() == MeasurementUnitType.Page)
+            // A size still in pixels (not sized yet) is replaced by a fixed 0.5 in square.
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 Size = new Geometry2D.Size2D(new MeasurementUnit(0.5, MeasurementUnitType.In), new MeasurementUnit(0.5, MeasurementUnitType.In));
             }

@@ -1106,9 +1106,9 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged (e);
 
-			// A size held in millimetres is replaced by 0.5 in by 0.5 in; sizes in any other unit
+			// A size still in pixels (not sized yet) is replaced by 0.5 in by 0.5 in; sizes in any other unit
 			// are left unchanged.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Millimeters)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				//minimum size realestate
 				base.Size = new Size2D(new MeasurementUnit(0.50, MeasurementUnitType.Inches),

@@ -1081,9 +1081,9 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged( e );
 
-            // A percentage size has no absolute meaning for this symbol, so it is replaced by a
+            // A size still in pixels (not sized yet) has no meaning for this symbol, so it is replaced by a
             // fixed 1.5 by 2 inch box before the tag positions are worked out.
-            if ( Size.GetUnitType() == MeasurementUnitType.Percentage )
+            if ( Size.GetUnitType() == MeasurementUnitType.Pixel )
             {
                 Size = new Size2D( new MeasurementUnit( 1.5, MeasurementUnitType.Inches ), new MeasurementUnit( 2, MeasurementUnitType.Inches ) );
             }

@@ -945,8 +945,8 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
             {
             base.OnSizePositionChanged(e);
-            // A size in custom units is replaced by a 0.75 cm square.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Custom)
+            // A size still in pixels (not sized yet) is replaced by a 0.75 cm square.
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
                 {
                 base.Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.CM),
                     new MeasurementUnit(0.75, MeasurementUnitType.CM));

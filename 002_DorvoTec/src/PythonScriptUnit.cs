@@ -1690,10 +1690,10 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            // An element sized in Button units is given a fixed size of 4 m by 2 m. Assigning Size
+            // An element still in pixels (not sized yet) is given a fixed size of 4 m by 2 m. Assigning Size
             // raises another size or position change, which re-enters this method with meter
             // units, and this branch is then skipped.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Button)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 this.Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Meters), new MeasurementUnit(2, MeasurementUnitType.Meters));
             }

@@ -1571,7 +1571,7 @@ namespace DorvoTec
             base.OnSizePositionChanged(e);
 
             // A size still in pixels is replaced by the default 0.75 by 2 inch symbol size.
-            if (this.Size.GetUnitType() == MeasurementUnitType.PIXEL)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new MeasurementUnit (0.75, MeasurementUnitType.INCH), new MeasurementUnit(2, MeasurementUnitType.INCH));
             }

@@ -1224,9 +1224,9 @@ namespace DorvoTec
                         ///?<param name="e">??An EventArgs object containing the event data.</param>
                         protected override void OnSizePositionChanged(System.EventArgs e)
 		{
-			// Size changes made in centimetres are replaced by a 1.5 in by 1.5 in square.
+			// A size still in pixels (not sized yet) is replaced by a 1.5 in by 1.5 in square.
 			base.OnSizePositionChanged (e);
-			if(this.Size.GetUnitType() == MeasurementUnitType.Centimeter)
+			if(this.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Geometry2D.Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inch), new MeasurementUnit(1.5, MeasurementUnitType.Inch));
 			}

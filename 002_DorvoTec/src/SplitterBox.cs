@@ -1179,9 +1179,9 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size given in percent is replaced by 1 m by 1 m, so the geometry below always
+            // A size still in pixels (not sized yet) is replaced by 1 m by 1 m, so the geometry below always
             // works in absolute units.
-            if (Size.GetUnitType() == MeasurementUnitType.Percent)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 Size = new Size2D(
                     new MeasurementUnit(1, MeasurementUnitType.Meter),

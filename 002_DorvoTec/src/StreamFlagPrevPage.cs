@@ -593,9 +593,9 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged(e);
 
-			// A size held in centimetres is swapped for the fixed 3 by 0.6 inch size. It writes
+			// A size still in pixels (not sized yet) is swapped for the fixed 3 by 0.6 inch size. It writes
 			// through base.Size, so no property change event is raised from inside this handler.
-			if (Size.GetUnitType() == MeasurementUnitType.Centimeter)
+			if (Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(3.0, MeasurementUnitType.Inch), new MeasurementUnit(0.6, MeasurementUnitType.Inch));
 			}

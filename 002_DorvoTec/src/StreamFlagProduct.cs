@@ -478,8 +478,8 @@ namespace DorvoTec
             base.OnSizePositionChanged(e);
             
 
-            // if the size is relative set it to a default value
-            if (this.Size.GetUnitType() == MeasurementUnitType.Relative)
+            // if the size is still in pixels (not sized yet) set it to a default value
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 // Set on base rather than on the Size property, so no property change events or
                 // invalidation are raised here.

@@ -301,9 +301,9 @@ namespace DorvoTec
     {
       base.OnSizePositionChanged(e);
 
-      // A size measured in picas is replaced with the default symbol size of 0.75 in by 0.25 in.
+      // A size still in pixels (not sized yet) is replaced with the default symbol size of 0.75 in by 0.25 in.
       // Other unit types keep whatever size was set.
-      if (base.Size.GetUnitType() == MeasurementUnitType.Picas)
+      if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
       {
       base.Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Inches), new MeasurementUnit(0.25, MeasurementUnitType.Inches));
       }

@@ -117,7 +117,7 @@ namespace DorvoTec
 			base.OnSizePositionChanged(e);		
 
 			// always want a fixed size for the stream split
-			if (Size.GetUnitType() == MeasurementUnitType.PageUnit)
+			if (Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				MeasurementUnit height = new MeasurementUnit(0.75, MeasurementUnitType.InchUnit);
 				MeasurementUnit width = new MeasurementUnit(0.75, MeasurementUnitType.InchUnit);

@@ -1200,8 +1200,8 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            // A size in Custom2D units is replaced by the default 1.25 cm by 1.5 cm size.
-            if (Size.GetUnitType() == MeasurementUnitType.Custom2D)
+            // A size still in pixels (not sized yet) is replaced by the default 1.25 cm by 1.5 cm size.
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
                 base.Size = new Size2D(new MeasurementUnit(1.25, MeasurementUnitType.Centimeter), new MeasurementUnit(1.5, MeasurementUnitType.Centimeter));
 
             // The equipment tag follows the centre of the bounding rectangle, while the agitator

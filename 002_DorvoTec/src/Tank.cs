@@ -1287,7 +1287,7 @@ namespace DorvoTec
 
 			// A size in pixels is replaced by the default 1.25 by 1.5 inches that the constructor
 			// also sets up.
-			if (this.Size.GetUnitType() == MeasurementUnitType.Pixels)
+			if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(1.25, MeasurementUnitType.Inches), new MeasurementUnit(1.5, MeasurementUnitType.Inches));
 			}

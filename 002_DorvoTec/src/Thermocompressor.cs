@@ -539,9 +539,9 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            // An inch-based size is replaced with a fixed 0.35 m by 1.5 m. Setting the base size
+            // A size still in pixels (not sized yet) is replaced with a fixed 0.35 m by 1.5 m. Setting the base size
             // directly avoids this class's Size setter and its change events.
-            if (Size.GetUnitType() == MeasurementUnitType.Inch)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
                 base.Size = new Size2D(new MeasurementUnit(.35, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
             Point2D pTagCenter = new Point2D(BoundingRectangle.Center.X, BoundingRectangle.Center.Y);
             pTagCenter.X += pTagControlPointOffset.X;

@@ -959,15 +959,15 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// Called whenever the size or position of the TimerController is changed, gives the TimerController a fixed size when its size is a ratio.
+        /// Called whenever the size or position of the TimerController is changed, gives the TimerController a fixed size when its size is still in pixels (not sized yet).
         /// </summary>
         /// <param name="e"></param>
         protected override void OnSizePositionChanged(System.EventArgs e)
         {
             base.OnSizePositionChanged (e);
-            // A ratio size would scale with the diagram, so it is always replaced by a fixed 0.5
+            // A size still in pixels (not sized yet) is replaced by a fixed 0.5
             // cm by 0.5 cm size.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Ratio)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 // Setting Size here raises another size change, but the new size is in
                 // centimetres, so the check fails and the calls stop.

@@ -1587,9 +1587,9 @@ namespace DorvoTec {
         protected override void OnSizePositionChanged(EventArgs e) {
             base.OnSizePositionChanged(e);
 
-            // A size in screen units is replaced with 0.5 by 0.5 world units, so the shape scales
+            // A size still in pixels (not sized yet) is replaced with 0.5 by 0.5 world units, so the shape scales
             // with the drawing.
-            if(Size.GetUnitType() == Measurement.MeasurementUnitType.ScreenLength) {
+            if(Size.GetUnitType() == Measurement.MeasurementUnitType.Pixel) {
                 Size = new Size2D(new Measurement.MeasurementUnit(0.5, Measurement.MeasurementUnitType.WorldLength), new Measurement.MeasurementUnit(0.5, Measurement.MeasurementUnitType.WorldLength));
             }
         }

@@ -1242,8 +1242,8 @@ namespace DorvoTec
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged (e);
-			// A size in DPI units is replaced by the fixed default of 0.75 in by 0.25 in.
-			if(this.Size.GetUnitType() == MeasurementUnitType.DPI)
+			// A size still in pixels (not sized yet) is replaced by the fixed default of 0.75 in by 0.25 in.
+			if(this.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(0.75, MeasurementUnitType.Inch), new MeasurementUnit(0.25, MeasurementUnitType.Inch));
 			}

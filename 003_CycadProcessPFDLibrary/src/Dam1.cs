@@ -245,11 +245,11 @@ namespace CycadProcessPFDLibrary
         {
             base.OnAddToDiagram(document);
 
-            if (this.Size.GetUnitType() == MeasurementUnitType.MEASUREMENTUNITTYPE_MODELBASEDLENGTH)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 // This size is 1 wide and 7 high, which is the opposite of the 7 by 1 size set in
-                // the public constructor. It only applies while the size is still in model-based
-                // units.
+                // the public constructor. It only applies while the size is still in pixels
+                // (not sized yet).
                 Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.MEASUREMENTUNITTYPE_LENGTH), new MeasurementUnit(7, MeasurementUnitType.MEASUREMENTUNITTYPE_LENGTH));
 
             }

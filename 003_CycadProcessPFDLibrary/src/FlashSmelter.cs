@@ -158,9 +158,9 @@ namespace CycadProcessPFDLibrary {
 
         protected override void OnAddToDiagram(IxdaLio.CycadDOM.Document document) {
             base.OnAddToDiagram(document);
-            // An element added while its size is still in drawing meters gets a 1 by 1
+            // An element added while its size is still in pixels (not sized yet) gets a 1 by 1
             // display-unit size. This differs from the 3 by 2 size the public constructor sets.
-            if (Size.GetUnitType() == MeasurementUnitType.metersOnDrawing) {
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel) {
                 Size = new Size2D(new MeasurementUnit(1d, MeasurementUnitType.display3rd),
                     new MeasurementUnit(1d, MeasurementUnitType.display3rd));
             }

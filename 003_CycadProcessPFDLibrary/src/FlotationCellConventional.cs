@@ -136,10 +136,10 @@ namespace CycadProcessPFDLibrary
         {
             base.OnAddToDiagram(document);
 
-            // A size with no unit means the element is new, so it gets the default 2.5 by 1
+            // A size in pixels means the element is new, so it gets the default 2.5 by 1
             // coordinate size. A size that already has a unit, such as one loaded from a file, is
             // kept.
-            if (Size.GetUnitType() == MeasurementUnitType.Undefined)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 Size = new Size2D(
                             new MeasurementUnit(2.5, MeasurementUnitType.Coordinate),

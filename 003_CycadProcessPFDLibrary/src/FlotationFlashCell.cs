@@ -184,9 +184,9 @@ namespace CycadProcessPFDLibrary
 				protected override void OnAddToDiagram( Document document )
         {
             base.OnAddToDiagram( document );
-            // An element restored without a unit type gets the default size before its connection
+            // An element still in pixels (not sized yet) gets the default size before its connection
             // points are placed.
-            if( Size.GetUnitType() == MeasurementUnitType.NotSpecified )
+            if( Size.GetUnitType() == MeasurementUnitType.Pixel )
             Size = new Size2D( new MeasurementUnit( 1.00, MeasurementUnitType.Inch ), new MeasurementUnit( 1.50, MeasurementUnitType.Inch ) );
             // Connector routing is forced to manual, so the connection points positioned next are
             // used as placed.

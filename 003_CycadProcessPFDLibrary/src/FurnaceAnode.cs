@@ -148,11 +148,11 @@ namespace CycadProcessPFDLibrary
         {
             base.OnAddToDiagram(document);
 
-            // Since the base element had a size of Size2D(0, 0), we can easily test to see
+            // Since the base element had a size of 96 by 96 pixels, we can easily test to see
             // if the size has been initialized. Here, we check to see if the measurement
-            // unit type is undefined (which means that the width and height measurement units
-            // are both undefined).
-            if (Size.GetUnitType() == MeasurementUnitType.Undefined)
+            // unit type is pixel (which means that the width and height measurement units
+            // are both pixels).
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
                 Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.English),
                     new MeasurementUnit(1.0, MeasurementUnitType.English));
 

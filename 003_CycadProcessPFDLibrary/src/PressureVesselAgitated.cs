@@ -121,9 +121,9 @@ namespace CycadProcessPFDLibrary
         {
             base.OnAddToDiagram(document);
 
-            // A percentage size is replaced by a fixed 1 x 1 size on insert, so the ratios in
+            // A size still in pixels (not sized yet) is replaced by a fixed 1 x 1 size on insert, so the ratios in
             // DrawSymbol and the connection offsets start from a known size.
-            if (Size.GetUnitType() == MeasurementUnitType.Percentage)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
                 Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(new MeasurementUnit(1), new MeasurementUnit(1));
 
             PositionConnectionPoints();

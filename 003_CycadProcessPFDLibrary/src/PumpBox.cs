@@ -335,9 +335,9 @@ namespace CycadProcessPFDLibrary
 			this.ColorConnectionPoints();
 			#endregion
 
-			// A size still in the scalable unit falls back to the one inch default. Connection
+			// A size still in pixels (not sized yet) falls back to the one inch default. Connection
 			// points are placed only after that, so they use the final size.
-			if(this.Size.GetUnitType() == MeasurementUnitType.ScalableToCurrentWidthEnd)
+			if(this.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				this.Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.Inches), new MeasurementUnit(1.0, MeasurementUnitType.Inches));
 			}

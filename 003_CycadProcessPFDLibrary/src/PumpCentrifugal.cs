@@ -154,9 +154,9 @@ namespace CycadProcessPFDLibrary
 		protected override void OnAddToDiagram(Document document)
 		{
 			base.OnAddToDiagram (document);
-			if(this.Size.GetUnitType() == MeasurementUnitType.ScalableToCurrentWidthEnd)
+			if(this.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
-				// A size still in the scalable unit falls back to the 0.5 by 0.75 inch default
+				// A size still in pixels (not sized yet) falls back to the 0.5 by 0.75 inch default
 				// before the points are placed.
 				this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Inches), new MeasurementUnit(0.75, MeasurementUnitType.Inches));
 			}

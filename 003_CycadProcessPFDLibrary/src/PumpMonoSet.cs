@@ -780,11 +780,11 @@ namespace CycadProcessPFDLibrary
         protected override void OnAddToDiagram(Document document)
         {
             base.OnAddToDiagram(document);
-            // Connection points are placed from the current bounds before any unit-less size is
+            // Connection points are placed from the current bounds before any size still in pixels (not sized yet) is
             // replaced by the 1 × 1 default.
             PositionConnectionPoints();
 
-            if (Size.GetUnitType() == MeasurementUnitType.Any)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Linear), new MeasurementUnit(1, MeasurementUnitType.Linear));
             }

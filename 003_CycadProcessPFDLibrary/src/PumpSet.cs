@@ -318,9 +318,9 @@ namespace CycadProcessPFDLibrary
 			//Set the connectionpoint positions for the symbol.
 			PositionConnectionPoints();
 
-			// The 1 by 1 inch default replaces only a size still in screen pixels. A size loaded
+			// The 1 by 1 inch default replaces only a size still in pixels (not sized yet). A size loaded
 			// in other units is kept.
-			if(Size.GetUnitType() == MeasurementUnitType.ScreenPixels)
+			if(Size.GetUnitType() == MeasurementUnitType.Pixel)
 				Size = new Size2D(new MeasurementUnit(1.0,MeasurementUnitType.Inches), new MeasurementUnit(1.0, MeasurementUnitType.Inches));	
 		}
 

@@ -345,7 +345,7 @@ namespace CycadProcessPFDLibrary
             // The points are positioned before the size check, so they are based on the size at
             // the time the element is added.
             PositionConnectionPoints();
-            if (Size.GetUnitType() == MeasurementUnitType.Empty)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
                 Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Standard), new MeasurementUnit(1, MeasurementUnitType.Standard));
             // Gland Seal Water is added once; a pump restored with it keeps its own.
             // PositionConnectionPoints skips it until it is present.

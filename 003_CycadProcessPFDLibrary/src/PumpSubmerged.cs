@@ -266,9 +266,9 @@ namespace CycadProcessPFDLibrary
         {
             base.OnAddToDiagram(document);
             
-            // If the size is in MetersTimes100 units, it is put back to the default English size.
+            // If the size is still in pixels (not sized yet), it is put back to the default English size.
             // This also throws away any size the element already had in those units.
-            if(Size.GetUnitType() == MeasurementUnitType.MetersTimes100)
+            if(Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 Size = new Size2D(new MeasurementUnit(1.0, MeasurementUnitType.English),new MeasurementUnit(1.5, MeasurementUnitType.English));
             }

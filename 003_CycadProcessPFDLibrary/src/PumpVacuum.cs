@@ -139,9 +139,9 @@ namespace CycadProcessPFDLibrary
         {
             base.OnAddToDiagram(document);
                        
-            // If the size is in MetersTimes100 units, it is put back to the default English size.
+            // If the size is still in pixels (not sized yet), it is put back to the default English size.
             // This throws away the current size in those units.
-            if(Size.GetUnitType() == MeasurementUnitType.MetersTimes100)
+            if(Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.English),new MeasurementUnit(0.75, MeasurementUnitType.English));
             }

@@ -209,7 +209,7 @@ namespace CycadProcessPFDLibrary
 
             // In case the element was the default element (i.e. the user did not draw it.)
             // This happens, for example, when double-clicking on a node in Treeview
-            if (Size.GetUnitType() == MeasurementUnitType.Pixels)
+            if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 Size = new Size2D(new MeasurementUnit(1), new MeasurementUnit(1));
             }

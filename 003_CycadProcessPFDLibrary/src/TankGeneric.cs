@@ -29,8 +29,8 @@ namespace CycadProcessPFDLibrary
 		private eTankBottom							bottom								= eTankBottom.Flat;
 		
 		/// <summary>
-		/// A new tank starts at a size of 1 x 1 in Factor units. OnAddToDiagram and
-		/// OnSizePositionChanged rely on the size having a unit type other than None.
+		/// A new tank starts at a size of 1 x 1 in Factor units. OnAddToDiagram relies
+		/// on the size having a unit type other than Pixel, OnSizePositionChanged on one other than None.
 		/// </summary>
 		public TankGeneric() : base()
 		{
@@ -847,9 +847,9 @@ namespace CycadProcessPFDLibrary
 		{
 			base.OnAddToDiagram( document );
 
-			// A tank added with an untyped size gets the default 1 x 1 Factor size, the same as
+			// A tank added with its size still in pixels (not sized yet) gets the default 1 x 1 Factor size, the same as
 			// the constructor gives.
-			if( Size.GetUnitType() == MeasurementUnitType.None )
+			if( Size.GetUnitType() == MeasurementUnitType.Pixel )
 			{
 				Size								= new Size2D( new MeasurementUnit(  1, MeasurementUnitType.Factor ),
 					                                                  new MeasurementUnit(  1, MeasurementUnitType.Factor ) );

@@ -541,9 +541,9 @@ namespace CycadProcessPFDLibrary
 		{
 			base.OnAddToDiagram(document);
 
-			// A percentage size is replaced by the 1.5 by 1.5 default distance size once the
+			// A size still in pixels (not sized yet) is replaced by the 1.5 by 1.5 default distance size once the
 			// element joins a diagram.
-			if(Size.GetUnitType() == MeasurementUnitType.Percentage)
+			if(Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Distance), new MeasurementUnit(1.5, MeasurementUnitType.Distance)); 
 			}

@@ -849,9 +849,9 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size in feet is replaced by a 2 mm square; base.Size is set directly, bypassing
+            // A size still in pixels (not sized yet) is replaced by a 2 mm square; base.Size is set directly, bypassing
             // the change events raised by the Size property.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Foot)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Millimeter), new MeasurementUnit(2, MeasurementUnitType.Millimeter));
             }

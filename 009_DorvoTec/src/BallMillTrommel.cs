@@ -956,8 +956,8 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size given as a percentage of page width is replaced by a fixed 2 by 2 inch size.
-            if (base.Size.GetUnitType() == MeasurementUnitType.PercentageOfPageWidth)
+            // A size still in pixels (not sized yet) is replaced by a fixed 2 by 2 inch size.
+            if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
                 base.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Inch), new MeasurementUnit(2.0, MeasurementUnitType.Inch));
 
             // The tag location is rebuilt from the element location plus the stored offset, so the

@@ -843,9 +843,9 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size still in Ratio units is replaced with a fixed 2 mm by 2 mm size. Setting Size
+            // A size still in pixels (not sized yet) is replaced with a fixed 2 mm by 2 mm size. Setting Size
             // re-enters this handler through the size change events.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Ratio)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.LengthMillimeter),
                     new MeasurementUnit(2, MeasurementUnitType.LengthMillimeter));

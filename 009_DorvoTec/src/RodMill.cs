@@ -858,9 +858,9 @@ namespace DorvoTec
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			// A size still in Pica units is treated as unset and replaced by a 2 in by 2 in
+			// A size still in pixels is treated as unset and replaced by a 2 in by 2 in
 			// default.
-			if (base.Size.GetUnitType() == MeasurementUnitType.Pica)
+			if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inches), new MeasurementUnit(2, MeasurementUnitType.Inches));
 			}

@@ -867,9 +867,9 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size in inches is replaced by 2 mm by 2 mm. Setting Size raises another size
+            // A size still in pixels (not sized yet) is replaced by 2 mm by 2 mm. Setting Size raises another size
             // change and re-enters this handler, which then finds millimetres.
-            if (this.Size.GetUnitType() == MeasurementUnitType.Inches)
+            if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Millimeters),
                     new MeasurementUnit(2, MeasurementUnitType.Millimeters));
