@@ -37,7 +37,7 @@ namespace CycadProcess
 			this.desktopHost = new DesktopHost(true);
 			this.desktopHost.SetInstanceId(Guid.NewGuid());
 			this.desktopHost.SetApplicationFunctionality(LoadFunctionality());
-			this.desktopHost.SetLibraryDatabase(new LibraryDatabase());
+			this.desktopHost.SetLibraryDatabase(CreateLibrary());
 			this.desktopHost.ShowPageNavigator = true;
 			this.desktopHost.ShowZoomTracker = true;
 

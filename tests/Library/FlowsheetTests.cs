@@ -1,0 +1,212 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using CycadProcessPFDLibrary;
+using DorvoTec;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Library;
+using IxdaLio.DesktopHost;
+using CycadProcess.Tests.DesktopHostTests;
+using Xunit;
+
+namespace CycadProcess.Tests.Library
+{
+	using Document = IxdaLio.CycadDOM.Document;
+
+	/// <summary>
+	/// A flowsheet built from the main window's library: units placed, joined by streams and
+	/// connectors, edited through their converters, saved and reopened.
+	/// </summary>
+	[Collection("DesktopHost")]
+	public class FlowsheetTests
+	{
+		/// <summary>Every control inside the control.</summary>
+		private static System.Collections.Generic.IEnumerable<Control> All(Control control)
+		{
+			foreach (Control child in control.Controls)
+			{
+				yield return child;
+				foreach (Control inner in All(child))
+					yield return inner;
+			}
+		}
+
+		[Fact]
+		public void ToolboxListsTheLibraryByFamilyAndTheDroppedUnitIsShownInTheGrid()
+		{
+			using (MainForm form = new MainForm())
+			{
+				form.Show();
+				Application.DoEvents();
+				LibraryToolbox toolbox = All(form).OfType<LibraryToolbox>().Single();
+				DesktopHost host = All(form).OfType<DesktopHost>().Single();
+				PropertyGrid grid = (PropertyGrid)form.EditorComponents["PropertyBrowser"];
+
+				// Every family, the deprecated, internal and development ones too, with its types.
+				Assert.Equal(Flowsheet.Library.Families.OrderBy(f => f), toolbox.Nodes.Cast<TreeNode>().Select(n => n.Text));
+				TreeNode oldLibrary = toolbox.Nodes.Cast<TreeNode>().Single(n => n.Text == "Old Library");
+				Assert.Equal(Flowsheet.Library.GetElementTypes("Old Library").Length, oldLibrary.Nodes.Count);
+				TemplateInstanceType tankType = (TemplateInstanceType)oldLibrary.Nodes.Cast<TreeNode>().Single(n => n.Text == "OverflowTank").Tag;
+
+				Element tank = Flowsheet.Drop(host.PageViewer, tankType, new Point(300, 250));
+				Assert.IsType<OverflowTank>(tank);
+				Assert.Same(host.Document.ActivePage, tank.Page);
+				Assert.True(tank.Selected);
+				Assert.Equal(new object[] { tank }, grid.SelectedObjects);
+
+				// The drop is one step of the history; undone, the grid shows nothing.
+				host.Document.ActionJournal.Undo();
+				Assert.Empty(host.Document.ActivePage.Elements);
+				Assert.Empty(grid.SelectedObjects);
+			}
+		}
+
+		[Fact]
+		public void TankTemperatureAndTagAreSetThroughTheirConvertersAndKept()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				OverflowTank tank = Flowsheet.Drop<OverflowTank>(canvas, new Point(300, 250));
+				Flowsheet.Set(tank, "Temperature", "80, Kelvin");
+				Flowsheet.Set(tank.Temperature, "Unit", "Celcius");
+				Flowsheet.Set(tank, "EquipmentTag", "T-101");
+				Assert.Equal("80.0000, Celcius", Flowsheet.Shown(tank, "Temperature"));
+
+				Document reopened = Flowsheet.Reopen(canvas.Document);
+				OverflowTank again = reopened.Pages[0].Elements.OfType<OverflowTank>().Single();
+				Assert.Equal("80.0000, Celcius", Flowsheet.Shown(again, "Temperature"));
+				Assert.Equal("T-101", again.EquipmentTag);
+
+				// A value that is no number is kept as 0; no unit gives the default unit.
+				Flowsheet.Set(tank, "Temperature", "hot");
+				Assert.Equal("0.0000, Celcius", Flowsheet.Shown(tank, "Temperature"));
+				Flowsheet.Set(tank, "Pressure", "abc, kPa A");
+				Assert.Equal("0.00, kPa A", Flowsheet.Shown(tank, "Pressure"));
+			}
+		}
+
+		[Fact]
+		public void PumpTagGoesWhereItsPositionSaysAndTextWithoutPositionIsRefused()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				PumpCentrifugal pump = Flowsheet.Drop<PumpCentrifugal>(canvas, new Point(300, 250));
+				Flowsheet.Set(pump, "EquipmentTagAndPosition", "P-101, TopCenter");
+				canvas.Viewer.Refresh();
+				Assert.True(pump.TagRectangle.BoundingRectangle.Bottom <= pump.BoundingRectangle.Top);
+
+				// A tag without its position does not convert; an unknown position is the default.
+				Assert.Throws<ArgumentException>(() => Flowsheet.Set(pump, "EquipmentTagAndPosition", "P-102"));
+				Assert.Equal("P-101, TopCenter", Flowsheet.Shown(pump, "EquipmentTagAndPosition"));
+				PumpCentrifugal again = Flowsheet.Reopen(canvas.Document).Pages[0].Elements.OfType<PumpCentrifugal>().Single();
+				Assert.Equal("P-101, TopCenter", Flowsheet.Shown(again, "EquipmentTagAndPosition"));
+				Flowsheet.Set(pump, "EquipmentTagAndPosition", "P-102, Above");
+				Assert.Equal("P-102, BottomCenter", Flowsheet.Shown(pump, "EquipmentTagAndPosition"));
+			}
+		}
+
+		[Fact]
+		public void StreamJoinsTankOutletToPumpInletAndStaysJoined()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				OverflowTank tank = Flowsheet.Drop<OverflowTank>(canvas, new Point(150, 250));
+				PumpCentrifugal pump = Flowsheet.Drop<PumpCentrifugal>(canvas, new Point(450, 250));
+				Flowsheet.Drop<BallMill>(canvas, new Point(300, 500));
+				ProcessStream stream = Flowsheet.Drop<ProcessStream>(canvas, new Point(300, 400));
+				ConnectionPoint outlet = tank.ConnectionPoints["Output10"];
+				ConnectionPoint inlet = pump.ConnectionPoints["Inlet"];
+				Flowsheet.DragOnto(canvas, stream.PlugPoints[0], outlet);
+				Flowsheet.DragOnto(canvas, stream.PlugPoints[1], inlet);
+				// (The tank's outlets lie close together down its left edge: the start takes one of them.)
+				Assert.Equal(new object[] { tank, ConnectionPointType.Output, pump, "Inlet" }, new object[] { stream.PlugPoints[0].ConnectedTo.Owner,
+					stream.PlugPoints[0].ConnectedTo.Type, stream.PlugPoints[1].ConnectedTo.Owner, stream.PlugPoints[1].ConnectedTo.Name });
+
+				Document reopened = Flowsheet.Reopen(canvas.Document);
+				ProcessStream again = reopened.Pages[0].Elements.OfType<ProcessStream>().Single();
+				Assert.Same(reopened.Pages[0].Elements.OfType<OverflowTank>().Single(), again.PlugPoints[0].ConnectedTo.Owner);
+				Assert.Equal(stream.PlugPoints[0].ConnectedTo.Name, again.PlugPoints[0].ConnectedTo.Name);
+				Assert.Equal("Inlet", again.PlugPoints[1].ConnectedTo.Name);
+			}
+		}
+
+		[Fact]
+		public void StreamPointsShowAndHideThroughTheirEditorButStayWhileConnected()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				ProcessStream stream = Flowsheet.Drop<ProcessStream>(canvas, new Point(300, 250));
+				Assert.False(stream.Datapoint.Visible);
+				UIAddDataAndDesignPointsEventEditor editor = new UIAddDataAndDesignPointsEventEditor();
+				Flowsheet.GridContext row = new Flowsheet.GridContext(stream, Flowsheet.Property(stream, "DataAndDesignPoints"));
+				editor.EditValue(row, null, stream.DataAndDesignPoints);
+				Assert.True(stream.Datapoint.Visible && stream.DesignPoint.Visible);
+
+				Watch watch = Flowsheet.Drop<Watch>(canvas, new Point(300, 450));
+				DesignConnector connector = Flowsheet.Drop<DesignConnector>(canvas, new Point(500, 350));
+				Flowsheet.DragOnto(canvas, connector.PlugPoints[0], stream.Datapoint);
+				Assert.Same(stream.Datapoint, connector.PlugPoints[0].ConnectedTo);
+				editor.EditValue(row, null, stream.DataAndDesignPoints);
+				Assert.True(stream.Datapoint.Visible && stream.DesignPoint.Visible);
+			}
+		}
+
+		[Fact]
+		public void WatchAndDesignBlockTakeTheStreamTheirConnectorsComeFromOrGoTo()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				ProcessStream stream = Flowsheet.Drop<ProcessStream>(canvas, new Point(300, 150));
+				stream.ToggleDataPointCollection();
+				Watch watch = Flowsheet.Drop<Watch>(canvas, new Point(150, 450));
+				DesignBlock block = Flowsheet.Drop<DesignBlock>(canvas, new Point(450, 450));
+
+				DesignConnector measured = Flowsheet.Drop<DesignConnector>(canvas, new Point(150, 300));
+				Flowsheet.DragOnto(canvas, measured.PlugPoints[0], stream.Datapoint);
+				Flowsheet.DragOnto(canvas, measured.PlugPoints[1], watch.ConnectionPoints["Measurement"]);
+				Assert.Equal("ProcessStream", watch.MeasurementPointType);
+
+				DesignConnector design = Flowsheet.Drop<DesignConnector>(canvas, new Point(450, 300));
+				Flowsheet.DragOnto(canvas, design.PlugPoints[1], stream.DesignPoint);
+				Flowsheet.DragOnto(canvas, design.PlugPoints[0], block.ConnectionPoints["Design"]);
+				Assert.Equal(stream.ProcessStreamTag, block.DesignPointTag);
+
+				Page page = Flowsheet.Reopen(canvas.Document).Pages[0];
+				Assert.Equal("ProcessStream", page.Elements.OfType<Watch>().Single().MeasurementPointType);
+				Assert.Equal(stream.ProcessStreamTag, page.Elements.OfType<DesignBlock>().Single().DesignPointTag);
+				Assert.All(page.Elements.OfType<DesignConnector>(), c => Assert.True(c.PlugPoints[0].IsConnected && c.PlugPoints[1].IsConnected));
+			}
+		}
+
+		[Fact]
+		public void NextPageFlagBringsUpItsLinkedPreviousPageFlag()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				StreamFlagNextPage next = Flowsheet.Drop<StreamFlagNextPage>(canvas, new Point(300, 250));
+				canvas.Document.ActivePage = canvas.Document.AddPage();
+				StreamFlagPrevPage other = Flowsheet.Drop<StreamFlagPrevPage>(canvas, new Point(150, 250));
+				StreamFlagPrevPage partner = Flowsheet.Drop<StreamFlagPrevPage>(canvas, new Point(450, 250));
+				// The flowsheet links the flags by their IDs.
+				other.StreamFlagPrevID = 1;
+				partner.StreamFlagPrevID = 2;
+				next.StreamFlagNextID = 3;
+				next.LinkedFlagID = 2;
+				partner.LinkedFlagID = 3;
+
+				Document document = Flowsheet.Reopen(canvas.Document);
+				canvas.Host.Document = document;
+				document.ActivePage = document.Pages[0];
+				Flowsheet.DoubleClick(canvas, canvas.ToPixels(document.Pages[0].Elements[0].Bounds.Center));
+				Assert.Same(document.Pages[1], document.ActivePage);
+				Element shown = Assert.Single(document.Pages[1].SelectedElements.Cast<Element>());
+				Assert.Equal(2, ((StreamFlagPrevPage)shown).StreamFlagPrevID);
+
+				Flowsheet.DoubleClick(canvas, canvas.ToPixels(shown.Bounds.Center));
+				Assert.Same(document.Pages[0], document.ActivePage);
+				Assert.True(document.Pages[0].Elements[0].Selected);
+			}
+		}
+	}
+}
