@@ -483,6 +483,28 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// An element still at the default size (in pixels, never sized) takes its own size as it
+		/// enters a document: the size and position change is raised once, before the body of a
+		/// subclass's OnAddToDiagram runs. It follows from the recorded add, so it is not recorded.
+		/// </summary>
+		protected override void OnAddToDiagram(Document document)
+		{
+			base.OnAddToDiagram(document);
+			if (this.Deserializing || this.boundingRectangle.Size.GetUnitType() != MeasurementUnitType.Pixel)
+				return;
+			BaseObject.BeginUnrecordedChanges();
+			try
+			{
+				this.RaiseSizePositionChangingEvent();
+				this.RaiseSizePositionChangedEvent();
+			}
+			finally
+			{
+				BaseObject.EndUnrecordedChanges();
+			}
+		}
+
+		/// <summary>
 		/// Raises <see cref="SizePositionChanging"/>.
 		/// </summary>
 		protected virtual void OnSizePositionChanging(EventArgs e)

@@ -601,9 +601,12 @@ namespace IxdaLio.CycadDOM.Measurement
 			{
 				return this.value == other.value;
 			}
-			if ((GetUnitKind(this.unitType) == MeasurementUnitKind.Relative) || (GetUnitKind(other.unitType) == MeasurementUnitKind.Relative))
+			MeasurementUnitKind kind = GetUnitKind(this.unitType);
+			MeasurementUnitKind otherKind = GetUnitKind(other.unitType);
+			if ((kind == MeasurementUnitKind.Relative) || (otherKind == MeasurementUnitKind.Relative) || ((kind == MeasurementUnitKind.Pixel) != (otherKind == MeasurementUnitKind.Pixel)))
 			{
-				// A relative value is a fraction of something else: equal only to one of its own unit.
+				// A relative value is a fraction of something else, a pixel has no fixed length:
+				// a relative value equals only one of its own unit, a pixel only a pixel.
 				return false;
 			}
 			double converted = ConvertValue(other, this.unitType);

@@ -98,7 +98,7 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 				document.Save(file);
 				Document reopened = Document.Open(file);
 				Element again = Assert.Single(reopened.Pages[0].Elements.Cast<Element>(), e => e.GetType() == type);
-				Assert.Equal(element.Bounds, again.Bounds);
+				Assert.Equal(element.Bounds.ToRectangleF(MeasurementUnitType.Millimeter), again.Bounds.ToRectangleF(MeasurementUnitType.Millimeter));
 				Dictionary<string, string> after = Shown(again);
 				foreach (KeyValuePair<string, string> shown in before)
 				{
@@ -114,7 +114,7 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			Element copy = (Element)element.Clone();
 			Assert.IsType(type, copy);
 			Assert.NotSame(element, copy);
-			Assert.Equal(element.Bounds, copy.Bounds);
+			Assert.Equal(element.Bounds.ToRectangleF(MeasurementUnitType.Millimeter), copy.Bounds.ToRectangleF(MeasurementUnitType.Millimeter));
 		}
 
 		[Fact]

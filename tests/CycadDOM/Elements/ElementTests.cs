@@ -265,6 +265,32 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 			Assert.Equal(0, stream.TagMoves);
 		}
 
+		/// <summary>A unit that gives itself its size once it sees it has none (as the process units do).</summary>
+		private class SelfSizingUnit : Custom2DElement
+		{
+			protected override void OnSizePositionChanged(EventArgs e)
+			{
+				base.OnSizePositionChanged(e);
+				if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
+					this.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Inch), new MeasurementUnit(1, MeasurementUnitType.Inch));
+			}
+		}
+
+		[Fact]
+		public void UnitAddedInCodeTakesItsOwnSizeAsOneStep()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			document.ActionJournal.Clear();
+			SelfSizingUnit unit = new SelfSizingUnit();
+			PageFunctionality.AddElementToPage(page, unit);
+
+			// One inch square, no longer in pixels (a pixel does not equal an inch).
+			Assert.Equal(MeasurementUnitType.Inch, unit.Size.GetUnitType());
+			document.ActionJournal.Undo();
+			Assert.Empty(page.Elements);
+		}
+
 		[Fact]
 		public void RotatedUnitPlacesItsPointsAndInvertsThem()
 		{

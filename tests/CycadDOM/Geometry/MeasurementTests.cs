@@ -49,6 +49,9 @@ namespace CycadProcess.Tests.CycadDOM.Geometry
 			}
 			Assert.Equal(screenDpi, UnitPixel.FromPixel(150, 150f, MeasurementUnitType.Pixel).Value, 6);
 			Assert.Equal(150.0, new MeasurementUnit(screenDpi, MeasurementUnitType.Pixel).GetPixel(150f), 6);
+			// A pixel has no fixed length: it equals only a pixel.
+			Assert.NotEqual(new MeasurementUnit(1, MeasurementUnitType.Inch), new MeasurementUnit(screenDpi, MeasurementUnitType.Pixel));
+			Assert.Equal(new MeasurementUnit(96, MeasurementUnitType.Pixels), new MeasurementUnit(96, MeasurementUnitType.Pixel));
 		}
 
 		[Fact]
