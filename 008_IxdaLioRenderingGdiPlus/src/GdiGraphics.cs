@@ -58,10 +58,14 @@ namespace IxdaLio.Rendering.GdiPlus
 
         // libgdiplus (the GDI+ of Mono) keeps Graphics.PageScale but does not apply it when
         // drawing, so there the page scale is folded into Graphics.Transform instead (see
-        // UpdateTransformMatrix). It also lays text out in device pixels (see BeginPixelText) and
-        // draws cardinal curves without the page unit (they go through a path there) and images
-        // onto points without the transform (they are drawn in device space there).
+        // UpdateTransformMatrix). It also lays text out in device units with fonts sized for the
+        // screen (see BeginPixelText), draws cardinal curves without the page unit (they go
+        // through a path there) and images onto points without the transform (they are drawn in
+        // device space there).
         private static readonly bool libgdiplus = ( Type.GetType( "Mono.Runtime" ) != null );
+        // libgdiplus prints on a PostScript surface, in points whatever resolution it reports;
+        // it is the only surface without visible bounds.
+        private readonly bool printerSurface;
 
         #region Events
 
@@ -99,6 +103,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
             this.graphics = graphics;
             this.unitType = unitType;
+            this.printerSurface = libgdiplus && graphics.IsVisibleClipEmpty;
             // PageUnit has to be set on the Graphics before the property helpers are created and
             // before any conversion is made. The conversion flag it sets decides how every
             // coordinate is treated.
@@ -1526,7 +1531,8 @@ namespace IxdaLio.Rendering.GdiPlus
         private GraphicsState BeginPixelText( ref RectangleF layoutRect )
         {
             Graphics graphics = this.Graphics;
-            SizeF pixels = this.PixelsPerGraphicsUnit();
+            SizeF pixels = this.PixelsPerGraphicsUnit( false );
+            SizeF device = this.PixelsPerGraphicsUnit( true );
             GraphicsState state = graphics.Save();
 
             using ( Matrix matrix = new Matrix() )
@@ -1535,15 +1541,15 @@ namespace IxdaLio.Rendering.GdiPlus
                 using ( Matrix current = graphics.Transform ) {
                     matrix.Scale( 1 / pixels.Width, 1 / pixels.Height );
                     matrix.Multiply( current, MatrixOrder.Append );
-                    matrix.Scale( pixels.Width / graphics.PageScale, pixels.Height / graphics.PageScale, MatrixOrder.Append );
+                    matrix.Scale( device.Width, device.Height, MatrixOrder.Append );
                     // The clip is carried over into the new coordinates: to device pixels, then
                     // back through the new transform.
                     if ( clipped ) {
-                        current.Scale( pixels.Width / graphics.PageScale, pixels.Height / graphics.PageScale, MatrixOrder.Append );
+                        current.Scale( device.Width, device.Height, MatrixOrder.Append );
                         clip.Transform( current );
                     }
                 }
-                graphics.PageUnit = GraphicsUnit.Pixel;
+                graphics.PageUnit = this.printerSurface ? GraphicsUnit.Point : GraphicsUnit.Pixel;
                 graphics.Transform = matrix;
                 if ( clipped ) {
                     using ( Matrix inverse = matrix.Clone() ) {
@@ -1571,17 +1577,17 @@ namespace IxdaLio.Rendering.GdiPlus
         private void DrawImageInDeviceSpace( Image image, PointF[] pts, RectangleF srcRect, GraphicsUnit unit, ImageAttributes imageAttributes )
         {
             Graphics graphics = this.Graphics;
-            SizeF pixels = this.PixelsPerGraphicsUnit();
+            SizeF device = this.PixelsPerGraphicsUnit( true );
             GraphicsState state = graphics.Save();
             using ( Matrix toDevice = graphics.Transform )
             using ( System.Drawing.Region clip = graphics.Clip ) {
                 bool clipped = !clip.IsInfinite( graphics );
-                toDevice.Scale( pixels.Width / graphics.PageScale, pixels.Height / graphics.PageScale, MatrixOrder.Append );
+                toDevice.Scale( device.Width, device.Height, MatrixOrder.Append );
                 toDevice.TransformPoints( pts );
                 if ( clipped ) {
                     clip.Transform( toDevice );
                 }
-                graphics.PageUnit = GraphicsUnit.Pixel;
+                graphics.PageUnit = this.printerSurface ? GraphicsUnit.Point : GraphicsUnit.Pixel;
                 graphics.ResetTransform();
                 if ( clipped ) {
                     graphics.SetClip( clip, CombineMode.Replace );
@@ -1592,9 +1598,11 @@ namespace IxdaLio.Rendering.GdiPlus
         }
 
         /// <summary>
-        /// Device pixels in one graphics unit, page scale included.
+        /// Pixels in one graphics unit. Text pixels (page scale included) are screen pixels on
+        /// any device, since libgdiplus sizes fonts for the screen. Device pixels (page scale not
+        /// included) are those of the Graphics, points on a printer surface.
         /// </summary>
-        private SizeF PixelsPerGraphicsUnit()
+        private SizeF PixelsPerGraphicsUnit( bool device )
         {
             Graphics graphics = this.Graphics;
             float perInch;
@@ -1612,9 +1620,15 @@ namespace IxdaLio.Rendering.GdiPlus
                     perInch = 1f;
                     break;
                 default:
-                    return new SizeF( graphics.PageScale, graphics.PageScale );
+                    return device ? new SizeF( 1, 1 ) : new SizeF( graphics.PageScale, graphics.PageScale );
             }
-            return new SizeF( graphics.DpiX / perInch * graphics.PageScale, graphics.DpiY / perInch * graphics.PageScale );
+            if ( !device ) {
+                return new SizeF( UnitPixel.PrimaryOutputDeviceDpiX / perInch * graphics.PageScale, UnitPixel.PrimaryOutputDeviceDpiY / perInch * graphics.PageScale );
+            }
+            if ( this.printerSurface ) {
+                return new SizeF( 72f / perInch, 72f / perInch );
+            }
+            return new SizeF( graphics.DpiX / perInch, graphics.DpiY / perInch );
         }
 
         [SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity" )]
@@ -2052,9 +2066,9 @@ namespace IxdaLio.Rendering.GdiPlus
             StringFormat stringFormat = this.TextStringFormat;
             if ( ( font != null ) && ( stringFormat != null ) ) {
                 SizeF size = this.Graphics.MeasureString( text, font, PointF.Empty, stringFormat );
-                // libgdiplus measures in device pixels (see BeginPixelText).
+                // libgdiplus measures in screen pixels (see BeginPixelText).
                 if ( libgdiplus ) {
-                    SizeF pixels = this.PixelsPerGraphicsUnit();
+                    SizeF pixels = this.PixelsPerGraphicsUnit( false );
                     size = new SizeF( size.Width / pixels.Width, size.Height / pixels.Height );
                 }
                 return this.GraphicsUnitToMeasurementUnit( size );
@@ -2072,7 +2086,7 @@ namespace IxdaLio.Rendering.GdiPlus
                 // The maximum width is converted to graphics units and then cut to whole units by
                 // the int overload. Example: 12.9 measures as 12.
                 maxWidth = this.MeasurementUnitToGraphicsUnit( maxWidth );
-                SizeF pixels = libgdiplus ? this.PixelsPerGraphicsUnit() : new SizeF( 1, 1 );
+                SizeF pixels = libgdiplus ? this.PixelsPerGraphicsUnit( false ) : new SizeF( 1, 1 );
                 SizeF size = graphics.MeasureString( text, font, (int)( maxWidth * pixels.Width ), stringFormat );
                 size = new SizeF( size.Width / pixels.Width, size.Height / pixels.Height );
                 return this.GraphicsUnitToMeasurementUnit( size );

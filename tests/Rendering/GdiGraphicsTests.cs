@@ -183,8 +183,9 @@ namespace CycadProcess.Tests.Rendering
 		}
 
 		[Fact]
-		public void TextMeasuresTheSameAtEveryZoom()
+		public void TextMeasuresTheSameAtEveryZoomAndResolution()
 		{
+			double width = 0;
 			OnBitmap((engine, bitmap) =>
 			{
 				engine.Graphics.SetStyle(new Style());
@@ -192,10 +193,33 @@ namespace CycadProcess.Tests.Rendering
 				engine.Graphics.ZoomLevel = 300;
 				Size2D atThreeHundred = engine.MeasureString("Flowsheet");
 
-				double width = MeasurementUnit.ConvertValue(atHundred.Width, MeasurementUnitType.Millimeter);
+				width = MeasurementUnit.ConvertValue(atHundred.Width, MeasurementUnitType.Millimeter);
 				Assert.InRange(width, 5, 40);
 				Assert.InRange(MeasurementUnit.ConvertValue(atThreeHundred.Width, MeasurementUnitType.Millimeter), width * 0.9, width * 1.1);
 			});
+
+			// On a 300 dpi image the text measures and draws as wide as on the screen.
+			using (Bitmap fine = new Bitmap(1200, 300))
+			{
+				fine.SetResolution(300, 300);
+				using (Graphics g = Graphics.FromImage(fine))
+				using (GdiEngine engine = new RenderToImageEngine(g, MeasurementUnitType.Millimeter))
+				{
+					g.Clear(Color.White);
+					engine.Graphics.SetStyle(new Style());
+					Assert.InRange(MeasurementUnit.ConvertValue(engine.MeasureString("Flowsheet").Width, MeasurementUnitType.Millimeter), width * 0.9, width * 1.1);
+					engine.DrawString("Flowsheet", Millimetres(10, 5, 80, 15));
+				}
+				int left = fine.Width, right = 0;
+				for (int x = 0; x < fine.Width; x++)
+					for (int y = 0; y < fine.Height; y++)
+						if (fine.GetPixel(x, y).R < 128)
+						{
+							left = Math.Min(left, x);
+							right = x;
+						}
+				Assert.InRange((right - left) * 25.4 / 300, width * 0.8, width * 1.1);
+			}
 		}
 
 		[Fact]

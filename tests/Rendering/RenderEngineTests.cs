@@ -4,6 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
@@ -177,6 +178,39 @@ namespace CycadProcess.Tests.Rendering
 				AssertColor(Background, image, Pixel(90, 70, dpi, 100));
 				// Beyond the page (and its shadow) the sheet is untouched.
 				AssertColor(Color.Gray, image, Pixel(150, 150, dpi, 100));
+			}
+		}
+
+		/// <summary>The PostScript surface that Mono's PrintDocument.Print hands a printer's page event (A4 in points, at 300 dpi).</summary>
+		[DllImport("gdiplus")]
+		private static extern int GdipGetPostScriptGraphicsContext(string fileName, int width, int height, double dpiX, double dpiY, out IntPtr graphics);
+
+		[Fact]
+		public void PageTextPrintsWhereItIsOnAPrinterSurface()
+		{
+			Page page = new Page(new Size2D(100, 120, MeasurementUnitType.Millimeter));
+			page.Elements.Add(new ElementParagraphText("Flowsheet", new Rectangle2D(20, 80, 60, 15, MeasurementUnitType.Millimeter)));
+			string file = Path.GetTempFileName();
+			try
+			{
+				IntPtr surface;
+				Assert.Equal(0, GdipGetPostScriptGraphicsContext(file, 595, 842, 300, 300, out surface));
+				using (Graphics g = Graphics.FromHdc(surface))
+				using (GdiEngine engine = new RenderToPrinterEngine(g, MeasurementUnitType.Millimeter))
+				{
+					engine.Graphics.RenderArea = page.DisplayRectangle.ToRectangleF(MeasurementUnitType.Millimeter);
+					page.DrawContents(engine);
+				}
+
+				// The ink (the text alone) starts at 20 mm (57 pt) from the left and 80 mm (227 pt) from the top.
+				Match box = Regex.Match(File.ReadAllText(file), @"%%BoundingBox: (\d+) (\d+) (\d+) (\d+)");
+				Assert.True(box.Success);
+				Assert.InRange(int.Parse(box.Groups[1].Value), 54, 60);
+				Assert.InRange(842 - int.Parse(box.Groups[4].Value), 223, 231);
+			}
+			finally
+			{
+				File.Delete(file);
 			}
 		}
 	}
