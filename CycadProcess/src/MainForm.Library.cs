@@ -5,6 +5,7 @@ using CycadProcessPFDLibrary;
 using DorvoTec;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Library;
+using Syncfusion.Windows.Forms.Tools;
 
 namespace CycadProcess
 {
@@ -125,6 +126,35 @@ namespace CycadProcess
 			this.propertyBrowser.SelectedObjects = selection;
 		}
 		#endregion Selection in the property browser
+
+		#region Reports
+
+		/// <summary>
+		/// Adds the commands of the reports: equipment list, design criteria, solver file out and
+		/// results in.
+		/// </summary>
+		[Description("Adds the commands of the reports.")]
+		private void AddReportCommands()
+		{
+			AddCommand("EquipmentList", "Equipment List", "Show the equipment list of the flowsheet", delegate { Reports.ShowEquipmentList(this.desktopHost.Document, this); });
+			AddCommand("ProcessDesignCriteria", "Design Criteria", "Show the process design criteria of the flowsheet", delegate { Reports.ShowProcessDesignCriteria(this.desktopHost.Document, this); });
+			AddCommand("ExportSolverFile", "Export Solver File...", "Write the units and streams of the flowsheet to a solver file", delegate { SolverFile.ExportSolverFile(this.desktopHost.Document, this); });
+			AddCommand("ImportResults", "Import Results...", "Read the results of a solver file into the streams and units", delegate { SolverFile.ImportResults(this.desktopHost.Document, this); });
+		}
+
+		/// <summary>
+		/// Adds the Reports group to the Home tab.
+		/// </summary>
+		[Description("Adds the Reports group to the Home tab.")]
+		private void BuildReportsGroup(ToolStripTabItem home)
+		{
+			ToolStripEx reports = AddGroup(home, "Reports");
+			AddButton(reports, "EquipmentList", "ReportsEquipmentList.png", "E");
+			AddButton(reports, "ProcessDesignCriteria", "ReportsDesignCriteria.png", "R");
+			AddButton(reports, "ExportSolverFile", "ReportsExportSolverFile.png", "S");
+			AddButton(reports, "ImportResults", "ReportsImportResults.png", "I");
+		}
+		#endregion Reports
 
 		#region Library members
 

@@ -49,6 +49,7 @@ namespace CycadProcess
 			AddCommand("Properties", "Properties", "Show or hide the property browser", delegate { ShowPropertyBrowser(!this.propertyBrowser.Visible); });
 			CreateCanvas();
 			AddCanvasCommands();
+			AddReportCommands();
 			this.commandManager.MakeContainerActive(this.commands, true);
 
 			BuildBackStage();
@@ -80,6 +81,7 @@ namespace CycadProcess
 			ToolStripTabItem home = this.userInterface.CreateToolStripTabItem("Home", "H");
 			this.userInterface.AddRibbonTabItem(home, "H");
 			BuildCanvasGroups(home);
+			BuildReportsGroup(home);
 
 			ToolStripEx view = AddGroup(home, "View");
 			AddButton(view, "Properties", "HomeClipProp.png", "P");
