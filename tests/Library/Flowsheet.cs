@@ -7,7 +7,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Library;
+using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.DesktopHost;
+using IxdaLio.Rendering.GdiPlus;
 using CycadProcess.Tests.DesktopHostTests;
 
 namespace CycadProcess.Tests.Library
@@ -103,6 +105,27 @@ namespace CycadProcess.Tests.Library
 		{
 			PropertyDescriptor property = Property(component, name);
 			return property.Converter.ConvertToString(new GridContext(component, property), property.GetValue(component));
+		}
+
+		/// <summary>The number of dark pixels of the page drawn as an image.</summary>
+		public static int Ink(Page page)
+		{
+			int dark = 0;
+			using (Bitmap bitmap = new Bitmap(800, 600))
+			{
+				using (Graphics g = Graphics.FromImage(bitmap))
+				using (GdiEngine engine = new RenderToImageEngine(g, MeasurementUnitType.Millimeter))
+				{
+					g.Clear(Color.White);
+					engine.Graphics.RenderArea = page.DisplayRectangle.ToRectangleF(MeasurementUnitType.Millimeter);
+					page.DrawContents(engine);
+				}
+				for (int x = 0; x < bitmap.Width; x++)
+					for (int y = 0; y < bitmap.Height; y++)
+						if (bitmap.GetPixel(x, y).GetBrightness() < 0.5f)
+							dark++;
+			}
+			return dark;
 		}
 
 		/// <summary>The document saved to a file and opened again.</summary>

@@ -70,15 +70,20 @@ namespace CycadProcess.Tests.Library
 				OverflowTank tank = Flowsheet.Drop<OverflowTank>(canvas, new Point(300, 250));
 				Flowsheet.Set(tank, "Temperature", "80, Kelvin");
 				Flowsheet.Set(tank.Temperature, "Unit", "Celcius");
+				int untagged = Flowsheet.Ink(canvas.Page);
 				Flowsheet.Set(tank, "EquipmentTag", "T-101");
 				Assert.Equal("80.0000, Celcius", Flowsheet.Shown(tank, "Temperature"));
+				Assert.True(Flowsheet.Ink(canvas.Page) > untagged);
 
 				Document reopened = Flowsheet.Reopen(canvas.Document);
 				OverflowTank again = reopened.Pages[0].Elements.OfType<OverflowTank>().Single();
 				Assert.Equal("80.0000, Celcius", Flowsheet.Shown(again, "Temperature"));
 				Assert.Equal("T-101", again.EquipmentTag);
 
-				// A value that is no number is kept as 0; no unit gives the default unit.
+				// An empty tag is drawn as none; a value that is no number is kept as 0, no unit
+				// gives the default unit.
+				Flowsheet.Set(tank, "EquipmentTag", "");
+				Assert.Equal(untagged, Flowsheet.Ink(canvas.Page));
 				Flowsheet.Set(tank, "Temperature", "hot");
 				Assert.Equal("0.0000, Celcius", Flowsheet.Shown(tank, "Temperature"));
 				Flowsheet.Set(tank, "Pressure", "abc, kPa A");
@@ -162,15 +167,15 @@ namespace CycadProcess.Tests.Library
 				Watch watch = Flowsheet.Drop<Watch>(canvas, new Point(150, 450));
 				DesignBlock block = Flowsheet.Drop<DesignBlock>(canvas, new Point(450, 450));
 
-				DesignConnector measured = Flowsheet.Drop<DesignConnector>(canvas, new Point(150, 300));
-				Flowsheet.DragOnto(canvas, measured.PlugPoints[0], stream.Datapoint);
-				Flowsheet.DragOnto(canvas, measured.PlugPoints[1], watch.ConnectionPoints["Measurement"]);
-				Assert.Equal("ProcessStream", watch.MeasurementPointType);
-
 				DesignConnector design = Flowsheet.Drop<DesignConnector>(canvas, new Point(450, 300));
 				Flowsheet.DragOnto(canvas, design.PlugPoints[1], stream.DesignPoint);
 				Flowsheet.DragOnto(canvas, design.PlugPoints[0], block.ConnectionPoints["Design"]);
 				Assert.Equal(stream.ProcessStreamTag, block.DesignPointTag);
+
+				DesignConnector measured = Flowsheet.Drop<DesignConnector>(canvas, new Point(150, 300));
+				Flowsheet.DragOnto(canvas, measured.PlugPoints[0], stream.Datapoint);
+				Flowsheet.DragOnto(canvas, measured.PlugPoints[1], watch.ConnectionPoints["Measurement"]);
+				Assert.Equal("ProcessStream", watch.MeasurementPointType);
 
 				Page page = Flowsheet.Reopen(canvas.Document).Pages[0];
 				Assert.Equal("ProcessStream", page.Elements.OfType<Watch>().Single().MeasurementPointType);
