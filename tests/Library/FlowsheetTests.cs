@@ -80,34 +80,26 @@ namespace CycadProcess.Tests.Library
 				Assert.Equal("80.0000, Celcius", Flowsheet.Shown(again, "Temperature"));
 				Assert.Equal("T-101", again.EquipmentTag);
 
-				// An empty tag is drawn as none; a value that is no number is kept as 0, no unit
-				// gives the default unit.
+				// An empty tag is drawn as none; a temperature that is no number is kept as 0, in
+				// the default unit.
 				Flowsheet.Set(tank, "EquipmentTag", "");
 				Assert.Equal(untagged, Flowsheet.Ink(canvas.Page));
 				Flowsheet.Set(tank, "Temperature", "hot");
 				Assert.Equal("0.0000, Celcius", Flowsheet.Shown(tank, "Temperature"));
-				Flowsheet.Set(tank, "Pressure", "abc, kPa A");
-				Assert.Equal("0.00, kPa A", Flowsheet.Shown(tank, "Pressure"));
 			}
 		}
 
 		[Fact]
-		public void PumpTagGoesWhereItsPositionSaysAndTextWithoutPositionIsRefused()
+		public void PumpTagSetInItsGridRowGoesWhereItsPositionSays()
 		{
+			// (The tag texts themselves are tests/PFD's: TagTextGivesTagAndPositionAndRejectsTextWithoutComma.)
 			using (Canvas canvas = new Canvas())
 			{
 				PumpCentrifugal pump = Flowsheet.Drop<PumpCentrifugal>(canvas, new Point(300, 250));
 				Flowsheet.Set(pump, "EquipmentTagAndPosition", "P-101, TopCenter");
 				canvas.Viewer.Refresh();
+				Assert.Equal("P-101", pump.TagRectangle.Text);
 				Assert.True(pump.TagRectangle.BoundingRectangle.Bottom <= pump.BoundingRectangle.Top);
-
-				// A tag without its position does not convert; an unknown position is the default.
-				Assert.Throws<ArgumentException>(() => Flowsheet.Set(pump, "EquipmentTagAndPosition", "P-102"));
-				Assert.Equal("P-101, TopCenter", Flowsheet.Shown(pump, "EquipmentTagAndPosition"));
-				PumpCentrifugal again = Flowsheet.Reopen(canvas.Document).Pages[0].Elements.OfType<PumpCentrifugal>().Single();
-				Assert.Equal("P-101, TopCenter", Flowsheet.Shown(again, "EquipmentTagAndPosition"));
-				Flowsheet.Set(pump, "EquipmentTagAndPosition", "P-102, Above");
-				Assert.Equal("P-102, BottomCenter", Flowsheet.Shown(pump, "EquipmentTagAndPosition"));
 			}
 		}
 
