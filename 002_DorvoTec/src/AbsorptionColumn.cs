@@ -1741,10 +1741,10 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size still in pixels (not sized yet) is replaced by the 0.5 × 2.5 m default. Setting base.Size skips
+            // A size still in pixels (not sized yet) is replaced by the 0.5 × 2.5 inch default. Setting base.Size skips
             // this class's change events.
             if (Size.GetUnitType() == MeasurementUnitType.Pixel)
-                base.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Meter), new MeasurementUnit(2.5, MeasurementUnitType.Meter));
+                base.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Inch), new MeasurementUnit(2.5, MeasurementUnitType.Inch));
 
             // Move Tag Point
             Point2D p = new Point2D(base.BoundingRectangle.Center.X, base.BoundingRectangle.Center.Y);

@@ -954,8 +954,8 @@ namespace DorvoTec
             // offset is built.
             if (input1 != null)
             {
-                pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Relative);
-                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Relative);
+                pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Inches);
+                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Inches);
 
                 pt.Y = pt.Y + R4;
                 pt.X = pt.X + (r1 / 2 / 4);
@@ -965,8 +965,8 @@ namespace DorvoTec
 
             if (input2 != null)
             {
-                pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Relative);
-                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Relative);
+                pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Inches);
+                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Inches);
 
                 pt.Y = pt.Y + R4;
                 pt.X = pt.X + (r1 / 2 / 4) * 2;
@@ -976,8 +976,8 @@ namespace DorvoTec
 
             if (input3 != null)
             {
-                pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Relative);
-                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Relative);
+                pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Inches);
+                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Inches);
 
                 pt.Y = pt.Y + R4;
                 pt.X = pt.X + (r1 / 2 / 4) * 3;
@@ -988,7 +988,7 @@ namespace DorvoTec
             if (gasIn != null)
             {
                 pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Relative);
-                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Relative);
+                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Inches);
                 pt.Y = pt.Y ;
                 pt.X = pt.X + r1/2 ;
                 gasIn.PositionType = ElementPointPositionType.None;
@@ -997,7 +997,7 @@ namespace DorvoTec
             if (gasOut != null)
             {
                 pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Relative);
-                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Relative);
+                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Inches);
 
 
                 pt.Y = pt.Y ;
@@ -1011,8 +1011,8 @@ namespace DorvoTec
             // Metal is 0.25 × height below the centre and slag 0.125 × height below it.
             if (output1 != null)
             {
-                pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Relative);
-                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Relative);
+                pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Inches);
+                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Inches);
 
                 pt.Y = pt.Y + height * 0.25;
                 pt.X = pt.X - (width - r1);
@@ -1022,8 +1022,8 @@ namespace DorvoTec
 
             if (output2 != null)
             {
-                pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Relative);
-                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Relative);
+                pt.Y = new MeasurementUnit(0d, MeasurementUnitType.Inches);
+                pt.X = new MeasurementUnit(0d, MeasurementUnitType.Inches);
 
                 pt.Y = pt.Y + height * 0.125;
                 pt.X = pt.X - (width - r1);
@@ -1068,13 +1068,13 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // Sizes still in pixels (not sized yet) are replaced by a relative 1.25 × 2.5 size, the same 1:2
+            // Sizes still in pixels (not sized yet) are replaced by a 1.25 × 2.5 inch size, the same 1:2
             // width-to-height shape the outline is drawn for.
             if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(
-                    new MeasurementUnit(1.25, MeasurementUnitType.Relative),
-                    new MeasurementUnit(2.5, MeasurementUnitType.Relative)
+                    new MeasurementUnit(1.25, MeasurementUnitType.Inches),
+                    new MeasurementUnit(2.5, MeasurementUnitType.Inches)
                     );
             }
             // Keeps the tag at the same offset from the centre after any move or resize.

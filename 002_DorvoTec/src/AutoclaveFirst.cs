@@ -1607,11 +1607,10 @@ namespace DorvoTec
             base.OnSizePositionChanged(e);
 
 	
-            // A size held in pixels is replaced by a relative size of 2 x 2 of the bounding
-            // rectangle.
+            // A size held in pixels is replaced by 2 x 2 inches.
             if (this.Size.GetUnitType()==MeasurementUnitType.Pixel)
             {
-                this.Size = new Size2D(new MeasurementUnit(2,MeasurementUnitType.PercentOfBoundingRectangle),new MeasurementUnit(2,MeasurementUnitType.PercentOfBoundingRectangle));
+                this.Size = new Size2D(new MeasurementUnit(2,MeasurementUnitType.Inches),new MeasurementUnit(2,MeasurementUnitType.Inches));
             }
 
             // Both tags follow the element by re-applying the offsets saved in
@@ -1637,24 +1636,24 @@ namespace DorvoTec
             pos.Y = new MeasurementUnit(0,MeasurementUnitType.PercentOfBoundingRectangle);
             input1.Offset = new Point2DExtended(pos);
 
-            pos.X = new MeasurementUnit(0.75, MeasurementUnitType.PercentOfBoundingRectangle);
+            pos.X = new MeasurementUnit(0.75, MeasurementUnitType.Inches);
             pos.Y = new MeasurementUnit(0, MeasurementUnitType.PercentOfBoundingRectangle);
             input2.Offset = new Point2DExtended(pos);
 
-            pos.X=new MeasurementUnit(-0.5, MeasurementUnitType.PercentOfBoundingRectangle);
-            pos.Y=new MeasurementUnit(0.3, MeasurementUnitType.PercentOfBoundingRectangle);
+            pos.X=new MeasurementUnit(-0.5, MeasurementUnitType.Inches);
+            pos.Y=new MeasurementUnit(0.3, MeasurementUnitType.Inches);
             output1.Offset = new Point2DExtended(pos);
 
-            pos.X = new MeasurementUnit(0.5, MeasurementUnitType.PercentOfBoundingRectangle);
+            pos.X = new MeasurementUnit(0.5, MeasurementUnitType.Inches);
             pos.Y = new MeasurementUnit(-0, MeasurementUnitType.PercentOfBoundingRectangle);
             gasIn.Offset = new Point2DExtended(pos);
 
-            pos.X = new MeasurementUnit(-0.5, MeasurementUnitType.PercentOfBoundingRectangle);
+            pos.X = new MeasurementUnit(-0.5, MeasurementUnitType.Inches);
             pos.Y = new MeasurementUnit(0, MeasurementUnitType.PercentOfBoundingRectangle);
             gasOut.Offset = new Point2DExtended(pos);
 
-            pos.X = new MeasurementUnit(0.4, MeasurementUnitType.PercentOfBoundingRectangle);
-            pos.Y = new MeasurementUnit(-0.7, MeasurementUnitType.PercentOfBoundingRectangle);
+            pos.X = new MeasurementUnit(0.4, MeasurementUnitType.Inches);
+            pos.Y = new MeasurementUnit(-0.7, MeasurementUnitType.Inches);
             flashOut.Offset = new Point2DExtended(pos);
 
             // The heat transfer points exist only for coils. Switching to None strips them, and
@@ -1693,7 +1692,7 @@ namespace DorvoTec
             if (heatTransferPtIn != null)
             {
                 pos.Y = new MeasurementUnit(0, MeasurementUnitType.PercentOfBoundingRectangle);
-                pos.X = new MeasurementUnit(0, MeasurementUnitType.PercentOfBoundingRectangle);
+                pos.X = new MeasurementUnit(0, MeasurementUnitType.Inches);
                 pos.X -= (length / 4 - length / 8 + length / 16);
                 heatTransferPtIn.Offset = new Point2DExtended(pos);
                 // The Contains check keeps repeated calls from adding the same point twice, since
@@ -1707,7 +1706,7 @@ namespace DorvoTec
             if (heatTransferPtOut != null)
             {
                 pos.Y = new MeasurementUnit(0, MeasurementUnitType.PercentOfBoundingRectangle);
-                pos.X = new MeasurementUnit(0, MeasurementUnitType.PercentOfBoundingRectangle);
+                pos.X = new MeasurementUnit(0, MeasurementUnitType.Inches);
                 pos.X += (length) * 3 / 4 - length / 16;
                 heatTransferPtOut.Offset = new Point2DExtended(pos);
                 if (!this.ConnectionPoints.Contains(heatTransferPtOut))
@@ -2053,9 +2052,9 @@ namespace DorvoTec
 
                 MeasurementUnit tmpLength = this.BoundingRectangle.Height / 30;
                 smalls = this.BoundingRectangle.Height / 30;
-                // The 0.025 margin is relative to the bounding rectangle. It sets the gap between
+                // The 0.025 inch margin sets the gap between
                 // the shaft end and the gearbox outline below it.
-                MeasurementUnit marginflow = agitatorBottom.Y + new MeasurementUnit(0.025, MeasurementUnitType.PercentOfBoundingRectangle);
+                MeasurementUnit marginflow = agitatorBottom.Y + new MeasurementUnit(0.025, MeasurementUnitType.Inches);
 
                 tmtk.X = agitatorBottom.X - 3 * smalls;
                 tmtk.Y = marginflow;

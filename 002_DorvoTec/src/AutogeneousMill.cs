@@ -940,8 +940,8 @@ namespace DorvoTec
             if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 base.Size = new Size2D(
-                    new MeasurementUnit(2, MeasurementUnitType.Meter),
-                    new MeasurementUnit(2, MeasurementUnitType.Meter));
+                    new MeasurementUnit(2, MeasurementUnitType.Inches),
+                    new MeasurementUnit(2, MeasurementUnitType.Inches));
             }
             Point2D tagcontrolPosition = new Point2D((IMeasurementUnit)this.BoundingRectangle.Center.X, (IMeasurementUnit)this.BoundingRectangle.Center.Y);
             tagcontrolPosition.X += pTagControlPointOffset.X;

@@ -923,11 +923,11 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged(e);
 
-			// A size still held in pixels is replaced by a fixed 1.5 m × 1.5 m, so the drawing
+			// A size still held in pixels is replaced by a fixed 1.5 × 1.5 inches, so the drawing
 			// arithmetic below always works in world units.
 			if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
-				base.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
+				base.Size = new Size2D(new MeasurementUnit(1.5, MeasurementUnitType.Inches), new MeasurementUnit(1.5, MeasurementUnitType.Inches));
 			}
 			Point2D center = new Point2D(this.BoundingRectangle.Center.X, this.BoundingRectangle.Center.Y);
 			center.X = center.X + pTagControlPointOffset.X;
@@ -1538,9 +1538,9 @@ namespace DorvoTec
 						MeasurementUnit motorHeight = new MeasurementUnit();
 						motorHeight = BoundingRectangle.Height / 30;
 						circleSize = BoundingRectangle.Width / 30;
-						// The motor outline starts 25 mm past the shaft top in fixed metres, so
+						// The motor outline starts a fixed 0.025 inch past the shaft top, so
 						// this gap does not scale with the vessel.
-						MeasurementUnit motorBase = pt6.Y + new MeasurementUnit(0.025, MeasurementUnitType.Meter);
+						MeasurementUnit motorBase = pt6.Y + new MeasurementUnit(0.025, MeasurementUnitType.Inches);
 						point1.X = pt6.X - 3 * circleSize;
 						point1.Y = motorBase;
 						point2.X = pt6.X + 3 * circleSize;

@@ -1132,11 +1132,11 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size measured in pixels is replaced with a default of 2.0 m by 2.5 m. The symbol
-            // geometry is built from metre fractions of the bounding rectangle.
+            // A size measured in pixels is replaced with a default of 2.0 by 2.5 inches. The symbol
+            // geometry is built from fractions of the bounding rectangle.
             if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
-                base.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Meter), new MeasurementUnit(2.5, MeasurementUnitType.Meter));
+                base.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Inches), new MeasurementUnit(2.5, MeasurementUnitType.Inches));
             }
 
             // The tag keeps the same offset from the centre that the user last dragged it to. The

@@ -927,10 +927,10 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged (e);
 
-			// A size still in pixels (not sized yet) is replaced by a default of 2 m by 2.5 m in world units.
+			// A size still in pixels (not sized yet) is replaced by a default of 2 by 2.5 inches.
 			if (Size.GetUnitType() == Measurement.MeasurementUnitType.Pixel)
 			{
-				base.Size = new Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(2, Measurement.MeasurementUnitType.Meter), new IxdaLio.CycadDOM.Measurement.MeasurementUnit(2.5, Measurement.MeasurementUnitType.Meter));
+				base.Size = new Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(2, Measurement.MeasurementUnitType.Inches), new IxdaLio.CycadDOM.Measurement.MeasurementUnit(2.5, Measurement.MeasurementUnitType.Inches));
 			}
 
 			// The tag follows the box centre plus the stored offset, so dragging the unit carries

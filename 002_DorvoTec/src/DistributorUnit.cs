@@ -139,11 +139,11 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged (e);
 
-			// A size still in pixels (not sized yet) is swapped for a fixed 1 m by 12.5 m box, so
+			// A size still in pixels (not sized yet) is swapped for a fixed 1 by 1.25 inch box, so
 			// the connection points are positioned in absolute terms.
 			if (base.Size.GetUnitType() ==  MeasurementUnitType.Pixel)
 			{
-				base.Size = new Size2D(new MeasurementUnit (1.0, MeasurementUnitType.Meter), new MeasurementUnit (12.5, MeasurementUnitType.Meter));
+				base.Size = new Size2D(new MeasurementUnit (1.0, MeasurementUnitType.Inches), new MeasurementUnit (1.25, MeasurementUnitType.Inches));
 			}
 
 			Point2D		origin = new Point2D (this.BoundingRectangle.Center.X, this.BoundingRectangle.Center.Y);
@@ -157,8 +157,8 @@ namespace DorvoTec
 			distance = this.BoundingRectangle.Width;
 
 			// Spaces the outputs evenly down the full height; the divisor is the connection point
-			// count less the two feeds. Example: with two feeds and 20 outputs on a 12.5 m tall
-			// unit, each output is 12.5 / 20 = 0.625 m below the previous one.
+			// count less the two feeds. Example: with two feeds and 20 outputs on a 1.25 inch tall
+			// unit, each output is 1.25 / 20 = 0.0625 inch below the previous one.
 			separatorsize = this.BoundingRectangle.Height / (ConnectionPoints.Count - 2);
 
 			Point2DExtended		offset;
@@ -1093,8 +1093,8 @@ namespace DorvoTec
 
 					Rendering.DrawLine(engine, tCent, center);
 
-					// The arc size follows the height rather than the width. Example: a 12.5 m
-					// tall unit gives 1.25 m arcs.
+					// The arc size follows the height rather than the width. Example: a 1.25 inch
+					// tall unit gives 0.125 inch arcs.
 					h = this.BoundingRectangle.Height / 10;
 
 					Rectangle2D		rectQ1 = new Rectangle2D(
@@ -1130,11 +1130,11 @@ namespace DorvoTec
 					Rendering.DrawLine(engine, pointStart, point);
 
 					// The head glyph at the top of the stem is sized from the height. Example: at
-					// 12.5 m tall, h and width are about 0.357 m, so the glyph is about 2.14 m
-					// wide and starts 0.025 m below the stem top.
+					// 1.25 inches tall, h and width are about 0.036 inch, so the glyph is about 0.21 inch
+					// wide and starts 0.025 inch below the stem top.
 					width = this.BoundingRectangle.Height / 35;
 					h = this.BoundingRectangle.Height / 35;
-					topY = tCent.Y + new MeasurementUnit(0.025, MeasurementUnitType.Meter);
+					topY = tCent.Y + new MeasurementUnit(0.025, MeasurementUnitType.Inches);
 
 					pointStart.X = tCent.X - 3 * h;
 					pointStart.Y = topY;

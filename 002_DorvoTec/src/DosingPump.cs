@@ -959,12 +959,12 @@ namespace DorvoTec
 			base.OnSizePositionChanged(e);
 
 
-            // A size still in pixels (not sized yet) is replaced by a 1 mm by 1 mm size in millimetres; setting
+            // A size still in pixels (not sized yet) is replaced by a 1 by 1 inch size; setting
             // Size raises change events, which may re-enter this handler, but the unit check then
             // fails and stops the repeat.
             if(this.Size.GetUnitType()==MeasurementUnitType.Pixel)
             {
-                this.Size = new Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.0, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Millimeters), new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.0, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Millimeters)); 
+                this.Size = new Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.0, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Inches), new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.0, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Inches)); 
             }
 
 

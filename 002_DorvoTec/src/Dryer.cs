@@ -921,12 +921,12 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            // A size in pixel units is replaced by a fixed 1 x 1.5 micrometer size. This direct
+            // A size in pixel units is replaced by a fixed 1 x 1.5 inch size. This direct
             // base.Size assignment raises no property events.
             if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
-                base.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Micrometer),
-                    new MeasurementUnit(1.5, MeasurementUnitType.Micrometer));
+                base.Size = new Size2D(new MeasurementUnit(1, MeasurementUnitType.Inches),
+                    new MeasurementUnit(1.5, MeasurementUnitType.Inches));
             }
             // This keeps the tag at the same offset from the bounding centre after any move or
             // resize.

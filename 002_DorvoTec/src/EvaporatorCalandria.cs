@@ -963,11 +963,11 @@ namespace DorvoTec
             base.OnSizePositionChanged(e);
 
             // A size still in pixels means no real size has been given. It is replaced by a
-            // default of 0.75 m wide by 2.5 m high. base.Size is used so this replacement raises
+            // default of 0.75 inch wide by 2.5 inches high. base.Size is used so this replacement raises
             // no change events.
             if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
-                base.Size = new Size2D(new MeasurementUnit(.75, MeasurementUnitType.Metre), new MeasurementUnit(2.5, MeasurementUnitType.Metre));
+                base.Size = new Size2D(new MeasurementUnit(.75, MeasurementUnitType.Inch), new MeasurementUnit(2.5, MeasurementUnitType.Inch));
             }
 
             // A new Point2D is built rather than offsetting BoundingRectangle.Center directly.

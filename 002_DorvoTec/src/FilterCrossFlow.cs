@@ -892,14 +892,14 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged(e);
 
-			// A size still expressed in pixels is replaced by a 0.5 m × 1.5 m body. Base.Size is
+			// A size still expressed in pixels is replaced by a 0.5 × 1.5 inch body. Base.Size is
 			// set directly so the Size setter's change events are not raised again from inside
 			// this handler.
 			if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
 				base.Size = new Size(new MeasurementUnit(
-					 0.5, MeasurementUnitType.Meter),
-					 new MeasurementUnit(1.5, MeasurementUnitType.Meter));
+					 0.5, MeasurementUnitType.Inch),
+					 new MeasurementUnit(1.5, MeasurementUnitType.Inch));
 			}
 
 			Point2D pos = new Point2D(

@@ -1013,12 +1013,12 @@ namespace DorvoTec
 			{
 			base.OnSizePositionChanged (e);
 
-			// A size still in pixels (not sized yet) is replaced with a fixed 2 ft by 1.2 ft, so the
+			// A size still in pixels (not sized yet) is replaced with a fixed 2 by 1.2 inches, so the
 			// symbol always gets a real-world size.
 			if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
-				base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Foot), 
-					new MeasurementUnit(1.2, MeasurementUnitType.Foot));
+				base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inch), 
+					new MeasurementUnit(1.2, MeasurementUnitType.Inch));
 			}
 			
 			//Set the TagControlPoint if the

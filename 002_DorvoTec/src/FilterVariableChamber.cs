@@ -956,7 +956,7 @@ namespace DorvoTec
 			// Sizes still in pixels (not sized yet) are reset to the default size.
             if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
-                base.Size = new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.Normalized), new MeasurementUnit(2.2, MeasurementUnitType.Normalized));
+                base.Size = new Size2D(new MeasurementUnit(4.5, MeasurementUnitType.Inch), new MeasurementUnit(2.2, MeasurementUnitType.Inch));
             }
 			// The tag follows the box center with the stored offset, so it moves with the symbol.
 			Point2D pt = new Point2D(BoundingRectangle.Center.X, BoundingRectangle.Center.Y);

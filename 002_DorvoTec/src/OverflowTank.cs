@@ -985,11 +985,11 @@ typeof(UITypeEditor))
 			base.OnSizePositionChanged(e);
 
 
-			// A size still in pixels (not sized yet) is replaced with fixed percentages, 1.25 wide by 1.0 high,
+			// A size still in pixels (not sized yet) is replaced with a fixed 1.25 inches wide by 1.0 inch high,
 			// before the tag location is recomputed.
 			if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
-				base.Size = new Size2D(new MeasurementUnit(1.25, MeasurementUnitType.Percentage), new MeasurementUnit(1.0, MeasurementUnitType.Percentage));
+				base.Size = new Size2D(new MeasurementUnit(1.25, MeasurementUnitType.Inches), new MeasurementUnit(1.0, MeasurementUnitType.Inches));
 			}
 			// The tag location follows the element as centre plus the stored offset. This keeps
 			// the tag at the same place relative to the tank when it is moved or resized.
@@ -1387,7 +1387,7 @@ typeof(UITypeEditor))
 			if (heatTransferPtIn != null)
 			{
 				p2Point2.Y = new MeasurementUnit(0, MeasurementUnitType.Percentage);
-				p2Point2.X = new MeasurementUnit(0, MeasurementUnitType.Percentage);
+				p2Point2.X = new MeasurementUnit(0, MeasurementUnitType.Inches);
 				p2Point2.X = (MeasurementUnit)p2Point2.X - diameter / 2.0 +  diameter / 16.0;
 				
 				heatTransferPtIn.Offset = new Point2DExtended(p2Point2);
@@ -1402,7 +1402,7 @@ typeof(UITypeEditor))
 			if (heatTransferPtOut != null)
 			{
 				p2Point1.Y = new MeasurementUnit(0, MeasurementUnitType.Percentage);
-				p2Point1.X = new MeasurementUnit(0, MeasurementUnitType.Percentage);
+				p2Point1.X = new MeasurementUnit(0, MeasurementUnitType.Inches);
 				p2Point1.X = (MeasurementUnit)p2Point1.X + diameter / 2.0 -  diameter / 16.0;
 				heatTransferPtOut.Offset = new Point2DExtended(p2Point1);
 				heatTransferPtOut.PositionType = ElementPointPositionType.Relative12;
@@ -1439,9 +1439,9 @@ typeof(UITypeEditor))
 			}
 			if (heatTransferPtIn != null)
 			{
-				p2Point.X = new MeasurementUnit(0.0, MeasurementUnitType.Percentage);
+				p2Point.X = new MeasurementUnit(0.0, MeasurementUnitType.Inches);
 				p2Point.X = (MeasurementUnit)p2Point.X - diameter / 6.0;
-				p2Point.Y = new MeasurementUnit(-0.0, MeasurementUnitType.Percentage);
+				p2Point.Y = new MeasurementUnit(-0.0, MeasurementUnitType.Inches);
 				// The vertical offset is −(diameter/2 + diameter/6). For example, diameter 30
 				// gives −20.
 				p2Point.Y = (MeasurementUnit)p2Point.Y - diameter / 2.0 - diameter / 6.0;
@@ -1455,9 +1455,9 @@ typeof(UITypeEditor))
 			}
 			if (heatTransferPtOut != null)
 			{
-				p2Point.X = new MeasurementUnit(0.0, MeasurementUnitType.Percentage);
+				p2Point.X = new MeasurementUnit(0.0, MeasurementUnitType.Inches);
 				p2Point.X = (MeasurementUnit)p2Point.X + diameter / 6.0;
-				p2Point.Y = new MeasurementUnit(-0.0, MeasurementUnitType.Percentage);
+				p2Point.Y = new MeasurementUnit(-0.0, MeasurementUnitType.Inches);
 				p2Point.Y = (MeasurementUnit)p2Point.Y - diameter / 2.0 - diameter / 6.0;
 				heatTransferPtOut.Offset = new Point2DExtended(p2Point);
 				heatTransferPtOut.PositionType = ElementPointPositionType.Relative13;
@@ -1788,7 +1788,7 @@ typeof(UITypeEditor))
 							Rendering.DrawLine(engine, p2OpenLeft, p2OpenRight);
 							diameter = base.BoundingRectangle.Height / 35;
 							Half = base.BoundingRectangle.Height / 35;
-							Next = (MeasurementUnit)p2LidMidPoint.Y + new MeasurementUnit(0.025, MeasurementUnitType.Percentage);
+							Next = (MeasurementUnit)p2LidMidPoint.Y + new MeasurementUnit(0.025, MeasurementUnitType.Inches);
 							p2OpenLeft.X = p2LidMidPoint.X - 3 * Half;
 							p2OpenLeft.Y = Next;
 							p2OpenRight.X = p2LidMidPoint.X + 3 * Half;
@@ -1925,7 +1925,7 @@ typeof(UITypeEditor))
 							// agitator cases.
 							diameterV = base.BoundingRectangle.Height / 35;
 							Half = base.BoundingRectangle.Height / 35;
-							Next = (MeasurementUnit)p2LidMidPoint.Y + new MeasurementUnit(0.025, MeasurementUnitType.Percentage);
+							Next = (MeasurementUnit)p2LidMidPoint.Y + new MeasurementUnit(0.025, MeasurementUnitType.Inches);
 							p2OpenLeft.X = p2LidMidPoint.X - 3 * Half;
 							p2OpenLeft.Y = Next;
 							p2OpenRight.X = p2LidMidPoint.X + 3 * Half;
@@ -2022,7 +2022,7 @@ typeof(UITypeEditor))
 							Rendering.DrawLine(engine, p2LidMidPoint, p2CenterLeft);
 							diameterV = base.BoundingRectangle.Height / 35;
 							Half = base.BoundingRectangle.Height / 35;
-							Next = (MeasurementUnit)p2LidMidPoint.Y + new MeasurementUnit(0.025, MeasurementUnitType.Percentage);
+							Next = (MeasurementUnit)p2LidMidPoint.Y + new MeasurementUnit(0.025, MeasurementUnitType.Inches);
 							p2OpenLeft.X = p2LidMidPoint.X - 3 * Half;
 							p2OpenLeft.Y = Next;
 							p2OpenRight.X = p2LidMidPoint.X + 3 * Half;

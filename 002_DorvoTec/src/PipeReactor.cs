@@ -1226,11 +1226,11 @@ namespace DorvoTec
 		protected override void OnSizePositionChanged(EventArgs e)
 		{
 			base.OnSizePositionChanged (e);
-			// A size still in pixels (not sized yet) is replaced with a relative 1.75 by 1 size so the symbol keeps its
+			// A size still in pixels (not sized yet) is replaced with a 1.75 by 1 inch size so the symbol keeps its
 			// wide aspect.
 			if(base.Size.GetUnitType() == MeasurementUnitType.Pixel)
 			{
-				base.Size = new Size2D(new MeasurementUnit(1.75,MeasurementUnitType.Relative),new MeasurementUnit(1, MeasurementUnitType.Relative));
+				base.Size = new Size2D(new MeasurementUnit(1.75,MeasurementUnitType.Inches),new MeasurementUnit(1, MeasurementUnitType.Inches));
 			}
 
       Point2D newEquipmentTagPosition = new Point2D(this.BoundingRectangle.Center.X, this.BoundingRectangle.Center.Y);

@@ -1690,12 +1690,12 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            // An element still in pixels (not sized yet) is given a fixed size of 4 m by 2 m. Assigning Size
-            // raises another size or position change, which re-enters this method with meter
+            // An element still in pixels (not sized yet) is given a fixed size of 4 by 2 inches. Assigning Size
+            // raises another size or position change, which re-enters this method with inch
             // units, and this branch is then skipped.
             if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
-                this.Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Meters), new MeasurementUnit(2, MeasurementUnitType.Meters));
+                this.Size = new Size2D(new MeasurementUnit(4, MeasurementUnitType.Inches), new MeasurementUnit(2, MeasurementUnitType.Inches));
             }
 
             this.BoundingRectangle.SetUnitType(MeasurementUnitType.Meters);

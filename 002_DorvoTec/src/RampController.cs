@@ -717,11 +717,11 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size still in pixels (not sized yet) is replaced with a fixed 0.5 m by 0.5 m box, so the element
+            // A size still in pixels (not sized yet) is replaced with a fixed 0.5 by 0.5 inch box, so the element
             // never keeps the default size in pixels.
             if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
-                this.Size = new Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(0.5, MeasurementUnitType.Meter), new IxdaLio.CycadDOM.Measurement.MeasurementUnit(0.5, MeasurementUnitType.Meter));
+                this.Size = new Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(0.5, MeasurementUnitType.Inch), new IxdaLio.CycadDOM.Measurement.MeasurementUnit(0.5, MeasurementUnitType.Inch));
             }
         }
 

@@ -1179,13 +1179,13 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size still in pixels (not sized yet) is replaced by 1 m by 1 m, so the geometry below always
+            // A size still in pixels (not sized yet) is replaced by 1 by 1 inch, so the geometry below always
             // works in absolute units.
             if (Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 Size = new Size2D(
-                    new MeasurementUnit(1, MeasurementUnitType.Meter),
-                    new MeasurementUnit(1, MeasurementUnitType.Meter));
+                    new MeasurementUnit(1, MeasurementUnitType.Inches),
+                    new MeasurementUnit(1, MeasurementUnitType.Inches));
             }
 
             // The tag location is rebuilt from the centre plus the stored offset, so the tag

@@ -511,10 +511,10 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size still in pixels (not sized yet) is replaced with a fixed 3 m by 0.6 m box. That gives the
+            // A size still in pixels (not sized yet) is replaced with a fixed 3 by 0.6 inch box. That gives the
             // flag a real size before the label is repositioned below.
             if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
-                base.Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(new MeasurementUnit(3, MeasurementUnitType.Meter), new MeasurementUnit(0.6, MeasurementUnitType.Meter));
+                base.Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(new MeasurementUnit(3, MeasurementUnitType.Inch), new MeasurementUnit(0.6, MeasurementUnitType.Inch));
 
             // The label keeps the same offset from the centre, so it travels with the flag when
             // the flag is moved or resized.

@@ -483,8 +483,8 @@ namespace DorvoTec
             {
                 // Set on base rather than on the Size property, so no property change events or
                 // invalidation are raised here.
-                base.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Metric),
-                    new MeasurementUnit(.6, MeasurementUnitType.Metric));
+                base.Size = new Size2D(new MeasurementUnit(3, MeasurementUnitType.Inch),
+                    new MeasurementUnit(.6, MeasurementUnitType.Inch));
             }
 
                 // Rebuilds the label location from the current centre plus the stored offset,

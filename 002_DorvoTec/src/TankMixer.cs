@@ -847,39 +847,39 @@ namespace DorvoTec
             MeasurementUnit lineUnit = new MeasurementUnit(0.75, MeasurementUnitType.Millimeter);
 			Style.OutlineProperties.Weight = new LineWeight(lineUnit);
 					
-            // The default symbol is 1.5 m wide by 2.5 m high, replacing any size set before the
+            // The default symbol is 1.5 inches wide by 2.5 inches high, replacing any size set before the
             // element was added.
-            base.Size = new Size2D(new Point2D { X = new MeasurementUnit(1.5, MeasurementUnitType.Meter), Y = new MeasurementUnit(2.5, MeasurementUnitType.Meter) });
+            base.Size = new Size2D(new Point2D { X = new MeasurementUnit(1.5, MeasurementUnitType.Inches), Y = new MeasurementUnit(2.5, MeasurementUnitType.Inches) });
 
-            Point2DExtended offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(0.1, MeasurementUnitType.Meter), Y = new MeasurementUnit(0.25, MeasurementUnitType.Meter) });
-            // The five inlets sit along the left side at 0.1 m steps from 0.1 to 0.5 m, all 0.25 m
+            Point2DExtended offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(0.1, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches) });
+            // The five inlets sit along the left side at 0.1 inch steps from 0.1 to 0.5 inch, all 0.25 inch
             // down, and all share the name "Inlet".
             input1 = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.Left, offset);
             input1.Name = "Inlet";
  
-            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(0.2, MeasurementUnitType.Meter), Y = new MeasurementUnit(0.25, MeasurementUnitType.Meter) });
+            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(0.2, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches) });
             input2 = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.Left, offset);
             input2.Name = "Inlet";			
 
-            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(0.3, MeasurementUnitType.Meter), Y = new MeasurementUnit(0.25, MeasurementUnitType.Meter) });
+            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(0.3, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches) });
             input3 = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.Left, offset);
             input3.Name = "Inlet";			
  
-            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(0.4, MeasurementUnitType.Meter), Y = new MeasurementUnit(0.25, MeasurementUnitType.Meter) });
+            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(0.4, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches) });
             input4 = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.Left, offset);
             input4.Name = "Inlet";			
  
-            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(0.5, MeasurementUnitType.Meter), Y = new MeasurementUnit(0.25, MeasurementUnitType.Meter) });
+            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(0.5, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches) });
             input5 = new ConnectionPoint(ConnectionPointType.Inlet, ElementPointPositionType.Left, offset);
             input5.Name = "Inlet";			
  
-            // Negative offsets on the right side place the outlet 0.1 m and the vent 0.25 m in
+            // Negative offsets on the right side place the outlet 0.1 inch and the vent 0.25 inch in
             // from the right edge.
-            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(-0.1, MeasurementUnitType.Meter), Y = new MeasurementUnit(0.25, MeasurementUnitType.Meter) });
+            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(-0.1, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches) });
             output1 = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Right, offset);
             output1.Name = "Outlet";			
 
-            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(-0.25, MeasurementUnitType.Meter), Y = new MeasurementUnit(0.25, MeasurementUnitType.Meter) });
+            offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(-0.25, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches) });
             gasOut = new ConnectionPoint(ConnectionPointType.Outlet, ElementPointPositionType.Right, offset);
             gasOut.Name = "Vent";
 
@@ -914,9 +914,9 @@ namespace DorvoTec
 
 			// Set the posistion of the tagControlPoint.
 			Point2D tagOffset = new Point2D();
-			tagOffset.X = new MeasurementUnit(0.5, MeasurementUnitType.Meter);
-			tagOffset.Y = new MeasurementUnit(0.5, MeasurementUnitType.Meter);
-			// The tag starts 0.5 m right of the left edge and 0.5 m beyond the bottom edge.
+			tagOffset.X = new MeasurementUnit(0.5, MeasurementUnitType.Inches);
+			tagOffset.Y = new MeasurementUnit(0.5, MeasurementUnitType.Inches);
+			// The tag starts 0.5 inch right of the left edge and 0.5 inch beyond the bottom edge.
 			pTagControlPointLocation.X = BoundingRectangle.Left + tagOffset.X ;
 			pTagControlPointLocation.Y = BoundingRectangle.Bottom + tagOffset.Y;
 

@@ -539,10 +539,10 @@ namespace DorvoTec
         protected override void OnSizePositionChanged(EventArgs e)
         {
             base.OnSizePositionChanged(e);
-            // A size still in pixels (not sized yet) is replaced with a fixed 0.35 m by 1.5 m. Setting the base size
+            // A size still in pixels (not sized yet) is replaced with a fixed 0.35 by 1.5 inches. Setting the base size
             // directly avoids this class's Size setter and its change events.
             if (Size.GetUnitType() == MeasurementUnitType.Pixel)
-                base.Size = new Size2D(new MeasurementUnit(.35, MeasurementUnitType.Meter), new MeasurementUnit(1.5, MeasurementUnitType.Meter));
+                base.Size = new Size2D(new MeasurementUnit(.35, MeasurementUnitType.Inches), new MeasurementUnit(1.5, MeasurementUnitType.Inches));
             Point2D pTagCenter = new Point2D(BoundingRectangle.Center.X, BoundingRectangle.Center.Y);
             pTagCenter.X += pTagControlPointOffset.X;
             pTagCenter.Y += pTagControlPointOffset.Y;

@@ -1070,11 +1070,11 @@ namespace DorvoTec
             base.OnSizePositionChanged(e);
 
             #region Size is based on pixel
-            // A size given in pixels is replaced by a fixed 2.5 m × 0.65 m. Setting base.Size
+            // A size given in pixels is replaced by a fixed 2.5 × 0.65 inches. Setting base.Size
             // bypasses this class's Size setter, so no property change events are raised here.
             if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
-                base.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Meter), new MeasurementUnit(.65, MeasurementUnitType.Meter));
+                base.Size = new Size2D(new MeasurementUnit(2.5, MeasurementUnitType.Inch), new MeasurementUnit(.65, MeasurementUnitType.Inch));
                 
             }
             #endregion

@@ -966,12 +966,12 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged (e);
             // A size still in pixels (not sized yet) is replaced by a fixed 0.5
-            // cm by 0.5 cm size.
+            // by 0.5 inch size.
             if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
                 // Setting Size here raises another size change, but the new size is in
-                // centimetres, so the check fails and the calls stop.
-                this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Centimeter), new MeasurementUnit(0.5, MeasurementUnitType.Centimeter));
+                // inches, so the check fails and the calls stop.
+                this.Size = new Size2D(new MeasurementUnit(0.5, MeasurementUnitType.Inch), new MeasurementUnit(0.5, MeasurementUnitType.Inch));
             }
         }
         /// <summary>

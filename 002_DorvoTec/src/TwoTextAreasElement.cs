@@ -28,10 +28,9 @@ namespace DorvoTec
 
     public TwoTextAreasElement()
     {
-	    // Both sizes are in HeightPercentage units, so the default box is 2 wide by 2.5 high in
-	    // that unit.
-	    this.Width = new MeasurementUnit(2, MeasurementUnitType.HeightPercentage);
-	    this.Height= new MeasurementUnit(2.5, MeasurementUnitType.HeightPercentage);
+	    // The default box is 2 inches wide by 2.5 inches high.
+	    this.Width = new MeasurementUnit(2, MeasurementUnitType.Inches);
+	    this.Height= new MeasurementUnit(2.5, MeasurementUnitType.Inches);
 	    this.Text = "Details goes here";
     }
 

@@ -310,9 +310,9 @@ namespace CycadProcessPFDLibrary
     {
         public FlotationCell1()
         {
-            // Default size of 1.0 m wide by 1.5 m high; DrawOneSymbol uses the width to set the
+            // Default size of 1.0 inch wide by 1.5 inches high; DrawOneSymbol uses the width to set the
             // square body, so the extra height is left above it.
-            Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.0, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Meter), new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.5, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Meter));
+            Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.0, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Inch), new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.5, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Inch));
             Behavior.Protection = IxdaLio.CycadDOM.Protection.ShowFull;
         }
         /// <summary>
@@ -541,11 +541,11 @@ namespace CycadProcessPFDLibrary
         {
             base.OnAddToDiagram(document);
 
-            // Elements that arrive with pixel units are reset to the default metre size, because
-            // the drawing and point offsets work in metres.
+            // Elements that arrive with pixel units are reset to the default size in inches; the
+            // drawing and point offsets follow the bounding rectangle.
             if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
-                this.Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.0, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Meter), new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.5, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Meter));
+                this.Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.0, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Inch), new IxdaLio.CycadDOM.Measurement.MeasurementUnit(1.5, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Inch));
             }
             // Set the connector routing flag to orthogonal.
             this.Behavior.ConnectorRouting = ConnectorRouting.Orthogonal;

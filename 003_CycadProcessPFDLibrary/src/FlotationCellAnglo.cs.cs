@@ -458,10 +458,10 @@ namespace CycadProcessPFDLibrary
 		protected override void OnAddToDiagram(Document document)
 		{
 			base.OnAddToDiagram(document);
-			// The 2 ft × 1 ft default is applied only while the size is still in pixels (not sized yet). A
+			// The 2 × 1 inch default is applied only while the size is still in pixels (not sized yet). A
 			// size the user has already set in real units is kept.
 			if (Size.GetUnitType() == MeasurementUnitType.Pixel)
-				Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Foot), new MeasurementUnit(1, MeasurementUnitType.Foot));
+				Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inch), new MeasurementUnit(1, MeasurementUnitType.Inch));
 			// Connection points are repositioned after any resize, because their offsets are
 			// derived from the bounding rectangle height.
 			PositionConnectionPoints();

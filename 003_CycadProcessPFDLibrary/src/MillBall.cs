@@ -22,9 +22,8 @@ namespace CycadProcessPFDLibrary
 		/// </summary>
 		public MillBall() : base()
 		{
-			// The symbol is scaled from the bounding rectangle, so this one-pixel default size
-			// only seeds the element until the diagram sizes it.
-			Size = new Size2D( new MeasurementUnit(1.0, MeasurementUnitType.Pixel), new MeasurementUnit(1.0, MeasurementUnitType.Pixel));
+			// The symbol is scaled from the bounding rectangle, which starts 1 by 1 inch.
+			Size = new Size2D( new MeasurementUnit(1.0, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
 		}
 
 

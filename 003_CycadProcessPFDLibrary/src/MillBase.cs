@@ -33,7 +33,7 @@ namespace CycadProcessPFDLibrary
 
 		public MillBase() : base()
 		{
-            Size = new Size2D( new MeasurementUnit(1.0, MeasurementUnitType.Pixel), new MeasurementUnit(1.0, MeasurementUnitType.Pixel));
+            Size = new Size2D( new MeasurementUnit(1.0, MeasurementUnitType.Length), new MeasurementUnit(1.0, MeasurementUnitType.Length));
 		}
 
 

@@ -37,8 +37,8 @@ namespace CycadProcessPFDLibrary
     public ScreenDoubleDeck()
     {
      // Set the size of the element (IEC Symbol size)
-     this.Size = new Size2D( new MeasurementUnit(1.5,MeasurementUnitType.Length_m), 
-      new MeasurementUnit(0.75, MeasurementUnitType.Length_m));
+     this.Size = new Size2D( new MeasurementUnit(1.5,MeasurementUnitType.Inch), 
+      new MeasurementUnit(0.75, MeasurementUnitType.Inch));
 
      Behavior.Protection = Protection.Movable;
     }

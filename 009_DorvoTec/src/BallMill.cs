@@ -849,11 +849,11 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size still in pixels (not sized yet) is replaced by a 2 mm square; base.Size is set directly, bypassing
+            // A size still in pixels (not sized yet) is replaced by a 2 inch square; base.Size is set directly, bypassing
             // the change events raised by the Size property.
             if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
-                base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Millimeter), new MeasurementUnit(2, MeasurementUnitType.Millimeter));
+                base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inches), new MeasurementUnit(2, MeasurementUnitType.Inches));
             }
 
             // The tag is placed relative to Location here but relative to the bounding box centre

@@ -843,12 +843,12 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size still in pixels (not sized yet) is replaced with a fixed 2 mm by 2 mm size. Setting Size
+            // A size still in pixels (not sized yet) is replaced with a fixed 2 by 2 inch size. Setting Size
             // re-enters this handler through the size change events.
             if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
-                this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.LengthMillimeter),
-                    new MeasurementUnit(2, MeasurementUnitType.LengthMillimeter));
+                this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inches),
+                    new MeasurementUnit(2, MeasurementUnitType.Inches));
             }
 		    // The tag follows the element by keeping its stored offset from Location, so moving
 		    // the unit carries the tag with it.

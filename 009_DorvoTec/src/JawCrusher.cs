@@ -430,12 +430,12 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged (e);
 
-            // A size given in pixels is replaced with a 2 cm by 2 cm size; sizes in other units
+            // A size given in pixels is replaced with a 2 by 2 inch size; sizes in other units
             // are kept.
             if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
                 base.Size = new Size2D(
-                    new MeasurementUnit(2, MeasurementUnitType.Centimeter),
-                    new MeasurementUnit(2, MeasurementUnitType.Centimeter));
+                    new MeasurementUnit(2, MeasurementUnitType.Inches),
+                    new MeasurementUnit(2, MeasurementUnitType.Inches));
 
             // Rebuilds the tag position from Location plus the stored offset.
             // MoveElementPointCallback measures that offset from the bounding rectangle centre,

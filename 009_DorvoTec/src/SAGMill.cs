@@ -867,12 +867,12 @@ namespace DorvoTec
         {
             base.OnSizePositionChanged(e);
 
-            // A size still in pixels (not sized yet) is replaced by 2 mm by 2 mm. Setting Size raises another size
-            // change and re-enters this handler, which then finds millimetres.
+            // A size still in pixels (not sized yet) is replaced by 2 by 2 inches. Setting Size raises another size
+            // change and re-enters this handler, which then finds inches.
             if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
             {
-                this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Millimeters),
-                    new MeasurementUnit(2, MeasurementUnitType.Millimeters));
+                this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inches),
+                    new MeasurementUnit(2, MeasurementUnitType.Inches));
             }
 
 			// The label is placed from Location plus the stored offset. OnAddToDiagram and

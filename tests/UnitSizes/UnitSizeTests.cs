@@ -30,46 +30,46 @@ namespace CycadProcess.Tests.UnitSizes
 
 		private static readonly Dictionary<string, Size2D> DorvoTecSizes = new Dictionary<string, Size2D>
 		{
-			{ "AbsorptionColumn", S(0.5, 2.5, M.Meter) }, { "AfterSettler", S(1.5, 1, M.Inches) }, { "Ausmelt", S(1.25, 2.5, M.Relative) },
-			{ "Autoclave", S(4, 2, M.MetricCentimetre) }, { "AutoclaveFirst", S(2, 2, M.PercentOfBoundingRectangle) },
-			{ "AutoclaveMiddle", S(2, 2, M.Inches) }, { "AutogeneousMill", S(2, 2, M.Meter) }, { "BallMill", S(2, 2, M.Millimeter) },
-			{ "BallMillTrommel", S(2, 2, M.Inch) }, { "BatchReactor", S(1.5, 1.5, M.Meter) }, { "BatteryLimit", S(0.25, 1.5, M.Inches) },
+			{ "AbsorptionColumn", S(0.5, 2.5, M.Inch) }, { "AfterSettler", S(1.5, 1, M.Inches) }, { "Ausmelt", S(1.25, 2.5, M.Inches) },
+			{ "Autoclave", S(4, 2, M.MetricCentimetre) }, { "AutoclaveFirst", S(2, 2, M.Inches) },
+			{ "AutoclaveMiddle", S(2, 2, M.Inches) }, { "AutogeneousMill", S(2, 2, M.Inches) }, { "BallMill", S(2, 2, M.Inches) },
+			{ "BallMillTrommel", S(2, 2, M.Inch) }, { "BatchReactor", S(1.5, 1.5, M.Inches) }, { "BatteryLimit", S(0.25, 1.5, M.Inches) },
 			{ "Blower", S(0.5, 0.5, M.Inches) }, { "CentrifugeSingleStage", S(2, 1, M.Inches) }, { "CentrifugeTricanter", S(2, 1, M.Unit) },
 			{ "ClarifierPinnedBed", S(1.5, 2, M.Inch) }, { "CondensatePot", S(0.75, 1.5, M.Inch) }, { "Condenser", S(0.5, 2, M.Centimeter) },
 			{ "Condensor", S(2, 0.5, M.Centimeter) }, { "CondensorBarometric", S(0.75, 1.5, M.Metric1) },
-			{ "CondensorSurface", S(2, 0.5, M.UnitsPer16mm) }, { "Conveyor", S(4, 0.25, M.Page) }, { "CoolingTower", S(2, 2.5, M.Meter) },
-			{ "CoolingTowerSlurry", S(2, 2.5, M.Meter) }, { "CrystallizerFC", S(2.5, 4.5, M.Centimeter) }, { "DesignBlock", S(0.5, 0.5, M.Inch) },
-			{ "DistillationColumn", S(0.5, 1.5, M.Inch) }, { "DistributorUnit", S(1, 12.5, M.Meter) }, { "DosingPump", S(1, 1, M.Millimeters) },
-			{ "DrierRotary", S(2, 1, M.Centimeters) }, { "Dryer", S(1, 1.5, M.Micrometer) }, { "Electrowinning", S(2.5, 1.5, M.MeasurementUnit_Inches) },
-			{ "Evaporator", S(0.75, 1.5, M.Inch) }, { "EvaporatorCalandria", S(0.75, 2.5, M.Metre) }, { "EvaporatorFallingFilm", S(0.75, 2.5, M.Distance) },
-			{ "FilterBelt", S(2, 0.5, M.Inch) }, { "FilterCrossFlow", S(0.5, 1.5, M.Meter) }, { "FilterDrum", S(1.5, 1.35, M.Inches) },
-			{ "FilterPan", S(1.5, 0.6, M.Metric) }, { "FilterPolishing", S(1, 1.5, M.Centimeters) }, { "FilterSchriebler", S(2, 1.2, M.Foot) },
-			{ "FilterVariableChamber", S(4.5, 2.2, M.Normalized) }, { "FilterVC", S(4.5, 2.5, M.Inch) }, { "FlashDrum", S(0.75, 1.5, M.Inches) },
-			{ "HighPressureGrindingRoll", S(2, 2, M.LengthMillimeter) }, { "JawCrusher", S(2, 2, M.Centimeter) }, { "MixerSettler", S(4, 1.5, M.inches) },
-			{ "OverflowTank", S(1.25, 1, M.Percentage) }, { "PipeReactor", S(1.75, 1, M.Relative) }, { "Pond", S(4, 0.75, M.World) },
+			{ "CondensorSurface", S(2, 0.5, M.UnitsPer16mm) }, { "Conveyor", S(4, 0.25, M.Page) }, { "CoolingTower", S(2, 2.5, M.Inches) },
+			{ "CoolingTowerSlurry", S(2, 2.5, M.Inches) }, { "CrystallizerFC", S(2.5, 4.5, M.Centimeter) }, { "DesignBlock", S(0.5, 0.5, M.Inch) },
+			{ "DistillationColumn", S(0.5, 1.5, M.Inch) }, { "DistributorUnit", S(1, 1.25, M.Inches) }, { "DosingPump", S(1, 1, M.Inches) },
+			{ "DrierRotary", S(2, 1, M.Centimeters) }, { "Dryer", S(1, 1.5, M.Inches) }, { "Electrowinning", S(2.5, 1.5, M.MeasurementUnit_Inches) },
+			{ "Evaporator", S(0.75, 1.5, M.Inch) }, { "EvaporatorCalandria", S(0.75, 2.5, M.Inch) }, { "EvaporatorFallingFilm", S(0.75, 2.5, M.Distance) },
+			{ "FilterBelt", S(2, 0.5, M.Inch) }, { "FilterCrossFlow", S(0.5, 1.5, M.Inch) }, { "FilterDrum", S(1.5, 1.35, M.Inches) },
+			{ "FilterPan", S(1.5, 0.6, M.Metric) }, { "FilterPolishing", S(1, 1.5, M.Centimeters) }, { "FilterSchriebler", S(2, 1.2, M.Inch) },
+			{ "FilterVariableChamber", S(4.5, 2.2, M.Inch) }, { "FilterVC", S(4.5, 2.5, M.Inch) }, { "FlashDrum", S(0.75, 1.5, M.Inches) },
+			{ "HighPressureGrindingRoll", S(2, 2, M.Inches) }, { "JawCrusher", S(2, 2, M.Inches) }, { "MixerSettler", S(4, 1.5, M.inches) },
+			{ "OverflowTank", S(1.25, 1, M.Inches) }, { "PipeReactor", S(1.75, 1, M.Inches) }, { "Pond", S(4, 0.75, M.World) },
 			{ "Pump", S(0.5, 0.5, M.Inches) }, { "PumpDrum", S(1.25, 1.5, M.Inch) }, { "PumpSlurry", S(0.5, 0.5, M.In) },
 			{ "PumpSlurrySet", S(0.5, 0.5, M.Inches) }, { "PumpStandby", S(1.5, 2, M.Inches) }, { "PumpSump", S(0.75, 0.75, M.CM) },
-			{ "PythonScriptUnit", S(4, 2, M.Meters) }, { "RampController", S(0.5, 0.5, M.Meter) }, { "RodMill", S(2, 2, M.Inches) },
-			{ "RoundedRectangle", S(2, 1, M.Meter) }, { "SAGMill", S(2, 2, M.Millimeters) }, { "SpiralConcentrator", S(0.75, 2, M.INCH) },
-			{ "SplitCompartmentTank", S(1.5, 1, M.Inch) }, { "SplitTank", S(1.5, 1.5, M.Inch) }, { "SplitterBox", S(1, 1, M.Meter) },
-			{ "StreamFlagFeed", S(3, 0.6, M.Meter) }, { "StreamFlagNextPage", S(3, 0.6, M.Inch) }, { "StreamFlagPrevPage", S(3, 0.6, M.Inch) },
-			{ "StreamFlagProduct", S(3, 0.6, M.Metric) }, { "StreamGridLegend", S(5, 2, M.Inch) }, { "StreamJoin", S(0.75, 0.25, M.Inches) },
+			{ "PythonScriptUnit", S(4, 2, M.Inches) }, { "RampController", S(0.5, 0.5, M.Inch) }, { "RodMill", S(2, 2, M.Inches) },
+			{ "RoundedRectangle", S(2, 1, M.Inches) }, { "SAGMill", S(2, 2, M.Inches) }, { "SpiralConcentrator", S(0.75, 2, M.INCH) },
+			{ "SplitCompartmentTank", S(1.5, 1, M.Inch) }, { "SplitTank", S(1.5, 1.5, M.Inch) }, { "SplitterBox", S(1, 1, M.Inches) },
+			{ "StreamFlagFeed", S(3, 0.6, M.Inch) }, { "StreamFlagNextPage", S(3, 0.6, M.Inch) }, { "StreamFlagPrevPage", S(3, 0.6, M.Inch) },
+			{ "StreamFlagProduct", S(3, 0.6, M.Inch) }, { "StreamGridLegend", S(5, 2, M.Inch) }, { "StreamJoin", S(0.75, 0.25, M.Inches) },
 			{ "StreamSplit", S(0.75, 0.75, M.InchUnit) }, { "SumpFlotation", S(1.25, 1.5, M.Centimeter) }, { "Tank", S(1.25, 1.5, M.Inches) },
-			{ "TankMixer", S(1.5, 2.5, M.Meter) }, { "TankReactor", S(1.5, 2.5, M.Inches) }, { "Thermocompressor", S(0.35, 1.5, M.Meter) },
-			{ "Thickener", S(2.5, 0.65, M.Meter) }, { "ThickenerHighRate", S(1.25, 2, M.Inch) }, { "TimerController", S(0.5, 0.5, M.Centimeter) },
-			{ "TwoTextAreasElement", S(2, 2.5, M.HeightPercentage) }, { "UnitDesigner", S(0.5, 0.5, M.WorldLength) }, { "Valve", S(0.75, 0.25, M.Inch) },
+			{ "TankMixer", S(1.5, 2.5, M.Inches) }, { "TankReactor", S(1.5, 2.5, M.Inches) }, { "Thermocompressor", S(0.35, 1.5, M.Inches) },
+			{ "Thickener", S(2.5, 0.65, M.Inch) }, { "ThickenerHighRate", S(1.25, 2, M.Inch) }, { "TimerController", S(0.5, 0.5, M.Inch) },
+			{ "TwoTextAreasElement", S(2, 2.5, M.Inches) }, { "UnitDesigner", S(0.5, 0.5, M.WorldLength) }, { "Valve", S(0.75, 0.25, M.Inch) },
 		};
 
 		private static readonly Dictionary<string, Size2D> PfdSizes = new Dictionary<string, Size2D>
 		{
 			{ "Dam1", S(7, 1, M.MEASUREMENTUNITTYPE_LENGTH) }, { "FilterGenericLS", S(1, 1, M.INCH) }, { "FlashSmelter", S(3, 2, M.display3rd) },
-			{ "FlotationCell1", S(1, 1.5, M.Meter) }, { "FlotationCellAnglo", S(2, 1, M.Foot) }, { "FlotationCellConventional", S(2.5, 1, M.Coordinate) },
+			{ "FlotationCell1", S(1, 1.5, M.Inch) }, { "FlotationCellAnglo", S(2, 1, M.Inch) }, { "FlotationCellConventional", S(2.5, 1, M.Coordinate) },
 			{ "FlotationFlashCell", S(1, 1.5, M.Inch) }, { "FurnaceAnode", S(2, 1.25, M.English) }, { "FurnaceCircular", S(2, 2, M.English) },
-			{ "MillBall", S(1, 1, M.Pixel) }, { "MillBase", S(1, 1, M.Pixel) }, { "MillTower", S(1, 5, M.Length) },
+			{ "MillBall", S(1, 1, M.Length) }, { "MillBase", S(1, 1, M.Length) }, { "MillTower", S(1, 5, M.Length) },
 			{ "MillVerticalStirred", S(1.5, 3, M.Length) }, { "PressureVesselAgitated", S(1, 1, M.Inch) }, { "PumpBox", S(1, 1, M.Inches) },
 			{ "PumpCentrifugal", S(0.5, 0.75, M.Inches) }, { "PumpMonoSet", S(1, 1, M.Linear) }, { "PumpSet", S(1, 1, M.Inches) },
 			{ "PumpSlurrySet", S(1, 1, M.Standard) }, { "PumpSubmerged", S(1, 1.5, M.English) }, { "PumpVacuum", S(0.5, 0.75, M.English) },
-			{ "Roaster", S(1.5, 2, M.Inch) }, { "ScreenDoubleDeck", S(1.5, 0.75, M.Length_m) }, { "ScreenSingle", S(1.5, 0.75, M.Inch) },
+			{ "Roaster", S(1.5, 2, M.Inch) }, { "ScreenDoubleDeck", S(1.5, 0.75, M.Inch) }, { "ScreenSingle", S(1.5, 0.75, M.Inch) },
 			{ "TankGeneric", S(1, 1, M.Factor) }, { "TankOverflow", S(1, 1, M.Factor) }, { "VehicleForklift", S(1.5, 1.5, M.Distance) },
 		};
 
@@ -107,19 +107,40 @@ namespace CycadProcess.Tests.UnitSizes
 		/// The library drop (toolbox onto the page viewer): the page makes the element of the
 		/// dropped type, centres it on the drop point and adds it.
 		/// </summary>
-		[Theory]
-		[MemberData(nameof(UnitTypes))]
-		public void DroppedUnitHasItsOwnSize(string typeName)
+		private static Custom2DElement Drop(Type type)
 		{
-			Type type = Resolve(typeName);
 			Page page = new Document().AddPage();
 			TemplateInstanceType item = new LibraryDatabase(type.Assembly).FindElementType(type);
 			DragEventArgs drag = new DragEventArgs(new DataObject(item), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
 			Point2D at = new Point2D(new MeasurementUnit(80, M.Millimeter), new MeasurementUnit(100, M.Millimeter));
 			page.RaiseDragDropEvent(new DiagramDragEventArgs(drag, at));
+			return (Custom2DElement)Assert.Single(page.Elements.Cast<Element>(), e => e.GetType() == type);
+		}
 
-			Custom2DElement unit = (Custom2DElement)Assert.Single(page.Elements.Cast<Element>(), e => e.GetType() == type);
-			Assert.Equal(Expected(type), unit.Size);
+		[Theory]
+		[MemberData(nameof(UnitTypes))]
+		public void DroppedUnitHasItsOwnSize(string typeName)
+		{
+			Type type = Resolve(typeName);
+			Assert.Equal(Expected(type), Drop(type).Size);
+		}
+
+		/// <summary>
+		/// The overflow tank spreads its overflow and 19 outlets evenly down its left edge, from
+		/// the top corner to the bottom one (offsets computed from its height in inches).
+		/// </summary>
+		[Fact]
+		public void OverflowTankOutletsRunDownItsLeftEdge()
+		{
+			Custom2DElement tank = Drop(typeof(OverflowTank));
+			Rectangle2D bounds = tank.BoundingRectangle;
+			double step = bounds.Height.Millimeter / 19;
+			for (int i = 0; i < 20; i++)
+			{
+				Point2D outlet = tank.ConnectionPoints[i == 0 ? "Overflow" : "Output" + i].Location;
+				Assert.Equal(bounds.Left.Millimeter, outlet.X.Millimeter, 3);
+				Assert.Equal(bounds.Top.Millimeter + i * step, outlet.Y.Millimeter, 3);
+			}
 		}
 
 		/// <summary>

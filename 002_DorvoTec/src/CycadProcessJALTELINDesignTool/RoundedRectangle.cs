@@ -30,10 +30,10 @@ namespace CycadProcessJALTELINDesignTool
         public RoundedRectangle()
             : base()
         {
-            // New shapes start at 2 m by 1 m, which allows a rounding of at most 0.5 m (half the
+            // New shapes start at 2 by 1 inches, which allows a rounding of at most 0.5 inch (half the
             // shorter side).
-            Width = new MeasurementUnit(2, MeasurementUnitType.Meter);
-            Height = new MeasurementUnit(1, MeasurementUnitType.Meter);
+            Width = new MeasurementUnit(2, MeasurementUnitType.Inches);
+            Height = new MeasurementUnit(1, MeasurementUnitType.Inches);
         }
         /// <summary>
         /// Plain stored value; GetElementPointLocationCallback overwrites it with the rounding
