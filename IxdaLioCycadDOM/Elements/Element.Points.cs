@@ -789,16 +789,18 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Gets the elements connected in the flow direction; with
-		/// <paramref name="includeConnectors"/> the connectors between are in the list as well.
+		/// Gets the elements connected in the flow direction: the elements at the far ends of the
+		/// connectors, never the connectors between. With <paramref name="excludeConnectors"/>
+		/// far elements that are connectors themselves (streams) are left out too: the controllers
+		/// that ask so take units only here and streams through OnConnectedToPlugPoint.
 		/// </summary>
-		public SimpleElementCollection GetConnectedElements(ConnectionFlow flow, bool includeConnectors)
+		public SimpleElementCollection GetConnectedElements(ConnectionFlow flow, bool excludeConnectors)
 		{
 			SimpleElementCollection result = new SimpleElementCollection();
 			// A connector: its start end leads upstream (input), its end end downstream (output).
 			foreach (PlugPoint plug in this.PlugPoints)
 			{
-				if (plug.ConnectedTo == null || plug.ConnectedTo.Owner == null)
+				if (plug.ConnectedTo == null || plug.ConnectedTo.Owner == null || (excludeConnectors && plug.ConnectedTo.Owner is ElementRoutingLine))
 					continue;
 				bool upstream = plug.Type == PlugPointType.Start;
 				if ((flow == ConnectionFlow.Input && upstream) || (flow == ConnectionFlow.Output && !upstream) || flow == ConnectionFlow.BiDirectional)
@@ -814,14 +816,12 @@ namespace IxdaLio.CycadDOM
 					Element connector = point.Connections[i].Owner;
 					if (connector == null || connector == this)
 						continue;
-					if (includeConnectors)
-						AddOnce(result, connector);
 					foreach (PlugPoint other in connector.PlugPoints)
 					{
 						if (other == point.Connections[i] || other.ConnectedTo == null)
 							continue;
 						Element farElement = other.ConnectedTo.Owner;
-						if (farElement != null && farElement != this)
+						if (farElement != null && farElement != this && !(excludeConnectors && farElement is ElementRoutingLine))
 							AddOnce(result, farElement);
 					}
 				}

@@ -113,7 +113,16 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 			Assert.Equal(20, Mm(bends[0].Y));
 			Assert.Equal(70, Mm(bends[1].X));
 			Assert.Equal(60, Mm(bends[1].Y));
-			Assert.Same(stream, pump.GetConnectedElements(ConnectionFlow.Input, true)[0]);
+			// The far elements only, never the connector between; asked to exclude connectors,
+			// a stream at the far end is left out as well.
+			SimpleElementCollection upstream = pump.GetConnectedElements(ConnectionFlow.Input, true);
+			Assert.Equal(1, upstream.Count);
+			Assert.Same(feed, upstream[0]);
+			RoutingConnector tap = new RoutingConnector(new Point2D(140, 20, MeasurementUnitType.Millimeter), new Point2D(150, 20, MeasurementUnitType.Millimeter));
+			PageFunctionality.AddElementToPage(page, tap);
+			Assert.NotNull(stream.GlueDynamically(tap.PlugPoints[1]));
+			Assert.Same(stream, tap.GetConnectedElements(ConnectionFlow.Output)[0]);
+			Assert.Equal(0, tap.GetConnectedElements(ConnectionFlow.Output, true).Count);
 			Assert.Same(feed, pump.GetConnectedElements(ConnectionFlow.Input)[0]);
 			Assert.Equal(0, pump.GetConnectedElements(ConnectionFlow.Output).Count);
 		}
