@@ -194,20 +194,18 @@ namespace IxdaLio.CycadDOM
 				SimpleElementCollection placed = LibraryDatabase.CreateElements(item, this);
 				if (placed.Count == 0)
 					return false;
-				Rectangle2D bounds = placed[0].Bounds;
-				foreach (Element element in placed)
-					bounds = Rectangle2D.Union(bounds, element.Bounds);
 				Point2D target = this.PageToWorld(pagePoint);
-				Point2D center = bounds.Center;
-				Size2D offset = new Size2D(target.X - center.X, target.Y - center.Y);
 				this.selectedElements.Clear();
+				CenterElements(placed, target);
 				foreach (Element element in placed)
 				{
-					element.Location = new Point2D(element.Location.X + offset.Width, element.Location.Y + offset.Height);
 					if (element.Page != this)
 						PageFunctionality.AddElementToPage(this, element);
 					element.Selected = true;
 				}
+				// A process unit takes its own size as it is placed (keeping its top-left corner),
+				// so the elements are centred again with the bounds they have now.
+				CenterElements(placed, target);
 				success = true;
 				return true;
 			}
@@ -215,6 +213,20 @@ namespace IxdaLio.CycadDOM
 			{
 				ActionUtility.RaiseEndAtomicActionEvent(instanceId, !success);
 			}
+		}
+
+		/// <summary>
+		/// Moves the elements so that their common bounds are centred on the world point.
+		/// </summary>
+		private static void CenterElements(SimpleElementCollection elements, Point2D target)
+		{
+			Rectangle2D bounds = elements[0].Bounds;
+			foreach (Element element in elements)
+				bounds = Rectangle2D.Union(bounds, element.Bounds);
+			Point2D center = bounds.Center;
+			Size2D offset = new Size2D(target.X - center.X, target.Y - center.Y);
+			foreach (Element element in elements)
+				element.Location = new Point2D(element.Location.X + offset.Width, element.Location.Y + offset.Height);
 		}
 
 		#endregion

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Actions;
 using IxdaLio.CycadDOM.Geometry2D;
@@ -234,6 +235,32 @@ namespace CycadProcess.Tests.CycadDOM.Document
 			document.ActionJournal.Undo();
 			Assert.Equal(1, edit.Undone);
 			Assert.False(document.ActionJournal.CanUndo);
+		}
+
+		/// <summary>A unit that gives itself its size, keeping its top-left corner, once it sees it has none (as the process units do).</summary>
+		private class SelfSizingUnit : Custom2DElement
+		{
+			protected override void OnSizePositionChanged(EventArgs e)
+			{
+				base.OnSizePositionChanged(e);
+				if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
+					this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inch), new MeasurementUnit(1, MeasurementUnitType.Inch));
+			}
+		}
+
+		[Fact]
+		public void DroppedUnitIsCentredOnTheDropPointAtItsOwnSize()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			DragEventArgs drag = new DragEventArgs(new DataObject(typeof(SelfSizingUnit)), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+			page.RaiseDragDropEvent(new DiagramDragEventArgs(drag, new Point2D(100, 100, MeasurementUnitType.Millimeter)));
+
+			Element unit = Assert.Single(page.Elements.Cast<Element>());
+			Assert.Equal(MeasurementUnitType.Inch, unit.Bounds.Size.GetUnitType());
+			Assert.Equal(100, MeasurementUnit.ConvertValue(unit.Bounds.Center.X, MeasurementUnitType.Millimeter), 3);
+			Assert.Equal(100, MeasurementUnit.ConvertValue(unit.Bounds.Center.Y, MeasurementUnitType.Millimeter), 3);
+			Assert.True(unit.Selected);
 		}
 
 		[Fact]
