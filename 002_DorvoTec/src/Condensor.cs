@@ -87,9 +87,9 @@ namespace DorvoTec
         /// </summary>
         public Condensor()
         {
-            // The outline weight is set before any drawing so every new unit starts at 0.75 page
-            // units.
-            MeasurementUnit lineweight = new MeasurementUnit(0.75, MeasurementUnitType.PageUnit);
+            // The outline weight is set before any drawing so every new unit starts at 0.75
+            // points.
+            MeasurementUnit lineweight = new MeasurementUnit(0.75, MeasurementUnitType.Point);
             Style.OutlineProperties.Weight = new LineWeight(lineweight);
 
             heatTransferPoints = new ConnectionPointCollection(this);
@@ -1595,9 +1595,9 @@ namespace DorvoTec
                     {
                         transforms.Enqueue(new TransformRotate(roundAngle, center));
                         graphics.Transform = transforms.GetCompositeMatrix(graphics.UnitType);
-                        // The tag box outline is drawn at 0.5 page units regardless of the
+                        // The tag box outline is drawn at 0.5 points regardless of the
                         // element's outline weight.
-                        graphics.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.50, MeasurementUnitType.PageUnit));
+                        graphics.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(.50, MeasurementUnitType.Point));
                         CoordinateConverter.WorldToPage(this, pt).RenderFill(graphics);
                         CoordinateConverter.WorldToPage(this, pt.BoundingRectangle).RenderOutline(graphics);
                         // Restore the state

@@ -63,7 +63,7 @@ namespace DorvoTec
 
 		public DosingPump()
 		{
-			MeasurementUnit mu = new MeasurementUnit(0.5, MeasurementUnitType.Centimeters);
+			MeasurementUnit mu = new MeasurementUnit(0.5, MeasurementUnitType.Point);
 			this.Style.OutlineProperties.Weight = new LineWeight(mu);
             designPoints = new ConnectionPointCollection(this);
 
@@ -1399,7 +1399,7 @@ namespace DorvoTec
 
 
                     g.Transform = queue.GetCompositeMatrix(g.UnitType);
-                    g.OutlineProperties.Weight = new LineWeight(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(0.5, MeasurementUnitType.Centimeters));
+                    g.OutlineProperties.Weight = new LineWeight(new IxdaLio.CycadDOM.Measurement.MeasurementUnit(0.5, MeasurementUnitType.Point));
                     CoordinateConverter.WorldToPage(this, pt).RenderFill(g);
                     CoordinateConverter.WorldToPage(this, pt.BoundingRectangle).RenderOutline(g);
                     g.RestoreState(graphicsState);

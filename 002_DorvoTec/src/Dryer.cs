@@ -58,7 +58,7 @@ namespace DorvoTec
 
         public Dryer()
         {
-            MeasurementUnit olWeight = new MeasurementUnit(0.5, MeasurementUnitType.DesignUnit);
+            MeasurementUnit olWeight = new MeasurementUnit(0.5, MeasurementUnitType.Point);
 
             this.Style.OutlineProperties.Weight = new LineWeight(olWeight);
             this.designPoints = new ConnectionPointCollection(this);
@@ -1337,7 +1337,7 @@ namespace DorvoTec
                     op.Enqueue(new TransformRotate(angle, rotatOrig));
                     g.Transform = op.GetCompositeMatrix(g.UnitType);
 
-                    g.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.DesignUnit));
+                    g.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Point));
                     CoordinateConverter.WorldToPage(this, t1).RenderFill(g);
                     // The tag is drawn as filled text with a thin outline box around it, using the
                     // element's font in tagStyle.

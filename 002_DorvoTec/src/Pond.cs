@@ -95,7 +95,7 @@ namespace DorvoTec
         #region <Constructors>
         public Pond() : base()
         {
-            MeasurementUnit mu = new MeasurementUnit(0.75, MeasurementUnitType.Centimeters);
+            MeasurementUnit mu = new MeasurementUnit(0.75, MeasurementUnitType.Point);
             this.Style.OutlineProperties.Weight = new LineWeight(mu);
             designPoints = new ConnectionPointCollection(this);
             if (this.DesignPoints.Count == 0) designPoints.Add(designpt);
@@ -1088,12 +1088,12 @@ namespace DorvoTec
 
             Rendering.DrawLine(engine, p1, p2);
 
-            // The ripple lines use a thinner 0.5 cm outline. Each line is 0.5 hgt shorter per side
+            // The ripple lines use a thinner 0.5 pt outline. Each line is 0.5 hgt shorter per side
             // and one third of an hgt lower than the one before. The fourth pair of points is
             // computed but not drawn.
             using (Style del = new Style())
             {
-                MeasurementUnit lw = new MeasurementUnit(0.5, MeasurementUnitType.Centimeters);
+                MeasurementUnit lw = new MeasurementUnit(0.5, MeasurementUnitType.Point);
                 del.OutlineProperties.Weight = new LineWeight(lw);
                 engine.Graphics.SetStyle(del);
 
@@ -1176,7 +1176,7 @@ namespace DorvoTec
                         return;
                     xformOpQueue.Enqueue(new TransformRotate(rotateBy, midPoint));
                     gr.Transform = xformOpQueue.GetCompositeMatrix(gr.UnitType);
-                    gr.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.50, MeasurementUnitType.Centimeters));
+                    gr.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.50, MeasurementUnitType.Point));
                     CoordinateConverter.WorldToPage(this, t).RenderFill(gr);
                     CoordinateConverter.WorldToPage(this, t.BoundingRectangle).RenderOutline(gr);
 

@@ -109,9 +109,9 @@ namespace DorvoTec
         
         public StreamFlagNextPage()
         {            
-            // A new flag starts with a half-inch outline weight; the deserialization constructor
+            // A new flag starts with a 0.5 point outline weight; the deserialization constructor
             // skips this so saved styles are kept.
-            var unittype = new MeasurementUnit(0.5, MeasurementUnitType.Inchlin);
+            var unittype = new MeasurementUnit(0.5, MeasurementUnitType.Point);
             Style.OutlineProperties.Weight = new LineWeight(unittype);
         }
 

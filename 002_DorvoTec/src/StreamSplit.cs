@@ -968,8 +968,8 @@ namespace DorvoTec
 			engine.DrawGeometryPrimitive (UpConnectTwo);
 
 			// draw the stream split signal with the direction and terminator depending on the actual position of the connector
-			MeasurementUnit arrowHeightHalf = new MeasurementUnit (2.0/0.75, MeasurementUnitType.WorldUnit);
-			MeasurementUnit arrowBaseHalf = new MeasurementUnit (arrowHeightHalf.Value/4, MeasurementUnitType.WorldUnit);
+			MeasurementUnit arrowHeightHalf = new MeasurementUnit (2.0/0.75, MeasurementUnitType.Pixels);
+			MeasurementUnit arrowBaseHalf = new MeasurementUnit (arrowHeightHalf.Value/4, MeasurementUnitType.Pixels);
 
 			Polyspline composite = new Polyspline();
             bool slaveFound = false;

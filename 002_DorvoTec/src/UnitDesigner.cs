@@ -100,8 +100,8 @@ namespace DorvoTec {
         double intConstant = 1.0;
         string parameters = "PID parameters";
         public UnitDesigner() {
-            // The outline width is given in view length so it does not scale with zoom.
-            Measurement.MeasurementUnit t = new Measurement.MeasurementUnit(0.75, Measurement.MeasurementUnitType.ViewLength);
+            // The outline width is given in points, as the other units give theirs.
+            Measurement.MeasurementUnit t = new Measurement.MeasurementUnit(0.75, Measurement.MeasurementUnitType.Point);
             Style.OutlineProperties.Weight = new LineWeight(t);
             Style.OutlineProperties.Color = Color.BlueViolet;
             // Flow in t/hr is the starting design variable; dmax, dmin and the fail value start in
@@ -1293,7 +1293,7 @@ namespace DorvoTec {
             using(Style style3 = new Style()) {
                 using(System.Drawing.Font font = new Font(Style.TextProperties.Font.Name, 6, Style.TextProperties.Font.Style)) {
                     style3.TextProperties.Font = font;
-                    Measurement.MeasurementUnit u = new Measurement.MeasurementUnit(0.4, Measurement.MeasurementUnitType.ViewLength);
+                    Measurement.MeasurementUnit u = new Measurement.MeasurementUnit(0.4, Measurement.MeasurementUnitType.Point);
                     style3.OutlineProperties.Color = Style.OutlineProperties.Color;
                     style3.OutlineProperties.Weight=new LineWeight(u);                    
                     engine.Graphics.SetStyle(style3);

@@ -506,10 +506,10 @@ namespace CycadProcessPFDLibrary
         private eEquipmentTagPosition position = eEquipmentTagPosition.BottomCenter;
         private eEquipmentTagBorder borderShape = eEquipmentTagBorder.Rectangle;
         /// <summary>
-        /// The default spacing is 0.1 pixel and the default border weight is 0.3 world units.
+        /// The default spacing is 0.1 pixel and the default border weight is 0.3 points.
         /// </summary>
         private IxdaLio.CycadDOM.Measurement.MeasurementUnit tagSpacing = new IxdaLio.CycadDOM.Measurement.MeasurementUnit(0.1, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Pixel);
-        private IxdaLio.CycadDOM.Measurement.MeasurementUnit borderLineWeight = new IxdaLio.CycadDOM.Measurement.MeasurementUnit(0.3, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.World);
+        private IxdaLio.CycadDOM.Measurement.MeasurementUnit borderLineWeight = new IxdaLio.CycadDOM.Measurement.MeasurementUnit(0.3, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.PointSize);
 
         private System.Guid objectId;
 
@@ -559,9 +559,9 @@ namespace CycadProcessPFDLibrary
                 IxdaLio.CycadDOM.Measurement.MeasurementUnitType unitType = (IxdaLio.CycadDOM.Measurement.MeasurementUnitType)archive.ReadInt32();
                 this.tagSpacing = new IxdaLio.CycadDOM.Measurement.MeasurementUnit(tagSpacing, unitType);
                 double lineWeight = archive.ReadDouble();
-                // Only the line weight value is stored, so it always comes back in World units,
+                // Only the line weight value is stored, so it always comes back in points,
                 // whatever unit it had before saving.
-                this.borderLineWeight = new IxdaLio.CycadDOM.Measurement.MeasurementUnit(lineWeight, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.World);
+                this.borderLineWeight = new IxdaLio.CycadDOM.Measurement.MeasurementUnit(lineWeight, IxdaLio.CycadDOM.Measurement.MeasurementUnitType.PointSize);
             }
         }
 

@@ -232,11 +232,11 @@ namespace CycadProcessPFDLibrary
 
                     Rendering.DrawGeometryPrimitive(engine, box);
 
-                    // The arrow head has a fixed size in designer units, not a share of the
+                    // The arrow head has a fixed size in pixels, not a share of the
                     // bounds. It is 8/3 tall and 8/3 ÷ 4 = 2/3 wide on each side of the apex, so
                     // it does not grow with the element.
-                    MeasurementUnit circleheight = new MeasurementUnit(8.0 / 3, MeasurementUnitType.Designer);
-                    MeasurementUnit circlewidth = new MeasurementUnit(circleheight.Value / 4, MeasurementUnitType.Designer);
+                    MeasurementUnit circleheight = new MeasurementUnit(8.0 / 3, MeasurementUnitType.Pixels);
+                    MeasurementUnit circlewidth = new MeasurementUnit(circleheight.Value / 4, MeasurementUnitType.Pixels);
 
                     Polyspline linearrow = new Polyspline();
 
@@ -563,8 +563,8 @@ namespace CycadProcessPFDLibrary
 
                     Rendering.DrawGeometryPrimitive(engine, box);
 
-                    MeasurementUnit circleheight = new MeasurementUnit(8.0 / 3, MeasurementUnitType.Designer);
-                    MeasurementUnit circlewidth = new MeasurementUnit(circleheight.Value / 4, MeasurementUnitType.Designer);
+                    MeasurementUnit circleheight = new MeasurementUnit(8.0 / 3, MeasurementUnitType.Pixels);
+                    MeasurementUnit circlewidth = new MeasurementUnit(circleheight.Value / 4, MeasurementUnitType.Pixels);
 
                     Polyspline linearrow = new Polyspline();
 

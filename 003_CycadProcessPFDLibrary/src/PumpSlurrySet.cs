@@ -162,10 +162,10 @@ namespace CycadProcessPFDLibrary
                     Rendering.DrawGeometryPrimitive(engine, vPumpClosedSpline);
                 }
                 // Defining the "shaft" points.
-                MeasurementUnit vSaftLengthUnit = new MeasurementUnit(8.0 / 3.0, MeasurementUnitType.Unknown);
+                MeasurementUnit vSaftLengthUnit = new MeasurementUnit(8.0 / 3.0, MeasurementUnitType.Pixels);
                 // The shaft triangle has a fixed size that does not scale with the element. Its
-                // length is 8/3 and its half base is 2/3, a quarter of the length.
-                MeasurementUnit vSaftWidthUnit = new MeasurementUnit(vSaftLengthUnit.Value / 4, MeasurementUnitType.Unknown);
+                // length is 8/3 pixels and its half base is 2/3, a quarter of the length.
+                MeasurementUnit vSaftWidthUnit = new MeasurementUnit(vSaftLengthUnit.Value / 4, MeasurementUnitType.Pixels);
                 var vShaftClosedSpline = new Polyspline();
                 Point2D vPB2 = new Point2D();
                 Point2D vPB3 = new Point2D();

@@ -126,6 +126,25 @@ namespace CycadProcess.Tests.UnitSizes
 		}
 
 		/// <summary>
+		/// A dropped unit's outline, and a PFD symbol's tag border, are drawn at a line weight of at
+		/// most 3 points (the units give 0.5 to 1 pt or 0.5 to 0.75 mm; the screen draws in points,
+		/// where a relative weight keeps its number), not at a weight in inches or centimetres
+		/// that turns the unit or its tag into a black block.
+		/// </summary>
+		[Theory]
+		[MemberData(nameof(UnitTypes))]
+		public void DroppedUnitDrawsAThinOutline(string typeName)
+		{
+			Custom2DElement unit = Drop(Resolve(typeName));
+			Assert.InRange(unit.Style.OutlineProperties.Weight.Weight.ConvertTo(M.Point).Value, 0, 3);
+			PFDLibTagBase symbol = unit as PFDLibTagBase;
+			if (symbol != null)
+			{
+				Assert.InRange(symbol.EquipmentTagAndPosition.LineWeight.ConvertTo(M.Point).Value, 0, 3);
+			}
+		}
+
+		/// <summary>
 		/// The overflow tank spreads its overflow and 19 outlets evenly down its left edge, from
 		/// the top corner to the bottom one (offsets computed from its height in inches).
 		/// </summary>
