@@ -314,7 +314,7 @@ namespace IxdaLio.CycadDOM
 
 		/// <summary>
 		/// Gets the offset as a vector in the rectangle's unit: lengths as they are, relative
-		/// values as fractions of the rectangle's width and height,
+		/// values as fractions (percentages as hundredths) of the rectangle's width and height,
 		/// pixels at the screen resolution.
 		/// </summary>
 		internal static Size2D ResolveOffset(IPoint2DExtended offset, Rectangle2D rect)
@@ -330,9 +330,17 @@ namespace IxdaLio.CycadDOM
 			switch (MeasurementUnit.GetUnitKind(value.UnitType))
 			{
 				case MeasurementUnitKind.Relative:
-					// Every relative name is a fraction (1 = the whole width or height), as the
-					// element libraries write them (0.5 Percentage is the middle).
 					double fraction = value.Value;
+					switch (value.UnitType)
+					{
+						case MeasurementUnitType.Percentage:
+						case MeasurementUnitType.Percent:
+						case MeasurementUnitType.MeasurementUnit_Percent:
+						case MeasurementUnitType.PercentOfBoundingRectangle:
+						case MeasurementUnitType.PercentageOfPageWidth:
+							fraction /= 100.0;
+							break;
+					}
 					if (value.UnitType == MeasurementUnitType.WidthPercentage)
 						return width * fraction;
 					if (value.UnitType == MeasurementUnitType.HeightPercentage)

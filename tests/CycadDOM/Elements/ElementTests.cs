@@ -318,10 +318,10 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 			Assert.Equal(10, Mm(unit.Bounds.Left));
 			Assert.Equal(-10, Mm(unit.Bounds.Top));
 
-			// A relative offset is a fraction of the side: a quarter down the left edge.
+			// A percentage offset is hundredths of the side: a quarter down the left edge.
 			unit.Angle = new Angle(0, AngleUnitType.Degree);
 			unit.Outlet.PositionType = ElementPointPositionType.TopLeft;
-			unit.Outlet.Offset = new Point2D(new MeasurementUnit(0, MeasurementUnitType.Percentage), new MeasurementUnit(0.25, MeasurementUnitType.Percentage));
+			unit.Outlet.Offset = new Point2D(new MeasurementUnit(0, MeasurementUnitType.Percentage), new MeasurementUnit(25, MeasurementUnitType.Percentage));
 			Assert.Equal(5, Mm(unit.Outlet.Location.Y));
 		}
 
