@@ -78,7 +78,9 @@ namespace IxdaLio.CycadDOM
 		{
 			if (this.locals.ContainsKey(valueName))
 				return this.locals[valueName];
-			if (this.external != null && !this.external.Disposed)
+			// A disposed source keeps its values (disposing only unhooks it), so followers keep
+			// what is in effect without a change event.
+			if (this.external != null)
 				return this.external.GetValue(valueName);
 			return this.GetDefaultValue(valueName);
 		}

@@ -452,6 +452,10 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 			Assert.Equal(Color.Navy, style.FillProperties.Color);
 			style.ClearLocalValue();
 			Assert.Equal(Color.Orange, style.FillProperties.Color);
+
+			// A source disposed (a temporary style of a drawing) leaves its values in effect.
+			source.Dispose();
+			Assert.Equal(Color.Orange, style.FillProperties.Color);
 		}
 
 		private static object SaveAndReopen(object saved)
