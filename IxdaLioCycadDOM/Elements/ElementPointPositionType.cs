@@ -68,8 +68,9 @@ namespace IxdaLio.CycadDOM
 		ElementOffset = Absolute, StartFlangeOffset = Absolute, FromLeft = Absolute,
 		AbsoluteToBoundingRectangle = Absolute, DiagramAbsolute_WRTBoundingRectangle = Absolute,
 		RelativeToEleTopLeftCorner = Relative, RelativeToBoundingRectangleAndAlignmentLine = Relative,
-		Relative2 = Relative, Relative9 = Relative, Relative10 = Relative, Relative11 = Relative, Relative12 = Relative,
-		Relative13 = Relative,
+		Relative2 = Relative, Relative9 = Relative, Relative10 = Relative,
+		// The ends of a tank's jacket lines and the middle under its coil (OverflowTank's offsets).
+		Relative11 = BottomLeft, Relative12 = BottomCenter, Relative13 = BottomRight,
 
 		/// <summary>The offset is the distance from the top-right corner.</summary>
 		FromRight = 13,
