@@ -54,6 +54,7 @@ namespace CycadProcess
 
 			BuildBackStage();
 			BuildHomeTab();
+			BuildStyleTab();
 		}
 		#endregion Constructors
 
@@ -66,6 +67,7 @@ namespace CycadProcess
 		private void BuildBackStage()
 		{
 			BuildFileBackStage();
+			BuildOutputBackStage();
 			BackStageButton exit = new BackStageButton();
 			exit.Text = "Exit";
 			exit.Click += Fire("Exit");

@@ -115,6 +115,7 @@ namespace IxdaLio.DesktopHost.Tools
 					// action, so a single undo removes them both.
 					ActionUtility.RaiseStartAtomicActionEvent(Owner.InstanceId,"Insert Artistic Text","Inserting a new artistic text element into the document");
 					bool success = true;
+					ApplyDefaultStyle(element);
 					try { PageFunctionality.AddElementToPage(Viewer.Page,element,0); Viewer.Page.SelectedElements.Clear(); }
 					catch { success = false; }
 					finally { ActionUtility.RaiseEndAtomicActionEvent(Owner.InstanceId,!success); }

@@ -79,6 +79,7 @@ namespace IxdaLio.DesktopHost.Tools
 			// The insert, glue, merge and closing steps form one atomic action, so a single undo
 			// reverses all of them.
 			ActionUtility.RaiseStartAtomicActionEvent(Owner.InstanceId,"Insert Beziers","Inserting a new Bezier-to-Bezier element into the document");
+			ApplyDefaultStyle(element);
 			PageFunctionality.AddElementToPage(Viewer.Page,element,0);
 			Viewer.Page.SelectedElements.Clear();
 			Viewer.CommitVirtualGluePoints(element,element.PlugPoints[0],element.PlugPoints[1]);

@@ -446,6 +446,7 @@ namespace IxdaLio.DesktopHost.Tools
                 "Insert Bezier", "Inserting a new Bezier element into the document");
 
             // Add the element to the page and clear the selection
+            ApplyDefaultStyle(element);
             PageFunctionality.AddElementToPage(this.Viewer.Page, element);
             this.Viewer.Page.SelectedElements.Clear();
 

@@ -332,6 +332,7 @@ namespace IxdaLio.DesktopHost.Tools
                 "Insert Cardinal Curve", "Inserting a new cardinal curve element into the document");
 
             // Add the element to the page and clear the selection
+            ApplyDefaultStyle(element);
             PageFunctionality.AddElementToPage(this.Viewer.Page, element);
             this.Viewer.Page.SelectedElements.Clear();
 

@@ -76,6 +76,7 @@ namespace IxdaLio.DesktopHost.Tools
 				"Inserting a new circular arc element into the document");
 
 			// insert the element in the page
+			ApplyDefaultStyle(arc);
 			PageFunctionality.AddElementToPage(Viewer.Page, arc, 0);
 			Viewer.Page.SelectedElements.Clear();
 

@@ -89,6 +89,7 @@ namespace IxdaLio.DesktopHost.Tools
 				"Inserting a new line-to-line element into the document");
 
 			// insert the element in the page
+			ApplyDefaultStyle(lineElement);
 			PageFunctionality.AddElementToPage(Viewer.Page, lineElement, 0);
 			Viewer.Page.SelectedElements.Clear();
 

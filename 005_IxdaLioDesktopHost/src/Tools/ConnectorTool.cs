@@ -167,6 +167,7 @@ namespace IxdaLio.DesktopHost.Tools
                     {
                         this.Viewer.Page.BeginUpdate(true, false, false);
                     }
+                    ApplyDefaultStyle(connector);
                     PageFunctionality.AddElementToPage(this.Viewer.Page, connector, 0);
                     // The selection is cleared after the insert and before the glue and merge
                     // points are committed.

@@ -79,6 +79,7 @@ namespace IxdaLio.DesktopHost.Tools
             // Finally, insert the curve.
 
             ActionUtility.RaiseStartAtomicActionEvent(this.Owner.InstanceId, "Insert Curve", "Inserting a new curve element into the document");
+            ApplyDefaultStyle(curve);
             PageFunctionality.AddElementToPage(this.Viewer.Page, curve, 0);
             this.Viewer.Page.SelectedElements.Clear();
             // PlugPoints[0] and [1] are taken as the start and end plugs to glue to nearby

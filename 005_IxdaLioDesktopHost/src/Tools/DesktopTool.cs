@@ -68,6 +68,22 @@ namespace IxdaLio.DesktopHost.Tools
         }
 
         /// <summary>
+        /// Gives a new element the document's default style: the values its kind does not set
+        /// itself take the default style's (which the style modifiers change when nothing is
+        /// selected).
+        /// </summary>
+        [Description("Gives a new element the document's default style.")]
+        protected void ApplyDefaultStyle(Element element)
+        {
+            if (Owner.Document != null)
+            {
+                element.Style.SetExternalSource(Owner.Document.DefaultStyle, true);
+                element.Style.Localize(false);
+                element.Style.SetExternalSource(null, true);
+            }
+        }
+
+        /// <summary>
         /// Handles command just fired in the command system.
         /// </summary>
         [Description("Handles command just fired in the command system.")]

@@ -121,6 +121,7 @@ namespace IxdaLio.DesktopHost.Tools
                 // The start and end events wrap the insert and the selection change, so undo
                 // reverts both as a single step.
                 ActionUtility.RaiseStartAtomicActionEvent(Owner.InstanceId, "Insert Ellipse", "Inserting a new ellipse element into the document");
+                ApplyDefaultStyle(element);
                 PageFunctionality.AddElementToPage(Viewer.Page, element, 0);
                 Viewer.Page.SelectedElements.Clear();
                 ActionUtility.RaiseEndAtomicActionEvent(Owner.InstanceId, false);

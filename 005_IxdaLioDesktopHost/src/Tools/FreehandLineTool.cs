@@ -101,6 +101,7 @@ namespace IxdaLio.DesktopHost.Tools
             // The start and end events group the insert and the selection clear into one undo
             // step.
             ActionUtility.RaiseStartAtomicActionEvent(Owner.InstanceId, "Insert Freehand", "Inserting a new freehand element into the document");
+            ApplyDefaultStyle(element);
             PageFunctionality.AddElementToPage(Viewer.Page, element, 0);
             Viewer.Page.SelectedElements.Clear();
             ActionUtility.RaiseEndAtomicActionEvent(Owner.InstanceId, false);

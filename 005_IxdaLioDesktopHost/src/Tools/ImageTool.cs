@@ -166,6 +166,7 @@ namespace IxdaLio.DesktopHost.Tools
 
                 // The insert and the selection clear form one undoable step.
                 ActionUtility.RaiseStartAtomicActionEvent(Owner.InstanceId, "Insert Image", "Inserting a new image element into the document");
+                ApplyDefaultStyle(element);
                 PageFunctionality.AddElementToPage(Viewer.Page, element, 0);
                 Viewer.Page.SelectedElements.Clear();
                 ActionUtility.RaiseEndAtomicActionEvent(Owner.InstanceId, false);

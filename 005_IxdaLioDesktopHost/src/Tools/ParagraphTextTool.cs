@@ -162,6 +162,7 @@ namespace IxdaLio.DesktopHost.Tools
 					bool result = true;
 					try
 					{
+						ApplyDefaultStyle(element);
 						PageFunctionality.AddElementToPage(Viewer.Page, element, 0);
 						Viewer.Page.SelectedElements.Clear();
 					}

@@ -110,6 +110,7 @@ namespace IxdaLio.DesktopHost.Tools
                     "Inserting a new rectangle element into the document");
 
                 // add our element to the page
+                ApplyDefaultStyle(er);
                 PageFunctionality.AddElementToPage(Viewer.Page, er, 0);
 
                 // clear the selected elements

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Actions;
+using IxdaLio.CycadDOM.Geometry2D;
+using IxdaLio.CycadDOM.Measurement;
+using IxdaLio.DesktopHost;
+using IxdaLio.EditorBase.CommandManager;
+using Xunit;
+
+namespace CycadProcess.Tests.StyleTests
+{
+	public class ExportPrintTests
+	{
+		/// <summary>A page of the size with a red rectangle from (10, 10) to (40, 50) mm.</summary>
+		private static Page RedPage(Size2D size)
+		{
+			Page page = new Page(size);
+			ElementRectangle rectangle = new ElementRectangle(new Rectangle2D(10, 10, 30, 40, MeasurementUnitType.Millimeter));
+			rectangle.Style.FillProperties.Color = Color.Red;
+			PageFunctionality.AddElementToPage(page, rectangle);
+			return page;
+		}
+
+		[Theory]
+		[InlineData("png")]
+		[InlineData("jpeg")]
+		public void ExportWritesAnImageOfTheRequestedSize(string type)
+		{
+			Page page = RedPage(new Size2D(100, 80, MeasurementUnitType.Millimeter));
+			string file = Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid() + "." + type);
+			ExportFileOptions options = type == "png"
+				? (ExportFileOptions)new ExportPlainFileOptions(ExportFileType.Png, "image/png", 500, 400, 150, 150)
+				: new ExportJpegFileOptions(500, 400, 150, 150, 90);
+			try
+			{
+				Assert.True(ImageExportHandler.ExportImage(file, options, page));
+				using (Bitmap image = new Bitmap(file))
+				{
+					Assert.Equal(new Size(500, 400), image.Size);
+					Assert.Equal(type == "png" ? ImageFormat.Png : ImageFormat.Jpeg, image.RawFormat);
+					// The rectangle's middle (25 mm, 30 mm) at 5 pixels a millimetre.
+					Color middle = image.GetPixel(125, 150);
+					Assert.True(middle.R > 200 && middle.G < 60 && middle.B < 60, middle.ToString());
+				}
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
+		public void ExportOptionsKeepTheAspectRatioAndGiveTheChosenType()
+		{
+			using (ExportConfiguration dialog = new ExportConfiguration())
+			{
+				dialog.AspectRatio = 2;
+				dialog.ImageWidth = 400;
+				Assert.Equal(200, dialog.ImageHeight);
+				Assert.Equal(ExportFileType.Png, dialog.FileOptions.Type);
+				Assert.Null(dialog.FileOptions.Parameters);
+
+				dialog.Controls.OfType<ComboBox>().Single().SelectedItem = ExportFileType.Jpeg;
+				ExportJpegFileOptions jpeg = Assert.IsType<ExportJpegFileOptions>(dialog.FileOptions);
+				Assert.Equal(new[] { 400, 200, 90 }, new[] { jpeg.Width, jpeg.Height, (int)jpeg.Compression });
+				Assert.Equal("image/jpeg", jpeg.CodecInfo.MimeType);
+
+				// A quality out of range keeps the dialog from being confirmed.
+				JpegExportOptions quality = dialog.Controls.OfType<JpegExportOptions>().Single();
+				quality.Controls.OfType<TextBox>().Single().Text = "5";
+				Assert.False(((Button)dialog.AcceptButton).Enabled);
+			}
+		}
+
+		/// <summary>
+		/// Print Preview of a drawing of two pages, the second with a red rectangle (through the
+		/// command of the File backstage): the preview dialog's document prints one sheet per page,
+		/// each with its page drawn on it.
+		/// Under Mono this needs a printer queue (a CUPS PDF printer).
+		/// </summary>
+		[Fact]
+		public void PrintPreviewPrintsEachPageOnASheetOfItsOwn()
+		{
+			using (MainForm form = new MainForm())
+			{
+				form.Show();
+				Document document = ModifierTests.Host(form).Document;
+				document.Pages.Add(RedPage(new Size2D(210, 297, MeasurementUnitType.Millimeter)));
+
+				List<PreviewPageInfo> sheets = null;
+				using (Timer timer = new Timer { Interval = 200 })
+				{
+					timer.Tick += (s, e) =>
+					{
+						PrintPreviewDialog preview = Application.OpenForms.OfType<PrintPreviewDialog>().FirstOrDefault();
+						if (preview != null)
+						{
+							timer.Stop();
+							PreviewPrintController controller = new PreviewPrintController();
+							preview.Document.PrintController = controller;
+							preview.Document.Print();
+							sheets = controller.GetPreviewPageInfo().ToList();
+							preview.Close();
+						}
+					};
+					timer.Start();
+					((CommandManager)form.EditorComponents["CommandManager"]).FireCommand("PrintPreview", form);
+				}
+
+				// Mono's preview leaves its hidden printing status dialog among the open forms;
+				// it is closed, so that later tests do not meet it.
+				foreach (Form status in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "PrintingDialog").ToList())
+					status.Dispose();
+				Assert.Equal(2, sheets.Count);
+				// The rectangle's middle (25 mm, 30 mm) on each sheet (its size in hundredths of an
+				// inch): empty on the first page, red on the second.
+				Color[] middles = sheets.Select(sheet =>
+				{
+					using (Bitmap image = new Bitmap(sheet.Image))
+					{
+						double scale = (double)image.Width / sheet.PhysicalSize.Width * 100 / 25.4;
+						return image.GetPixel((int)(25 * scale), (int)(30 * scale));
+					}
+				}).ToArray();
+				Assert.Equal(new[] { Color.White.ToArgb(), Color.Red.ToArgb() }, middles.Select(c => c.ToArgb()));
+			}
+		}
+	}
+}
