@@ -7,6 +7,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Actions;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.Rendering.GdiPlus;
@@ -139,6 +140,28 @@ namespace CycadProcess.Tests.Rendering
 				AssertColor(Color.Red, edge, new Point(90, 20));
 				AssertColor(Background, edge, new Point(90, 40));
 				AssertColor(Background, edge, new Point(50, 99));
+			}
+		}
+
+		[Fact]
+		public void TemporaryStyleOfAUnitDoesNotLeakIntoTheNextUnit()
+		{
+			// The pump set fills its pump heads through a temporary black style, disposed before the flash cell is drawn.
+			Document document = new Document();
+			Page page = document.AddPage();
+			foreach (string name in new[] { "PumpMonoSet", "FlotationFlashCell" })
+			{
+				Element unit = (Element)Activator.CreateInstance(Type.GetType("CycadProcessPFDLibrary." + name + ", CycadProcessPFDLibrary"), true);
+				PageFunctionality.AddElementToPage(page, unit);
+				unit.Location = new Point2D(10 + 50 * page.Elements.IndexOf(unit), 10, MeasurementUnitType.Millimeter);
+			}
+			Rectangle2D cell = ((Element)page.Elements[1]).Bounds;
+			using (Bitmap bitmap = new Bitmap(Pixel(100, 80, 96, 100).X, Pixel(100, 80, 96, 100).Y))
+			{
+				using (Graphics g = Graphics.FromImage(bitmap))
+				using (GdiEngine engine = new RenderToImageEngine(g, MeasurementUnitType.Pixel))
+					DrawPage(engine, page, 100, MeasurementUnitType.Pixel);
+				AssertColor(Background, bitmap, Pixel(MeasurementUnit.ConvertValue(cell.Center.X, MeasurementUnitType.Millimeter), MeasurementUnit.ConvertValue(cell.Center.Y, MeasurementUnitType.Millimeter), 96, 100));
 			}
 		}
 
