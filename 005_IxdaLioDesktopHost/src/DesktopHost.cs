@@ -4523,6 +4523,9 @@ namespace IxdaLio.DesktopHost
                         throw new NotSupportedException(string.Format("Support for PageZoomOption.{0} is not implemented", zoomOption));
                 }
             }
+            // The caret goes to the start, as setting an edit's text does on Windows. Mono's edit
+            // otherwise keeps the text scrolled out of view when it was set at zero size.
+            zoomTracker.Select(0, 0);
             zoomTracker.SelectedIndexChanged += new System.EventHandler(this.OnZoomTrackerSelectedIndexChanged);
             zoomTracker.LostFocus += new System.EventHandler(this.OnZoomTrackerLostFocus);
             zoomTracker.KeyDown += new KeyEventHandler(this.OnZoomTrackerKeyDown);

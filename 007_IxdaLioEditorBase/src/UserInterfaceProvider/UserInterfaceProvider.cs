@@ -345,7 +345,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
         public IToolbarButton CreateCommandToolStripButton(TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, string accelerator)
 		{
             // Create tool strip button.
-			ToolStripButton button = new ToolStripButton();
+			ToolStripButton button = new ToolStripReleasingButton();
             
             // Set image.
             if (imageFilename != null)
