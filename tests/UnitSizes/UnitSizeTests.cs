@@ -163,10 +163,10 @@ namespace CycadProcess.Tests.UnitSizes
 		}
 
 		/// <summary>
-		/// A unit made in code and put on a page: the framework raises no size change for it, so
-		/// the units that size themselves in OnSizePositionChanged keep 96 px.
+		/// A unit made in code and put on a page takes its own size too (the units size themselves
+		/// in OnSizePositionChanged, which the framework raises once as they join the document).
 		/// </summary>
-		[Theory(Skip = "waits for the framework: /work/coord/NEEDS-elements.md, from unit sizes (1)")]
+		[Theory]
 		[MemberData(nameof(UnitTypes))]
 		public void UnitAddedInCodeHasItsOwnSize(string typeName)
 		{
