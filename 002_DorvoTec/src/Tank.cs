@@ -1499,7 +1499,7 @@ namespace DorvoTec
 				q.X -= w/2;
 				q.X += w / 16;
 				this.heatTransferPtIn.Offset = new Point2DExtended(q);
-				this.heatTransferPtIn.PositionType = ElementPointPositionType.LeftBottom;
+				this.heatTransferPtIn.PositionType = ElementPointPositionType.BottomCenter;
 
 				if (!this.ConnectionPoints.Contains(this.heatTransferPtIn))
 				{
@@ -1515,7 +1515,7 @@ namespace DorvoTec
 				r.X += w/2;
 				r.X -= w / 16;
 				this.heatTransferPtOut.Offset = new Point2DExtended(r);
-				this.heatTransferPtOut.PositionType = ElementPointPositionType.LeftBottom;
+				this.heatTransferPtOut.PositionType = ElementPointPositionType.BottomCenter;
 
 				if (!this.ConnectionPoints.Contains(this.heatTransferPtOut))
 				{
@@ -1559,12 +1559,12 @@ namespace DorvoTec
 				q.X = new MeasurementUnit(0, MeasurementUnitType.Inches);
 				q.X -= w/6;
 				q.Y = new MeasurementUnit(-0, MeasurementUnitType.Inches);
-				// Both points are raised by w/2 + w/6 from the top anchor, the height at which
-				// DrawShape starts the jacket lines.
+				// Both points are raised by w/2 + w/6 from the bottom corners, the lower ends of
+				// the jacket lines DrawShape draws.
 				q.Y -= w/2;
 				q.Y -= w/6;
 				
-				this.heatTransferPtIn.PositionType = ElementPointPositionType.LeftTop;
+				this.heatTransferPtIn.PositionType = ElementPointPositionType.BottomLeft;
 				this.heatTransferPtIn.Offset = new Point2DExtended(q);
 
 
@@ -1583,7 +1583,7 @@ namespace DorvoTec
 				q.Y -= w/6;
 
 				this.heatTransferPtOut.Offset = new Point2DExtended(q);
-				this.heatTransferPtOut.PositionType = ElementPointPositionType.RightTop;
+				this.heatTransferPtOut.PositionType = ElementPointPositionType.BottomRight;
 
 				if (!this.ConnectionPoints.Contains(this.heatTransferPtOut))
 				{
