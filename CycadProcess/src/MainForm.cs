@@ -45,7 +45,7 @@ namespace CycadProcess
 			AddDocked(this.propertySplitter);
 			this.editorComponents.Add("PropertyBrowser", this.propertyBrowser);
 
-			AddCommand("Exit", "Exit", "Close the program", delegate { Close(); });
+			AddCommand("Exit", "Exit", "Close the program", delegate { BeginInvoke(new MethodInvoker(Close)); });
 			AddCommand("Properties", "Properties", "Show or hide the property browser", delegate { ShowPropertyBrowser(!this.propertyBrowser.Visible); });
 			CreateCanvas();
 			AddCanvasCommands();
