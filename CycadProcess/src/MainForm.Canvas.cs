@@ -134,10 +134,12 @@ namespace CycadProcess
 		}
 
 		/// <summary>
-		/// The undo and redo buttons follow the document's history.
+		/// The undo and redo buttons follow the document's history; units and streams that came
+		/// onto the pages get their numbers.
 		/// </summary>
 		private void ActionJournal_Changed(object sender, EventArgs e)
 		{
+			SolverFile.NumberElements(this.desktopHost.Document);
 			UpdateUndoRedo();
 		}
 

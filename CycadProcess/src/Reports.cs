@@ -250,7 +250,7 @@ namespace CycadProcess
 			table.XmlFlowSheetTable(tableNode);
 			table.XmlProjectCalculation(tableNode);
 
-			Number(Reports.Elements(document, typeof(IProcessUnit)), "ProcessUnitID");
+			NumberElements(document);
 			XmlNode unitList = cycadXml.AppendXmlNode(project, "ProcessUnitList");
 			foreach (IProcessUnit unit in Reports.ProcessUnits(document))
 			{
@@ -263,7 +263,6 @@ namespace CycadProcess
 				}
 			}
 
-			Number(Reports.Elements(document, typeof(ProcessStream)), "ProcessStreamID");
 			XmlNode streamList = cycadXml.AppendXmlNode(project, "ProcessStreamList");
 			foreach (ProcessStream stream in Reports.ProcessStreams(document))
 			{
@@ -274,6 +273,18 @@ namespace CycadProcess
 				WriteFlows(stream.MBStream, cycadXml.AppendXmlNode(streamNode, "ParameterList"));
 			}
 			return xml;
+		}
+
+		/// <summary>
+		/// Numbers the units and streams that have no number of their own, the numbers their
+		/// properties say are set automatically (the split dialog, the page flags and the solver
+		/// file tell streams and units apart by them).
+		/// </summary>
+		[Description("Numbers the units and streams that have no number of their own.")]
+		public static void NumberElements(Document document)
+		{
+			Number(Reports.Elements(document, typeof(IProcessUnit)), "ProcessUnitID");
+			Number(Reports.Elements(document, typeof(ProcessStream)), "ProcessStreamID");
 		}
 
 		/// <summary>

@@ -63,6 +63,25 @@ namespace CycadProcess.Tests.Library
 		}
 
 		[Fact]
+		public void UnitsAndStreamsPlacedInTheMainWindowGetNumbersOfTheirOwn()
+		{
+			using (MainForm form = new MainForm())
+			{
+				form.Show();
+				Application.DoEvents();
+				DesktopHost host = All(form).OfType<DesktopHost>().Single();
+				SplitTank tank = (SplitTank)Flowsheet.Drop(host.PageViewer, Flowsheet.Library.FindElementType(typeof(SplitTank)), new Point(300, 250));
+				ProcessStream first = (ProcessStream)Flowsheet.Drop(host.PageViewer, Flowsheet.Library.FindElementType(typeof(ProcessStream)), new Point(200, 100));
+				ProcessStream second = (ProcessStream)Flowsheet.Drop(host.PageViewer, Flowsheet.Library.FindElementType(typeof(ProcessStream)), new Point(400, 100));
+
+				// The split dialog tells the outgoing streams apart by their numbers.
+				Assert.True(tank.ProcessUnitID > 0);
+				Assert.True(first.ProcessStreamID > 0);
+				Assert.NotEqual(first.ProcessStreamID, second.ProcessStreamID);
+			}
+		}
+
+		[Fact]
 		public void TankTemperatureAndTagAreSetThroughTheirConvertersAndKept()
 		{
 			using (Canvas canvas = new Canvas())
