@@ -54,12 +54,12 @@ namespace DorvoTec
         public TableElement(int numCol, int numRow)
         {
             table = new Table(numCol, numRow);
-            rowHeight = new MeasurementUnit(0.5, MeasurementUnitType.Millimeter);
-            rowHeight1 = new MeasurementUnit(1.5, MeasurementUnitType.Millimeter);
-            colWidth = new MeasurementUnit(1.5, MeasurementUnitType.Millimeter);
-            colWidth1 = new MeasurementUnit(3, MeasurementUnitType.Millimeter);
+            rowHeight = new MeasurementUnit(0.5, MeasurementUnitType.Inch);
+            rowHeight1 = new MeasurementUnit(1.5, MeasurementUnitType.Inch);
+            colWidth = new MeasurementUnit(1.5, MeasurementUnitType.Inch);
+            colWidth1 = new MeasurementUnit(3, MeasurementUnitType.Inch);
             colWidth2 = new MeasurementUnit(1.5,
-                MeasurementUnitType.Millimeter);
+                MeasurementUnitType.Inch);
             // Must run after the table and all widths and heights are assigned, because the
             // rectangle is computed from them.
             ResetBoundaryRectangle(new MeasurementUnit(0, MeasurementUnitType.Millimeter),
@@ -73,11 +73,11 @@ namespace DorvoTec
         {
             // Same sizes as the other constructor, on a 2 x 2 table.
             table = new Table(2, 2);
-            rowHeight = new MeasurementUnit(0.5, MeasurementUnitType.Millimeter);
-            rowHeight1 = new MeasurementUnit(1.5, MeasurementUnitType.Millimeter);
-            colWidth = new MeasurementUnit(1.5, MeasurementUnitType.Millimeter);
-            colWidth1 = new MeasurementUnit(3, MeasurementUnitType.Millimeter);
-            colWidth2 = new MeasurementUnit(1.5, MeasurementUnitType.Millimeter);
+            rowHeight = new MeasurementUnit(0.5, MeasurementUnitType.Inch);
+            rowHeight1 = new MeasurementUnit(1.5, MeasurementUnitType.Inch);
+            colWidth = new MeasurementUnit(1.5, MeasurementUnitType.Inch);
+            colWidth1 = new MeasurementUnit(3, MeasurementUnitType.Inch);
+            colWidth2 = new MeasurementUnit(1.5, MeasurementUnitType.Inch);
             ResetBoundaryRectangle(new MeasurementUnit(0, MeasurementUnitType.Millimeter),
                 new MeasurementUnit(0, MeasurementUnitType.Millimeter));
         }
@@ -171,8 +171,8 @@ namespace DorvoTec
             get { return colWidth2; }
             set
             {
-                // Limited to the width left after the first column. For example, with a 10 mm
-                // bound and colWidth1 of 3 mm, any value below 7 mm is accepted.
+                // Limited to the width left after the first column. For example, with a 10 in
+                // bound and colWidth1 of 3 in, any value below 7 in is accepted.
                 if (value < (BoundingRectangle.Width - colWidth1))
                 {
                     colWidth2 = value;
@@ -397,8 +397,8 @@ namespace DorvoTec
 
             int j = 0;
             // Row boundaries are rowHeight after row 0, then rowHeight1 more after row 1, then
-            // rowHeight more per row. With a 0.5 mm rowHeight and a 1.5 mm rowHeight1, a point 1.2
-            // mm below the top falls before the 2 mm boundary at j = 2, so row 1 is selected.
+            // rowHeight more per row. With a 0.5 in rowHeight and a 1.5 in rowHeight1, a point 1.2
+            // in below the top falls before the 2 in boundary at j = 2, so row 1 is selected.
             for (j = 0; j < NumberOfRows; j++)
             {
                 if (mouseLocation.Y < BoundingRectangle.Top + (j < 2 ? j * rowHeight : (j - 1) * rowHeight + rowHeight1))
@@ -864,8 +864,8 @@ namespace DorvoTec
 
             if (NumberOfColumns > 2)
             {
-                // A 12 mm wide bound with 5 columns and 3 + 1.5 mm fixed widths gives (12 - 4.5) /
-                // 3 = 2.5 mm per column.
+                // A 12 in wide bound with 5 columns and 3 + 1.5 in fixed widths gives (12 - 4.5) /
+                // 3 = 2.5 in per column.
                 colWidth =
                     (BoundingRectangle.Width - colWidth1 - colWidth2) /
                     (NumberOfColumns - 2);

@@ -30,7 +30,7 @@ namespace DorvoTec
 
         public TableElementExtended(int numCol, int numRow)
         {
-            // New tables start with 1 mm columns and 0.5 mm rows and a 0.5 point outline. The
+            // New tables start with 1 in columns and 0.5 in rows and a 0.5 point outline. The
             // bounding rectangle is placed at the origin and sized from those lists.
             MeasurementUnit unitStyle = new MeasurementUnit(0.5, MeasurementUnitType.Point);
             Style.OutlineProperties.Weight = new LineWeight(unitStyle);
@@ -39,8 +39,8 @@ namespace DorvoTec
             MeasurementUnit high = new MeasurementUnit(0, MeasurementUnitType.Millimeters);
             MeasurementUnit width = new MeasurementUnit(0, MeasurementUnitType.Millimeters);
 
-            MeasurementUnit colWidth = new MeasurementUnit(1, MeasurementUnitType.Millimeters);
-            MeasurementUnit rowWidth = new MeasurementUnit(0.5, MeasurementUnitType.Millimeters);
+            MeasurementUnit colWidth = new MeasurementUnit(1, MeasurementUnitType.Inch);
+            MeasurementUnit rowWidth = new MeasurementUnit(0.5, MeasurementUnitType.Inch);
 
             for (int i = 0; i < numCol; i++)
             {
@@ -66,8 +66,8 @@ namespace DorvoTec
             MeasurementUnit high = new MeasurementUnit(0, MeasurementUnitType.Millimeters);
             MeasurementUnit width = new MeasurementUnit(0, MeasurementUnitType.Millimeters);
 
-            MeasurementUnit colWidth = new MeasurementUnit(1, MeasurementUnitType.Millimeters);
-            MeasurementUnit rowWidth = new MeasurementUnit(0.5, MeasurementUnitType.Millimeters);
+            MeasurementUnit colWidth = new MeasurementUnit(1, MeasurementUnitType.Inch);
+            MeasurementUnit rowWidth = new MeasurementUnit(0.5, MeasurementUnitType.Inch);
 
             for (int i = 0; i < NumberOfColumns; i++)
             {
@@ -480,10 +480,10 @@ namespace DorvoTec
         public override void InsertRow(int index)
         {
             // The table and the height list must both change at the same index so cell text and
-            // row heights stay aligned. A new row copies the height of the first row, or 0.5 mm
+            // row heights stay aligned. A new row copies the height of the first row, or 0.5 in
             // when there are no rows.
             table.InsertRow(index);
-            MeasurementUnit mu = new MeasurementUnit(0.5, MeasurementUnitType.Millimeters);
+            MeasurementUnit mu = new MeasurementUnit(0.5, MeasurementUnitType.Inch);
             if (rows.Count > 0)
                 mu = (MeasurementUnit)rows[0];
             rows.Insert(index, mu);
@@ -498,8 +498,8 @@ namespace DorvoTec
             table.AddRow();
 
             // Update bounding rectangle
-            MeasurementUnit mu = new MeasurementUnit(0.5, MeasurementUnitType.Millimeters);
-            // A row added at the end copies the height of the last row, or 0.5 mm when there are
+            MeasurementUnit mu = new MeasurementUnit(0.5, MeasurementUnitType.Inch);
+            // A row added at the end copies the height of the last row, or 0.5 in when there are
             // none.
             if (rows.Count > 0)
                 mu = (MeasurementUnit)rows[rows.Count - 1];
@@ -530,10 +530,10 @@ namespace DorvoTec
         // add a column to table
         public override void InsertColumn(int index)
         {
-            // An inserted column always starts 0.5 mm wide, whatever the widths of the other
+            // An inserted column always starts 0.5 in wide, whatever the widths of the other
             // columns.
             table.InsertColumn(index);
-            MeasurementUnit mu = new MeasurementUnit(0.5, MeasurementUnitType.Millimeters);
+            MeasurementUnit mu = new MeasurementUnit(0.5, MeasurementUnitType.Inch);
             columns.Insert(index, mu);
 
             // Invalidate the view region

@@ -724,10 +724,14 @@ namespace IxdaLio.CycadDOM
 			return (this.Capabilities & ElementCapabilities.EditText) != 0;
 		}
 
-		/// <summary>Gets whether the element shows a context menu.</summary>
+		/// <summary>
+		/// Gets whether the element shows a context menu (the host's items, completed by its
+		/// CompleteContextMenu). Every element does, whatever it shows selected: elements that set
+		/// their own selected state complete their menus without naming ContextMenu in it.
+		/// </summary>
 		public virtual bool CanShowContextMenu()
 		{
-			return this.behavior == null || (this.behavior.ShowInSelectedState & ShowElementAttributes.ContextMenu) != 0;
+			return true;
 		}
 
 		/// <summary>Gets whether the element may be converted to another kind.</summary>

@@ -12,9 +12,9 @@ namespace CycadProcess.Tests.Tables
 		/// and redraws the table; undo puts the old text back and redo the new one.
 		/// </summary>
 		[Theory]
-		[InlineData("Table Element")]
-		[InlineData("Table Element Extended")]
-		public void DoubleClickedCellTakesTheTypedTextAndUndoRestoresIt(string typeName)
+		[InlineData("Table Element", 90)]
+		[InlineData("Table Element Extended", 40)]
+		public void DoubleClickedCellTakesTheTypedTextAndUndoRestoresIt(string typeName, double x)
 		{
 			using (TablePage sheet = new TablePage())
 			{
@@ -30,8 +30,8 @@ namespace CycadProcess.Tests.Tables
 					((Button)dialog.AcceptButton).PerformClick();
 				});
 
-				// Column 1 of row 0 in both 60 x 30 mm tables.
-				TablePage.DoubleClick(table, TablePage.At(table, 40, 5));
+				// Column 1 of row 0: 76.2 to 114.3 mm of the 4.5 x 2 in table, 25.4 to 50.8 mm of the 2 x 1 in one.
+				TablePage.DoubleClick(table, TablePage.At(table, x, 5));
 
 				Assert.Equal("old", shown);
 				Assert.Equal(0, sheet.UnexpectedDialogs);

@@ -31,8 +31,8 @@ namespace CycadProcess.Tests.Tables
 				table[0, 1] = "P-101";
 				double height = TablePage.Mm(table.BoundingRectangle.Height);
 
-				// Row 1 of the 60 x 30 mm table is its last 1.5 mm.
-				TablePage.Choose(table, TablePage.At(table, 1, 29), "Rows", "Insert Row");
+				// Row 1 of the 4.5 x 2 in table is its last 1.5 in.
+				TablePage.Choose(table, TablePage.At(table, 1, 40), "Rows", "Insert Row");
 
 				Assert.Equal(3, table.NumberOfRows);
 				Assert.Equal(new[] { "Tag", "", "P-101" }, new[] { table[0, 0], table[0, 1], table[0, 2] });
@@ -59,9 +59,9 @@ namespace CycadProcess.Tests.Tables
 				double[] widths = Widths(table), heights = Heights(table);
 				sheet.Document.ActionJournal.Clear();
 
-				// Columns 30, 0.5, 25 mm wide and rows 15, 15, 8 mm high: (40, 35) is in column 2, row 2.
-				TablePage.Choose(table, TablePage.At(table, 40, 35), "Columns", "Remove Column");
-				TablePage.Choose(table, TablePage.At(table, 10, 35), "Rows", "Remove Row");
+				// Columns 25.4, 12.7, 25 mm wide and rows 12.7, 12.7, 8 mm high: (45, 30) is in column 2, row 2.
+				TablePage.Choose(table, TablePage.At(table, 45, 30), "Columns", "Remove Column");
+				TablePage.Choose(table, TablePage.At(table, 10, 30), "Rows", "Remove Row");
 
 				Assert.Equal(2, table.NumberOfColumns);
 				Assert.Equal(2, table.NumberOfRows);
@@ -88,10 +88,10 @@ namespace CycadProcess.Tests.Tables
 				TablePage.Choose(table, TablePage.At(table, 40, 20), "Columns", "Set Column Width");
 				TablePage.Choose(table, TablePage.At(table, 40, 20), "Columns", "Set Column Width");
 
-				Assert.Equal(new[] { 15d, 12d }, Heights(table));
-				Assert.Equal(new[] { 30d, 20d }, Widths(table));
-				Assert.Equal(27, TablePage.Mm(table.BoundingRectangle.Height), 6);
-				Assert.Equal(50, TablePage.Mm(table.BoundingRectangle.Width), 6);
+				Assert.Equal(new[] { 12.7, 12 }, Heights(table));
+				Assert.Equal(new[] { 25.4, 20 }, Widths(table));
+				Assert.Equal(24.7, TablePage.Mm(table.BoundingRectangle.Height), 6);
+				Assert.Equal(45.4, TablePage.Mm(table.BoundingRectangle.Width), 6);
 				Assert.Equal(0, sheet.UnexpectedDialogs);
 			}
 		}
@@ -102,7 +102,7 @@ namespace CycadProcess.Tests.Tables
 			using (TablePage sheet = new TablePage())
 			{
 				TableElement table = sheet.Place<TableElement>("Table Element");
-				TablePage.Choose(table, TablePage.At(table, 1, 29), "Rows", "Remove Row");
+				TablePage.Choose(table, TablePage.At(table, 1, 40), "Rows", "Remove Row");
 				sheet.Answer<Form>(warning => warning.Close());
 
 				TablePage.Choose(table, TablePage.At(table, 1, 1), "Rows", "Remove Row");

@@ -45,7 +45,7 @@ namespace CycadProcess.Tests.Tables
 		/// <summary>Pixels not white inside the area (mm) of the page drawn at 96 dpi.</summary>
 		private static int Ink(Page page, double left, double top, double width, double height)
 		{
-			using (Bitmap bitmap = new Bitmap(400, 300))
+			using (Bitmap bitmap = new Bitmap(800, 600))
 			{
 				bitmap.SetResolution(96, 96);
 				using (Graphics g = Graphics.FromImage(bitmap))
@@ -69,12 +69,14 @@ namespace CycadProcess.Tests.Tables
 		{
 			using (TablePage sheet = new TablePage())
 			{
-				TableElement table = sheet.Put(new TableElement(4, 2), 90, 24);
+				TableElement table = new TableElement(4, 2);
+				table.ColWidth2 = new MeasurementUnit(5, MeasurementUnitType.Millimeter);
+				sheet.Put(table, 190.5, 50.8);
 				table[2, 0] = "Flow rate";
 
-				// Columns 0 and 1 are 3 and 1.5 mm wide, columns 2 and 3 share the rest: column 2 runs
-				// from 14.5 to 57.25 mm; its text starts at its left, in the first row (10 to 32.5 mm).
-				Assert.True(Ink(sheet.Page, 17, 12, 20, 18) > 0);
+				// Columns 0 and 1 are 3 in and 5 mm wide, columns 2 and 3 share the rest: column 2 runs
+				// from 91.2 to 145.85 mm; its text starts at its left, in the first row (10 to 22.7 mm).
+				Assert.True(Ink(sheet.Page, 97, 12, 20, 9) > 0);
 			}
 		}
 
@@ -83,9 +85,9 @@ namespace CycadProcess.Tests.Tables
 		{
 			using (TablePage sheet = new TablePage())
 			{
-				ProjectTable table = sheet.Put(new ProjectTable(1, 5), 80, 60);
-				// Row 2 (the project's) lies 16.1 to 30.75 mm below the table's top.
-				int before = Ink(sheet.Page, 12, 27, 76, 13);
+				ProjectTable table = sheet.Put(new ProjectTable(1, 5), 76.2, 88.9);
+				// Row 2 (the project's) lies 50.8 to 63.5 mm below the table's top.
+				int before = Ink(sheet.Page, 12, 62, 70, 10);
 
 				table.ProjectEngineeringCompany = "Acme Engineering";
 				table.ProjectClient = "Copper Mines";
@@ -101,7 +103,7 @@ namespace CycadProcess.Tests.Tables
 				Assert.False(rows.ContainsKey("Tolerance"));
 				Assert.Equal("Project: \nLeach Plant", table[0, 2]);
 				Assert.Equal(0, before);
-				Assert.True(Ink(sheet.Page, 12, 27, 76, 13) > 0);
+				Assert.True(Ink(sheet.Page, 12, 62, 70, 10) > 0);
 			}
 		}
 	}

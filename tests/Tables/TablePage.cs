@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DorvoTec;
 using IxdaLio.CycadDOM;
@@ -9,6 +11,7 @@ using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.DesktopHost;
+using CycadProcess.Tests.DesktopHostTests;
 
 namespace CycadProcess.Tests.Tables
 {
@@ -25,6 +28,9 @@ namespace CycadProcess.Tests.Tables
 		public readonly Document Document;
 		public readonly Page Page;
 
+		/// <summary>The shown host the page is on (null for a host not shown).</summary>
+		public readonly Canvas Canvas;
+
 		public TablePage()
 		{
 			Host = new DesktopHost(true);
@@ -35,10 +41,26 @@ namespace CycadProcess.Tests.Tables
 			watch.Tick += OnWatch;
 		}
 
-		/// <summary>Places the library's element type of that toolbox name, 60 x 30 mm at (10, 10) mm.</summary>
+		/// <summary>The page of a host shown in a form, driven with the mouse.</summary>
+		public TablePage(Canvas canvas)
+		{
+			Canvas = canvas;
+			Host = canvas.Host;
+			Document = canvas.Document;
+			Page = canvas.Page;
+			watch.Tick += OnWatch;
+		}
+
+		private static TemplateInstanceType LibraryType(string typeName)
+		{
+			return new LibraryDatabase(typeof(TableElement).Assembly).FindElementType(typeName, "Internal");
+		}
+
+		/// <summary>Places the library's element type of that toolbox name, at its own size at (10, 10) mm.</summary>
 		public T Place<T>(string typeName) where T : TableElement
 		{
-			return Put((T)new LibraryDatabase(typeof(TableElement).Assembly).FindElementType(typeName, "Internal").CreateInstance(), 60, 30);
+			T table = (T)LibraryType(typeName).CreateInstance();
+			return Put(table, Mm(table.BoundingRectangle.Width), Mm(table.BoundingRectangle.Height));
 		}
 
 		/// <summary>Puts the table on the page at (10, 10) mm, width x height mm large.</summary>
@@ -48,6 +70,50 @@ namespace CycadProcess.Tests.Tables
 			table.BoundingRectangle = new Rectangle2D(10, 10, width, height, MeasurementUnitType.Millimeter);
 			Document.ActionJournal.Clear();
 			return table;
+		}
+
+		/// <summary>Drops the library's type of that toolbox name onto the shown viewer at the pixel.</summary>
+		public TableElement Drop(string typeName, Point at)
+		{
+			Point screen = Canvas.Viewer.PointToScreen(at);
+			Raise("OnDragDrop", new DragEventArgs(new DataObject(LibraryType(typeName)), 0, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.Copy));
+			Canvas.Wait(100);
+			return (TableElement)Page.Elements[Page.Elements.Count - 1];
+		}
+
+		/// <summary>Double-clicks the shown viewer at the pixel.</summary>
+		public void DoubleClickOnScreen(Point at)
+		{
+			Canvas.Move(at);
+			Raise("OnDoubleClick", EventArgs.Empty);
+			Canvas.Wait(100);
+		}
+
+		private void Raise(string method, EventArgs e)
+		{
+			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Canvas.Viewer, new object[] { e });
+		}
+
+		/// <summary>The pixels of the viewer that the area (mm from the table's top left corner) covers.</summary>
+		public Rectangle Pixels(TableElement table, double left, double top, double width, double height)
+		{
+			Point from = Canvas.ToPixels(At(table, left, top)), to = Canvas.ToPixels(At(table, left + width, top + height));
+			return Rectangle.FromLTRB(from.X, from.Y, to.X, to.Y);
+		}
+
+		/// <summary>Dark pixels in the area of the viewer as it shows on the screen.</summary>
+		public int Ink(Rectangle area)
+		{
+			using (Bitmap bitmap = new Bitmap(Canvas.Viewer.Width, Canvas.Viewer.Height))
+			{
+				Canvas.Viewer.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
+				int ink = 0;
+				for (int x = area.Left; x < area.Right; x++)
+					for (int y = area.Top; y < area.Bottom; y++)
+						if (bitmap.GetPixel(x, y).GetBrightness() < 0.5f)
+							ink++;
+				return ink;
+			}
 		}
 
 		/// <summary>The page point at (x, y) mm from the table's top left corner.</summary>
@@ -130,7 +196,8 @@ namespace CycadProcess.Tests.Tables
 		public void Dispose()
 		{
 			watch.Dispose();
-			Host.Dispose();
+			if (Canvas == null)
+				Host.Dispose();
 		}
 	}
 }
