@@ -37,6 +37,7 @@ namespace IxdaLio.Rendering.GdiPlus
     {
         private bool delayUpdateTransformMatrix;
         private bool disposed;
+        private RectangleF drawnArea;
         private FillMode fillMode;
         private LayerFilter filter;
         private GdiFillProperties gdiFillProperties;
@@ -138,6 +139,19 @@ namespace IxdaLio.Rendering.GdiPlus
         {
             get {
                 return this.Graphics.DpiY;
+            }
+        }
+
+        /// <summary>
+        /// Every drawing call adds its extent (page coordinates, after the transform) to this area.
+        /// </summary>
+        public virtual RectangleF DrawnArea
+        {
+            get {
+                return this.drawnArea;
+            }
+            set {
+                this.drawnArea = value;
             }
         }
 
@@ -535,6 +549,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void DrawArc( RectangleF rect, float startAngle, float sweepAngle )
         {
+            this.Track( rect );
             Pen pen = this.OutlinePen;
 
             if ( pen != null ) {
@@ -558,6 +573,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void DrawBezier( PointF pt1, PointF pt2, PointF pt3, PointF pt4 )
         {
+            this.Track( new PointF[] { pt1, pt2, pt3, pt4 } );
             Pen pen = this.OutlinePen;
 
             if ( pen != null ) {
@@ -578,6 +594,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void DrawBeziers( PointF[] points )
         {
+            this.Track( points );
             Pen pen = this.OutlinePen;
             if ( pen != null ) {
                 this.MeasurementUnitToGraphicsUnit( points, false );
@@ -596,6 +613,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void DrawClosedCurve( PointF[] points, float tension )
         {
+            this.Track( points );
             Pen pen = this.OutlinePen;
 
             if ( pen != null ) {
@@ -623,6 +641,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void DrawCurve( PointF[] points, float tension )
         {
+            this.Track( points );
             Pen pen = this.OutlinePen;
 
             if ( pen != null ) {
@@ -651,6 +670,7 @@ namespace IxdaLio.Rendering.GdiPlus
         [SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity" )]
         public virtual void DrawEllipse( RectangleF rect )
         {
+            this.Track( rect );
             Pen pen = this.OutlinePen;
             if ( pen != null ) {
                 rect = this.MeasurementUnitToGraphicsUnit( rect, false );
@@ -703,6 +723,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void DrawImage( Image image, RectangleF destRect, bool highQualityInterpolation )
         {
+            this.Track( destRect );
             // The stored opacity is set to 1 while the opacity overload runs. That overload
             // multiplies its argument by Opacity, which would otherwise apply it twice, and when
             // the product is 1 it calls back here and must take the opaque branch. Example:
@@ -827,6 +848,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void DrawImage( Image image, RectangleF destRect, bool highQualityInterpolation, float opacity )
         {
+            this.Track( destRect );
             // The argument is combined with the drawing-wide Opacity. A product of exactly 1 uses
             // the plain path, and a product of 0 draws nothing at all.
             opacity *= this.Opacity;
@@ -936,6 +958,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void DrawLine( PointF pt1, PointF pt2 )
         {
+            this.Track( new PointF[] { pt1, pt2 } );
             Pen pen = this.OutlinePen;
 
             if ( pen != null ) {
@@ -967,12 +990,13 @@ namespace IxdaLio.Rendering.GdiPlus
                 }
 
                 this.MeasurementUnitToGraphicsUnit( points, fitHorLine );
-                pt1 = points[0];
-                pt2 = points[1];
 
                 if ( this.UseEmergencyPen( pen, points ) ) {
                     pen = this.GdiOutlineProperties.EmergencyPen;
                 }
+                GraphicsState capState = this.BeginCappedLine( points, ref pen );
+                pt1 = points[0];
+                pt2 = points[1];
                 try {
                     this.Graphics.DrawLine( pen, pt1, pt2 );
                 }
@@ -980,6 +1004,7 @@ namespace IxdaLio.Rendering.GdiPlus
                 }
                 catch ( OverflowException ) {
                 }
+                this.EndCappedLine( capState, pen );
                 this.Graphics.SmoothingMode = oldSmoothingMode;
             }
         }
@@ -987,6 +1012,7 @@ namespace IxdaLio.Rendering.GdiPlus
         [SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity" )]
         public virtual void DrawLines( PointF[] points )
         {
+            this.Track( points );
             // Fewer than two points is rejected before the pen is examined or any smoothing state
             // is changed.
             if ( points.Length < 2 ) {
@@ -1024,6 +1050,7 @@ namespace IxdaLio.Rendering.GdiPlus
                 if ( this.UseEmergencyPen( pen, points ) ) {
                     pen = this.GdiOutlineProperties.EmergencyPen;
                 }
+                GraphicsState capState = this.BeginCappedLine( points, ref pen );
                 try {
                     if ( ( points.Length < 3 )
                         || ( ( pen.StartCap != LineCap.Custom ) && ( pen.EndCap != LineCap.Custom ) ) )
@@ -1119,6 +1146,7 @@ namespace IxdaLio.Rendering.GdiPlus
                 catch ( OverflowException ) {
                 }
                 finally {
+                    this.EndCappedLine( capState, pen );
                     this.Graphics.SmoothingMode = oldSmoothingMode;
                 }
             }
@@ -1126,6 +1154,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void DrawPath( GraphicsPath path )
         {
+            this.Track( path.GetBounds() );
             Pen pen = this.OutlinePen;
 
             if ( pen != null ) {
@@ -1155,6 +1184,7 @@ namespace IxdaLio.Rendering.GdiPlus
         [SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity" )]
         public virtual void DrawPie( RectangleF rect, float startAngle, float sweepAngle )
         {
+            this.Track( rect );
             Pen pen = this.OutlinePen;
 
             if ( pen != null ) {
@@ -1203,6 +1233,7 @@ namespace IxdaLio.Rendering.GdiPlus
         [SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity" )]
         public virtual void DrawPolygon( PointF[] points )
         {
+            this.Track( points );
             Pen pen = this.OutlinePen;
 
             if ( pen != null ) {
@@ -1256,6 +1287,7 @@ namespace IxdaLio.Rendering.GdiPlus
         [SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity" )]
         public virtual void DrawRectangle( RectangleF rect )
         {
+            this.Track( rect );
             Pen pen = this.OutlinePen;
 
             if ( pen != null ) {
@@ -1323,7 +1355,14 @@ namespace IxdaLio.Rendering.GdiPlus
         [SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity" )]
         public virtual void DrawScaledString( string text, RectangleF layoutRect )
         {
+            this.Track( layoutRect );
             if ( text.Length == 0 ) {
+                return;
+            }
+            // libgdiplus stretches the glyph positions but not the glyphs, so there the text is
+            // filled as a path, stretched as a whole.
+            if ( libgdiplus ) {
+                this.FillStringPath( text, layoutRect );
                 return;
             }
 
@@ -1383,9 +1422,44 @@ namespace IxdaLio.Rendering.GdiPlus
             }
         }
 
+        /// <summary>
+        /// For libgdiplus only: fills the outline of the text, stretched onto the rectangle, with
+        /// the text brush: its ink from left to right and its lines from top to bottom. The
+        /// outline is laid out at 100 units to the em (libgdiplus spaces the glyphs of a small em
+        /// size as if they were larger), so the font gives only its face and style.
+        /// </summary>
+        private void FillStringPath( string text, RectangleF layoutRect )
+        {
+            Font font = this.TextProperties.Font;
+            Brush brush = this.TextForegroundBrush;
+            if ( ( font == null ) || ( brush == null ) ) {
+                return;
+            }
+            using ( GraphicsPath path = new GraphicsPath() )
+            using ( Matrix matrix = new Matrix() ) {
+                path.AddString( text, font.FontFamily, (int)font.Style, 100f, PointF.Empty, StringFormat.GenericDefault );
+                RectangleF ink = path.GetBounds();
+                float lineHeight = 100f * font.FontFamily.GetLineSpacing( font.Style ) / font.FontFamily.GetEmHeight( font.Style );
+                RectangleF box = RectangleF.FromLTRB( ink.Left, 0, ink.Right, lineHeight * text.Split( '\n' ).Length );
+                if ( box.Width <= 0 ) {
+                    return;
+                }
+                matrix.Translate( layoutRect.X, layoutRect.Y );
+                matrix.Scale( layoutRect.Width / box.Width, layoutRect.Height / box.Height );
+                matrix.Translate( -box.X, -box.Y );
+                path.Transform( matrix );
+                GraphicsPath graphicsPath = this.MeasurementUnitToGraphicsUnit( path );
+                this.Graphics.FillPath( brush, graphicsPath );
+                if ( !ReferenceEquals( graphicsPath, path ) ) {
+                    graphicsPath.Dispose();
+                }
+            }
+        }
+
         [SuppressMessage( "Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity" )]
         public virtual void DrawString( string text, RectangleF layoutRect )
         {
+            this.Track( layoutRect );
             // Every exception from layout and drawing is swallowed, so a text problem never stops
             // the render. Empty text returns before any brush or font is read.
             GraphicsState pixelTextState = null;
@@ -1576,6 +1650,19 @@ namespace IxdaLio.Rendering.GdiPlus
         /// </summary>
         private void DrawImageInDeviceSpace( Image image, PointF[] pts, RectangleF srcRect, GraphicsUnit unit, ImageAttributes imageAttributes )
         {
+            float scale;
+            GraphicsState state = this.BeginDeviceSpace( pts, out scale );
+            this.Graphics.DrawImage( image, pts, srcRect, unit, imageAttributes );
+            this.Graphics.Restore( state );
+        }
+
+        /// <summary>
+        /// For libgdiplus only: takes the points from graphics units to device units and switches
+        /// the Graphics there (device page unit, no transform, the clip carried over). Gives the
+        /// device length of one graphics unit; the caller restores the returned state.
+        /// </summary>
+        private GraphicsState BeginDeviceSpace( PointF[] pts, out float scale )
+        {
             Graphics graphics = this.Graphics;
             SizeF device = this.PixelsPerGraphicsUnit( true );
             GraphicsState state = graphics.Save();
@@ -1584,6 +1671,8 @@ namespace IxdaLio.Rendering.GdiPlus
                 bool clipped = !clip.IsInfinite( graphics );
                 toDevice.Scale( device.Width, device.Height, MatrixOrder.Append );
                 toDevice.TransformPoints( pts );
+                float[] m = toDevice.Elements;
+                scale = (float)Math.Sqrt( Math.Abs( m[0] * m[3] - m[1] * m[2] ) );
                 if ( clipped ) {
                     clip.Transform( toDevice );
                 }
@@ -1592,9 +1681,38 @@ namespace IxdaLio.Rendering.GdiPlus
                 if ( clipped ) {
                     graphics.SetClip( clip, CombineMode.Replace );
                 }
-                graphics.DrawImage( image, pts, srcRect, unit, imageAttributes );
             }
-            graphics.Restore( state );
+            return state;
+        }
+
+        /// <summary>
+        /// For libgdiplus only: libgdiplus places a custom line cap (an arrow head) from the
+        /// coordinates before the transform and the page unit, so a line with one is drawn in
+        /// device space: the points are taken there and the pen becomes a copy widened to match.
+        /// Returns null, and leaves points and pen, for any other line.
+        /// </summary>
+        private GraphicsState BeginCappedLine( PointF[] points, ref Pen pen )
+        {
+            if ( !libgdiplus || ( ( pen.StartCap != LineCap.Custom ) && ( pen.EndCap != LineCap.Custom ) ) ) {
+                return null;
+            }
+            float scale;
+            GraphicsState state = this.BeginDeviceSpace( points, out scale );
+            pen = (Pen)pen.Clone();
+            pen.Width *= scale;
+            return state;
+        }
+
+        /// <summary>
+        /// Ends what <see cref="BeginCappedLine"/> began: restores the Graphics and disposes the pen
+        /// copy.
+        /// </summary>
+        private void EndCappedLine( GraphicsState state, Pen pen )
+        {
+            if ( state != null ) {
+                this.Graphics.Restore( state );
+                pen.Dispose();
+            }
         }
 
         /// <summary>
@@ -1703,6 +1821,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void FillClosedCurve( PointF[] points, float tension )
         {
+            this.Track( points );
             this.MeasurementUnitToGraphicsUnit( points, false );
 
             // FillBounds is assigned before FillBrush is read, so a gradient or image fill sees
@@ -1737,6 +1856,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void FillEllipse( RectangleF rect )
         {
+            this.Track( rect );
             rect = this.MeasurementUnitToGraphicsUnit( rect, false );
 
             if ( this.IsGradientFill || this.IsImageFill ) {
@@ -1758,6 +1878,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void FillPath( GraphicsPath path )
         {
+            this.Track( path.GetBounds() );
             GraphicsPath graphicsPath = this.MeasurementUnitToGraphicsUnit( path );
 
             if ( this.IsGradientFill || this.IsImageFill ) {
@@ -1782,6 +1903,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void FillPie( RectangleF rect, float startAngle, float sweepAngle )
         {
+            this.Track( rect );
             // A pie with zero width or height is skipped before conversion. Nothing is drawn and
             // FillBounds is left unchanged.
             if ( ( rect.Height != 0 ) && ( rect.Width != 0 ) ) {
@@ -1807,6 +1929,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void FillPolygon( PointF[] points )
         {
+            this.Track( points );
             this.MeasurementUnitToGraphicsUnit( points, false );
 
             if ( this.IsGradientFill || this.IsImageFill ) {
@@ -1831,6 +1954,7 @@ namespace IxdaLio.Rendering.GdiPlus
 
         public virtual void FillRectangle( RectangleF rect )
         {
+            this.Track( rect );
             rect = this.MeasurementUnitToGraphicsUnit( rect, false );
 
             if ( this.IsGradientFill || this.IsImageFill ) {
@@ -2349,6 +2473,34 @@ namespace IxdaLio.Rendering.GdiPlus
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Adds the rectangle, in the current units before the transform, to the drawn area.
+        /// </summary>
+        private void Track( RectangleF rect )
+        {
+            this.Track( new PointF[] { rect.Location, new PointF( rect.Right, rect.Top ), new PointF( rect.Right, rect.Bottom ), new PointF( rect.Left, rect.Bottom ) } );
+        }
+
+        /// <summary>
+        /// Adds the bounds of the points, in the current units before the transform, to the drawn
+        /// area.
+        /// </summary>
+        private void Track( PointF[] points )
+        {
+            if ( ( points == null ) || ( points.Length == 0 ) ) {
+                return;
+            }
+            PointF[] page = (PointF[])points.Clone();
+            if ( this.matrix != null ) {
+                this.matrix.TransformPoints( page );
+            }
+            RectangleF extent = new RectangleF( page[0], SizeF.Empty );
+            foreach ( PointF point in page ) {
+                extent = RectangleF.FromLTRB( Math.Min( extent.Left, point.X ), Math.Min( extent.Top, point.Y ), Math.Max( extent.Right, point.X ), Math.Max( extent.Bottom, point.Y ) );
+            }
+            this.drawnArea = ( this.drawnArea == RectangleF.Empty ) ? extent : RectangleF.Union( this.drawnArea, extent );
         }
 		#endregion
 	}

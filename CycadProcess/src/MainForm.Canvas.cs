@@ -62,6 +62,19 @@ namespace CycadProcess
 			this.propertyBrowser.Enter += delegate { this.commandManager.InteractiveEditMode = true; };
 			this.propertyBrowser.Leave += delegate { this.commandManager.InteractiveEditMode = false; };
 
+			// A value edited inside a property (a tag, a unit value) changes no property of the
+			// element itself: the elements shown are repainted.
+			this.propertyBrowser.PropertyValueChanged += delegate
+			{
+				foreach (object selected in this.propertyBrowser.SelectedObjects)
+				{
+					if (selected is Element)
+					{
+						((Element)selected).Invalidate();
+					}
+				}
+			};
+
 			// The viewer's own adjustments (on resize) are no steps of the document's history.
 			this.desktopHost.PageViewer.StopRecording += delegate { if (this.desktopHost.Document != null) this.desktopHost.Document.RecordingActions = false; };
 			this.desktopHost.PageViewer.RestartRecording += delegate { if (this.desktopHost.Document != null) this.desktopHost.Document.RecordingActions = true; };

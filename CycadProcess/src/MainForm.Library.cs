@@ -74,13 +74,19 @@ namespace CycadProcess
 		}
 
 		/// <summary>
-		/// Another page of the document is shown: the property browser follows its selection.
+		/// Another page of the document is shown: the property browser follows its selection. A
+		/// property of a selected element changed (moved, resized, rotated on the canvas, or a
+		/// value edited): the property browser shows the new values.
 		/// </summary>
 		private void SelectionDocument_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			if (e.PropertyName == "ActivePage")
 			{
 				FollowActivePage();
+			}
+			else if (sender is Element && this.selectionPage != null && this.selectionPage.SelectedElements.Contains((Element)sender))
+			{
+				this.propertyBrowser.Refresh();
 			}
 		}
 

@@ -171,6 +171,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		[Category("Page Setup")]
 		[Description("The size of the page: display (paper) size and scale.")]
+		[InvalidateOnChanged(true)]
 		public PageSize PageSize
 		{
 			get { return this.pageSize; }
@@ -189,6 +190,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		[Category("Page Setup")]
 		[Description("The units in which the page is measured and shown.")]
+		[InvalidateOnChanged(true)]
 		public MeasurementUnitType PageUnitType
 		{
 			get { return this.pageUnitType; }
@@ -209,6 +211,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		[Category("Page Setup")]
 		[Description("The corner of the page that the rulers count from.")]
+		[InvalidateOnChanged(true)]
 		public CoordinateSystem2D CoordinateSystem
 		{
 			get { return this.coordinateSystem; }
@@ -257,6 +260,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		[Category("Appearance")]
 		[Description("The offset of element shadows.")]
+		[InvalidateOnChanged(true)]
 		public Size2D ShadowOffset
 		{
 			get { return this.shadowOffset; }
@@ -682,6 +686,14 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// Repaints the page after a change of a property marked InvalidateOnChanged(true).
+		/// </summary>
+		protected override void OnChangeNeedsRedraw()
+		{
+			this.Invalidate();
+		}
+
+		/// <summary>
 		/// Called by an element of the page that needs repainting.
 		/// </summary>
 		public void OnElementInvalidated(Element element)
@@ -692,7 +704,11 @@ namespace IxdaLio.CycadDOM
 				return;
 			IDiagramHost host = this.document == null ? null : this.document.Application;
 			if (host != null)
+			{
+				// The area repainted is the one the element draws now.
+				element.MeasureDrawnArea();
 				host.OnDiagramObjectInvalidated(element);
+			}
 		}
 
 		/// <summary>

@@ -21,6 +21,35 @@ namespace IxdaLio.CycadDOM
 
 		#endregion
 
+		#region Fields
+
+		/// <summary>
+		/// What the element drew the last time (container coordinates; empty before).
+		/// </summary>
+		private Rectangle2D drawnArea;
+
+		/// <summary>
+		/// An engine of the kind the elements are drawn with, onto one pixel of its own (one per
+		/// thread, as the engines are).
+		/// </summary>
+		[ThreadStatic]
+		private static IRenderEngine measuringEngine;
+
+		/// <summary>
+		/// The pixel the measuring engine draws on.
+		/// </summary>
+		[ThreadStatic]
+		private static Bitmap measuringImage;
+
+		/// <summary>
+		/// True while an element is drawn onto the measuring engine (what it changes while drawing
+		/// is measured by that drawing).
+		/// </summary>
+		[ThreadStatic]
+		private static bool measuring;
+
+		#endregion
+
 		#region Visibility
 
 		/// <summary>
@@ -97,7 +126,8 @@ namespace IxdaLio.CycadDOM
 
 		/// <summary>
 		/// Gets the area the element draws on (container coordinates): its bounds grown by half
-		/// its outline, and the markers of its points of the given kind (null for none).
+		/// its outline, what it drew the last time (tags and texts outside its bounds too), and
+		/// the markers of its points of the given kind (null for none).
 		/// </summary>
 		public virtual Rectangle2D GetRenderArea(Type elementPointType)
 		{
@@ -110,6 +140,8 @@ namespace IxdaLio.CycadDOM
 				pad = pad * (1.0 + Math.Max(end.CalculateRelativeSize().Width, end.CalculateRelativeSize().Height));
 			MeasurementUnit half = pad.ConvertTo(bounds.Left.UnitType) / 2.0;
 			Rectangle2D area = Rectangle2D.FromLTRB(bounds.Left - half, bounds.Top - half, bounds.Right + half, bounds.Bottom + half);
+			if (!this.drawnArea.IsEmpty)
+				area = Rectangle2D.Union(area, this.drawnArea);
 			if (elementPointType != null)
 			{
 				Rectangle2D points = this.GetElementPointsBounds(elementPointType, true);
@@ -142,10 +174,14 @@ namespace IxdaLio.CycadDOM
 			if (!this.IsVisible(engine))
 				return;
 
+			if (measuringImage == null)
+				CreateMeasuringEngine(engine);
 			engine.OnStartRendering(this);
+			IRenderGraphics graphics = engine.Graphics;
+			RectangleF drawnBefore = graphics.DrawnArea;
+			graphics.DrawnArea = RectangleF.Empty;
 			try
 			{
-				IRenderGraphics graphics = engine.Graphics;
 				IRenderGraphicsState state = graphics.SaveState();
 				try
 				{
@@ -175,6 +211,59 @@ namespace IxdaLio.CycadDOM
 			finally
 			{
 				engine.OnFinishRendering(this);
+				this.KeepDrawnArea(graphics, drawnBefore);
+			}
+		}
+
+		/// <summary>
+		/// Keeps what the element drew (the drawn area of the graphics since it began) as its drawn
+		/// area, and adds it to what was drawn before.
+		/// </summary>
+		internal void KeepDrawnArea(IRenderGraphics graphics, RectangleF drawnBefore)
+		{
+			RectangleF drawn = graphics.DrawnArea;
+			this.drawnArea = Rectangle2D.Empty;
+			if (drawn != RectangleF.Empty)
+			{
+				Rectangle2D page = new Rectangle2D(drawn, graphics.UnitType);
+				this.drawnArea = new Rectangle2D(CoordinateConverter.PageToContainer(this, page.Location), CoordinateConverter.PageToContainer(this, page.Size));
+			}
+			graphics.DrawnArea = drawnBefore == RectangleF.Empty ? drawn : drawn == RectangleF.Empty ? drawnBefore : RectangleF.Union(drawnBefore, drawn);
+		}
+
+		/// <summary>
+		/// Makes the measuring engine: a copy of the engine drawing onto a pixel of its own, with
+		/// no render area (every element is drawn).
+		/// </summary>
+		private static void CreateMeasuringEngine(IRenderEngine engine)
+		{
+			measuringImage = new Bitmap(1, 1);
+			measuringEngine = engine.CloneEngine(engine.Graphics.CloneFromImage(measuringImage));
+			if (measuringEngine != null)
+				measuringEngine.Graphics.RenderArea = RectangleF.Empty;
+		}
+
+		/// <summary>
+		/// Draws the element onto the measuring engine (once an element has been drawn), so that
+		/// its render area takes in what it draws now. The page does so before it asks for the
+		/// element to be repainted. An element that cannot be drawn yet (while it is being built)
+		/// keeps the area of its last drawing.
+		/// </summary>
+		internal void MeasureDrawnArea()
+		{
+			if (measuringEngine == null || measuring)
+				return;
+			measuring = true;
+			try
+			{
+				this.Render(measuringEngine);
+			}
+			catch (Exception)
+			{
+			}
+			finally
+			{
+				measuring = false;
 			}
 		}
 

@@ -5,6 +5,7 @@ namespace IxdaLio.CycadDOM
 	using System;
 	using System.Collections;
 	using System.ComponentModel;
+	using System.Drawing;
 	using IxdaLio.CycadDOM.Geometry2D;
 	using IxdaLio.CycadDOM.Measurement;
 	using IxdaLio.Serialization;
@@ -427,18 +428,26 @@ namespace IxdaLio.CycadDOM
 		#region Drawing
 
 		/// <summary>
-		/// Draws the elements of the group, each with its own transform (the group adds none).
+		/// Draws the elements of the group, each with its own transform (the group adds none);
+		/// in the viewer's selection pass, the group's own marks.
 		/// </summary>
 		public override void Render(IRenderEngine engine)
 		{
 			if (engine == null)
 				throw new ArgumentNullException("engine");
+			if (engine.RenderSelectionAttributes)
+			{
+				base.Render(engine);
+				return;
+			}
 			if (!this.IsVisible(engine))
 				return;
 			engine.OnStartRendering(this);
+			IRenderGraphics graphics = engine.Graphics;
+			RectangleF drawnBefore = graphics.DrawnArea;
+			graphics.DrawnArea = RectangleF.Empty;
 			try
 			{
-				IRenderGraphics graphics = engine.Graphics;
 				float opacity = graphics.Opacity;
 				graphics.Opacity = opacity * this.Opacity;
 				try
@@ -455,6 +464,7 @@ namespace IxdaLio.CycadDOM
 			finally
 			{
 				engine.OnFinishRendering(this);
+				this.KeepDrawnArea(graphics, drawnBefore);
 			}
 		}
 

@@ -25,6 +25,9 @@ namespace IxdaLio.CycadDOM
 		/// <summary>Gets the vertical resolution of the device, in dots per inch.</summary>
 		float DpiY { get; }
 
+		/// <summary>Gets or sets the area drawn on (page coordinates in <see cref="UnitType"/>): every drawing call adds its extent.</summary>
+		RectangleF DrawnArea { get; set; }
+
 		/// <summary>Gets or sets how the interior of closed curves and polygons is filled.</summary>
 		FillMode FillMode { get; set; }
 

@@ -125,6 +125,21 @@ namespace CycadProcess.Tests.DesktopHostTests
 				Raise("OnKeyPress", new KeyPressEventArgs(c));
 		}
 
+		/// <summary>Dark pixels in the area of the viewer as it shows on the screen.</summary>
+		public int Ink(Rectangle area)
+		{
+			using (Bitmap bitmap = new Bitmap(Viewer.Width, Viewer.Height))
+			{
+				Viewer.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
+				int ink = 0;
+				for (int x = area.Left; x < area.Right; x++)
+					for (int y = area.Top; y < area.Bottom; y++)
+						if (bitmap.GetPixel(x, y).GetBrightness() < 0.5f)
+							ink++;
+				return ink;
+			}
+		}
+
 		/// <summary>A size in viewer pixels as a world size in millimetres.</summary>
 		public SizeF PixelsToMillimetres(int width, int height)
 		{

@@ -150,6 +150,32 @@ namespace CycadProcess.Tests.DesktopHostTests
 			}
 		}
 
+		[Fact]
+		public void GroupClickedWithTheSelectionToolShowsItsHandles()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				ElementRectangle first = AddRectangle(canvas, new Point(100, 100), new Point(160, 140));
+				ElementRectangle second = AddRectangle(canvas, new Point(200, 180), new Point(260, 220));
+				canvas.Page.SelectedElements.Clear();
+				SimpleElementCollection both = new SimpleElementCollection();
+				both.Add(first);
+				both.Add(second);
+				Group group = ElementFunctionality.GroupElements(both);
+				canvas.Host.CurrentTool = "Selection";
+				// The group's top right corner, where neither rectangle draws.
+				Rectangle corner = new Rectangle(255, 95, 11, 11);
+				canvas.Wait(100);
+				int before = canvas.Ink(corner);
+
+				canvas.Click(new Point(130, 120));
+				canvas.Wait(100);
+
+				Assert.Equal(new Element[] { group }, canvas.Page.SelectedElements.Cast<Element>());
+				Assert.True(canvas.Ink(corner) > before);
+			}
+		}
+
 		[Theory]
 		[InlineData("ArtisticText", typeof(ElementArtisticText))]
 		[InlineData("ParagraphText", typeof(ElementParagraphText))]

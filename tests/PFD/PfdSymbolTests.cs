@@ -81,6 +81,8 @@ namespace CycadProcess.Tests.PFD
 			// The tag box of the last drawing stands above the symbol.
 			Assert.Equal("T-101", symbol.TagRectangle.Text);
 			Assert.True(symbol.TagRectangle.BoundingRectangle.Bottom <= symbol.BoundingRectangle.Top);
+			// The area a repaint of the symbol covers takes the tag in.
+			Assert.True(MeasurementUnit.ConvertValue(symbol.GetRenderArea(null).Top - symbol.TagRectangle.BoundingRectangle.Top, MeasurementUnitType.Millimeter) < 0.001);
 
 			MemoryStream file = new MemoryStream();
 			document.Save(file);

@@ -119,6 +119,24 @@ namespace CycadProcess.Tests.Rendering
 		}
 
 		[Fact]
+		public void LineEndArrowIsDrawnAtTheEndOfTheLine()
+		{
+			OnBitmap((engine, bitmap) =>
+			{
+				Style style = new Style();
+				style.OutlineProperties.EndCap = IxdaLio.CycadDOM.LineCap.ArrowFilled;
+				style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Millimeter));
+				engine.Graphics.SetStyle(style);
+				engine.DrawLine(new Point2D(20, 50, MeasurementUnitType.Millimeter), new Point2D(80, 50, MeasurementUnitType.Millimeter));
+
+				// The head is wider than the line just before its end, and nothing is drawn off the line.
+				Assert.True(At(bitmap, 78.4, 49.4).R < 128 && At(bitmap, 78.4, 50.5).R < 128);
+				Assert.Equal(Color.White.ToArgb(), At(bitmap, 60, 37.5).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), At(bitmap, 50, 49.3).ToArgb());
+			});
+		}
+
+		[Fact]
 		public void CardinalCurveIsDrawnAndFilledWhereItsPointsAre()
 		{
 			OnBitmap((engine, bitmap) =>

@@ -104,16 +104,7 @@ namespace CycadProcess.Tests.Tables
 		/// <summary>Dark pixels in the area of the viewer as it shows on the screen.</summary>
 		public int Ink(Rectangle area)
 		{
-			using (Bitmap bitmap = new Bitmap(Canvas.Viewer.Width, Canvas.Viewer.Height))
-			{
-				Canvas.Viewer.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
-				int ink = 0;
-				for (int x = area.Left; x < area.Right; x++)
-					for (int y = area.Top; y < area.Bottom; y++)
-						if (bitmap.GetPixel(x, y).GetBrightness() < 0.5f)
-							ink++;
-				return ink;
-			}
+			return Canvas.Ink(area);
 		}
 
 		/// <summary>The page point at (x, y) mm from the table's top left corner.</summary>
