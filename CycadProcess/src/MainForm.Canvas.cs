@@ -198,6 +198,7 @@ namespace CycadProcess
 			AddCommand("Save", "Save", "Save the drawing", delegate { SaveDrawing(false); }).Shortcut = Shortcut.CtrlS;
 			AddCommand("SaveAs", "Save As...", "Save the drawing under another name", delegate { SaveDrawing(true); });
 			AddCommand("RecentFiles", "Recent Files", "Open a drawing opened or saved lately", delegate { ShowRecentFiles(); });
+			AddCommand("NewPage", "New Page", "Add a page to the drawing and show it", delegate { this.desktopHost.Document.ActivePage = this.desktopHost.Document.AddPage(); });
 		}
 
 		/// <summary>
@@ -243,7 +244,7 @@ namespace CycadProcess
 		[Description("Adds the document file entries to the File backstage.")]
 		private void BuildFileBackStage()
 		{
-			foreach (string commandName in new string[] { "New", "Open", "Save", "SaveAs", "RecentFiles" })
+			foreach (string commandName in new string[] { "New", "NewPage", "Open", "Save", "SaveAs", "RecentFiles" })
 			{
 				BackStageButton button = new BackStageButton();
 				button.Text = this.commands.Commands[commandName].Text;

@@ -196,6 +196,23 @@ namespace CycadProcess.Tests.Library
 		}
 
 		[Fact]
+		public void NewPageOfTheFileMenuAddsAPageAndShowsIt()
+		{
+			using (MainForm form = new MainForm())
+			{
+				form.Show();
+				Application.DoEvents();
+				DesktopHost host = All(form).OfType<DesktopHost>().Single();
+
+				((IxdaLio.EditorBase.CommandManager.CommandManager)form.EditorComponents["CommandManager"]).FireCommand("NewPage", form);
+
+				Assert.Equal(2, host.Document.Pages.Count);
+				Assert.Same(host.Document.Pages[1], host.Document.ActivePage);
+				Assert.Same(host.Document.Pages[1], host.PageViewer.Page);
+			}
+		}
+
+		[Fact]
 		public void NextPageFlagBringsUpItsLinkedPreviousPageFlag()
 		{
 			using (Canvas canvas = new Canvas())
