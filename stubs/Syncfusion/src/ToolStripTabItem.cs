@@ -58,16 +58,25 @@ namespace Syncfusion.Windows.Forms.Tools
 	}
 
 	/// <summary>
-	/// The panel of a ribbon tab: lays its groups out left to right, each as high as the panel.
+	/// The panel of a ribbon tab: lays its groups out left to right, each as high as the panel,
+	/// and scrolls them sideways when they are wider than the panel.
 	/// </summary>
 	public class RibbonPanel : Panel
 	{
 		internal RibbonPanel(ToolStripTabItem tabItem)
 		{
 			this.TabItem = tabItem;
+			this.AutoScroll = true;
 		}
 
-		public int ScrollPosition { get; set; }
+		/// <summary>
+		/// How far the groups are scrolled to the left, in pixels.
+		/// </summary>
+		public int ScrollPosition
+		{
+			get { return -this.AutoScrollPosition.X; }
+			set { this.AutoScrollPosition = new Point(value, 0); }
+		}
 
 		/// <summary>
 		/// The tab this panel belongs to.
@@ -83,14 +92,15 @@ namespace Syncfusion.Windows.Forms.Tools
 		protected override void OnLayout(LayoutEventArgs levent)
 		{
 			base.OnLayout(levent);
-			int x = 2;
+			int x = 2 + this.AutoScrollPosition.X;
+			int height = this.ClientSize.Height - 4 - (this.HorizontalScroll.Visible ? SystemInformation.HorizontalScrollBarHeight : 0);
 			foreach (Control group in this.Controls)
 			{
 				if (!group.Visible)
 					continue;
 				ToolStripEx strip = group as ToolStripEx;
 				int width = (strip != null && strip.AutoSize) ? strip.GroupWidth() : group.Width;
-				group.SetBounds(x, 2, width, this.ClientSize.Height - 4);
+				group.SetBounds(x, 2, width, height);
 				x += width + 2;
 			}
 		}
