@@ -8,8 +8,9 @@ namespace DorvoTec
 	/// <summary>
 	/// Edits a TimerController: cycle period, initial start, periodicity, control type, value unit
 	/// and the timer actions (start, end, value), one per row. Rows are read down to the first one
-	/// with a blank cell, as the ramp dialog reads its points. OK writes everything when every
-	/// action holds numbers. For any other element nothing is loaded or written.
+	/// with a blank cell, as the ramp dialog reads its points. OK writes everything when the
+	/// cycle period, the initial start and every action hold numbers. For any other element
+	/// nothing is loaded or written.
 	/// </summary>
 	public class ControllerTimerParametersForm : ParameterForm
 	{
@@ -108,6 +109,13 @@ namespace DorvoTec
 			if (this.timerController == null)
 			{
 				return null;
+			}
+			double period, initial;
+			string timeMessage = ReadNumber(this.cyclePeriodText.Text, "The cycle period", out period)
+				?? ReadNumber(this.initialTimeText.Text, "The initial start", out initial);
+			if (timeMessage != null)
+			{
+				return timeMessage;
 			}
 			ArrayList actions = new ArrayList();
 			for (int row = 0; row < this.fpSpread1_Sheet1.RowCount; row++)

@@ -156,11 +156,16 @@ namespace CycadProcess.Tests.Parameters
 		}
 
 		[Fact]
-		public void TimerDialogWritesItsSettingsAndActionsToTheController()
+		public void TimerDialogRejectsAPeriodThatIsNotANumberAndWritesItsSettingsAndActions()
 		{
 			TimerController timer = new TimerController();
 			using (ControllerTimerParametersForm form = new ControllerTimerParametersForm(timer))
 			{
+				string period = timer.CyclePeriod.Time;
+				Box(form, "cyclePeriodText").Text = "abc";
+				Assert.NotNull(form.ApplyParameters());
+				Assert.Equal(period, timer.CyclePeriod.Time);
+
 				Box(form, "cyclePeriodText").Text = "24";
 				SheetView sheet = Sheet(form);
 				sheet.Cells[0, 0].Text = "1";
