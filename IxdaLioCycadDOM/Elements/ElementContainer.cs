@@ -423,6 +423,44 @@ namespace IxdaLio.CycadDOM
 			}
 		}
 
+		/// <summary>
+		/// Flips the elements about the group's pin point; the group itself stays unflipped.
+		/// </summary>
+		public void Flip(ElementFlip flip)
+		{
+			Point2D pivot = this.GetPivot();
+			bool horizontal = (flip & ElementFlip.Horizontal) != 0;
+			bool vertical = (flip & ElementFlip.Vertical) != 0;
+			foreach (Element element in this.elements)
+			{
+				ElementRoutingLine line = element as ElementRoutingLine;
+				if (line != null)
+				{
+					line.TransformPoints(new TransformScale(horizontal ? -1f : 1f, vertical ? -1f : 1f, pivot));
+					continue;
+				}
+				Custom2DElement shape = element as Custom2DElement;
+				if (shape == null)
+					continue;
+				Point2D center = shape.Bounds.Center;
+				MeasurementUnit none = new MeasurementUnit(0d, center.X.UnitType);
+				shape.Move(horizontal ? 2 * (pivot.X - center.X) : none, vertical ? 2 * (pivot.Y - center.Y) : none);
+				ElementContainer inner = shape as ElementContainer;
+				if (inner != null)
+				{
+					inner.Flip(flip);
+					continue;
+				}
+				if (horizontal)
+					shape.FlipHorizontal = !shape.FlipHorizontal;
+				if (vertical)
+					shape.FlipVertical = !shape.FlipVertical;
+				// A mirror turns an element's rotation the other way (a flip on both axes keeps it).
+				if (horizontal != vertical && shape.Angle.Degree % 360.0 != 0.0)
+					shape.Rotate(new Angle(-2 * shape.Angle.Degree, AngleUnitType.Degree));
+			}
+		}
+
 		#endregion
 
 		#region Drawing

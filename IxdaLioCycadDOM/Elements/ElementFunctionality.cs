@@ -4,6 +4,7 @@ namespace IxdaLio.CycadDOM
 
 	using System;
 	using System.Collections;
+	using IxdaLio.CycadDOM.Actions;
 	using IxdaLio.CycadDOM.Geometry2D;
 	using IxdaLio.CycadDOM.Library;
 	using IxdaLio.CycadDOM.Measurement;
@@ -327,23 +328,51 @@ namespace IxdaLio.CycadDOM
 		{
 			if (elements == null)
 				return;
-			foreach (Element element in elements)
+			InOneStep(elements, "Flip", "Flip the selected elements", delegate
 			{
-				ElementRoutingLine line = element as ElementRoutingLine;
-				if (line != null)
+				foreach (Element element in elements)
 				{
-					Rectangle2D bounds = line.BoundingRectangle;
-					line.TransformPoints(new TransformScale((flip & ElementFlip.Horizontal) != 0 ? -1f : 1f,
-						(flip & ElementFlip.Vertical) != 0 ? -1f : 1f, bounds.Center));
-					continue;
+					ElementRoutingLine line = element as ElementRoutingLine;
+					if (line != null)
+					{
+						Rectangle2D bounds = line.BoundingRectangle;
+						line.TransformPoints(new TransformScale((flip & ElementFlip.Horizontal) != 0 ? -1f : 1f,
+							(flip & ElementFlip.Vertical) != 0 ? -1f : 1f, bounds.Center));
+						continue;
+					}
+					ElementContainer container = element as ElementContainer;
+					if (container != null)
+					{
+						container.Flip(flip);
+						continue;
+					}
+					Custom2DElement shape = element as Custom2DElement;
+					if (shape == null)
+						continue;
+					if ((flip & ElementFlip.Horizontal) != 0)
+						shape.FlipHorizontal = !shape.FlipHorizontal;
+					if ((flip & ElementFlip.Vertical) != 0)
+						shape.FlipVertical = !shape.FlipVertical;
 				}
-				Custom2DElement shape = element as Custom2DElement;
-				if (shape == null)
-					continue;
-				if ((flip & ElementFlip.Horizontal) != 0)
-					shape.FlipHorizontal = !shape.FlipHorizontal;
-				if ((flip & ElementFlip.Vertical) != 0)
-					shape.FlipVertical = !shape.FlipVertical;
+			});
+		}
+
+		/// <summary>
+		/// Makes the changes one undo step (a group's flip or turn changes each of its elements).
+		/// </summary>
+		private static void InOneStep(SimpleElementCollection elements, string name, string description, Action change)
+		{
+			Guid instanceId = elements.Count == 0 ? Guid.Empty : elements[0].DiagramHostInstanceId;
+			ActionUtility.RaiseStartAtomicActionEvent(instanceId, name, description);
+			bool success = false;
+			try
+			{
+				change();
+				success = true;
+			}
+			finally
+			{
+				ActionUtility.RaiseEndAtomicActionEvent(instanceId, !success);
 			}
 		}
 
@@ -369,12 +398,15 @@ namespace IxdaLio.CycadDOM
 		{
 			if (elements == null)
 				return;
-			foreach (Element element in elements)
+			InOneStep(elements, "Rotate", "Rotate the selected elements", delegate
 			{
-				Custom2DElement shape = element as Custom2DElement;
-				if (shape != null)
-					shape.Rotate(angle);
-			}
+				foreach (Element element in elements)
+				{
+					Custom2DElement shape = element as Custom2DElement;
+					if (shape != null)
+						shape.Rotate(angle);
+				}
+			});
 		}
 
 		/// <summary>

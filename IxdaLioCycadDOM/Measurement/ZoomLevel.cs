@@ -220,7 +220,7 @@ namespace IxdaLio.CycadDOM
 
 		public override string ToString()
 		{
-			return this.value.ToString(CultureInfo.CurrentCulture) + "%";
+			return this.value.ToString("0.##", CultureInfo.CurrentCulture) + "%";
 		}
 
 		public void Serialize(StructuredSerializationArchive archive)

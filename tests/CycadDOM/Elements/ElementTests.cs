@@ -388,6 +388,27 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 		}
 
 		[Fact]
+		public void GroupFlipMirrorsItsElementsAsOneUndoStep()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			Unit left = AddUnit(page, Mm(10, 10, 20, 20));
+			Unit right = AddUnit(page, Mm(50, 10, 20, 40));
+			Group group = ElementFunctionality.GroupElements(new SimpleElementCollection(new System.Collections.ArrayList { left, right }));
+			document.ActionJournal.Clear();
+
+			ElementFunctionality.FlipElements(new SimpleElementCollection(new System.Collections.ArrayList { group }), ElementFlip.Horizontal);
+			Assert.Equal(10, Mm(right.BoundingRectangle.Left));
+			Assert.Equal(50, Mm(left.BoundingRectangle.Left));
+			Assert.True(right.FlipHorizontal);
+
+			document.ActionJournal.Undo();
+			Assert.Equal(50, Mm(right.BoundingRectangle.Left));
+			Assert.Equal(10, Mm(left.BoundingRectangle.Left));
+			Assert.False(right.FlipHorizontal);
+		}
+
+		[Fact]
 		public void StyleValueChangeOfAnElementIsUndone()
 		{
 			Document document = new Document();
