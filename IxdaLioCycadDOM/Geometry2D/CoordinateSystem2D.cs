@@ -5,13 +5,13 @@ namespace IxdaLio.CycadDOM
 	/// </summary>
 	public enum CoordinateSystem2D
 	{
-		/// <summary>The origin is the top left corner; x grows to the right, y downwards.</summary>
+		/// <summary>x grows to the left from the top right corner, y downwards.</summary>
 		TopLeften = 0,
-		/// <summary>The origin is the bottom left corner; x grows to the right, y upwards.</summary>
+		/// <summary>x grows to the right from the bottom left corner, y upwards.</summary>
 		BottomLeften = 1,
-		/// <summary>The origin is the bottom right corner; x grows to the left, y upwards.</summary>
+		/// <summary>x grows to the left from the bottom right corner, y upwards.</summary>
 		BottomRighten = 2,
-		/// <summary>The origin is the top right corner; x grows to the left, y downwards.</summary>
+		/// <summary>x grows to the right from the top left corner, y downwards (the default).</summary>
 		TopRighten = 3,
 	}
 }
