@@ -147,6 +147,11 @@ namespace IxdaLio.CycadDOM
 		{
 			if (elements == null || elements.Count == 0)
 				return;
+			InOneStep(elements, "Align", "Align the selected elements", delegate { Align(reference, elements, alignment); });
+		}
+
+		private static void Align(Element reference, SimpleElementCollection elements, ElementAlignment alignment)
+		{
 			if (reference == null)
 				reference = elements[0];
 			if (alignment == ElementAlignment.HorizontalEqualized || alignment == ElementAlignment.VerticalEqualized)
@@ -237,15 +242,18 @@ namespace IxdaLio.CycadDOM
 			Custom2DElement source = reference as Custom2DElement;
 			if (source == null || elements == null)
 				return;
-			foreach (Element element in elements)
+			InOneStep(elements, "Resize", "Resize the selected elements equally", delegate
 			{
-				Custom2DElement target = element as Custom2DElement;
-				if (target == null || target == reference)
-					continue;
-				MeasurementUnit width = (size & ElementSize.Horizontal) != 0 ? source.Width : target.Width;
-				MeasurementUnit height = (size & ElementSize.Vertical) != 0 ? source.Height : target.Height;
-				target.Size = new Size2D(width, height);
-			}
+				foreach (Element element in elements)
+				{
+					Custom2DElement target = element as Custom2DElement;
+					if (target == null || target == reference)
+						continue;
+					MeasurementUnit width = (size & ElementSize.Horizontal) != 0 ? source.Width : target.Width;
+					MeasurementUnit height = (size & ElementSize.Vertical) != 0 ? source.Height : target.Height;
+					target.Size = new Size2D(width, height);
+				}
+			});
 		}
 
 		/// <summary>
@@ -358,7 +366,7 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Makes the changes one undo step (a group's flip or turn changes each of its elements).
+		/// Makes the changes one undo step (they change several elements, or each element of a group).
 		/// </summary>
 		private static void InOneStep(SimpleElementCollection elements, string name, string description, Action change)
 		{
