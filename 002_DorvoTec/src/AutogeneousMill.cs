@@ -27,7 +27,7 @@ namespace DorvoTec
     [CycadElement("Process Unit")]
     [TypeConverter(typeof(CycadElementTypeConverter))]
     [Serializable]
-    public class AutogeneousMill : Custom2DElement, IMill, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IVolume, IEvaporationRate
+    public class AutogeneousMill : Custom2DElement, IMill, IGradationCurves, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IVolume, IEvaporationRate
     {
         
         #region Fields
@@ -40,6 +40,7 @@ namespace DorvoTec
         private string parameters = "Parameters";
 
         public BreakageAndSelectionList breakageList = new BreakageAndSelectionList();
+        private GradationCurves gradationCurves = new GradationCurves();
 
         private string reactions = "Reactions";
         private ArrayList reactionList = new ArrayList();
@@ -122,7 +123,7 @@ namespace DorvoTec
         {
             int i = 0;
             base.SerializeObjectInfo(archive);
-            archive.WriteVersion((byte)2, (byte)0, (byte)0, (byte)11);
+            archive.WriteVersion((byte)2, (byte)0, (byte)0, (byte)12);
 
             archive.WriteObject(reactionExtList);
             archive.WriteObject(volume);
@@ -171,6 +172,7 @@ namespace DorvoTec
             archive.Write(active);
 
             archive.WriteObject(millParameters);
+            archive.WriteObject(gradationCurves);
 
         }
 
@@ -183,7 +185,7 @@ namespace DorvoTec
             // The version written here must stay in step with SerializeObjectInfo; every branch
             // below keys on the stored version, so a new field needs a version bump on both sides
             // and a new guarded read at the end.
-            int archVersion = archive.ReadVersion((byte)2, (byte)0, (byte)0, (byte)11);
+            int archVersion = archive.ReadVersion((byte)2, (byte)0, (byte)0, (byte)12);
             if (archVersion < DottedVersion.BuildVersion(2, 0, 0, 0))
             {
                 int c = archive.ReadInt32();
@@ -289,6 +291,9 @@ namespace DorvoTec
 
             if (archVersion > DottedVersion.BuildVersion(2, 0, 0, 10))
                 millParameters = archive.ReadObject() as MillParameters;
+
+            if (archVersion > DottedVersion.BuildVersion(2, 0, 0, 11))
+                gradationCurves = archive.ReadObject() as GradationCurves;
         }
 
 
@@ -320,6 +325,7 @@ namespace DorvoTec
             ((AutogeneousMill)shallowCopy).pTagControlPointOffset = this.pTagControlPointOffset;
 
             ((AutogeneousMill)shallowCopy).breakageList = (BreakageAndSelectionList)this.breakageList.Clone();            
+            ((AutogeneousMill)shallowCopy).gradationCurves = (GradationCurves)this.gradationCurves.Clone();
         }
 
         #endregion
@@ -1098,6 +1104,25 @@ namespace DorvoTec
                     RaisePropertyChangingEvent("Breakage Overall", true);
                     breakageList.BreakageOverall = value;
                     RaisePropertyChangedEvent("Breakage Overall", true);
+                }
+            }
+        }
+
+
+        [ComponentModel.Browsable(false)]
+        public GradationCurves GradationCurves
+        {
+            get
+            {
+                return gradationCurves;
+            }
+            set
+            {
+                if (gradationCurves != value)
+                {
+                    RaisePropertyChangingEvent("GradationCurves");
+                    gradationCurves = value;
+                    RaisePropertyChangedEvent("GradationCurves");
                 }
             }
         }

@@ -23,7 +23,7 @@ namespace DorvoTec
 	[CycadElement("Process Unit")]
 	[TypeConverter(typeof(CycadElementTypeConverter))]
 
-	public class BallMill : Custom2DElement, IMill, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IEvaporationRate
+	public class BallMill : Custom2DElement, IMill, IGradationCurves, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IEvaporationRate
     
     {
 		private bool drawAsBlock = false;
@@ -35,6 +35,7 @@ namespace DorvoTec
 		private string parameters = "Parameters";
         private ArrayList breakageFunctions = new ArrayList();
         private BreakageAndSelectionFunction breakageOverall = new BreakageAndSelectionFunction();
+        private GradationCurves gradationCurves = new GradationCurves();
 		private eMillingModel millingModel = eMillingModel.Simple;
 
         private Reaction reactionSingle;
@@ -140,7 +141,7 @@ namespace DorvoTec
 			// Bumping this version means adding a matching "version >" branch in
 			// DeserializeObjectInfo; fields are only ever appended at the end so older files keep
 			// reading correctly.
-			archive.WriteVersion(2, 0, 0, 9);
+			archive.WriteVersion(2, 0, 0, 10);
 
 			archive.WriteObject(reactionExtList);
             archive.WriteObject(volume);
@@ -201,6 +202,7 @@ namespace DorvoTec
 		    archive.WriteObject(criticalspeed);
 		    archive.WriteObject(powerlosses);
 		    archive.WriteObject(balldensity);
+		    archive.WriteObject(gradationCurves);
 
 
         }
@@ -213,7 +215,7 @@ namespace DorvoTec
 			// The version passed to ReadVersion is the current format; the returned version is the
 			// one the file was saved with, and every later branch keys on it. Reads must stay in
 			// the same order as the writes in SerializeObjectInfo.
-			int version = archive.ReadVersion(2, 0, 0, 9);
+			int version = archive.ReadVersion(2, 0, 0, 10);
 			if (version < DottedVersion.BuildVersion(2, 0, 0, 0))
 			{
 				int index = archive.ReadInt32();
@@ -343,6 +345,11 @@ namespace DorvoTec
 			    powerlosses = archive.ReadObject() as ValueAndPercentage;
 			    balldensity = archive.ReadObject() as DensityAndUnit;
 			}
+
+			if (version > DottedVersion.BuildVersion(2, 0, 0, 9))
+			{
+				gradationCurves = archive.ReadObject() as GradationCurves;
+			}
     }
 
 		#endregion
@@ -381,6 +388,7 @@ namespace DorvoTec
 			(shallowCopy as BallMill).pTagControlPointOffset = this.pTagControlPointOffset;
 			(shallowCopy as BallMill).breakageFunctions = (ArrayList)this.breakageFunctions.Clone();
 			(shallowCopy as BallMill).breakageOverall = this.breakageOverall;
+			(shallowCopy as BallMill).gradationCurves = (GradationCurves)this.gradationCurves.Clone();
 			(shallowCopy as BallMill).millload = this.millload;
 			(shallowCopy as BallMill).balldiameter = this.balldiameter; 
 			(shallowCopy as BallMill).milllength = this.milllength; 
@@ -980,6 +988,21 @@ namespace DorvoTec
                     RaisePropertyChangingEvent("Breakage Overall", true);
                     breakageOverall = value;
                     RaisePropertyChangedEvent("Breakage Overall", true);
+                }
+            }
+        }
+
+        [Browsable(false)]
+        public GradationCurves GradationCurves
+        {
+            get { return gradationCurves; }
+            set
+            {
+                if (gradationCurves != value)
+                {
+                    RaisePropertyChangingEvent("GradationCurves");
+                    gradationCurves = value;
+                    RaisePropertyChangedEvent("GradationCurves");
                 }
             }
         }

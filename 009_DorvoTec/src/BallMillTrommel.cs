@@ -29,7 +29,7 @@ namespace DorvoTec
     Description("BallMillTrommel"),
     CycadElement("Process Unit"),
     TypeConverter(typeof(CycadElementTypeConverter))]
-    public class BallMillTrommel : Custom2DElement, IMill, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IEvaporationRate
+    public class BallMillTrommel : Custom2DElement, IMill, IGradationCurves, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IEvaporationRate
     {
         private bool drawAsBlock;
         string undoableProperty;
@@ -37,6 +37,7 @@ namespace DorvoTec
         private string parameters = "Parameters";
         private ArrayList breakageFunctions = new ArrayList();
         private BreakageAndSelectionFunction breakageOverall = new BreakageAndSelectionFunction();
+        private GradationCurves gradationCurves = new GradationCurves();
         private string reactions = "Reactions";
         private ArrayList reactionList = new ArrayList();
         private ReactionExtList reactionExtList = new ReactionExtList();
@@ -128,7 +129,7 @@ namespace DorvoTec
 
             // The version written here is what DeserializeObjectInfo compares against; any field
             // added below needs a higher version here and a matching version-gated read there.
-            archive.WriteVersion(2, 0, 0, 9);
+            archive.WriteVersion(2, 0, 0, 10);
             // The write order below must match the read order in DeserializeObjectInfo exactly,
             // because the archive holds values by position, not by name.
             archive.WriteObject(reactionExtList);
@@ -185,6 +186,7 @@ namespace DorvoTec
             archive.WriteObject(criticalspeed);
             archive.WriteObject(powerlosses);
             archive.WriteObject(balldensity);
+            archive.WriteObject(gradationCurves);
         }
 
 
@@ -194,7 +196,7 @@ namespace DorvoTec
             int i = 0;
 
             base.DeserializeObjectInfo(archive);
-            int buildversion = archive.ReadVersion(2, 0, 0, 9);
+            int buildversion = archive.ReadVersion(2, 0, 0, 10);
 
             if (buildversion < DottedVersion.BuildVersion(2, 0, 0, 0))
             {
@@ -315,6 +317,10 @@ namespace DorvoTec
                 powerlosses = archive.ReadObject() as ValueAndPercentage;
                 balldensity = archive.ReadObject() as DensityAndUnit;
             }
+            if (buildversion > DottedVersion.BuildVersion(2, 0, 0, 9))
+            {
+                gradationCurves = archive.ReadObject() as GradationCurves;
+            }
         }
 
         /// <summary>
@@ -348,6 +354,7 @@ namespace DorvoTec
             (shallowCopy as BallMillTrommel).pTagControlPointOffset = pTagControlPointOffset;
             (shallowCopy as BallMillTrommel).breakageFunctions = (ArrayList)breakageFunctions.Clone();
             (shallowCopy as BallMillTrommel).breakageOverall = breakageOverall;
+            (shallowCopy as BallMillTrommel).gradationCurves = (GradationCurves)gradationCurves.Clone();
             (shallowCopy as BallMillTrommel).balldiameter = balldiameter;
             (shallowCopy as BallMillTrommel).milllength = milllength;
             (shallowCopy as BallMillTrommel).milldiameter = milldiameter;
@@ -1121,6 +1128,23 @@ namespace DorvoTec
                     breakageOverall = value;
 
                     RaisePropertyChangedEvent("Breakage Overall", true);
+                }
+            }
+        }
+
+        [Browsable(false)]
+        public GradationCurves GradationCurves
+        {
+            get { return gradationCurves; }
+            set
+            {
+                if (gradationCurves != value)
+                {
+                    RaisePropertyChangingEvent("GradationCurves");
+
+                    gradationCurves = value;
+
+                    RaisePropertyChangedEvent("GradationCurves");
                 }
             }
         }

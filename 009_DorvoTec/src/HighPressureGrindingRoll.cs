@@ -22,7 +22,7 @@ namespace DorvoTec
 	[CycadElement("Process Unit")]
 	[Description("HighPressureGrindingRoll")]
 	[TypeConverter(typeof(CycadElementTypeConverter))]
-	public class HighPressureGrindingRoll : Custom2DElement, IMill, IProcessUnit, IReactor, IDesignPointContainer,
+	public class HighPressureGrindingRoll : Custom2DElement, IMill, IGradationCurves, IProcessUnit, IReactor, IDesignPointContainer,
 		IProcessUnitResults, IEvaporationRate
 	{
 		#region Constructors
@@ -61,7 +61,7 @@ namespace DorvoTec
             // Raise this version whenever a field is added, and gate the matching read in
             // DeserializeObjectInfo on the version that first wrote it. The write order below is
             // the file format.
-            archive.WriteVersion(2, 0, 0, 8);
+            archive.WriteVersion(2, 0, 0, 9);
 
             archive.WriteObject(reactionExtList);
 
@@ -121,6 +121,7 @@ namespace DorvoTec
 
             archive.WriteObject(millload);
             archive.Write(active);
+            archive.WriteObject(gradationCurves);
         }
 
 		/// <summary>
@@ -131,7 +132,7 @@ namespace DorvoTec
 		protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
 		{
 			base.DeserializeObjectInfo(archive);
-            int version = archive.ReadVersion(2, 0, 0, 8);
+            int version = archive.ReadVersion(2, 0, 0, 9);
 			// Each versioned branch below must mirror the exact order of SerializeObjectInfo,
 			// because the archive is read strictly in sequence. One skipped or extra read shifts
 			// every later field.
@@ -246,6 +247,10 @@ namespace DorvoTec
             {
                 active = archive.ReadBoolean();
             }
+            if (version > DottedVersion.BuildVersion(2, 0, 0, 8))
+            {
+                gradationCurves = archive.ReadObject() as GradationCurves;
+            }
         }
 		#endregion
 
@@ -282,6 +287,7 @@ namespace DorvoTec
             (shallowCopy as HighPressureGrindingRoll).pTagControlPointOffset = pTagControlPointOffset;
             (shallowCopy as HighPressureGrindingRoll).breakageFunctions = (ArrayList)breakageFunctions.Clone();
             (shallowCopy as HighPressureGrindingRoll).breakageOverall = breakageOverall;
+            (shallowCopy as HighPressureGrindingRoll).gradationCurves = (GradationCurves)gradationCurves.Clone();
         }
 
 		#endregion
@@ -1016,6 +1022,22 @@ namespace DorvoTec
                     RaisePropertyChangingEvent("Breakage Overall", true);
                     breakageOverall = value;
                     RaisePropertyChangedEvent("Breakage Overall", true);
+                }
+            }
+        }
+
+        GradationCurves gradationCurves = new GradationCurves();
+        [Browsable(false)]
+        public GradationCurves GradationCurves
+        {
+            get { return gradationCurves; }
+            set
+            {
+                if (gradationCurves != value)
+                {
+                    RaisePropertyChangingEvent("GradationCurves");
+                    gradationCurves = value;
+                    RaisePropertyChangedEvent("GradationCurves");
                 }
             }
         }

@@ -25,7 +25,7 @@ namespace DorvoTec
    [Description( "JawCrusher")]
    [CycadElement( "Process Unit" )]
    [TypeConverter( typeof( CycadElementTypeConverter ))]
-	public class JawCrusher : Custom2DElement, IMill, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IEvaporationRate
+	public class JawCrusher : Custom2DElement, IMill, IGradationCurves, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IEvaporationRate
 	{
         bool active = true;
 
@@ -33,6 +33,7 @@ namespace DorvoTec
         string parameters = "Parameters";
         ArrayList breakageFunctions = new ArrayList();
         BreakageAndSelectionFunction breakageOverall = new BreakageAndSelectionFunction();
+        GradationCurves gradationCurves = new GradationCurves();
         string reactions = "Reactions";
         ArrayList reactionList = new ArrayList();
         ReactionExtList reactionExtList = new ReactionExtList();
@@ -109,7 +110,7 @@ namespace DorvoTec
 
             // Raise this version whenever a field is appended, and guard the matching read in
             // DeserializeObjectInfo with a "version >" check so older files still load.
-            archive.WriteVersion(2,0,0,8);
+            archive.WriteVersion(2,0,0,9);
 
             archive.WriteObject(reactionExtList);
             archive.WriteObject(volume);
@@ -165,6 +166,7 @@ namespace DorvoTec
 
             archive.Write(active);
 
+            archive.WriteObject(gradationCurves);
        }
 
 		[Description("Deserializes the object info part for the element.")]
@@ -173,7 +175,7 @@ namespace DorvoTec
 			base.DeserializeObjectInfo( archive );
 
 			//deserialize version
-			int version = archive.ReadVersion(2,0,0,8);
+			int version = archive.ReadVersion(2,0,0,9);
 
 
             if(version < DottedVersion.BuildVersion(2,0,0,0))
@@ -272,6 +274,9 @@ namespace DorvoTec
 
             if(version > DottedVersion.BuildVersion(1,0,0,7))
                 active = archive.ReadBoolean();
+
+            if(version > DottedVersion.BuildVersion(2,0,0,8))
+                gradationCurves = archive.ReadObject() as GradationCurves;
 		}
 
 		/// <summary>
@@ -320,6 +325,7 @@ namespace DorvoTec
                 // items are shared with this unit.
                 other.breakageFunctions = (ArrayList)this.breakageFunctions.Clone();
                 other.breakageOverall = this.breakageOverall;
+                other.gradationCurves = (GradationCurves)this.gradationCurves.Clone();
  
 			}
 
@@ -567,6 +573,21 @@ namespace DorvoTec
                     this.RaisePropertyChangingEvent("Breakage Overall", true);
                     this.breakageOverall = value;
                     this.RaisePropertyChangedEvent("Breakage Overall", true);
+                }
+            }
+        }
+
+        [Browsable(false)]
+        public GradationCurves GradationCurves
+        {
+            get { return this.gradationCurves; }
+            set
+            {
+                if (gradationCurves != value)
+                {
+                    this.RaisePropertyChangingEvent("GradationCurves");
+                    this.gradationCurves = value;
+                    this.RaisePropertyChangedEvent("GradationCurves");
                 }
             }
         }

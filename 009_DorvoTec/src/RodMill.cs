@@ -24,7 +24,7 @@ namespace DorvoTec
 	[CustomElementType("RodMill", "Sam Developer", "Cycad Mineral Processing Library")]
 	[Description("RodMill")]
 	[TypeConverter(typeof(CycadElementTypeConverter))]
-	public class RodMill : Custom2DElement, IMill, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IEvaporationRate
+	public class RodMill : Custom2DElement, IMill, IGradationCurves, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IEvaporationRate
 	{
 		 eReactorModel reactorModel = eReactorModel.Conversion;
 		 eEnergyBalance energyBalance = eEnergyBalance.Isothermal;
@@ -114,7 +114,7 @@ namespace DorvoTec
 			 // Bump this version whenever a field is added. The reader keys every optional block
 			 // on it, e.g. the mill geometry block is read only when the stored version is above
 			 // 2.0.0.8.
-			 archive.WriteVersion(2, 0, 0, 9);
+			 archive.WriteVersion(2, 0, 0, 10);
 			 archive.WriteObject(reactionExtList);
 			 archive.WriteObject(volume);
 			 archive.WriteObject(temperature);
@@ -182,6 +182,7 @@ namespace DorvoTec
 			 archive.WriteObject(criticalspeed);
 			 archive.WriteObject(powerlosses);
 			 archive.WriteObject(balldensity);
+			 archive.WriteObject(gradationCurves);
 		 }
 
 		 [Description("Deserializes the object info part for the element.")]
@@ -193,7 +194,7 @@ namespace DorvoTec
 			 // thisVersion is the version stored in the file, not the current one. Each block
 			 // below is read only if the file is new enough to contain it, so older files keep the
 			 // defaults from the field initializers.
-			 int thisVersion = archive.ReadVersion(2, 0, 0, 9);
+			 int thisVersion = archive.ReadVersion(2, 0, 0, 10);
 			 //if <2.0 old way
 			 if (thisVersion < DottedVersion.BuildVersion(2, 0, 0, 0))
 			 {
@@ -313,14 +314,18 @@ namespace DorvoTec
 				powerlosses = archive.ReadObject() as ValueAndPercentage;
 				balldensity = archive.ReadObject() as DensityAndUnit;
 			}
+			if (thisVersion > DottedVersion.BuildVersion(2, 0, 0, 9))
+			{
+				gradationCurves = archive.ReadObject() as GradationCurves;
+			}
 		
 
 		 }
 
 
 		 /// <summary>
-		 /// Copies unit data into a shallow copy. Reactions, volume, temperature, pressure and
-		 /// style are cloned. Most other reference-typed values are assigned, so the copy shares
+		 /// Copies unit data into a shallow copy. Reactions, volume, temperature, pressure,
+		 /// style and gradation curves are cloned. Most other reference-typed values are assigned, so the copy shares
 		 /// those objects with this instance. breakageFunctions clones only the ArrayList itself,
 		 /// so both mills share the same function objects.
 		 /// </summary>
@@ -354,6 +359,7 @@ namespace DorvoTec
 			 (shallowCopy as RodMill).pTagControlPointOffset = this.pTagControlPointOffset;
 			 (shallowCopy as RodMill).breakageFunctions = (ArrayList)this.breakageFunctions.Clone();
 			 (shallowCopy as RodMill).breakageOverall = this.breakageOverall;
+			 (shallowCopy as RodMill).gradationCurves = (GradationCurves)this.gradationCurves.Clone();
 			 (shallowCopy as RodMill).millload = this.millload;
 
 			 (shallowCopy as RodMill).balldiameter = this.balldiameter;
@@ -1001,6 +1007,22 @@ namespace DorvoTec
 				 }
 			 }
 		 }
+
+		GradationCurves gradationCurves = new GradationCurves();
+		[Browsable(false)]
+		public GradationCurves GradationCurves
+		{
+			get { return gradationCurves; }
+			set
+			{
+				if (gradationCurves != value)
+				{
+					RaisePropertyChangingEvent("GradationCurves");
+					gradationCurves = value;
+					RaisePropertyChangedEvent("GradationCurves");
+				}
+			}
+		}
 
 		 [XmlIgnore] //this will not get serialized as it is on the Dialog
 		 [Category("Calculation")]

@@ -30,7 +30,7 @@ namespace DorvoTec
 	[CycadElement("Process Unit")]
     [TypeConverter(typeof(CycadElementTypeConverter))]
     [Serializable]
-	public class SAGMill : Custom2DElement, IMill, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IEvaporationRate
+	public class SAGMill : Custom2DElement, IMill, IGradationCurves, IProcessUnit, IReactor, IDesignPointContainer, IProcessUnitResults, IEvaporationRate
 	{
 		#region Fields
 
@@ -42,6 +42,7 @@ namespace DorvoTec
 		private string parameters = "Parameters";
 		private ArrayList breakageFunctions = new ArrayList();
 		private BreakageAndSelectionFunction breakageOverall = new BreakageAndSelectionFunction();
+		private GradationCurves gradationCurves = new GradationCurves();
 		private string reactions = "Reactions";
 		private ArrayList reactionList = new ArrayList();
 		private ReactionExtList reactionExtList = new ReactionExtList();
@@ -109,7 +110,7 @@ namespace DorvoTec
 			// The version written here must match the highest version that DeserializeObjectInfo
 			// accepts. The fields below are written in one fixed order, and the reader depends on
 			// it. To add a field, append it after the last block and raise the version.
-			archive.WriteVersion(2, 0, 0, 8);
+			archive.WriteVersion(2, 0, 0, 9);
 
 			// Serialize version 2 data first.
 			archive.WriteObject(reactionExtList);
@@ -171,6 +172,9 @@ namespace DorvoTec
 
 			//Version 8 data
 		    archive.Write(active);
+
+			//Version 9 data
+			archive.WriteObject(gradationCurves);
         }
 
         /// (Overridden) -- See Element.DeserializeObjectInfo.
@@ -182,7 +186,7 @@ namespace DorvoTec
 			// The value returned is compared against built versions below to decide which blocks
 			// are in the stream. Each later block is read only when the stored version is above
 			// the version that added it.
-			int version = archive.ReadVersion(2, 0, 0, 8);
+			int version = archive.ReadVersion(2, 0, 0, 9);
 
 			if (version < DottedVersion.BuildVersion(2, 0, 0, 0))
 			{
@@ -302,6 +306,12 @@ namespace DorvoTec
                 this.active = archive.ReadBoolean();
             }
 
+            //**Version 9 data**
+            if (version > DottedVersion.BuildVersion(2, 0, 0, 8))
+            {
+                gradationCurves = archive.ReadObject() as GradationCurves;
+            }
+
         }
 
 
@@ -337,6 +347,7 @@ namespace DorvoTec
 			(shallowCopy as SAGMill).pTagControlPointOffset = pTagControlPointOffset;
             (shallowCopy as SAGMill).breakageFunctions = (ArrayList)this.breakageFunctions.Clone();
             (shallowCopy as SAGMill).breakageOverall = breakageOverall;
+            (shallowCopy as SAGMill).gradationCurves = (GradationCurves)gradationCurves.Clone();
 		}
 
 		#region Properties
@@ -1047,6 +1058,21 @@ namespace DorvoTec
                     RaisePropertyChangingEvent("Breakage Overall", true);
                     breakageOverall = value;
                     RaisePropertyChangedEvent("Breakage Overall", true);
+                }
+            }
+        }
+
+        [Browsable(false)]
+        public GradationCurves GradationCurves
+        {
+            get { return gradationCurves; }
+            set
+            {
+                if (gradationCurves != value)
+                {
+                    RaisePropertyChangingEvent("GradationCurves");
+                    gradationCurves = value;
+                    RaisePropertyChangedEvent("GradationCurves");
                 }
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
 using DorvoTec;
 using FarPoint.Win.Spread;
@@ -17,15 +18,6 @@ namespace CycadProcess.Tests.Parameters
 	[Collection("Parameter dialogs")]
 	public class MillingDialogTests
 	{
-		/// <summary>
-		/// A ball mill that keeps gradation curves, as a mill implementing IGradationCurves would
-		/// (no unit in the tree does; the gradation dialog is reached only for such a unit).
-		/// </summary>
-		private class GradedMill : BallMill, IGradationCurves
-		{
-			public GradationCurves GradationCurves { get; set; } = new GradationCurves();
-		}
-
 		private static BallMill Mill(eMillingModel model)
 		{
 			BallMill mill = new BallMill();
@@ -67,10 +59,12 @@ namespace CycadProcess.Tests.Parameters
 		}
 
 		[Fact]
-		public void GradationCurveSetInTheMillingDialogStaysOnTheMill()
+		public void GradationCurveSetInTheMillingDialogStaysOnTheMillThroughSaveAndReopen()
 		{
-			GradedMill mill = new GradedMill();
+			Document document = new Document();
+			BallMill mill = new BallMill();
 			mill.Model = eMillingModel.GradationCurveOverall;
+			PageFunctionality.AddElementToPage(document.AddPage(), mill);
 			GradationCurves before = mill.GradationCurves;
 			EditInDialog<MillingParametersForm>(new UIMineralProcessParameterEventEditor(), mill, form =>
 			{
@@ -80,16 +74,27 @@ namespace CycadProcess.Tests.Parameters
 				sheet.Cells[0, 5].Text = "1.1";
 				ClickOK(form);
 			});
-			Gradation curve = mill.GradationCurves.GradationOverallCurve;
-			Assert.Equal(new[] { "150", "1.1" }, new[] { curve.GradationCurveParameter1, curve.GradationCurveParameter2 });
 			Assert.Equal("100.0", before.GradationOverallCurve.GradationCurveParameter1);
+
+			string file = Path.GetTempFileName();
+			try
+			{
+				document.Save(file);
+				BallMill reopened = Document.Open(file).Pages[0].Elements.OfType<BallMill>().Single();
+				Gradation curve = reopened.GradationCurves.GradationOverallCurve;
+				Assert.Equal(new[] { "150", "1.1" }, new[] { curve.GradationCurveParameter1, curve.GradationCurveParameter2 });
+			}
+			finally
+			{
+				File.Delete(file);
+			}
 		}
 
 		[Fact]
 		public void GradationDialogComputesTheRosinRammlerCurveForTheD80AndAlphaEntered()
 		{
 			Page page = new Document().AddPage();
-			GradedMill mill = new GradedMill();
+			BallMill mill = new BallMill();
 			PageFunctionality.AddElementToPage(page, mill);
 			ConnectionPoint inlet = mill.ConnectionPoints.Cast<ConnectionPoint>().First(p => p.Name == "Inlet");
 			ProcessStream feed = new ProcessStream(new Point2D(0, 0, MeasurementUnitType.Millimeter), inlet.Location);
