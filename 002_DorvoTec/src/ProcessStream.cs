@@ -407,6 +407,8 @@ namespace DorvoTec
         private void AssignPaternity()
         {
             processStreamTagAndPosition.Parent = this;
+            // The grid's style shows and hides the grid through its owner, this stream.
+            streamGrid.Owner = this;
         }
         /// <summary>
         /// Removes connection points that have no connections, except the last two. Those two are
@@ -2732,6 +2734,8 @@ namespace DorvoTec
 
             this.Behavior.ConnectorRouting = ConnectorRouting.Lines;
 			this.Behavior.Cursor = CursorStyle.Custom;
+			// The data and design points show while they are visible, selected or not.
+			this.Behavior.ShowInNormalState |= ShowElementAttributes.ConnectionPoints;
 			#endregion
 
             if (datapt == null)

@@ -168,6 +168,59 @@ namespace CycadProcess.Tests.Library
 			}
 		}
 
+		/// <summary>Distance in millimetres from the point to the nearest segment of the stream's route.</summary>
+		private static double OffRoute(ProcessStream stream, ElementPoint point)
+		{
+			PointF[] route = new[] { stream.StartPoint }.Concat(stream.GetRoutingPoints()).Concat(new[] { stream.EndPoint })
+				.Select(r => r.ToPointF(IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Millimeter)).ToArray();
+			PointF p = point.Location.ToPointF(IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Millimeter);
+			double best = double.MaxValue;
+			for (int i = 1; i < route.Length; i++)
+			{
+				PointF a = route[i - 1], b = route[i];
+				double dx = b.X - a.X, dy = b.Y - a.Y, length = dx * dx + dy * dy;
+				double t = length == 0 ? 0 : Math.Max(0, Math.Min(1, ((p.X - a.X) * dx + (p.Y - a.Y) * dy) / length));
+				best = Math.Min(best, Math.Sqrt(Math.Pow(p.X - a.X - t * dx, 2) + Math.Pow(p.Y - a.Y - t * dy, 2)));
+			}
+			return best;
+		}
+
+		[Fact]
+		public void PointsOfARoutedStreamSitOnItsRouteAndShowWhileItIsNotSelected()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				OverflowTank tank = Flowsheet.Drop<OverflowTank>(canvas, new Point(150, 250));
+				PumpCentrifugal pump = Flowsheet.Drop<PumpCentrifugal>(canvas, new Point(450, 150));
+				ProcessStream stream = Flowsheet.Drop<ProcessStream>(canvas, new Point(300, 400));
+				Flowsheet.DragOnto(canvas, stream.PlugPoints[0], tank.ConnectionPoints["Output10"]);
+				Flowsheet.DragOnto(canvas, stream.PlugPoints[1], pump.ConnectionPoints["Inlet"]);
+				canvas.Click(new Point(600, 500));
+				Point data = Flowsheet.Pixels(canvas, stream.Datapoint), design = Flowsheet.Pixels(canvas, stream.DesignPoint);
+				// (The markers, white and orange, cover part of the line where they are drawn.)
+				Func<int> ink = () => canvas.Ink(new Rectangle(data.X - 3, data.Y - 3, 7, 7)) + canvas.Ink(new Rectangle(design.X - 3, design.Y - 3, 7, 7));
+				int hidden = ink();
+
+				new UIAddDataAndDesignPointsEventEditor().EditValue(new Flowsheet.GridContext(stream, Flowsheet.Property(stream, "DataAndDesignPoints")), null, stream.DataAndDesignPoints);
+				canvas.Viewer.Refresh();
+				Assert.True(stream.GetRoutingPoints().Length > 0);
+				Assert.True(OffRoute(stream, stream.Datapoint) < 0.1 && OffRoute(stream, stream.DesignPoint) < 0.1);
+				Assert.NotEqual(hidden, ink());
+			}
+		}
+
+		[Fact]
+		public void StreamTableShownThroughItsStyleInTheGridStaysShownWhenReopened()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				ProcessStream stream = Flowsheet.Drop<ProcessStream>(canvas, new Point(300, 250));
+				Flowsheet.Property(stream.ProcessStreamGridStyle, "Visible").SetValue(stream.ProcessStreamGridStyle, true);
+				Assert.True(stream.StreamGrid.Visible);
+				Assert.True(Flowsheet.Reopen(canvas.Document).Pages[0].Elements.OfType<ProcessStream>().Single().StreamGrid.Visible);
+			}
+		}
+
 		[Fact]
 		public void WatchAndDesignBlockTakeTheStreamTheirConnectorsComeFromOrGoTo()
 		{
