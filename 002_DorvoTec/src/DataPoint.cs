@@ -106,8 +106,7 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// Returns the point relative to the top-left of the line's bounds (where a custom point's
-        /// offset starts); for segments of 30 and 70 at 35 percent,
+        /// Returns the point relative to the line start; for segments of 30 and 70 at 35 percent,
         /// the target is 35, the run reaches 100 in the second segment, and the point lies 65 back
         /// from its end.
         /// </summary>
@@ -135,7 +134,7 @@ namespace DorvoTec
                     Angle angle = line.Angle;
                     Point2D point = new Point2D(line.EndPoint.X - Math.Cos(angle.Radian) * distanceFromLineEnd,
                                                 line.EndPoint.Y - Math.Sin(angle.Radian) * distanceFromLineEnd);
-                    return point - owner.UntransformedBounds.Location;
+                    return point - owner.StartPoint;
                 }
             }
             throw new Exception("Failed to calculate the location for the routing line dynamic connection point");

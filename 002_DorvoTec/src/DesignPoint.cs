@@ -102,8 +102,7 @@ namespace DorvoTec
             return temp;
         }
                /// <summary>
-               /// Returns the point relative to the top-left of the line's bounds (where a custom point's
-               /// offset starts); for segments of 40 and 60 at 65
+               /// Returns the point relative to the line start; for segments of 40 and 60 at 65
                /// percent, the target is 65, the run reaches 100 in the second segment, and the
                /// point lies 35 back from its end.
                /// </summary>
@@ -131,7 +130,7 @@ namespace DorvoTec
                     Angle angle = line.Angle;
                     Point2D point = new Point2D(line.EndPoint.X - Math.Cos(angle.Radian) * distanceFromLineEnd,
                                                 line.EndPoint.Y - Math.Sin(angle.Radian) * distanceFromLineEnd);
-                    return point - owner.UntransformedBounds.Location;
+                    return point - owner.StartPoint;
                 }
             }
             throw new Exception("Failed to calculate the location for the routing line dynamic connection point");

@@ -395,9 +395,17 @@ namespace IxdaLio.CycadDOM
 		protected Point2D GetDefaultElementPointLocation(ElementPoint point)
 		{
 			Rectangle2D rect = this.UntransformedBounds;
-			Point2D anchor = ElementPoint.GetAnchor(rect, point.PositionType);
+			Point2D anchor = this.GetPointAnchor(point.PositionType);
 			Size2D offset = ElementPoint.ResolveOffset(point.Offset, rect);
 			return this.GetTransformedPoint(new Point2D(anchor.X + offset.Width, anchor.Y + offset.Height));
+		}
+
+		/// <summary>
+		/// Gets the anchor of the points of the position type on the untransformed rectangle.
+		/// </summary>
+		internal virtual Point2D GetPointAnchor(ElementPointPositionType positionType)
+		{
+			return ElementPoint.GetAnchor(this.UntransformedBounds, positionType);
 		}
 
 		/// <summary>

@@ -282,7 +282,7 @@ namespace IxdaLio.CycadDOM
 		{
 			if (element == null)
 				throw new ArgumentNullException("element");
-			return element.GetTransformedPoint(GetAnchor(element.UntransformedBounds, positionType));
+			return element.GetTransformedPoint(element.GetPointAnchor(positionType));
 		}
 
 		/// <summary>

@@ -549,6 +549,14 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
+		/// A point of custom position lies at its offset from the line's start.
+		/// </summary>
+		internal override Point2D GetPointAnchor(ElementPointPositionType positionType)
+		{
+			return positionType == ElementPointPositionType.Custom ? this.startPoint : base.GetPointAnchor(positionType);
+		}
+
+		/// <summary>
 		/// Gets the location of an end, or of a point glued onto the line.
 		/// </summary>
 		public override Point2D GetElementPointLocationCallback(ElementPoint elementPoint)
