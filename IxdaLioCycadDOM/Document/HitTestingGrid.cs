@@ -76,7 +76,7 @@ namespace IxdaLio.CycadDOM
 
 		/// <summary>
 		/// Returns the elements whose bounds may come within <paramref name="range"/> of the page
-		/// point, in z-order.
+		/// point, the top-most first (a hit test takes the first it hits).
 		/// </summary>
 		public ICollection GetElementsForHitTesting(Point2D pagePoint, IMeasurementUnit range)
 		{
@@ -89,7 +89,7 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Returns the elements whose bounds may reach into the page area, in z-order.
+		/// Returns the elements whose bounds may reach into the page area, the top-most first.
 		/// </summary>
 		public ICollection GetElementsForHitTesting(Rectangle2D pageArea)
 		{
@@ -105,6 +105,7 @@ namespace IxdaLio.CycadDOM
 		private ICollection Query(double left, double top, double right, double bottom)
 		{
 			ArrayList all = new ArrayList(this.container.Elements);
+			all.Reverse();
 			if (this.suspendCount > 0 || all.Count < 16)
 				return new SimpleElementCollection(all);
 

@@ -151,6 +151,22 @@ namespace CycadProcess.Tests.DesktopHostTests
 		}
 
 		[Fact]
+		public void ClickWhereTwoShapesOverlapSelectsTheUpperOne()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				AddRectangle(canvas, new Point(100, 100), new Point(200, 200));
+				ElementRectangle upper = AddRectangle(canvas, new Point(150, 150), new Point(250, 250));
+				canvas.Host.CurrentTool = "Selection";
+				canvas.Page.SelectedElements.Clear();
+
+				canvas.Click(new Point(175, 175));
+
+				Assert.Equal(new Element[] { upper }, canvas.Page.SelectedElements.Cast<Element>());
+			}
+		}
+
+		[Fact]
 		public void GroupClickedWithTheSelectionToolShowsItsHandles()
 		{
 			using (Canvas canvas = new Canvas())
