@@ -254,6 +254,7 @@ namespace IxdaLio.CycadDOM
 			if (measuringEngine == null || measuring)
 				return;
 			measuring = true;
+			Rectangle2D before = this.drawnArea;
 			try
 			{
 				this.Render(measuringEngine);
@@ -264,6 +265,9 @@ namespace IxdaLio.CycadDOM
 			finally
 			{
 				measuring = false;
+				// What it drew before is repainted too (a tag taken away), until it is drawn again.
+				if (!before.IsEmpty)
+					this.drawnArea = this.drawnArea.IsEmpty ? before : Rectangle2D.Union(before, this.drawnArea);
 			}
 		}
 
