@@ -682,6 +682,15 @@ namespace IxdaLio.CycadDOM
 			return weight.Weight;
 		}
 
+		/// <summary>
+		/// Gets half the width of the band along the outline that a click hits: half the outline,
+		/// and no less than two pixels, so a thin line can be picked.
+		/// </summary>
+		internal double GetHitHalfWidth(MeasurementUnitType unit)
+		{
+			return Math.Max(MeasurementUnit.ConvertValue(this.GetOutlineWeight(), unit) / 2.0, MeasurementUnit.ConvertValue(UnitPixel.FromPixel(2.0, unit), unit));
+		}
+
 		#endregion
 
 		#region Capabilities

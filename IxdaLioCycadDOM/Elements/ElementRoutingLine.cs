@@ -802,7 +802,7 @@ namespace IxdaLio.CycadDOM
 		{
 			MeasurementUnitType unit = this.unitType;
 			double pad = padWidth == null ? 0 : MeasurementUnit.ConvertValue(new MeasurementUnit(padWidth), unit);
-			pad += MeasurementUnit.ConvertValue(this.GetOutlineWeight(), unit) / 2.0;
+			pad += this.GetHitHalfWidth(unit);
 			Point2D[] points = this.GetAllPoints();
 			for (int i = 0; i < points.Length - 1; i++)
 			{

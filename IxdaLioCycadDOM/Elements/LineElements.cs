@@ -70,7 +70,7 @@ namespace IxdaLio.CycadDOM
 			if (points.Length == 0)
 				return -1;
 			MeasurementUnitType unit = points[0].X.UnitType;
-			double pad = MeasurementUnit.ConvertValue(padWidth, unit) + MeasurementUnit.ConvertValue(this.GetOutlineWeight(), unit) / 2.0;
+			double pad = MeasurementUnit.ConvertValue(padWidth, unit) + this.GetHitHalfWidth(unit);
 			return this.HitTestSegment(this.GetInvertedPoint(point), pad, unit);
 		}
 

@@ -318,7 +318,7 @@ namespace IxdaLio.CycadDOM
 			Point2D local = this.GetInvertedPoint(point);
 			MeasurementUnitType unit = this.points[0].X.UnitType;
 			double pad = padWidth == null ? 0 : MeasurementUnit.ConvertValue(new MeasurementUnit(padWidth), unit);
-			pad += MeasurementUnit.ConvertValue(this.GetOutlineWeight(), unit) / 2.0;
+			pad += this.GetHitHalfWidth(unit);
 			if (this.isClosedFigure && this.CreateGeometry(this.points).Contains(local))
 				return true;
 			return this.HitTestSegment(local, pad, unit) >= 0;

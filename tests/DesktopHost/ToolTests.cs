@@ -99,7 +99,7 @@ namespace CycadProcess.Tests.DesktopHostTests
 			{
 				canvas.Host.CurrentTool = tool;
 				canvas.Drag(new Point(100, 100), new Point(200, 100));
-				canvas.Click(new Point(200, 200));
+				canvas.Click(new Point(202, 200));
 				canvas.Key(Keys.Escape);
 				Assert.Empty(canvas.Page.Elements);
 
@@ -107,7 +107,7 @@ namespace CycadProcess.Tests.DesktopHostTests
 				Assert.Equal("Selection", canvas.Host.CurrentTool);
 				canvas.Host.CurrentTool = tool;
 				canvas.Drag(new Point(100, 100), new Point(200, 100));
-				canvas.Click(new Point(200, 200));
+				canvas.Click(new Point(202, 200));
 				canvas.Key(Keys.Return);
 				Element built = Single(canvas);
 				Assert.IsType(shape, built);
@@ -163,6 +163,23 @@ namespace CycadProcess.Tests.DesktopHostTests
 				canvas.Click(new Point(175, 175));
 
 				Assert.Equal(new Element[] { upper }, canvas.Page.SelectedElements.Cast<Element>());
+			}
+		}
+
+		[Fact]
+		public void ClickOnAThinConnectorSelectsIt()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				canvas.Host.CurrentTool = "Connector";
+				canvas.Drag(new Point(200, 100), new Point(200, 300));
+				Element connector = Single(canvas);
+				canvas.Host.CurrentTool = "Selection";
+				canvas.Page.SelectedElements.Clear();
+
+				canvas.Click(new Point(202, 200));
+
+				Assert.True(connector.Selected);
 			}
 		}
 
