@@ -555,15 +555,23 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanUngroupElement(group))
 				return;
-			IElementContainer container = group.Container;
-			int zOrder = group.GetZOrder(container);
-			ArrayList members = new ArrayList(group.Elements);
-			group.Selected = false;
-			container.RemoveElement(group);
-			foreach (Element element in members)
+			ReplaceByElements(group);
+		}
+
+		/// <summary>
+		/// Puts the elements of a group or shape into its container at its z-order and removes it.
+		/// </summary>
+		private static void ReplaceByElements(ElementContainer whole)
+		{
+			IElementContainer container = whole.Container;
+			int zOrder = whole.GetZOrder(container);
+			ArrayList parts = new ArrayList(whole.Elements);
+			whole.Selected = false;
+			container.RemoveElement(whole);
+			foreach (Element part in parts)
 			{
-				group.RemoveElement(element);
-				InsertInto(container, element, zOrder++);
+				whole.RemoveElement(part);
+				InsertInto(container, part, zOrder++);
 			}
 		}
 
@@ -638,16 +646,7 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanDecomposeElement(shape))
 				return;
-			IElementContainer container = shape.Container;
-			int zOrder = shape.GetZOrder(container);
-			ArrayList parts = new ArrayList(shape.Elements);
-			shape.Selected = false;
-			container.RemoveElement(shape);
-			foreach (Element part in parts)
-			{
-				shape.RemoveElement(part);
-				InsertInto(container, part, zOrder++);
-			}
+			ReplaceByElements(shape);
 		}
 
 		private static IElementContainer SameContainer(SimpleElementCollection elements)
