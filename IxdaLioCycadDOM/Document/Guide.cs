@@ -157,7 +157,7 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>Adds a guide.</summary>
-		public virtual void Add(Guide guide)
+		public void Add(Guide guide)
 		{
 			this.List.Add(guide);
 		}
@@ -230,14 +230,6 @@ namespace IxdaLio.CycadDOM
 		public void Invalidate()
 		{
 			this.valid = false;
-		}
-
-		/// <summary>
-		/// Dynamic guides are found, not added: adding one throws.
-		/// </summary>
-		public override void Add(Guide guide)
-		{
-			throw new NotSupportedException("Dynamic guides are found from the elements of the page.");
 		}
 
 		protected override IList Items

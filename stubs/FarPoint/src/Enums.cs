@@ -24,8 +24,8 @@ namespace FarPoint.Win.Spread
 	/// <summary>When a scroll bar shows.</summary>
 	public enum ScrollBarPolicy { AsNeeded, Always, Never }
 
-	/// <summary>When the sheet tabs show (AsNeeded: with more than one sheet).</summary>
-	public enum TabStripPolicy { AsNeeded, Always, Never }
+	/// <summary>When the sheet tabs show: kept as a setting (the spread shows its first sheet only).</summary>
+	public enum TabStripPolicy { Never }
 
 	/// <summary>Compatibility switches of the control's constructor.</summary>
 	public enum LegacyBehaviors { None }

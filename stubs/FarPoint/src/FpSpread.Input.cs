@@ -234,18 +234,7 @@ namespace FarPoint.Win.Spread
 			this.EndEdit(true);
 			this.Focus();
 			SheetView sheet = this.ActiveSheet;
-			if (this.tabBounds.Contains(e.Location))
-			{
-				for (int i = 0, x = this.tabBounds.X; i < this.Sheets.Count; x += this.TabWidth(i), i++)
-				{
-					if (e.X < x + this.TabWidth(i))
-					{
-						this.ActiveSheetIndex = i;
-						break;
-					}
-				}
-			}
-			else if (sheet != null && this.dataBounds.Contains(e.Location))
+			if (sheet != null && this.dataBounds.Contains(e.Location))
 			{
 				Point cell = this.DataCellAt(sheet, e.Location);
 				if (cell.X < 0)

@@ -1,6 +1,6 @@
 // Stand-in for FarPoint Spread for WinForms, written for this program because the library can't be had here.
 // Painting of the spread: cells through their cell types, headers through the styles' renderers, spans, borders,
-// selection, the active cell and the sheet tabs.
+// selection and the active cell.
 
 using System;
 using System.Drawing;
@@ -39,7 +39,6 @@ namespace FarPoint.Win.Spread
 				(this.Resolve(sheet.SheetCornerStyle, s => s.Renderer, r => r != null) ?? plainCorner)
 					.PaintCell(g, this.cornerBounds, this.HeaderAppearance(sheet.SheetCornerStyle), null, false, false, 1f);
 			}
-			this.PaintTabs(g);
 			if (this.borderStyle == BorderStyle.FixedSingle)
 			{
 				ControlPaint.DrawBorder(g, this.ClientRectangle, SystemColors.WindowFrame, ButtonBorderStyle.Solid);
@@ -146,7 +145,7 @@ namespace FarPoint.Win.Spread
 
 		#endregion
 
-		#region Headers and tabs
+		#region Headers
 
 		private void PaintColumnHeader(Graphics g, SheetView sheet)
 		{
@@ -227,28 +226,6 @@ namespace FarPoint.Win.Spread
 				name = (char)('A' + (n - 1) % 26) + name;
 			}
 			return name;
-		}
-
-		private void PaintTabs(Graphics g)
-		{
-			if (this.tabBounds.Width <= 0)
-			{
-				return;
-			}
-			g.FillRectangle(SystemBrushes.Control, this.tabBounds);
-			for (int i = 0, x = this.tabBounds.X; i < this.Sheets.Count && x < this.tabBounds.Right; x += this.TabWidth(i), i++)
-			{
-				Rectangle tab = new Rectangle(x, this.tabBounds.Y, this.TabWidth(i), this.tabBounds.Height - 1);
-				g.FillRectangle(i == this.activeSheetIndex ? SystemBrushes.Window : SystemBrushes.Control, tab);
-				g.DrawRectangle(SystemPens.ControlDark, tab);
-				TextRenderer.DrawText(g, this.Sheets[i].SheetName, this.Font, tab, SystemColors.ControlText,
-					TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
-			}
-		}
-
-		private int TabWidth(int index)
-		{
-			return TextRenderer.MeasureText(this.Sheets[index].SheetName ?? "", this.Font).Width + 16;
 		}
 
 		#endregion

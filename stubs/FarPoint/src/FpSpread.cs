@@ -13,20 +13,18 @@ namespace FarPoint.Win.Spread
 {
 	/// <summary>
 	/// A control that shows its active sheet as a grid with column and row headers, lets the user select and
-	/// edit cells (text, number, check box and drop-down cells), and shows sheet tabs when it has several sheets.
+	/// edit cells (text, number, check box and drop-down cells).
 	/// </summary>
 	public partial class FpSpread : Control, ISupportInitialize
 	{
 		private readonly HScrollBar horizontalBar = new HScrollBar();
 		private readonly VScrollBar verticalBar = new VScrollBar();
 		private readonly SpreadView view;
-		private int activeSheetIndex;
 		private int topRow, leftColumn;
 		private bool layoutDirty = true, updatingBars;
 		private BorderStyle borderStyle = BorderStyle.Fixed3D;
 		private ScrollBarPolicy horizontalPolicy, verticalPolicy;
-		private TabStripPolicy tabStripPolicy;
-		private Rectangle cornerBounds, columnHeaderBounds, rowHeaderBounds, dataBounds, tabBounds;
+		private Rectangle cornerBounds, columnHeaderBounds, rowHeaderBounds, dataBounds;
 
 		public FpSpread()
 		{
@@ -90,23 +88,10 @@ namespace FarPoint.Win.Spread
 
 		public NamedStyleCollection NamedStyles { get; } = new NamedStyleCollection();
 
-		public int ActiveSheetIndex
-		{
-			get { return this.activeSheetIndex; }
-			set
-			{
-				this.EndEdit(true);
-				this.activeSheetIndex = value;
-				this.topRow = this.leftColumn = 0;
-				this.SheetChanged(this.ActiveSheet);
-			}
-		}
-
-		/// <summary>The sheet shown, or null when the spread has none.</summary>
+		/// <summary>The sheet shown (the first), or null when the spread has none.</summary>
 		public SheetView ActiveSheet
 		{
-			get { return this.activeSheetIndex >= 0 && this.activeSheetIndex < this.Sheets.Count ? this.Sheets[this.activeSheetIndex] : null; }
-			set { this.ActiveSheetIndex = this.Sheets.IndexOf(value); }
+			get { return this.Sheets.Count > 0 ? this.Sheets[0] : null; }
 		}
 
 		public SheetView GetSheet(int index)
@@ -130,11 +115,7 @@ namespace FarPoint.Win.Spread
 			set { this.verticalPolicy = value; this.SheetChanged(this.ActiveSheet); }
 		}
 
-		public TabStripPolicy TabStripPolicy
-		{
-			get { return this.tabStripPolicy; }
-			set { this.tabStripPolicy = value; this.SheetChanged(this.ActiveSheet); }
-		}
+		public TabStripPolicy TabStripPolicy { get; set; }
 
 		public BorderStyle BorderStyle
 		{
@@ -197,7 +178,7 @@ namespace FarPoint.Win.Spread
 			this.layoutDirty = true;
 		}
 
-		/// <summary>Places headers, cells, tabs and scroll bars, and sets the scroll ranges.</summary>
+		/// <summary>Places headers, cells and scroll bars, and sets the scroll ranges.</summary>
 		private void UpdateLayout()
 		{
 			this.layoutDirty = false;
@@ -217,12 +198,11 @@ namespace FarPoint.Win.Spread
 				totalHeight = sheet.DataArea.Rows.Sum(0, rowCount);
 				totalWidth = sheet.DataArea.Columns.Sum(0, columnCount);
 			}
-			bool tabs = this.tabStripPolicy == TabStripPolicy.Always || (this.tabStripPolicy == TabStripPolicy.AsNeeded && this.Sheets.Count > 1);
 			int barWidth = SystemInformation.VerticalScrollBarWidth, barHeight = SystemInformation.HorizontalScrollBarHeight;
 			bool showH = Shows(this.horizontalPolicy, totalWidth > client.Width - headerWidth);
-			bool showV = Shows(this.verticalPolicy, totalHeight > client.Height - headerHeight - (showH || tabs ? barHeight : 0));
+			bool showV = Shows(this.verticalPolicy, totalHeight > client.Height - headerHeight - (showH ? barHeight : 0));
 			showH = Shows(this.horizontalPolicy, totalWidth > client.Width - headerWidth - (showV ? barWidth : 0));
-			int bottom = showH || tabs ? barHeight : 0;
+			int bottom = showH ? barHeight : 0;
 			Rectangle inner = new Rectangle(client.X, client.Y, Math.Max(0, client.Width - (showV ? barWidth : 0)), Math.Max(0, client.Height - bottom));
 			headerWidth = Math.Min(headerWidth, inner.Width);
 			headerHeight = Math.Min(headerHeight, inner.Height);
@@ -230,15 +210,13 @@ namespace FarPoint.Win.Spread
 			this.columnHeaderBounds = new Rectangle(inner.X + headerWidth, inner.Y, inner.Width - headerWidth, headerHeight);
 			this.rowHeaderBounds = new Rectangle(inner.X, inner.Y + headerHeight, headerWidth, inner.Height - headerHeight);
 			this.dataBounds = new Rectangle(inner.X + headerWidth, inner.Y + headerHeight, inner.Width - headerWidth, inner.Height - headerHeight);
-			int tabWidth = tabs ? (showH ? inner.Width / 2 : inner.Width) : 0;
-			this.tabBounds = new Rectangle(client.X, inner.Bottom, tabWidth, bottom);
 
 			this.updatingBars = true;
 			this.topRow = Math.Max(0, Math.Min(this.topRow, rowCount - 1));
 			this.leftColumn = Math.Max(0, Math.Min(this.leftColumn, columnCount - 1));
 			SetBar(this.verticalBar, showV, new Rectangle(inner.Right, inner.Y, barWidth, inner.Height), rowCount,
 				sheet == null ? 1 : Fitting(sheet.DataArea.Rows, this.topRow, rowCount, this.dataBounds.Height), this.topRow);
-			SetBar(this.horizontalBar, showH, new Rectangle(client.X + tabWidth, inner.Bottom, inner.Width - tabWidth, barHeight), columnCount,
+			SetBar(this.horizontalBar, showH, new Rectangle(client.X, inner.Bottom, inner.Width, barHeight), columnCount,
 				sheet == null ? 1 : Fitting(sheet.DataArea.Columns, this.leftColumn, columnCount, this.dataBounds.Width), this.leftColumn);
 			this.updatingBars = false;
 		}

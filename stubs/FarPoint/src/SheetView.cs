@@ -292,10 +292,5 @@ namespace FarPoint.Win.Spread
 				this.Add(sheet);
 			}
 		}
-
-		public int IndexOf(SheetView sheet)
-		{
-			return this.sheets.IndexOf(sheet);
-		}
 	}
 }

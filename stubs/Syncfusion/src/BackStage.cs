@@ -1,7 +1,7 @@
 // Stand-in for Syncfusion Essential Studio Windows Forms Tools (assembly Syncfusion.Tools.Windows),
 // a paid library that can't be had here. Written from the program's callers only: the backstage is
-// the full-window File page, with a column of entries (tabs and buttons, in the order they are added
-// to its Controls) at the left and the selected tab's page at the right.
+// the full-window File page, with a column of buttons (in the order they are added to its Controls)
+// at the left.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -10,19 +10,6 @@ using System.Windows.Forms;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
-	/// <summary>
-	/// A page of the backstage, listed in its left column by its Text.
-	/// </summary>
-	public class BackStageTab : Panel
-	{
-		[Browsable(true)]
-		public override string Text
-		{
-			get { return base.Text; }
-			set { base.Text = value; }
-		}
-	}
-
 	/// <summary>
 	/// A command of the backstage's left column. A click closes the backstage, then raises Click.
 	/// </summary>
@@ -45,19 +32,17 @@ namespace Syncfusion.Windows.Forms.Tools
 	}
 
 	/// <summary>
-	/// The backstage: a back entry, then its BackStageTab and BackStageButton children in the order
-	/// added. Clicking a tab's entry shows that tab; the back entry or Escape closes the backstage.
+	/// The backstage: a back entry, then its BackStageButton children in the order added. The back
+	/// entry or Escape closes the backstage.
 	/// </summary>
 	public class BackStage : Control
 	{
 		private readonly ArrayList entries = new ArrayList();
-		private BackStageTab selectedTab;
 
 		public BackStage()
 		{
 			this.SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint | ControlStyles.Selectable, true);
 			this.ItemSize = new Size(160, 25);
-			this.ActiveTabFont = this.Font;
 		}
 
 		public Font ActiveTabFont { get; set; }
@@ -69,20 +54,6 @@ namespace Syncfusion.Windows.Forms.Tools
 		/// The view that shows this backstage.
 		/// </summary>
 		internal BackStageView View { get; set; }
-
-		/// <summary>
-		/// The tab shown at the right, or null.
-		/// </summary>
-		public BackStageTab SelectedTab
-		{
-			get { return this.selectedTab; }
-			set
-			{
-				this.selectedTab = value;
-				PerformLayout();
-				Invalidate();
-			}
-		}
 
 		private int ColumnWidth
 		{
@@ -103,11 +74,9 @@ namespace Syncfusion.Windows.Forms.Tools
 		protected override void OnControlAdded(ControlEventArgs e)
 		{
 			base.OnControlAdded(e);
-			if (e.Control is BackStageTab || e.Control is BackStageButton)
+			if (e.Control is BackStageButton)
 			{
 				this.entries.Add(e.Control);
-				if (this.selectedTab == null && e.Control is BackStageTab)
-					this.selectedTab = (BackStageTab)e.Control;
 				PerformLayout();
 			}
 		}
@@ -116,8 +85,6 @@ namespace Syncfusion.Windows.Forms.Tools
 		{
 			base.OnControlRemoved(e);
 			this.entries.Remove(e.Control);
-			if (e.Control == this.selectedTab)
-				this.selectedTab = null;
 			PerformLayout();
 		}
 
@@ -127,17 +94,9 @@ namespace Syncfusion.Windows.Forms.Tools
 			for (int i = 0; i < this.entries.Count; i++)
 			{
 				Control entry = (Control)this.entries[i];
-				if (entry is BackStageButton)
-				{
-					entry.Bounds = EntryRectangle(i);
-					entry.BackColor = this.BackColor;
-					entry.Font = this.Font;
-				}
-				else
-				{
-					entry.Bounds = new Rectangle(this.ColumnWidth, 0, Math.Max(0, this.Width - this.ColumnWidth), this.Height);
-					entry.Visible = entry == this.selectedTab;
-				}
+				entry.Bounds = EntryRectangle(i);
+				entry.BackColor = this.BackColor;
+				entry.Font = this.Font;
 			}
 			Invalidate();
 		}
@@ -146,17 +105,8 @@ namespace Syncfusion.Windows.Forms.Tools
 		{
 			base.OnMouseDown(e);
 			Focus();
-			if (this.BackEntry.Contains(e.Location))
-			{
-				if (this.View != null)
-					this.View.HideBackStage();
-				return;
-			}
-			for (int i = 0; i < this.entries.Count; i++)
-			{
-				if (this.entries[i] is BackStageTab && EntryRectangle(i).Contains(e.Location))
-					this.SelectedTab = (BackStageTab)this.entries[i];
-			}
+			if (this.BackEntry.Contains(e.Location) && this.View != null)
+				this.View.HideBackStage();
 		}
 
 		protected override void OnKeyDown(KeyEventArgs e)
@@ -176,18 +126,6 @@ namespace Syncfusion.Windows.Forms.Tools
 			g.FillPolygon(SystemBrushes.ControlText, new Point[] { new Point(12, mid), new Point(20, mid - 5), new Point(20, mid + 5) });
 			TextRenderer.DrawText(g, "Back", this.Font, new Rectangle(28, back.Top, back.Width - 28, back.Height), this.ForeColor,
 				TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
-			for (int i = 0; i < this.entries.Count; i++)
-			{
-				BackStageTab tab = this.entries[i] as BackStageTab;
-				if (tab == null)
-					continue;
-				Rectangle r = EntryRectangle(i);
-				bool selected = tab == this.selectedTab;
-				if (selected)
-					g.FillRectangle(SystemBrushes.Window, r);
-				TextRenderer.DrawText(g, tab.Text, selected ? this.ActiveTabFont : this.Font, new Rectangle(r.Left + 12, r.Top, r.Width - 12, r.Height), this.ForeColor,
-					TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
-			}
 		}
 	}
 
