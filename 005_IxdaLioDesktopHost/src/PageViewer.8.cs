@@ -162,7 +162,12 @@ namespace IxdaLio.DesktopHost
 				{
 					Rectangle toolRectangle = currentTool.BoundingRectangle;
 					Point mousePosition = GetMousePositionForCurrentToolMouseEvent(e);
-					currentTool = currentTool.OnMouseUp(mousePosition, e.Button);
+					IDesktopTool releasedTool = currentTool;
+					IDesktopTool nextTool = releasedTool.OnMouseUp(mousePosition, e.Button);
+					// A context menu command run during the release (Edit Text) may have put in a
+					// tool of its own; only an unchanged tool takes the one the release returns.
+					if(currentTool == releasedTool)
+						currentTool = nextTool;
 					if(currentTool != null)
 					{
 						Rectangle newToolRectangle = currentTool.BoundingRectangle;

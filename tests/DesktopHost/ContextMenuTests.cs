@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using IxdaLio.CycadDOM;
@@ -93,6 +94,25 @@ namespace CycadProcess.Tests.DesktopHostTests
 				Assert.Contains("Copys", texts);
 				Assert.DoesNotContain("Deletes", texts);
 				Assert.DoesNotContain("Cuts", texts);
+			}
+		}
+
+		[Fact]
+		public void EditTextEditsInPlaceAndReturnKeepsTheText()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe probe = new MenuProbe(canvas, 100, 100);
+				// Chosen while the right-click is handled, as Mono runs a menu item's click.
+				probe.Choose = menu => Item(menu, "Edit Text").PerformClick();
+				canvas.Click(canvas.ToPixels(probe.BoundingRectangle.Center), MouseButtons.Right);
+
+				TextBox editor = Assert.Single(canvas.Viewer.Controls.OfType<TextBox>());
+				editor.Text = "Feed";
+				typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { new KeyEventArgs(Keys.Return) });
+
+				Assert.Equal("Feed", probe.Text);
+				Assert.Empty(canvas.Viewer.Controls.OfType<TextBox>());
 			}
 		}
 	}
