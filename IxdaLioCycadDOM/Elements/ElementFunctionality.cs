@@ -177,8 +177,8 @@ namespace IxdaLio.CycadDOM
 					case ElementAlignment.Top: dy = target.Top - bounds.Top; break;
 					case ElementAlignment.Middle: dy = target.Center.Y - bounds.Center.Y; break;
 					case ElementAlignment.Bottom: dy = target.Bottom - bounds.Bottom; break;
-					case ElementAlignment.HorizontalPinpoint: dy = pin.Y - elementPin.Y; break;
-					case ElementAlignment.VerticalPinpoint: dx = pin.X - elementPin.X; break;
+					case ElementAlignment.HorizontalPinpoint: dx = pin.X - elementPin.X; break;
+					case ElementAlignment.VerticalPinpoint: dy = pin.Y - elementPin.Y; break;
 				}
 				if (element.CanMove(dx, dy))
 					element.Move(dx, dy);

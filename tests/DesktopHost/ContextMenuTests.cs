@@ -51,12 +51,17 @@ namespace CycadProcess.Tests.DesktopHostTests
 			return menu.MenuItems.Cast<MenuItem>().SingleOrDefault(i => i.Text.Replace("&", "") == text);
 		}
 
-		/// <summary>Selects both probes with a box and right-clicks the second.</summary>
-		private static void RightClickBoth(Canvas canvas, MenuProbe first, MenuProbe second)
+		/// <summary>Selects every probe with a box and right-clicks the given one.</summary>
+		private static void RightClickAll(Canvas canvas, MenuProbe clicked)
 		{
-			canvas.Drag(new Point(50, 50), new Point(600, 400));
-			Assert.Equal(2, canvas.Page.SelectedElements.Count);
-			canvas.Click(canvas.ToPixels(second.BoundingRectangle.Center), MouseButtons.Right);
+			canvas.Drag(new Point(50, 50), new Point(800, 400));
+			Assert.Equal(canvas.Page.Elements.Count, canvas.Page.SelectedElements.Count);
+			canvas.Click(canvas.ToPixels(clicked.BoundingRectangle.Center), MouseButtons.Right);
+		}
+
+		private static double CentreX(MenuProbe element)
+		{
+			return Mm(element.BoundingRectangle.Center.X);
 		}
 
 		[Fact]
@@ -69,7 +74,7 @@ namespace CycadProcess.Tests.DesktopHostTests
 				bool chosen = false;
 				second.Choose = menu => { Item(Item(menu, "Align"), "Left").PerformClick(); chosen = true; };
 
-				RightClickBoth(canvas, first, second);
+				RightClickAll(canvas, second);
 
 				Assert.True(chosen);
 				Assert.Equal(Mm(second.BoundingRectangle.Left), Mm(first.BoundingRectangle.Left), 0.01);
@@ -89,7 +94,7 @@ namespace CycadProcess.Tests.DesktopHostTests
 				string[] texts = null;
 				second.Choose = menu => texts = menu.MenuItems.Cast<MenuItem>().Select(i => i.Text.Replace("&", "")).ToArray();
 
-				RightClickBoth(canvas, first, second);
+				RightClickAll(canvas, second);
 
 				Assert.Contains("Copys", texts);
 				Assert.DoesNotContain("Deletes", texts);
@@ -113,6 +118,23 @@ namespace CycadProcess.Tests.DesktopHostTests
 
 				Assert.Equal("Feed", probe.Text);
 				Assert.Empty(canvas.Viewer.Controls.OfType<TextBox>());
+			}
+		}
+
+		[Fact]
+		public void AlignHorizontallyToPinpointMovesTheOthersAcross()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe first = new MenuProbe(canvas, 100, 100);
+				MenuProbe second = new MenuProbe(canvas, 300, 250);
+				double top = Mm(first.BoundingRectangle.Top);
+				second.Choose = menu => Item(Item(menu, "Align"), "Horizontally to Pinpoint").PerformClick();
+
+				RightClickAll(canvas, second);
+
+				Assert.Equal(CentreX(second), CentreX(first), 0.01);
+				Assert.Equal(top, Mm(first.BoundingRectangle.Top), 0.01);
 			}
 		}
 	}
