@@ -156,7 +156,7 @@ namespace IxdaLio.CycadDOM
 				reference = elements[0];
 			if (alignment == ElementAlignment.HorizontalEqualized || alignment == ElementAlignment.VerticalEqualized)
 			{
-				Equalize(elements, alignment == ElementAlignment.HorizontalEqualized);
+				Equalize(reference, elements, alignment == ElementAlignment.HorizontalEqualized);
 				return;
 			}
 			Rectangle2D target = reference.Bounds;
@@ -185,11 +185,13 @@ namespace IxdaLio.CycadDOM
 			}
 		}
 
-		private static void Equalize(SimpleElementCollection elements, bool horizontal)
+		private static void Equalize(Element reference, SimpleElementCollection elements, bool horizontal)
 		{
-			if (elements.Count < 3)
-				return;
 			ArrayList sorted = new ArrayList(elements);
+			if (!sorted.Contains(reference))
+				sorted.Add(reference);
+			if (sorted.Count < 3)
+				return;
 			sorted.Sort(new BoundsComparer(horizontal));
 			Element first = (Element)sorted[0];
 			Element last = (Element)sorted[sorted.Count - 1];

@@ -137,5 +137,21 @@ namespace CycadProcess.Tests.DesktopHostTests
 				Assert.Equal(top, Mm(first.BoundingRectangle.Top), 0.01);
 			}
 		}
+
+		[Fact]
+		public void EquallySpacedHorizontallySpreadsThreeElements()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe first = new MenuProbe(canvas, 100, 100);
+				MenuProbe middle = new MenuProbe(canvas, 200, 250);
+				MenuProbe last = new MenuProbe(canvas, 600, 150);
+				last.Choose = menu => Item(Item(menu, "Align"), "Equally spaced Horizontally").PerformClick();
+
+				RightClickAll(canvas, last);
+
+				Assert.Equal((CentreX(first) + CentreX(last)) / 2, CentreX(middle), 0.01);
+			}
+		}
 	}
 }
