@@ -263,7 +263,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public static bool CanResizeElements(SimpleElementCollection elements, ElementSize size)
 		{
-			if (elements == null || elements.Count < 2)
+			if (elements == null || elements.Count == 0)
 				return false;
 			foreach (Element element in elements)
 			{

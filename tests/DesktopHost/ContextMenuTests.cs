@@ -25,9 +25,9 @@ namespace CycadProcess.Tests.DesktopHostTests
 		{
 			public Action<ContextMenu> Choose;
 
-			public MenuProbe(Canvas canvas, int left, int top)
+			public MenuProbe(Canvas canvas, int left, int top, double width = 20)
 				: base(new Rectangle2D(canvas.Viewer.ControlToWorld(new Point2D(new PointF(left, top), canvas.Viewer.DpiX, canvas.Viewer.DpiY, canvas.Page.PageUnitType)),
-					new Size2D(20, 10, MeasurementUnitType.Millimeter)))
+					new Size2D(width, 10, MeasurementUnitType.Millimeter)))
 			{
 				PageFunctionality.AddElementToPage(canvas.Page, this);
 			}
@@ -151,6 +151,29 @@ namespace CycadProcess.Tests.DesktopHostTests
 				RightClickAll(canvas, last);
 
 				Assert.Equal((CentreX(first) + CentreX(last)) / 2, CentreX(middle), 0.01);
+			}
+		}
+
+		[Fact]
+		public void ResizeEquallyWithTwoElementsGivesTheOtherTheClickedWidth()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe first = new MenuProbe(canvas, 100, 100);
+				MenuProbe second = new MenuProbe(canvas, 300, 250, 40);
+				bool enabled = false;
+				second.Choose = menu =>
+				{
+					MenuItem item = Item(Item(menu, "Resize Equally"), "Horizontally");
+					enabled = item.Enabled;
+					item.PerformClick();
+				};
+
+				RightClickAll(canvas, second);
+
+				Assert.True(enabled);
+				Assert.Equal(40, Mm(first.Width), 0.01);
+				Assert.Equal(10, Mm(first.Height), 0.01);
 			}
 		}
 	}
