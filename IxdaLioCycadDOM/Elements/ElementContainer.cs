@@ -6,6 +6,7 @@ namespace IxdaLio.CycadDOM
 	using System.Collections;
 	using System.ComponentModel;
 	using System.Drawing;
+	using IxdaLio.CycadDOM.Actions;
 	using IxdaLio.CycadDOM.Geometry2D;
 	using IxdaLio.CycadDOM.Measurement;
 	using IxdaLio.Serialization;
@@ -14,7 +15,7 @@ namespace IxdaLio.CycadDOM
 
 	/// <summary>
 	/// The elements of a group: an added element lies in the group and, when the group is in a
-	/// document, becomes part of it.
+	/// document, becomes part of it. Adds and removes on a page are recorded for undo.
 	/// </summary>
 	[Serializable]
 	public class ContainerElementCollection : SimpleElementCollection
@@ -38,9 +39,34 @@ namespace IxdaLio.CycadDOM
 			if (element.Container != this.owner)
 				element.Container = this.owner;
 			Document document = this.owner.Document;
-			if (document != null && !this.owner.Deserializing)
+			if (document != null && !this.owner.Deserializing && !document.ActionJournal.IsReplaying)
 				element.AddToDocument(document);
 			this.owner.OnContentChanged();
+			ActionJournal journal = this.Journal;
+			if (journal != null)
+				journal.RecordItemChange(this, element, this.IndexOf(element), true, "Element");
+		}
+
+		protected override void OnRemove(int index, object value)
+		{
+			ActionJournal journal = this.Journal;
+			if (journal != null)
+				journal.RecordItemChange(this, value, index, false, "Element");
+			// Repainted while it still has the element: its rectangle shrinks after.
+			this.owner.Invalidate();
+			base.OnRemove(index, value);
+		}
+
+		/// <summary>
+		/// Gets the undo journal of the group's page while it records (null otherwise).
+		/// </summary>
+		private ActionJournal Journal
+		{
+			get
+			{
+				Page page = this.owner.Page;
+				return page == null ? null : page.Journal;
+			}
 		}
 
 		/// <summary>

@@ -519,11 +519,21 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanGroupElements(elements))
 				return null;
+			Group group = null;
+			InOneStep(elements, "Group", "Group the selected elements", delegate { group = Enclose(elements); });
+			return group;
+		}
+
+		private static Group Enclose(SimpleElementCollection elements)
+		{
 			IElementContainer container = SameContainer(elements);
 			ArrayList ordered = new ArrayList(elements);
 			ordered.Sort(new ZOrderComparer());
-			int zOrder = ((Element)ordered[ordered.Count - 1]).GetZOrder(container) - ordered.Count + 1;
+			int zOrder = ((Element)ordered[ordered.Count - 1]).GetZOrder(container) + 1;
 			Group group = new Group();
+			// The group lies above the topmost element before the elements go into it, so that
+			// the moves are recorded for undo.
+			InsertInto(container, group, zOrder);
 			group.BeginUpdate(false, true, false);
 			try
 			{
@@ -538,7 +548,6 @@ namespace IxdaLio.CycadDOM
 			{
 				group.EndUpdate(false, true, false);
 			}
-			InsertInto(container, group, zOrder);
 			return group;
 		}
 
@@ -557,7 +566,7 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanUngroupElement(group))
 				return;
-			ReplaceByElements(group);
+			InOneStep(new SimpleElementCollection(group), "Ungroup", "Ungroup the group", delegate { ReplaceByElements(group); });
 		}
 
 		/// <summary>
@@ -569,12 +578,14 @@ namespace IxdaLio.CycadDOM
 			int zOrder = whole.GetZOrder(container);
 			ArrayList parts = new ArrayList(whole.Elements);
 			whole.Selected = false;
-			container.RemoveElement(whole);
+			// The elements leave it while it lies in the container, so that the moves are recorded
+			// for undo.
 			foreach (Element part in parts)
 			{
 				whole.RemoveElement(part);
-				InsertInto(container, part, zOrder++);
+				InsertInto(container, part, ++zOrder);
 			}
+			container.RemoveElement(whole);
 		}
 
 		/// <summary>
@@ -592,14 +603,17 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanRemoveElementFromGroup(element))
 				return;
-			ElementContainer group = (ElementContainer)element.Container;
-			IElementContainer outer = group.Container;
-			int zOrder = group.GetZOrder(outer) + 1;
-			element.Selected = false;
-			group.RemoveElement(element);
-			InsertInto(outer, element, zOrder);
-			if (group.Elements.Count == 0)
-				outer.RemoveElement(group);
+			InOneStep(new SimpleElementCollection(element), "Remove from group", "Remove the element from its group", delegate
+			{
+				ElementContainer group = (ElementContainer)element.Container;
+				IElementContainer outer = group.Container;
+				int zOrder = group.GetZOrder(outer) + 1;
+				element.Selected = false;
+				group.RemoveElement(element);
+				InsertInto(outer, element, zOrder);
+				if (group.Elements.Count == 0)
+					outer.RemoveElement(group);
+			});
 		}
 
 		/// <summary>
@@ -617,6 +631,13 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanCombineElements(elements))
 				return null;
+			Shape shape = null;
+			InOneStep(elements, "Combine", "Combine the selected elements", delegate { shape = Combine(elements); });
+			return shape;
+		}
+
+		private static Shape Combine(SimpleElementCollection elements)
+		{
 			IElementContainer container = SameContainer(elements);
 			ArrayList ordered = new ArrayList(elements);
 			ordered.Sort(new ZOrderComparer());
@@ -648,7 +669,7 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanDecomposeElement(shape))
 				return;
-			ReplaceByElements(shape);
+			InOneStep(new SimpleElementCollection(shape), "Decompose", "Decompose the shape", delegate { ReplaceByElements(shape); });
 		}
 
 		private static IElementContainer SameContainer(SimpleElementCollection elements)

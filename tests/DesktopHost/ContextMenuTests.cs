@@ -32,6 +32,11 @@ namespace CycadProcess.Tests.DesktopHostTests
 				PageFunctionality.AddElementToPage(canvas.Page, this);
 			}
 
+			/// <summary>For the copies Combine makes.</summary>
+			private MenuProbe()
+			{
+			}
+
 			public override void CompleteContextMenu(IList activeObjects, ContextMenuContext context, Point2D interactiveLogicalLocation, ContextMenu menu)
 			{
 				base.CompleteContextMenu(activeObjects, context, interactiveLogicalLocation, menu);
@@ -174,6 +179,35 @@ namespace CycadProcess.Tests.DesktopHostTests
 				Assert.True(enabled);
 				Assert.Equal(40, Mm(first.Width), 0.01);
 				Assert.Equal(10, Mm(first.Height), 0.01);
+			}
+		}
+
+		[Theory]
+		[InlineData("Group Elements", "Ungroup")]
+		[InlineData("Combine", "Decompose")]
+		public void JoiningAndSplittingAreOneUndoStepEach(string join, string split)
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe first = new MenuProbe(canvas, 100, 100);
+				MenuProbe second = new MenuProbe(canvas, 300, 250);
+				second.Choose = menu => Item(menu, join).PerformClick();
+				RightClickAll(canvas, second);
+				ElementContainer whole = Assert.IsAssignableFrom<ElementContainer>(Assert.Single(canvas.Page.Elements.Cast<Element>()));
+
+				canvas.Document.ActionJournal.Undo();
+				Assert.Equal(new Element[] { first, second }, canvas.Page.Elements.Cast<Element>());
+				Assert.Same(canvas.Page, first.Container);
+				canvas.Document.ActionJournal.Redo();
+				Element[] parts = whole.Elements.Cast<Element>().ToArray();
+				Assert.All(parts, part => Assert.Same(whole, part.Container));
+
+				second.Choose = menu => Item(menu, split).PerformClick();
+				canvas.Host.ShowElementContextMenu(Point.Empty, new SimpleElementCollection(whole), second, null);
+				Assert.Equal(parts, canvas.Page.Elements.Cast<Element>());
+				canvas.Document.ActionJournal.Undo();
+				Assert.Equal(new Element[] { whole }, canvas.Page.Elements.Cast<Element>());
+				Assert.Equal(parts, whole.Elements.Cast<Element>());
 			}
 		}
 	}
