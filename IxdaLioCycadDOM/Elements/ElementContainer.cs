@@ -127,7 +127,8 @@ namespace IxdaLio.CycadDOM
 		{
 			base.InitializeToDefaultValues();
 			this.elements = new ContainerElementCollection(this);
-			this.locked = true;
+			// A group's members can be clicked into; a combined shape stays one element.
+			this.locked = !(this is Group);
 		}
 
 		#endregion

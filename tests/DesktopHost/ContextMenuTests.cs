@@ -210,5 +210,30 @@ namespace CycadProcess.Tests.DesktopHostTests
 				Assert.Equal(parts, whole.Elements.Cast<Element>());
 			}
 		}
+
+		[Fact]
+		public void SecondClickStepsIntoAGroupWhoseMemberCanLeaveIt()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe first = new MenuProbe(canvas, 100, 100);
+				MenuProbe second = new MenuProbe(canvas, 300, 250);
+				second.Choose = menu => Item(menu, "Group Elements").PerformClick();
+				RightClickAll(canvas, second);
+				Group group = Assert.IsType<Group>(Assert.Single(canvas.Page.Elements.Cast<Element>()));
+				Point member = canvas.ToPixels(first.BoundingRectangle.Center);
+
+				canvas.Click(member);
+				Assert.True(group.Selected);
+				canvas.Click(member);
+				Assert.Equal(new Element[] { first }, canvas.Page.SelectedElements.Cast<Element>());
+				first.Choose = menu => Item(menu, "Remove From Group").PerformClick();
+				canvas.Click(member, MouseButtons.Right);
+
+				Assert.Equal(new Element[] { group, first }, canvas.Page.Elements.Cast<Element>());
+				canvas.Document.ActionJournal.Undo();
+				Assert.Equal(new Element[] { first, second }, group.Elements.Cast<Element>());
+			}
+		}
 	}
 }
