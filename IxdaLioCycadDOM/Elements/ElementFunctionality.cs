@@ -156,7 +156,7 @@ namespace IxdaLio.CycadDOM
 				reference = elements[0];
 			if (alignment == ElementAlignment.HorizontalEqualized || alignment == ElementAlignment.VerticalEqualized)
 			{
-				Equalize(elements, alignment == ElementAlignment.HorizontalEqualized);
+				Equalize(reference, elements, alignment == ElementAlignment.HorizontalEqualized);
 				return;
 			}
 			Rectangle2D target = reference.Bounds;
@@ -177,19 +177,21 @@ namespace IxdaLio.CycadDOM
 					case ElementAlignment.Top: dy = target.Top - bounds.Top; break;
 					case ElementAlignment.Middle: dy = target.Center.Y - bounds.Center.Y; break;
 					case ElementAlignment.Bottom: dy = target.Bottom - bounds.Bottom; break;
-					case ElementAlignment.HorizontalPinpoint: dy = pin.Y - elementPin.Y; break;
-					case ElementAlignment.VerticalPinpoint: dx = pin.X - elementPin.X; break;
+					case ElementAlignment.HorizontalPinpoint: dx = pin.X - elementPin.X; break;
+					case ElementAlignment.VerticalPinpoint: dy = pin.Y - elementPin.Y; break;
 				}
 				if (element.CanMove(dx, dy))
 					element.Move(dx, dy);
 			}
 		}
 
-		private static void Equalize(SimpleElementCollection elements, bool horizontal)
+		private static void Equalize(Element reference, SimpleElementCollection elements, bool horizontal)
 		{
-			if (elements.Count < 3)
-				return;
 			ArrayList sorted = new ArrayList(elements);
+			if (!sorted.Contains(reference))
+				sorted.Add(reference);
+			if (sorted.Count < 3)
+				return;
 			sorted.Sort(new BoundsComparer(horizontal));
 			Element first = (Element)sorted[0];
 			Element last = (Element)sorted[sorted.Count - 1];
@@ -261,7 +263,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public static bool CanResizeElements(SimpleElementCollection elements, ElementSize size)
 		{
-			if (elements == null || elements.Count < 2)
+			if (elements == null || elements.Count == 0)
 				return false;
 			foreach (Element element in elements)
 			{
@@ -517,11 +519,21 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanGroupElements(elements))
 				return null;
+			Group group = null;
+			InOneStep(elements, "Group", "Group the selected elements", delegate { group = Enclose(elements); });
+			return group;
+		}
+
+		private static Group Enclose(SimpleElementCollection elements)
+		{
 			IElementContainer container = SameContainer(elements);
 			ArrayList ordered = new ArrayList(elements);
 			ordered.Sort(new ZOrderComparer());
-			int zOrder = ((Element)ordered[ordered.Count - 1]).GetZOrder(container) - ordered.Count + 1;
+			int zOrder = ((Element)ordered[ordered.Count - 1]).GetZOrder(container) + 1;
 			Group group = new Group();
+			// The group lies above the topmost element before the elements go into it, so that
+			// the moves are recorded for undo.
+			InsertInto(container, group, zOrder);
 			group.BeginUpdate(false, true, false);
 			try
 			{
@@ -536,7 +548,6 @@ namespace IxdaLio.CycadDOM
 			{
 				group.EndUpdate(false, true, false);
 			}
-			InsertInto(container, group, zOrder);
 			return group;
 		}
 
@@ -555,7 +566,7 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanUngroupElement(group))
 				return;
-			ReplaceByElements(group);
+			InOneStep(new SimpleElementCollection(group), "Ungroup", "Ungroup the group", delegate { ReplaceByElements(group); });
 		}
 
 		/// <summary>
@@ -567,12 +578,14 @@ namespace IxdaLio.CycadDOM
 			int zOrder = whole.GetZOrder(container);
 			ArrayList parts = new ArrayList(whole.Elements);
 			whole.Selected = false;
-			container.RemoveElement(whole);
+			// The elements leave it while it lies in the container, so that the moves are recorded
+			// for undo.
 			foreach (Element part in parts)
 			{
 				whole.RemoveElement(part);
-				InsertInto(container, part, zOrder++);
+				InsertInto(container, part, ++zOrder);
 			}
+			container.RemoveElement(whole);
 		}
 
 		/// <summary>
@@ -590,14 +603,17 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanRemoveElementFromGroup(element))
 				return;
-			ElementContainer group = (ElementContainer)element.Container;
-			IElementContainer outer = group.Container;
-			int zOrder = group.GetZOrder(outer) + 1;
-			element.Selected = false;
-			group.RemoveElement(element);
-			InsertInto(outer, element, zOrder);
-			if (group.Elements.Count == 0)
-				outer.RemoveElement(group);
+			InOneStep(new SimpleElementCollection(element), "Remove from group", "Remove the element from its group", delegate
+			{
+				ElementContainer group = (ElementContainer)element.Container;
+				IElementContainer outer = group.Container;
+				int zOrder = group.GetZOrder(outer) + 1;
+				element.Selected = false;
+				group.RemoveElement(element);
+				InsertInto(outer, element, zOrder);
+				if (group.Elements.Count == 0)
+					outer.RemoveElement(group);
+			});
 		}
 
 		/// <summary>
@@ -615,6 +631,13 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanCombineElements(elements))
 				return null;
+			Shape shape = null;
+			InOneStep(elements, "Combine", "Combine the selected elements", delegate { shape = Combine(elements); });
+			return shape;
+		}
+
+		private static Shape Combine(SimpleElementCollection elements)
+		{
 			IElementContainer container = SameContainer(elements);
 			ArrayList ordered = new ArrayList(elements);
 			ordered.Sort(new ZOrderComparer());
@@ -646,7 +669,7 @@ namespace IxdaLio.CycadDOM
 		{
 			if (!CanDecomposeElement(shape))
 				return;
-			ReplaceByElements(shape);
+			InOneStep(new SimpleElementCollection(shape), "Decompose", "Decompose the shape", delegate { ReplaceByElements(shape); });
 		}
 
 		private static IElementContainer SameContainer(SimpleElementCollection elements)

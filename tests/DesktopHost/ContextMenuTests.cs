@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using IxdaLio.CycadDOM;
@@ -24,11 +25,16 @@ namespace CycadProcess.Tests.DesktopHostTests
 		{
 			public Action<ContextMenu> Choose;
 
-			public MenuProbe(Canvas canvas, int left, int top)
+			public MenuProbe(Canvas canvas, int left, int top, double width = 20)
 				: base(new Rectangle2D(canvas.Viewer.ControlToWorld(new Point2D(new PointF(left, top), canvas.Viewer.DpiX, canvas.Viewer.DpiY, canvas.Page.PageUnitType)),
-					new Size2D(20, 10, MeasurementUnitType.Millimeter)))
+					new Size2D(width, 10, MeasurementUnitType.Millimeter)))
 			{
 				PageFunctionality.AddElementToPage(canvas.Page, this);
+			}
+
+			/// <summary>For the copies Combine makes.</summary>
+			private MenuProbe()
+			{
 			}
 
 			public override void CompleteContextMenu(IList activeObjects, ContextMenuContext context, Point2D interactiveLogicalLocation, ContextMenu menu)
@@ -50,12 +56,17 @@ namespace CycadProcess.Tests.DesktopHostTests
 			return menu.MenuItems.Cast<MenuItem>().SingleOrDefault(i => i.Text.Replace("&", "") == text);
 		}
 
-		/// <summary>Selects both probes with a box and right-clicks the second.</summary>
-		private static void RightClickBoth(Canvas canvas, MenuProbe first, MenuProbe second)
+		/// <summary>Selects every probe with a box and right-clicks the given one.</summary>
+		private static void RightClickAll(Canvas canvas, MenuProbe clicked)
 		{
-			canvas.Drag(new Point(50, 50), new Point(600, 400));
-			Assert.Equal(2, canvas.Page.SelectedElements.Count);
-			canvas.Click(canvas.ToPixels(second.BoundingRectangle.Center), MouseButtons.Right);
+			canvas.Drag(new Point(50, 50), new Point(800, 400));
+			Assert.Equal(canvas.Page.Elements.Count, canvas.Page.SelectedElements.Count);
+			canvas.Click(canvas.ToPixels(clicked.BoundingRectangle.Center), MouseButtons.Right);
+		}
+
+		private static double CentreX(MenuProbe element)
+		{
+			return Mm(element.BoundingRectangle.Center.X);
 		}
 
 		[Fact]
@@ -68,7 +79,7 @@ namespace CycadProcess.Tests.DesktopHostTests
 				bool chosen = false;
 				second.Choose = menu => { Item(Item(menu, "Align"), "Left").PerformClick(); chosen = true; };
 
-				RightClickBoth(canvas, first, second);
+				RightClickAll(canvas, second);
 
 				Assert.True(chosen);
 				Assert.Equal(Mm(second.BoundingRectangle.Left), Mm(first.BoundingRectangle.Left), 0.01);
@@ -88,11 +99,140 @@ namespace CycadProcess.Tests.DesktopHostTests
 				string[] texts = null;
 				second.Choose = menu => texts = menu.MenuItems.Cast<MenuItem>().Select(i => i.Text.Replace("&", "")).ToArray();
 
-				RightClickBoth(canvas, first, second);
+				RightClickAll(canvas, second);
 
 				Assert.Contains("Copys", texts);
 				Assert.DoesNotContain("Deletes", texts);
 				Assert.DoesNotContain("Cuts", texts);
+			}
+		}
+
+		[Fact]
+		public void EditTextEditsInPlaceAndReturnKeepsTheText()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe probe = new MenuProbe(canvas, 100, 100);
+				// Chosen while the right-click is handled, as Mono runs a menu item's click.
+				probe.Choose = menu => Item(menu, "Edit Text").PerformClick();
+				canvas.Click(canvas.ToPixels(probe.BoundingRectangle.Center), MouseButtons.Right);
+
+				TextBox editor = Assert.Single(canvas.Viewer.Controls.OfType<TextBox>());
+				editor.Text = "Feed";
+				typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { new KeyEventArgs(Keys.Return) });
+
+				Assert.Equal("Feed", probe.Text);
+				Assert.Empty(canvas.Viewer.Controls.OfType<TextBox>());
+			}
+		}
+
+		[Fact]
+		public void AlignHorizontallyToPinpointMovesTheOthersAcross()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe first = new MenuProbe(canvas, 100, 100);
+				MenuProbe second = new MenuProbe(canvas, 300, 250);
+				double top = Mm(first.BoundingRectangle.Top);
+				second.Choose = menu => Item(Item(menu, "Align"), "Horizontally to Pinpoint").PerformClick();
+
+				RightClickAll(canvas, second);
+
+				Assert.Equal(CentreX(second), CentreX(first), 0.01);
+				Assert.Equal(top, Mm(first.BoundingRectangle.Top), 0.01);
+			}
+		}
+
+		[Fact]
+		public void EquallySpacedHorizontallySpreadsThreeElements()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe first = new MenuProbe(canvas, 100, 100);
+				MenuProbe middle = new MenuProbe(canvas, 200, 250);
+				MenuProbe last = new MenuProbe(canvas, 600, 150);
+				last.Choose = menu => Item(Item(menu, "Align"), "Equally spaced Horizontally").PerformClick();
+
+				RightClickAll(canvas, last);
+
+				Assert.Equal((CentreX(first) + CentreX(last)) / 2, CentreX(middle), 0.01);
+			}
+		}
+
+		[Fact]
+		public void ResizeEquallyWithTwoElementsGivesTheOtherTheClickedWidth()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe first = new MenuProbe(canvas, 100, 100);
+				MenuProbe second = new MenuProbe(canvas, 300, 250, 40);
+				bool enabled = false;
+				second.Choose = menu =>
+				{
+					MenuItem item = Item(Item(menu, "Resize Equally"), "Horizontally");
+					enabled = item.Enabled;
+					item.PerformClick();
+				};
+
+				RightClickAll(canvas, second);
+
+				Assert.True(enabled);
+				Assert.Equal(40, Mm(first.Width), 0.01);
+				Assert.Equal(10, Mm(first.Height), 0.01);
+			}
+		}
+
+		[Theory]
+		[InlineData("Group Elements", "Ungroup")]
+		[InlineData("Combine", "Decompose")]
+		public void JoiningAndSplittingAreOneUndoStepEach(string join, string split)
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe first = new MenuProbe(canvas, 100, 100);
+				MenuProbe second = new MenuProbe(canvas, 300, 250);
+				second.Choose = menu => Item(menu, join).PerformClick();
+				RightClickAll(canvas, second);
+				ElementContainer whole = Assert.IsAssignableFrom<ElementContainer>(Assert.Single(canvas.Page.Elements.Cast<Element>()));
+
+				canvas.Document.ActionJournal.Undo();
+				Assert.Equal(new Element[] { first, second }, canvas.Page.Elements.Cast<Element>());
+				Assert.Same(canvas.Page, first.Container);
+				canvas.Document.ActionJournal.Redo();
+				Element[] parts = whole.Elements.Cast<Element>().ToArray();
+				Assert.All(parts, part => Assert.Same(whole, part.Container));
+
+				second.Choose = menu => Item(menu, split).PerformClick();
+				canvas.Host.ShowElementContextMenu(Point.Empty, new SimpleElementCollection(whole), second, null);
+				Assert.Equal(parts, canvas.Page.Elements.Cast<Element>());
+				canvas.Document.ActionJournal.Undo();
+				Assert.Equal(new Element[] { whole }, canvas.Page.Elements.Cast<Element>());
+				Assert.Equal(parts, whole.Elements.Cast<Element>());
+			}
+		}
+
+		[Fact]
+		public void SecondClickStepsIntoAGroupWhoseMemberCanLeaveIt()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				MenuProbe first = new MenuProbe(canvas, 100, 100);
+				MenuProbe second = new MenuProbe(canvas, 300, 250);
+				second.Choose = menu => Item(menu, "Group Elements").PerformClick();
+				RightClickAll(canvas, second);
+				Group group = Assert.IsType<Group>(Assert.Single(canvas.Page.Elements.Cast<Element>()));
+				Point member = canvas.ToPixels(first.BoundingRectangle.Center);
+
+				canvas.Click(member);
+				Assert.True(group.Selected);
+				canvas.Click(member);
+				Assert.Equal(new Element[] { first }, canvas.Page.SelectedElements.Cast<Element>());
+				first.Choose = menu => Item(menu, "Remove From Group").PerformClick();
+				canvas.Click(member, MouseButtons.Right);
+
+				Assert.Equal(new Element[] { group, first }, canvas.Page.Elements.Cast<Element>());
+				canvas.Document.ActionJournal.Undo();
+				Assert.Equal(new Element[] { first, second }, group.Elements.Cast<Element>());
 			}
 		}
 	}
