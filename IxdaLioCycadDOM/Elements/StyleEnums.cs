@@ -31,9 +31,9 @@ namespace IxdaLio.CycadDOM
 	/// </summary>
 	public enum GradientType
 	{
-		/// <summary>No gradient chosen (a modifier's "mixed" value).</summary>
+		/// <summary>No gradient (the gradient type modifier's "None" entry).</summary>
 		Invalid = -1,
-		None = 0,
+		None = Invalid,
 		Horizontal = 1,
 		Vertical = 2,
 		DiagonalUp = 3,

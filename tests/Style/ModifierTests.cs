@@ -1,5 +1,8 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -61,16 +64,22 @@ namespace CycadProcess.Tests.StyleTests
 			}
 		}
 
+		/// <summary>Adds the element to the form's page and selects it.</summary>
+		private static T Selected<T>(MainForm form, T element) where T : Element
+		{
+			Page page = Host(form).Document.ActivePage;
+			PageFunctionality.AddElementToPage(page, element);
+			page.SelectedElements.Add(element);
+			return element;
+		}
+
 		[Fact]
 		public void FillColorFromTheStyleTabFillsTheSelectionAndUndoTakesItBack()
 		{
 			using (MainForm form = new MainForm())
 			{
 				form.Show();
-				Page page = Host(form).Document.ActivePage;
-				ElementRectangle rectangle = new ElementRectangle(new Rectangle2D(10, 10, 40, 20, MeasurementUnitType.Millimeter));
-				PageFunctionality.AddElementToPage(page, rectangle);
-				page.SelectedElements.Add(rectangle);
+				ElementRectangle rectangle = Selected(form, new ElementRectangle(new Rectangle2D(10, 10, 40, 20, MeasurementUnitType.Millimeter)));
 				Color before = rectangle.Style.FillProperties.Color;
 
 				ToolStripSplitButton fillColor = (ToolStripSplitButton)Items(form).Single(i => i.Name == "StyleFillColor");
@@ -82,6 +91,50 @@ namespace CycadProcess.Tests.StyleTests
 				Assert.NotEqual(Color.Red.ToArgb(), Host(form).Document.DefaultStyle.FillProperties.Color.ToArgb());
 				Host(form).Document.ActionJournal.Undo();
 				Assert.Equal(before, rectangle.Style.FillProperties.Color);
+			}
+		}
+
+		/// <summary>
+		/// Opens a popup menu and plays the user choosing the item with the text in it; returns
+		/// the texts of its items. Mono's popup menu runs a message loop of its own, which runs
+		/// what was invoked before it opened.
+		/// </summary>
+		private static string[] ChooseInMenu(Form form, Action open, string text)
+		{
+			string[] texts = null;
+			form.BeginInvoke((Action)delegate
+			{
+				Hashtable windows = (Hashtable)typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd").GetField("windows", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+				Control popup = windows.Keys.Cast<IntPtr>().Select(Control.FromHandle).FirstOrDefault(c => c != null && c.Visible && c.GetType().Name == "PopUpWindow");
+				if (popup == null)
+					return;
+				Menu menu = (Menu)popup.GetType().GetField("menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
+				texts = menu.MenuItems.Cast<MenuItem>().Select(i => i.Text).ToArray();
+				popup.Hide();
+				menu.MenuItems.Cast<MenuItem>().Single(i => i.Text == text).PerformClick();
+			});
+			open();
+			return texts;
+		}
+
+		[Fact]
+		public void GradientAndHatchListsOfTheStyleTabNameEachValueOnceAndSetTheSelection()
+		{
+			using (MainForm form = new MainForm())
+			{
+				form.Show();
+				ElementEllipse ellipse = Selected(form, new ElementEllipse(new Rectangle2D(10, 10, 40, 20, MeasurementUnitType.Millimeter)));
+
+				ToolStripSplitButton gradient = (ToolStripSplitButton)Items(form).Single(i => i.Name == "StyleFillGradientType");
+				string[] gradients = ChooseInMenu(form, gradient.ShowDropDown, "Top to bottom linear");
+				Assert.Equal(new[] { "None", "Left to right linear", "Top to bottom linear", "Top-right to bottom-left linear", "Top-left to bottom-right linear",
+					"Left to center to right linear", "Top to center to bottom linear", "Center to edge rectangular" }, gradients);
+				Assert.Equal(GradientType.TopToBottom, ellipse.Style.FillProperties.GradientType);
+
+				// HatchStyle also names its value 4 (LargeGrid) Max.
+				ToolStripSplitButton hatch = (ToolStripSplitButton)Items(form).Single(i => i.Name == "StyleFillHatchType");
+				Assert.DoesNotContain("Max", ChooseInMenu(form, hatch.ShowDropDown, "Large Grid"));
+				Assert.Equal(HatchStyle.LargeGrid, ellipse.Style.FillProperties.HatchType);
 			}
 		}
 

@@ -314,9 +314,10 @@ namespace IxdaLio.DesktopHost.Modifiers {
 
             ContextMenu contextMenu = new ContextMenu();
 
-            // One item per enum value in declaration order. Each one draws or reuses a preview, so
-            // the colors from InitializeFromStyle must already be set.
-            foreach (GradientType gradientType in Enum.GetValues(typeof(GradientType))) {
+            // One item per enum value in value order (the names that share a value give one item).
+            // Each one draws or reuses a preview, so the colors from InitializeFromStyle must
+            // already be set.
+            foreach (GradientType gradientType in new System.Collections.Generic.SortedSet<GradientType>((GradientType[])Enum.GetValues(typeof(GradientType)))) {
                 contextMenu.MenuItems.Add(contextMenu.MenuItems.Count, new ValueMenuItem(gradientType, GradientTypeString(gradientType), GradientTypeImage(gradientType), new EventHandler(contextMenu_Click)));
             }
 

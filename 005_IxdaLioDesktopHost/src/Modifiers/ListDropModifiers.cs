@@ -80,7 +80,8 @@ namespace IxdaLio.DesktopHost.Modifiers
         /// </summary>
         private static string ValueText(object value)
         {
-            string name = value.ToString().Replace('_', ' ');
+            // The first name of the value: an alias (HatchStyle.Max) would name it otherwise.
+            string name = Enum.GetNames(value.GetType())[Array.IndexOf(Enum.GetValues(value.GetType()), value)].Replace('_', ' ');
             System.Text.StringBuilder text = new System.Text.StringBuilder();
             for (int i = 0; i < name.Length; i++)
             {
