@@ -444,6 +444,7 @@ namespace IxdaLio.Rendering.GdiPlus
 				default:
 					throw new NotSupportedException(String.Format("Support for FillType.{0} not implemented", fillType));
 			}
+			this.graphics.ScaleGradientBrush(this.brush);
 
             // A monochrome filter suppresses the shadow, so ShadowBrush is null while a filter
             // colour is set.

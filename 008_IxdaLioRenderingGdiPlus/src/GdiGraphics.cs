@@ -1704,6 +1704,23 @@ namespace IxdaLio.Rendering.GdiPlus
         }
 
         /// <summary>
+        /// For libgdiplus only: libgdiplus applies the page unit to the shapes but not to a
+        /// gradient brush, so such a brush is scaled by it (device pixels in one graphics unit).
+        /// </summary>
+        internal void ScaleGradientBrush( Brush brush )
+        {
+            if ( libgdiplus ) {
+                SizeF scale = this.PixelsPerGraphicsUnit( true );
+                if ( brush is LinearGradientBrush ) {
+                    ( (LinearGradientBrush)brush ).ScaleTransform( scale.Width, scale.Height );
+                }
+                else if ( brush is PathGradientBrush ) {
+                    ( (PathGradientBrush)brush ).ScaleTransform( scale.Width, scale.Height );
+                }
+            }
+        }
+
+        /// <summary>
         /// Ends what <see cref="BeginCappedLine"/> began: restores the Graphics and disposes the pen
         /// copy.
         /// </summary>

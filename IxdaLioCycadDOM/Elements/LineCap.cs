@@ -173,7 +173,8 @@ namespace IxdaLio.CycadDOM
 								path.AddEllipse(-half, -half, width, width);
 								break;
 						}
-						return new CustomLineCap(path, null);
+						// A stroke path: libgdiplus draws no fill path of a cap.
+						return new CustomLineCap(null, path);
 					}
 			}
 		}

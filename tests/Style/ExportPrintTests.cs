@@ -57,6 +57,38 @@ namespace CycadProcess.Tests.StyleTests
 			}
 		}
 
+		/// <summary>Pixel of a page position in millimetres at 96 dpi.</summary>
+		private static Color At(Bitmap image, double xMm, double yMm)
+		{
+			return image.GetPixel((int)Math.Round(xMm * 96 / 25.4), (int)Math.Round(yMm * 96 / 25.4));
+		}
+
+		[Fact]
+		public void ExportDrawsAGradientOnceAcrossItsShapeAndTheEndsOfALine()
+		{
+			Page page = new Page(new Size2D(100, 60, MeasurementUnitType.Millimeter));
+			ElementEllipse ellipse = new ElementEllipse(new Rectangle2D(10, 10, 80, 20, MeasurementUnitType.Millimeter));
+			ellipse.Style.FillProperties.Type = FillType.Gradient;
+			ellipse.Style.FillProperties.GradientType = GradientType.LeftToRight;
+			ellipse.Style.FillProperties.Color = Color.Orange;
+			ellipse.Style.FillProperties.EndColor = Color.Navy;
+			PageFunctionality.AddElementToPage(page, ellipse);
+			ElementLine line = new ElementLine(new Line(new Point2D(20, 45, MeasurementUnitType.Millimeter), new Point2D(80, 45, MeasurementUnitType.Millimeter)));
+			line.Style.OutlineProperties.StartCap = new IxdaLio.CycadDOM.LineCap(LineCapStyle.Round);
+			line.Style.OutlineProperties.EndCap = new IxdaLio.CycadDOM.LineCap(LineCapStyle.Diamond);
+			line.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(1, MeasurementUnitType.Millimeter));
+			PageFunctionality.AddElementToPage(page, line);
+
+			using (Bitmap image = ImageExportHandler.GetPageBitmapImage(page, 377, 226, 96, 96))
+			{
+				// Orange at the left of the ellipse, half way at its middle, navy at its right.
+				Color left = At(image, 12, 20), middle = At(image, 50, 20), right = At(image, 88, 20);
+				Assert.True(left.R > 200 && middle.R > 80 && middle.R < 180 && right.R < 50 && right.B > 100, left + " " + middle + " " + right);
+				// Each end stands out of the 1 mm line (0.5 mm each side).
+				Assert.True(At(image, 20, 44).R < 100 && At(image, 80, 44).R < 100, At(image, 20, 44) + " " + At(image, 80, 44));
+			}
+		}
+
 		[Fact]
 		public void ExportOptionsKeepTheAspectRatioAndGiveTheChosenType()
 		{
