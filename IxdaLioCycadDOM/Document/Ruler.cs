@@ -52,6 +52,7 @@ namespace IxdaLio.CycadDOM
 			this.rulerHints = new RulerHintCollection();
 			this.renderVisibility = new RenderVisibility(true);
 			this.renderVisibility["Printer"] = false;
+			this.renderVisibility["WebImage"] = false;
 			this.outlineProperties = new OutlineProperties();
 			this.outlineProperties.Color = Color.DimGray;
 			this.rulerHintOutlineProperties = new OutlineProperties();

@@ -109,7 +109,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public override ElementShapeType ShapeType
 		{
-			get { return ElementShapeType.Line; }
+			get { return ElementShapeType.EndPoint; }
 		}
 
 		#endregion

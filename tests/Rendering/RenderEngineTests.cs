@@ -94,6 +94,9 @@ namespace CycadProcess.Tests.Rendering
 		{
 			Page page = BuildPage();
 			page.Elements.Add(new ElementRectangle(new Rectangle2D(85, 50, 10, 10, MeasurementUnitType.Millimeter)));
+			ElementLine line = new ElementLine(new Line(new Point2D(50, 40, MeasurementUnitType.Millimeter), new Point2D(90, 40, MeasurementUnitType.Millimeter)));
+			line.Tooltip = "Pipe";
+			page.Elements.Add(line);
 			StringWriter html = new StringWriter();
 			bool written;
 			using (Bitmap bitmap = new Bitmap(Pixel(100, 80, 96, 100).X, Pixel(100, 80, 96, 100).Y))
@@ -110,7 +113,7 @@ namespace CycadProcess.Tests.Rendering
 			Assert.Contains("<map id=\"pagemap\" name=\"pagemap\">", map);
 			Assert.EndsWith("</map>\r\n", map);
 			// One area per element that has a tooltip, a link or a handler; the bare rectangle has none.
-			Assert.Equal(3, Regex.Matches(map, "<area shape=\"poly\"").Count);
+			Assert.Equal(4, Regex.Matches(map, "<area shape=\"poly\"").Count);
 			Assert.Contains("title=\"Feed tank\"", map);
 			Assert.Contains("title=\"Title\"", map);
 			Assert.Contains("href=\"http://www.example.com/pump\"", map);
@@ -122,24 +125,32 @@ namespace CycadProcess.Tests.Rendering
 			Assert.InRange(coords[1], topLeft.Y - 2, topLeft.Y + 2);
 			Assert.InRange(coords[4], bottomRight.X - 2, bottomRight.X + 2);
 			Assert.InRange(coords[5], bottomRight.Y - 2, bottomRight.Y + 2);
+			// A line's area is widened by 4 pixels to be clicked on.
+			int[] pipe = Array.ConvertAll(Regex.Match(map, "title=\"Pipe\" coords=\"([-0-9,]+)\"").Groups[1].Value.Split(','), int.Parse);
+			Assert.InRange(pipe[5] - pipe[1], 4, 6);
 		}
 
 		[Fact]
-		public void GridChunkHoldsItsPartOfThePage()
+		public void GridChunksAreThePiecesOfTheWholePageImage()
 		{
 			Page page = BuildPage();
-			// At zoom 200 and 96 dpi the rectangle covers pixels 76..302 x 76..227. Each tile has
-			// the rulers along its top and left edges.
-			using (Bitmap inside = GridRenderEngine.RenderChunk(new Size(100, 100), new Point(1, 1), 96, 96, page, new ZoomLevel(200)))
-			using (Bitmap edge = GridRenderEngine.RenderChunk(new Size(100, 100), new Point(0, 2), 96, 96, page, new ZoomLevel(200)))
+			// At zoom 200 and 96 dpi the rectangle covers pixels 76..302 x 76..227, the text
+			// 76..529 x 378..491. The rulers are not drawn on tiles.
+			using (Bitmap whole = new Bitmap(Pixel(100, 80, 96, 200).X, Pixel(100, 80, 96, 200).Y))
 			{
-				Assert.Equal(new Size(100, 100), inside.Size);
-				AssertColor(Color.Red, inside, new Point(30, 30));
-				AssertColor(Color.Red, inside, new Point(99, 99));
-				// Tile (0, 2) is pixels 0..99 x 200..299: the rectangle's lower edge ends at 227.
-				AssertColor(Color.Red, edge, new Point(90, 20));
-				AssertColor(Background, edge, new Point(90, 40));
-				AssertColor(Background, edge, new Point(50, 99));
+				using (Graphics g = Graphics.FromImage(whole))
+				using (GdiEngine engine = new RenderToImageEngine(g, MeasurementUnitType.Pixel))
+					DrawPage(engine, page, 200, MeasurementUnitType.Pixel);
+				foreach (Point tile in new[] { new Point(0, 0), new Point(1, 1), new Point(0, 2), new Point(2, 4) })
+				{
+					using (Bitmap chunk = GridRenderEngine.RenderChunk(new Size(100, 100), tile, 96, 96, page, new ZoomLevel(200)))
+					{
+						Assert.Equal(new Size(100, 100), chunk.Size);
+						for (int x = 0; x < 100; x++)
+							for (int y = 0; y < 100; y++)
+								Assert.Equal(whole.GetPixel(tile.X * 100 + x, tile.Y * 100 + y), chunk.GetPixel(x, y));
+					}
+				}
 			}
 		}
 
