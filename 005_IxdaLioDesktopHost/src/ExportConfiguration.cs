@@ -8,7 +8,7 @@ namespace IxdaLio.DesktopHost
 
     /// <summary>
     /// The image export options dialog: file type, image size in pixels (kept to the page's
-    /// aspect ratio if wanted) and the options of the file type.
+    /// aspect ratio if wanted), resolution (the size follows it) and the options of the file type.
     /// </summary>
     [
     Description( "Export Configuration class." )
@@ -47,7 +47,7 @@ namespace IxdaLio.DesktopHost
         public float DpiX
             {
             get { return m_dpiX; }
-            set { m_dpiX = value; }
+            set { m_dpiX = value; dpiXUpDown.Value = (decimal)value; }
             }
         private float m_dpiX = 96.0f;
 
@@ -60,7 +60,7 @@ namespace IxdaLio.DesktopHost
         public float DpiY
             {
             get { return m_dpiY; }
-            set { m_dpiY = value; }
+            set { m_dpiY = value; dpiYUpDown.Value = (decimal)value; }
             }
         private float m_dpiY = 96.0f;
 
@@ -148,6 +148,19 @@ namespace IxdaLio.DesktopHost
             }
 
         /// <summary>
+        /// Scales the size to the resolution chosen, so the image keeps its size in inches.
+        /// </summary>
+        private void dpiUpDown_ValueChanged( object sender, EventArgs e )
+            {
+            m_adjusting = true;
+            ImageWidth = (int)Math.Round( ImageWidth * (float)dpiXUpDown.Value / m_dpiX );
+            ImageHeight = (int)Math.Round( ImageHeight * (float)dpiYUpDown.Value / m_dpiY );
+            m_dpiX = (float)dpiXUpDown.Value;
+            m_dpiY = (float)dpiYUpDown.Value;
+            m_adjusting = false;
+            }
+
+        /// <summary>
         /// An invalid JPEG quality keeps the dialog from being confirmed.
         /// </summary>
         private void jpegOptions_ValidChanged( object sender, EventArgs e )
@@ -164,6 +177,8 @@ namespace IxdaLio.DesktopHost
         private NumericUpDown widthUpDown;
         private NumericUpDown heightUpDown;
         private CheckBox keepAspectCheckBox;
+        private NumericUpDown dpiXUpDown;
+        private NumericUpDown dpiYUpDown;
         private JpegExportOptions jpegOptions;
         private BlankExportOptions blankOptions;
         private Button okButton;
@@ -177,10 +192,13 @@ namespace IxdaLio.DesktopHost
             Label typeLabel = new Label();
             Label widthLabel = new Label();
             Label heightLabel = new Label();
+            Label dpiLabel = new Label();
             fileTypeComboBox = new ComboBox();
             widthUpDown = new NumericUpDown();
             heightUpDown = new NumericUpDown();
             keepAspectCheckBox = new CheckBox();
+            dpiXUpDown = new NumericUpDown();
+            dpiYUpDown = new NumericUpDown();
             jpegOptions = new JpegExportOptions();
             blankOptions = new BlankExportOptions();
             okButton = new Button();
@@ -218,23 +236,37 @@ namespace IxdaLio.DesktopHost
             keepAspectCheckBox.Location = new Point( 192, 54 );
             keepAspectCheckBox.Size = new Size( 136, 20 );
 
-            jpegOptions.Location = new Point( 0, 100 );
+            dpiLabel.Text = "&DPI (x, y):";
+            dpiLabel.Location = new Point( 8, 103 );
+            dpiLabel.Size = new Size( 88, 20 );
+            dpiXUpDown.Location = new Point( 96, 100 );
+            dpiYUpDown.Location = new Point( 184, 100 );
+            foreach ( NumericUpDown dpiUpDown in new NumericUpDown[] { dpiXUpDown, dpiYUpDown } )
+                {
+                dpiUpDown.Size = new Size( 80, 20 );
+                dpiUpDown.Minimum = 1;
+                dpiUpDown.Maximum = 2400;
+                dpiUpDown.Value = 96;
+                dpiUpDown.ValueChanged += new EventHandler( dpiUpDown_ValueChanged );
+                }
+
+            jpegOptions.Location = new Point( 0, 130 );
             jpegOptions.ValidChanged += new EventHandler( jpegOptions_ValidChanged );
-            blankOptions.Location = new Point( 0, 100 );
+            blankOptions.Location = new Point( 0, 130 );
 
             okButton.Text = "OK";
             okButton.DialogResult = DialogResult.OK;
-            okButton.Location = new Point( 168, 188 );
+            okButton.Location = new Point( 168, 218 );
             okButton.Size = new Size( 75, 23 );
             cancelButton.Text = "Cancel";
             cancelButton.DialogResult = DialogResult.Cancel;
-            cancelButton.Location = new Point( 250, 188 );
+            cancelButton.Location = new Point( 250, 218 );
             cancelButton.Size = new Size( 75, 23 );
 
             AcceptButton = okButton;
             CancelButton = cancelButton;
-            ClientSize = new Size( 336, 220 );
-            Controls.AddRange( new Control[] { typeLabel, fileTypeComboBox, widthLabel, widthUpDown, heightLabel, heightUpDown, keepAspectCheckBox, jpegOptions, blankOptions, okButton, cancelButton } );
+            ClientSize = new Size( 336, 250 );
+            Controls.AddRange( new Control[] { typeLabel, fileTypeComboBox, widthLabel, widthUpDown, heightLabel, heightUpDown, keepAspectCheckBox, dpiLabel, dpiXUpDown, dpiYUpDown, jpegOptions, blankOptions, okButton, cancelButton } );
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;

@@ -100,9 +100,12 @@ namespace CycadProcess.Tests.StyleTests
 				Assert.Equal(ExportFileType.Png, dialog.FileOptions.Type);
 				Assert.Null(dialog.FileOptions.Parameters);
 
+				// A resolution three times as fine (the DPI boxes start at 96) gives three times the pixels.
+				foreach (NumericUpDown dpi in dialog.Controls.OfType<NumericUpDown>().Where(c => c.Value == 96).ToList())
+					dpi.Value = 288;
 				dialog.Controls.OfType<ComboBox>().Single().SelectedItem = ExportFileType.Jpeg;
 				ExportJpegFileOptions jpeg = Assert.IsType<ExportJpegFileOptions>(dialog.FileOptions);
-				Assert.Equal(new[] { 400, 200, 90 }, new[] { jpeg.Width, jpeg.Height, (int)jpeg.Compression });
+				Assert.Equal(new[] { 1200, 600, 90, 288, 288 }, new[] { jpeg.Width, jpeg.Height, (int)jpeg.Compression, (int)jpeg.DpiX, (int)jpeg.DpiY });
 				Assert.Equal("image/jpeg", jpeg.CodecInfo.MimeType);
 
 				// A quality out of range keeps the dialog from being confirmed.
