@@ -153,6 +153,13 @@ namespace CycadProcess.Tests.DesktopHostTests
 			return Point.Round(Viewer.WorldToControl(world).ToPointF(Viewer.DpiX, Viewer.DpiY));
 		}
 
+		/// <summary>A world rectangle in viewer pixels.</summary>
+		public Rectangle ToPixels(Rectangle2D world)
+		{
+			Point from = ToPixels(new Point2D(world.Left, world.Top)), to = ToPixels(new Point2D(world.Right, world.Bottom));
+			return Rectangle.FromLTRB(from.X, from.Y, to.X, to.Y);
+		}
+
 		private void OnThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
 		{
 			errors.Add(e.Exception);

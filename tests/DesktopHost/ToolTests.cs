@@ -69,14 +69,20 @@ namespace CycadProcess.Tests.DesktopHostTests
 				canvas.Host.CurrentTool = tool;
 				canvas.Drag(new Point(100, 100), new Point(260, 180));
 				Assert.IsType(shape, Single(canvas));
+				Assert.Equal(new Rectangle(100, 100, 160, 80), canvas.ToPixels(Single(canvas).Bounds));
 			}
 		}
 
+		/// <summary>
+		/// The line runs from (100, 200) to (300, 200) pixels. The arc passes through its control
+		/// point (180, 120) on its circle round (200, 220) of radius 102: its top is at 118. The
+		/// curve bulges halfway to its control point; the Bezier's two pull it up and down.
+		/// </summary>
 		[Theory]
-		[InlineData("CircularArc", typeof(ElementCircularArc), 2)]
-		[InlineData("Curve", typeof(ElementCurve), 2)]
-		[InlineData("Bezier", typeof(ElementBezierCurve), 3)]
-		public void CurveToolsTakeTheLineThenEachControlPointByDrag(string tool, Type shape, int drags)
+		[InlineData("CircularArc", typeof(ElementCircularArc), 2, 118, 82)]
+		[InlineData("Curve", typeof(ElementCurve), 2, 160, 40)]
+		[InlineData("Bezier", typeof(ElementBezierCurve), 3, 177, 46)]
+		public void CurveToolsTakeTheLineThenEachControlPointByDrag(string tool, Type shape, int drags, int top, int height)
 		{
 			using (Canvas canvas = new Canvas())
 			{
@@ -87,6 +93,7 @@ namespace CycadProcess.Tests.DesktopHostTests
 				if (drags == 3)
 					canvas.Drag(new Point(240, 200), new Point(240, 280));
 				Assert.IsType(shape, Single(canvas));
+				Assert.Equal(new Rectangle(100, top, 200, height), canvas.ToPixels(Single(canvas).Bounds));
 			}
 		}
 

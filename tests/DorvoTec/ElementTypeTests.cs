@@ -72,6 +72,9 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			Page page = document.AddPage();
 			PageFunctionality.AddElementToPage(page, element);
 			Assert.Same(page, element.Page);
+			// Its outline is drawn at most 3 pt wide (the units give 0.5 to 1 pt or 0.5 to 0.75 mm), not
+			// at a weight in inches that turns it into a black block.
+			Assert.InRange(element.Style.OutlineProperties.Weight.Weight.ConvertTo(MeasurementUnitType.Point).Value, 0, 3);
 
 			PropertyInfo tag = type.GetProperty("EquipmentTag");
 			if (tag != null && tag.CanWrite && tag.PropertyType == typeof(string))

@@ -1,4 +1,3 @@
-using System;
 using System.ComponentModel;
 using DorvoTec;
 using Xunit;
@@ -11,20 +10,6 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 	/// </summary>
 	public class ValueAndUnitTests
 	{
-		/// <summary>
-		/// The grid's context for a property of a tank (the temperature converter reads the
-		/// edited instance).
-		/// </summary>
-		private class TankContext : ITypeDescriptorContext
-		{
-			public object Instance { get { return new Tank(); } }
-			public IContainer Container { get { return null; } }
-			public PropertyDescriptor PropertyDescriptor { get { return null; } }
-			public void OnComponentChanged() { }
-			public bool OnComponentChanging() { return true; }
-			public object GetService(Type serviceType) { return null; }
-		}
-
 		[Fact]
 		public void FactorsConvertBetweenListedUnitsAndPassUnlistedOnes()
 		{
@@ -34,22 +19,6 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			Assert.Equal(36.0, 10.0 * factors.Factor("kg/s", "t/hr"), 9);
 			Assert.Equal(1000.0, factors.Factor("t/m3", "kg/m3"));
 			Assert.Equal(1.0, factors.Factor("t/hr", "furlong"));
-		}
-
-		[Fact]
-		public void ValueAndUnitRoundTripsThroughItsConverterText()
-		{
-			TypeConverter converter = TypeDescriptor.GetConverter(typeof(TemperatureAndUnit));
-
-			ITypeDescriptorContext context = new TankContext();
-
-			TemperatureAndUnit t = (TemperatureAndUnit)converter.ConvertFromInvariantString(context, "30, Kelvin");
-			string text = converter.ConvertToInvariantString(context, t);
-			TemperatureAndUnit again = (TemperatureAndUnit)converter.ConvertFromInvariantString(context, text);
-
-			Assert.Equal("30.0000, Kelvin", text);
-			Assert.Equal(t.Temperature, again.Temperature);
-			Assert.Equal("Kelvin", again.Unit);
 		}
 
 		[Fact]

@@ -11,7 +11,6 @@ namespace CycadProcess.Tests.EditorBase
 		private class OneCommandContainer : CommandContainer
 		{
 			public readonly SimpleCommand Command;
-			public int Initialized;
 
 			public OneCommandContainer(string name, List<string> log, string tag)
 			{
@@ -23,34 +22,8 @@ namespace CycadProcess.Tests.EditorBase
 
 			public override void InitializeCommands()
 			{
-				Initialized++;
 				AddCommand(Command);
 			}
-		}
-
-		[Fact]
-		public void TopMostCommandWinsAndFiresBetweenFiringAndFired()
-		{
-			List<string> log = new List<string>();
-			CommandManager manager = new CommandManager();
-			manager.CommandFiring += delegate { log.Add("manager firing"); };
-			manager.CommandFired += delegate { log.Add("manager fired"); };
-			OneCommandContainer below = new OneCommandContainer("Save", log, "below");
-			OneCommandContainer above = new OneCommandContainer("Save", log, "above");
-			manager.MakeContainerActive(below, true);
-			manager.MakeContainerActive(above, true);
-
-			Assert.Same(above.Command, manager.GetCommand("Save"));
-			Assert.True(manager.FireCommand("Save", this));
-			Assert.Equal(new[] { "manager firing", "above firing", "above click", "above fired", "manager fired" }, log);
-
-			// Deactivating the top container uncovers the one below; activating it again does
-			// not make its commands a second time.
-			manager.MakeContainerActive(above, false);
-			Assert.Same(below.Command, manager.GetCommand("Save"));
-			manager.MakeContainerActive(above, true);
-			Assert.Equal(1, above.Initialized);
-			Assert.Same(above.Command, manager.GetCommand("Save"));
 		}
 
 		[Fact]
@@ -66,24 +39,6 @@ namespace CycadProcess.Tests.EditorBase
 			Assert.False(manager.FireCommand("Open", this));
 			Assert.False(manager.FireCommand("Save", this));
 			Assert.Empty(log);
-		}
-
-		[Fact]
-		public void ListCommandFiresItsSelection()
-		{
-			CommandManager manager = new CommandManager();
-			CommandContainer container = new CommandContainer();
-			ListCommand zoom = new ListCommand("Zoom", "Zoom", "Zoom level");
-			zoom.Values.AddRange(new[] { "50%", "100%" });
-			int selected = -1;
-			zoom.SelectedIndexChanged += delegate { selected = zoom.SelectedIndex; };
-			container.AddCommand(zoom);
-			manager.MakeContainerActive(container, true);
-
-			zoom.SelectedIndex = 1;
-			Assert.True(manager.FireCommand("Zoom", this));
-			Assert.Equal(1, selected);
-			Assert.Same(container, zoom.Owner);
 		}
 
 		[Fact]

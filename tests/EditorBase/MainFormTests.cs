@@ -27,10 +27,11 @@ namespace CycadProcess.Tests.EditorBase
 			{
 				form.Show();
 				ICommandManager manager = (ICommandManager)form.EditorComponents["CommandManager"];
-				List<string> log = new List<string>();
-				manager.CommandFiring += (s, e) => log.Add("firing " + ((ICommand)s).Name);
-				manager.CommandFired += (s, e) => log.Add("fired " + ((ICommand)s).Name);
 				Control browser = (Control)form.EditorComponents["PropertyBrowser"];
+				// The command's own work (hiding the browser) comes between firing and fired.
+				List<string> log = new List<string>();
+				manager.CommandFiring += (s, e) => log.Add("firing " + ((ICommand)s).Name + " " + browser.Visible);
+				manager.CommandFired += (s, e) => log.Add("fired " + ((ICommand)s).Name + " " + browser.Visible);
 				RibbonControlAdv ribbon = form.Controls.OfType<RibbonControlAdv>().Single();
 				List<ToolStripItem> items = Items(ribbon).ToList();
 
@@ -39,7 +40,7 @@ namespace CycadProcess.Tests.EditorBase
 				Assert.True(browser.Visible);
 
 				items.Single(i => i.Text == "Properties").PerformClick();
-				Assert.Equal(new[] { "firing Properties", "fired Properties" }, log);
+				Assert.Equal(new[] { "firing Properties True", "fired Properties False" }, log);
 				Assert.False(browser.Visible);
 
 				// The File button opens the backstage over the window.

@@ -43,15 +43,24 @@ namespace CycadProcess.Tests.Library
 				DesktopHost host = All(form).OfType<DesktopHost>().Single();
 				PropertyGrid grid = (PropertyGrid)form.EditorComponents["PropertyBrowser"];
 
-				// Every family, the deprecated, internal and development ones too, with its types.
+				// Every family, the deprecated, internal and development ones too, with its types; a
+				// type of several families under each of them.
 				Assert.Equal(Flowsheet.Library.Families.OrderBy(f => f), toolbox.Nodes.Cast<TreeNode>().Select(n => n.Text));
-				TreeNode oldLibrary = toolbox.Nodes.Cast<TreeNode>().Single(n => n.Text == "Old Library");
-				Assert.Equal(Flowsheet.Library.GetElementTypes("Old Library").Length, oldLibrary.Nodes.Count);
-				TemplateInstanceType tankType = (TemplateInstanceType)oldLibrary.Nodes.Cast<TreeNode>().Single(n => n.Text == "OverflowTank").Tag;
+				Func<string, TreeNode[]> listed = family => toolbox.Nodes.Cast<TreeNode>().Single(n => n.Text == family).Nodes.Cast<TreeNode>().ToArray();
+				Assert.Equal(new[] { "BallMill", "HighPressureGrindingRoll", "JawCrusher", "RodMill", "SAGMill" },
+					listed("Cycad Mineral Processing Library").Select(n => n.Text).OrderBy(n => n));
+				Assert.Contains(listed("Steady State"), n => n.Text == "Stream Join");
+				Assert.Contains(listed("Dynamic"), n => n.Text == "Stream Join");
+				Assert.DoesNotContain(listed("Common"), n => n.Text == "Stream Join");
+				Assert.Equal(Flowsheet.Library.GetElementTypes("Old Library").Length, listed("Old Library").Length);
+				TemplateInstanceType tankType = (TemplateInstanceType)listed("Old Library").Single(n => n.Text == "OverflowTank").Tag;
 
+				// The unit takes its own size and is centred where it is dropped.
 				Element tank = Flowsheet.Drop(host.PageViewer, tankType, new Point(300, 250));
 				Assert.IsType<OverflowTank>(tank);
 				Assert.Same(host.Document.ActivePage, tank.Page);
+				Assert.NotEqual(IxdaLio.CycadDOM.Measurement.MeasurementUnitType.Pixel, ((OverflowTank)tank).Size.GetUnitType());
+				Assert.Equal(new Point(300, 250), Point.Round(host.PageViewer.WorldToControl(tank.Bounds.Center).ToPointF(host.PageViewer.DpiX, host.PageViewer.DpiY)));
 				Assert.True(tank.Selected);
 				Assert.Equal(new object[] { tank }, grid.SelectedObjects);
 

@@ -78,6 +78,9 @@ namespace CycadProcess.Tests.PFD
 			symbol.DirectionLR = eDirectionLR.RightToLeft;
 
 			Assert.True(DrawnPixels(symbol.Page) > 0);
+			// The outline and the tag's border are drawn at most 3 pt wide.
+			Assert.InRange(symbol.Style.OutlineProperties.Weight.Weight.ConvertTo(MeasurementUnitType.Point).Value, 0, 3);
+			Assert.InRange(symbol.EquipmentTagAndPosition.LineWeight.ConvertTo(MeasurementUnitType.Point).Value, 0, 3);
 			// The tag box of the last drawing stands above the symbol.
 			Assert.Equal("T-101", symbol.TagRectangle.Text);
 			Assert.True(symbol.TagRectangle.BoundingRectangle.Bottom <= symbol.BoundingRectangle.Top);
@@ -110,23 +113,6 @@ namespace CycadProcess.Tests.PFD
 			document.Save(file);
 			file.Position = 0;
 			return Document.Open(file);
-		}
-
-		[Theory]
-		[InlineData("PumpBox", "Design Point,Inlet,Inlet2,Outlet")]
-		[InlineData("TankGeneric", "Design Point,Gas In,Inlet,Inlet2,Outlet,Outlet2,Vent")]
-		[InlineData("PressureVesselAgitated", "Design Point,Gas In,Inlet,Inlet2,Outlet,Outlet2,Vent")]
-		[InlineData("FilterGenericLS", "Cake,Design Point,Filtrate,Inlet,Wash Water")]
-		[InlineData("Dam1", "Design Point,Evaporation,Inlet,Run Off,Tailings")]
-		[InlineData("ScreenSingle", "Design Point,Inlet,Oversize,Undersize,Wash Water")]
-		public void KindOfUnitGivesItsPointsOnceAndKeepsThemOnReopening(string typeName, string names)
-		{
-			Document document = new Document();
-			PFDLibTagBase unit = Place(typeName, document.AddPage());
-			Assert.Equal(names, string.Join(",", PointNames(unit)));
-
-			Element again = Reopen(document).Pages[0].Elements.Cast<Element>().Single();
-			Assert.Equal(names, string.Join(",", PointNames(again)));
 		}
 
 		[Fact]

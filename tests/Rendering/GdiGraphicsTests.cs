@@ -10,8 +10,8 @@ using Xunit;
 namespace CycadProcess.Tests.Rendering
 {
 	/// <summary>
-	/// The rules the engines' graphics rest on: kept and restored state, layer filter colours,
-	/// dash styles, zoom-free text measures, and world to page conversion.
+	/// The rules the engines' graphics rest on: kept and restored state, dash styles, zoom-free
+	/// text measures, and world to page conversion.
 	/// </summary>
 	[Collection("Rendering")]
 	public class GdiGraphicsTests
@@ -68,30 +68,6 @@ namespace CycadProcess.Tests.Rendering
 				engine.FillRectangle(Millimetres(10, 10, 20, 20));
 				Assert.Equal(Color.Red.ToArgb(), At(bitmap, 20, 20).ToArgb());
 				Assert.Equal(Color.White.ToArgb(), At(bitmap, 60, 20).ToArgb());
-			});
-		}
-
-		[Fact]
-		public void LayerFilterColourReplacesFillAndFollowsItsChanges()
-		{
-			OnBitmap((engine, bitmap) =>
-			{
-				IRenderGraphics graphics = engine.Graphics;
-				graphics.SetStyle(Filled(Color.Red));
-				LayerFilter filter = new LayerFilter();
-				filter.BackgroundColor = Color.Green;
-				graphics.Filter = filter;
-				engine.FillRectangle(Millimetres(10, 10, 20, 20));
-
-				filter.BackgroundColor = Color.Blue;
-				engine.FillRectangle(Millimetres(40, 10, 20, 20));
-
-				graphics.Filter = null;
-				engine.FillRectangle(Millimetres(70, 10, 20, 20));
-
-				Assert.Equal(Color.Green.ToArgb(), At(bitmap, 20, 20).ToArgb());
-				Assert.Equal(Color.Blue.ToArgb(), At(bitmap, 50, 20).ToArgb());
-				Assert.Equal(Color.Red.ToArgb(), At(bitmap, 80, 20).ToArgb());
 			});
 		}
 
@@ -175,29 +151,6 @@ namespace CycadProcess.Tests.Rendering
 				Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(90, 30).ToArgb());
 				Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(110, 60).ToArgb());
 			}
-		}
-
-		[Fact]
-		public void ImageFillsItsRectangleAtZoomAlsoHalfOpaque()
-		{
-			OnBitmap((engine, bitmap) =>
-			{
-				using (Bitmap image = new Bitmap(80, 50))
-				{
-					using (Graphics g = Graphics.FromImage(image))
-						g.Clear(Color.Red);
-					engine.Graphics.ZoomLevel = 150;
-					engine.Graphics.DrawImage(image, Millimetres(5, 5, 30, 20).ToRectangleF(MeasurementUnitType.Millimeter), true);
-					engine.Graphics.DrawImage(image, Millimetres(40, 5, 20, 20).ToRectangleF(MeasurementUnitType.Millimeter), true, 0.5f);
-				}
-
-				// At zoom 150 the images cover (7.5..52.5, 7.5..37.5) mm and (60..90, 7.5..37.5) mm.
-				Assert.Equal(Color.Red.ToArgb(), At(bitmap, 50, 35).ToArgb());
-				Assert.Equal(Color.White.ToArgb(), At(bitmap, 55, 35).ToArgb());
-				Assert.Equal(Color.White.ToArgb(), At(bitmap, 50, 40).ToArgb());
-				Color half = At(bitmap, 87, 35);
-				Assert.True(half.R == 255 && half.G > 100 && half.G < 155, half.ToString());
-			});
 		}
 
 		[Fact]

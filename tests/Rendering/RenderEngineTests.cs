@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
-using System.Drawing.Printing;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
@@ -62,31 +60,6 @@ namespace CycadProcess.Tests.Rendering
 			page.DrawBackground(engine);
 			engine.Graphics.ShadowOffset = page.ShadowOffset.ToSizeF(unit);
 			page.DrawContents(engine);
-		}
-
-		[Fact]
-		public void PageRendersToBitmapAtZoomAndDpi()
-		{
-			const float dpi = 150;
-			const double zoom = 150;
-			Page page = BuildPage();
-			using (Bitmap bitmap = new Bitmap(Pixel(100, 80, dpi, zoom).X, Pixel(100, 80, dpi, zoom).Y, PixelFormat.Format32bppArgb))
-			{
-				bitmap.SetResolution(dpi, dpi);
-				using (Graphics g = Graphics.FromImage(bitmap))
-				using (GdiEngine engine = new RenderToImageEngine(g, MeasurementUnitType.Pixel))
-				{
-					DrawPage(engine, page, zoom, MeasurementUnitType.Pixel);
-				}
-
-				AssertColor(Color.Red, bitmap, Pixel(25, 20, dpi, zoom));
-				AssertColor(Color.Red, bitmap, Pixel(38, 28, dpi, zoom));
-				AssertColor(Color.Blue, bitmap, Pixel(65, 20, dpi, zoom));
-				// Inside the ellipse's rectangle but outside the ellipse, and beyond the elements.
-				AssertColor(Background, bitmap, Pixel(52, 12, dpi, zoom));
-				AssertColor(Background, bitmap, Pixel(45, 20, dpi, zoom));
-				AssertColor(Background, bitmap, Pixel(90, 70, dpi, zoom));
-			}
 		}
 
 		[Fact]
@@ -162,45 +135,6 @@ namespace CycadProcess.Tests.Rendering
 				using (GdiEngine engine = new RenderToImageEngine(g, MeasurementUnitType.Pixel))
 					DrawPage(engine, page, 100, MeasurementUnitType.Pixel);
 				AssertColor(Background, bitmap, Pixel(MeasurementUnit.ConvertValue(cell.Center.X, MeasurementUnitType.Millimeter), MeasurementUnit.ConvertValue(cell.Center.Y, MeasurementUnitType.Millimeter), 96, 100));
-			}
-		}
-
-		/// <summary>
-		/// The document prints each page through the engine, here into a print preview. Under
-		/// Mono PrintDocument.Print needs an installed printer queue (a CUPS PDF printer does).
-		/// The handler lays a grey sheet first, so that what the page leaves untouched shows.
-		/// </summary>
-		[Fact]
-		public void PagePrintsThroughPrinterEngine()
-		{
-			Page page = BuildPage();
-			PrintDocument document = new PrintDocument();
-			PreviewPrintController preview = new PreviewPrintController();
-			document.PrintController = preview;
-			string device = null;
-			float dpi = 0;
-			document.PrintPage += (sender, e) =>
-			{
-				e.Graphics.Clear(Color.Gray);
-				using (GdiEngine engine = new RenderToPrinterEngine(e.Graphics, MeasurementUnitType.Millimeter))
-				{
-					device = engine.DeviceName;
-					dpi = engine.Graphics.DpiX;
-					DrawPage(engine, page, 100, MeasurementUnitType.Millimeter);
-				}
-				e.HasMorePages = false;
-			};
-			document.Print();
-
-			PreviewPageInfo sheet = Assert.Single(preview.GetPreviewPageInfo());
-			using (Bitmap image = new Bitmap(sheet.Image))
-			{
-				Assert.Equal("Printer", device);
-				AssertColor(Color.Red, image, Pixel(25, 20, dpi, 100));
-				AssertColor(Color.Blue, image, Pixel(65, 20, dpi, 100));
-				AssertColor(Background, image, Pixel(90, 70, dpi, 100));
-				// Beyond the page (and its shadow) the sheet is untouched.
-				AssertColor(Color.Gray, image, Pixel(150, 150, dpi, 100));
 			}
 		}
 

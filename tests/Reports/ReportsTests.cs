@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -65,6 +66,10 @@ namespace CycadProcess.Tests.Reporting
 		[Fact]
 		public void EquipmentListHasOneRowPerUnitInTagOrderWithItsTypeTemperaturePressureAndVolume()
 		{
+			// 5 kg/s out of the tank: the mass columns are in t/hr.
+			this.transfer.MBStream.StreamTotalMassLiquid = 5;
+			this.transfer.MBStream.StreamTotalMassUnit = "kg/s";
+
 			SheetView sheet = Reports.EquipmentList(this.document);
 
 			Assert.Equal(2, sheet.RowCount);
@@ -75,7 +80,7 @@ namespace CycadProcess.Tests.Reporting
 			Assert.Equal("12, m3", sheet.Cells[1, 2].Text);
 			Assert.Equal("80.0000, Celcius", sheet.Cells[1, 3].Text);
 			Assert.Equal("150.00, kPa G", sheet.Cells[1, 4].Text);
-			Assert.Equal(30.0, (double)sheet.Cells[1, 8].Value, 6);
+			Assert.Equal(new[] { 30.0, 18.0, -12.0 }, new[] { 8, 9, 10 }.Select(c => Math.Round((double)sheet.Cells[1, c].Value, 6)));
 		}
 
 		[Fact]

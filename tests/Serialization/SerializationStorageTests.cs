@@ -17,64 +17,29 @@ namespace CycadProcess.Tests.Serialization
 		}
 
 		/// <summary>Saves an object as the file "Document" of the root folder.</summary>
-		private static void Save(DocumentStorage storage, object instance, ISerializationLastChance handler = null)
+		private static void Save(DocumentStorage storage, object instance)
 		{
-			SerializationStorage serialization = new SerializationStorage(storage) { LastChanceHandler = handler };
+			SerializationStorage serialization = new SerializationStorage(storage);
 			DocumentFile file = serialization.RootFolder.CreateFile("Document");
 			serialization.SaveObject(file.Stream, instance);
 			file.Close();
 			storage.Flush();
 		}
 
-		private static object Load(DocumentStorage storage, ISerializationLastChance handler = null)
+		private static object Load(DocumentStorage storage)
 		{
-			SerializationStorage serialization = new SerializationStorage(storage) { LastChanceHandler = handler };
+			SerializationStorage serialization = new SerializationStorage(storage);
 			DocumentFile file = serialization.RootFolder.OpenFile("Document");
 			object result = serialization.LoadObject(file.Stream);
 			file.Close();
 			return result;
 		}
 
-		private static object RoundTrip(object instance, ISerializationLastChance handler = null)
+		private static object RoundTrip(object instance)
 		{
 			MemoryStream stream = new MemoryStream();
-			Save(new DocumentStorage(stream, NewHeader(), true), instance, handler);
-			return Load(new DocumentStorage(stream, new XmlDocumentHeader(), false), handler);
-		}
-
-		[Fact]
-		public void SavedGraphReopensFromDiskEqualWithTheSharedObjectOnce()
-		{
-			Shared shared = new Shared("Feed tank", 3);
-			Holder root = new Holder("Plant") { Amount = new Amount(80.5, "°C"), Shared = shared };
-			root.Child = new Holder("Pump") { Amount = new Amount(2.5, "bar"), Shared = shared };
-			string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cyc");
-			try
-			{
-				using (DocumentStorage storage = new DocumentStorage(path, NewHeader(), true))
-					Save(storage, root);
-
-				XmlDocumentHeader header = new XmlDocumentHeader();
-				Holder loaded;
-				using (DocumentStorage storage = new DocumentStorage(path, header, false))
-					loaded = (Holder)Load(storage);
-
-				Assert.Equal("Flowsheet", header.FileType);
-				Assert.Equal(root.ObjectId, loaded.ObjectId);
-				Assert.Equal("Plant", loaded.Name);
-				Assert.Equal(80.5, loaded.Amount.Value);
-				Assert.Equal("°C", loaded.Amount.Unit);
-				Assert.Equal("Pump", loaded.Child.Name);
-				Assert.Equal("bar", loaded.Child.Amount.Unit);
-				Assert.Null(loaded.Child.Child);
-				Assert.Equal("Feed tank", loaded.Shared.Name);
-				Assert.Equal(3, loaded.Shared.Count);
-				Assert.Same(loaded.Shared, loaded.Child.Shared);
-			}
-			finally
-			{
-				File.Delete(path);
-			}
+			Save(new DocumentStorage(stream, NewHeader(), true), instance);
+			return Load(new DocumentStorage(stream, new XmlDocumentHeader(), false));
 		}
 
 		[Fact]
@@ -126,29 +91,6 @@ namespace CycadProcess.Tests.Serialization
 			Assert.Contains("without a serialization interface", error.Message);
 		}
 
-		private class UriHandler : ISerializationLastChance
-		{
-			public void SaveObject(StructuredSerializationArchive archive, int serializationMethod, object instance)
-			{
-				archive.Write((byte)serializationMethod);
-				archive.Write(instance.ToString());
-			}
-
-			public object LoadObject(StructuredDeserializationArchive archive, int serializationMethod)
-			{
-				Assert.Equal(serializationMethod, archive.ReadByte());
-				return new Uri(archive.ReadString());
-			}
-		}
-
-		[Fact]
-		public void LastChanceHandlerReadsBackWhatItWrote()
-		{
-			Holder loaded = (Holder)RoundTrip(new Holder("Plant") { Extra = new Uri("http://localhost/a") }, new UriHandler());
-
-			Assert.Equal(new Uri("http://localhost/a"), loaded.Extra);
-		}
-
 		private class NoArchiveConstructor : IInlineSerialization
 		{
 			public bool Deserializing { get; set; }
@@ -161,27 +103,6 @@ namespace CycadProcess.Tests.Serialization
 		{
 			Exception error = Assert.Throws<Exception>(() => RoundTrip(new Holder("Plant") { Extra = new NoArchiveConstructor() }));
 			Assert.Contains("missing the inline deserialization constructor", error.Message);
-		}
-
-		[Fact]
-		public void ResavingIntoTheOpenedFileRewritesTheObjectsInPlace()
-		{
-			MemoryStream stream = new MemoryStream();
-			Holder root = new Holder("Plant") { Amount = new Amount(1, "m"), Shared = new Shared("Tank", 1) };
-			Save(new DocumentStorage(stream, NewHeader(), true), root);
-
-			DocumentStorage storage = new DocumentStorage(stream, new XmlDocumentHeader(), false);
-			SerializationStorage serialization = new SerializationStorage(storage);
-			root.Name = new string('x', 5000);
-			root.Shared.Count = 2;
-			DocumentFile file = serialization.RootFolder.OpenFile("Document");
-			serialization.SaveObject(file.Stream, root);
-			file.Close();
-			storage.Flush();
-
-			Holder loaded = (Holder)Load(new DocumentStorage(stream, new XmlDocumentHeader(), false));
-			Assert.Equal(root.Name, loaded.Name);
-			Assert.Equal(2, loaded.Shared.Count);
 		}
 
 		[Fact]

@@ -46,9 +46,11 @@ namespace CycadProcess.Tests.StyleTests
 				{
 					Assert.Equal(new Size(500, 400), image.Size);
 					Assert.Equal(type == "png" ? ImageFormat.Png : ImageFormat.Jpeg, image.RawFormat);
-					// The rectangle's middle (25 mm, 30 mm) at 5 pixels a millimetre.
-					Color middle = image.GetPixel(125, 150);
-					Assert.True(middle.R > 200 && middle.G < 60 && middle.B < 60, middle.ToString());
+					// At 5 pixels a millimetre: the rectangle's middle (25 mm, 30 mm) and a point 2 mm in
+					// from its lower right corner are red, one 2 mm to the right of it is not.
+					Func<int, int, bool> red = (x, y) => { Color c = image.GetPixel(x, y); return c.R > 200 && c.G < 60 && c.B < 60; };
+					Assert.True(red(125, 150) && red(190, 240));
+					Assert.False(red(210, 240));
 				}
 			}
 			finally

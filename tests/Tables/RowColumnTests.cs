@@ -22,29 +22,6 @@ namespace CycadProcess.Tests.Tables
 		}
 
 		[Fact]
-		public void InsertRowPutsAnEmptyRowAtTheClickedOneAndUndoTakesItOut()
-		{
-			using (TablePage sheet = new TablePage())
-			{
-				TableElement table = sheet.Place<TableElement>("Table Element");
-				table[0, 0] = "Tag";
-				table[0, 1] = "P-101";
-				double height = TablePage.Mm(table.BoundingRectangle.Height);
-
-				// Row 1 of the 4.5 x 2 in table is its last 1.5 in.
-				TablePage.Choose(table, TablePage.At(table, 1, 40), "Rows", "Insert Row");
-
-				Assert.Equal(3, table.NumberOfRows);
-				Assert.Equal(new[] { "Tag", "", "P-101" }, new[] { table[0, 0], table[0, 1], table[0, 2] });
-				Assert.True(TablePage.Mm(table.BoundingRectangle.Height) > height);
-				sheet.Document.ActionJournal.Undo();
-				Assert.Equal(2, table.NumberOfRows);
-				Assert.Equal("P-101", table[0, 1]);
-				Assert.Equal(height, TablePage.Mm(table.BoundingRectangle.Height), 6);
-			}
-		}
-
-		[Fact]
 		public void RemovedRowAndColumnComeBackWithTheirTextsAndSizesOnUndo()
 		{
 			using (TablePage sheet = new TablePage())

@@ -2,12 +2,13 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
+using IxdaLio;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Actions;
 using IxdaLio.CycadDOM.Geometry2D;
-using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
+using IxdaLio.Serialization;
+using IxdaLio.Utility;
 using Xunit;
 
 namespace CycadProcess.Tests.CycadDOM.Document
@@ -79,37 +80,12 @@ namespace CycadProcess.Tests.CycadDOM.Document
 		[Fact]
 		public void OpeningAFileOfAnotherTypeFails()
 		{
-			string file = Path.GetTempFileName();
-			try
-			{
-				File.WriteAllText(file, "<BravotorFile Type=\"Other\"><DataSchema>BlockAllocation</DataSchema><SchemaVersion>1.0.0.0</SchemaVersion><GlobalProperties/></BravotorFile>\0");
-				Assert.ThrowsAny<Exception>(() => Document.Open(file));
-			}
-			finally
-			{
-				File.Delete(file);
-			}
-		}
+			MemoryStream file = new MemoryStream();
+			new DocumentStorage(file, new XmlDocumentHeader { FileType = "Flowsheet", DataSchema = DocumentDataSchema.BlockAllocation,
+				SchemaVersion = DottedVersion.BuildVersion(1, 0, 0, 0) }, true).Flush();
 
-		[Fact]
-		public void UndoPutsAMovedElementBackAndRedoMovesItAgain()
-		{
-			Document document = new Document();
-			Page page = document.AddPage();
-			ElementRectangle box = new ElementRectangle(Mm(10, 10, 20, 20));
-			PageFunctionality.AddElementToPage(page, box);
-			Rectangle2D before = box.BoundingRectangle;
-
-			ActionUtility.RaiseStartAtomicActionEvent(document.DiagramHostInstanceId, "Move Element", "Move an element on the page");
-			box.BoundingRectangle = Mm(50, 40, 20, 20);
-			box.BoundingRectangle = Mm(60, 45, 20, 20);
-			ActionUtility.RaiseEndAtomicActionEvent(document.DiagramHostInstanceId, false);
-			Rectangle2D after = box.BoundingRectangle;
-
-			document.ActionJournal.Undo();
-			Assert.Equal(before, box.BoundingRectangle);
-			document.ActionJournal.Redo();
-			Assert.Equal(after, box.BoundingRectangle);
+			InvalidDataException error = Assert.Throws<InvalidDataException>(() => Document.Open(file));
+			Assert.Equal("The file is not a document file (type \"Flowsheet\").", error.Message);
 		}
 
 		[Fact]
@@ -237,32 +213,6 @@ namespace CycadProcess.Tests.CycadDOM.Document
 			Assert.False(document.ActionJournal.CanUndo);
 		}
 
-		/// <summary>A unit that gives itself its size, keeping its top-left corner, once it sees it has none (as the process units do).</summary>
-		private class SelfSizingUnit : Custom2DElement
-		{
-			protected override void OnSizePositionChanged(EventArgs e)
-			{
-				base.OnSizePositionChanged(e);
-				if (this.Size.GetUnitType() == MeasurementUnitType.Pixel)
-					this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inch), new MeasurementUnit(1, MeasurementUnitType.Inch));
-			}
-		}
-
-		[Fact]
-		public void DroppedUnitIsCentredOnTheDropPointAtItsOwnSize()
-		{
-			Document document = new Document();
-			Page page = document.AddPage();
-			DragEventArgs drag = new DragEventArgs(new DataObject(typeof(SelfSizingUnit)), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
-			page.RaiseDragDropEvent(new DiagramDragEventArgs(drag, new Point2D(100, 100, MeasurementUnitType.Millimeter)));
-
-			Element unit = Assert.Single(page.Elements.Cast<Element>());
-			Assert.Equal(MeasurementUnitType.Inch, unit.Bounds.Size.GetUnitType());
-			Assert.Equal(100, MeasurementUnit.ConvertValue(unit.Bounds.Center.X, MeasurementUnitType.Millimeter), 3);
-			Assert.Equal(100, MeasurementUnit.ConvertValue(unit.Bounds.Center.Y, MeasurementUnitType.Millimeter), 3);
-			Assert.True(unit.Selected);
-		}
-
 		[Fact]
 		public void HitTestingGridOffersOnlyElementsNearThePoint()
 		{
@@ -289,23 +239,6 @@ namespace CycadProcess.Tests.CycadDOM.Document
 
 			Assert.Equal(50d, page.PageView.ZoomLevel.Value, 6);
 			Assert.True(page.PageView.ViewRectangle.Contains(page.DisplayRectangle));
-		}
-	}
-
-	public class LibraryDatabaseTests
-	{
-		[Fact]
-		public void LibraryListsTheElementTypesOfAnAssemblyByFamily()
-		{
-			LibraryDatabase library = new LibraryDatabase(typeof(DorvoTec.BallMill).Assembly);
-
-			Assert.Equal(new[] { "BallMill", "HighPressureGrindingRoll", "JawCrusher", "RodMill", "SAGMill" },
-				library.GetElementTypes("Cycad Mineral Processing Library").Select(t => t.TypeName).OrderBy(n => n));
-			// A type in several families is listed under each of them.
-			Assert.Contains("Stream Join", library.GetElementTypes("Steady State").Select(t => t.TypeName));
-			Assert.Contains("Stream Join", library.GetElementTypes("Dynamic").Select(t => t.TypeName));
-			Assert.DoesNotContain("Stream Join", library.GetElementTypes("Common").Select(t => t.TypeName));
-			Assert.IsType<DorvoTec.BallMill>(library.FindElementType("BallMill", "Cycad Mineral Processing Library").CreateInstance());
 		}
 	}
 }

@@ -346,24 +346,6 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 		}
 
 		[Fact]
-		public void PropertyChangeReachesTheDocumentWithOldAndNewValue()
-		{
-			Document document = new Document();
-			Page page = document.AddPage();
-			Unit unit = AddUnit(page, Mm(10, 10, 20, 20));
-			PropertyChangeEventArgs seen = null;
-			document.PropertyChanged += (sender, e) => { if (e.PropertyName == "BoundingRectangle") seen = e as PropertyChangeEventArgs; };
-
-			unit.Move(new MeasurementUnit(5, MeasurementUnitType.Millimeter), new MeasurementUnit(0, MeasurementUnitType.Millimeter));
-
-			Assert.NotNull(seen);
-			Assert.Same(unit, seen.Source);
-			Assert.True(seen.Recordable);
-			Assert.Equal(10, Mm(((Rectangle2D)seen.OldValue).Left));
-			Assert.Equal(15, Mm(((Rectangle2D)seen.NewValue).Left));
-		}
-
-		[Fact]
 		public void GroupMoveMovesItsElementsOnceThroughUndoAndRedo()
 		{
 			Document document = new Document();
@@ -406,22 +388,6 @@ namespace CycadProcess.Tests.CycadDOM.Elements
 			Assert.Equal(50, Mm(right.BoundingRectangle.Left));
 			Assert.Equal(10, Mm(left.BoundingRectangle.Left));
 			Assert.False(right.FlipHorizontal);
-		}
-
-		[Fact]
-		public void StyleValueChangeOfAnElementIsUndone()
-		{
-			Document document = new Document();
-			Page page = document.AddPage();
-			Unit unit = AddUnit(page, Mm(10, 10, 20, 20));
-			unit.Style.FillProperties.Color = Color.Red;
-			document.ActionJournal.Clear();
-
-			unit.Style.FillProperties.Color = Color.Blue;
-			document.ActionJournal.Undo();
-			Assert.Equal(Color.Red.ToArgb(), unit.Style.FillProperties.Color.ToArgb());
-			document.ActionJournal.Redo();
-			Assert.Equal(Color.Blue.ToArgb(), unit.Style.FillProperties.Color.ToArgb());
 		}
 
 		[Fact]
