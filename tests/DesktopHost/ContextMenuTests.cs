@@ -95,5 +95,49 @@ namespace CycadProcess.Tests.DesktopHostTests
 				Assert.DoesNotContain("Cuts", texts);
 			}
 		}
+
+		[Fact]
+		public void PageMenuCutsCopiesPastesAtTheMouseDeletesAndSetsUpThePage()
+		{
+			using (Canvas canvas = new Canvas())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				canvas.Host.CurrentTool = "Rectangle";
+				canvas.Drag(new Point(100, 100), new Point(160, 140));
+				canvas.Host.CurrentTool = "Selection";
+				// A right-click where no element is opens the page's menu; the user picks an item.
+				Action<Point, string> choose = (at, text) =>
+				{
+					Dialogs.ChooseFromMenu(canvas.Form, item => item.Text.Replace("&", "") == text);
+					canvas.Click(at, MouseButtons.Right);
+				};
+				Func<int, Rectangle> shown = index => canvas.ToPixels(((Element)canvas.Page.Elements[index]).Bounds);
+
+				choose(new Point(400, 300), "Copy");
+				choose(new Point(500, 400), "Paste");
+				Assert.Equal(new Rectangle(500, 400, 60, 40), shown(1));
+				choose(new Point(400, 300), "Cut");
+				Assert.Empty(canvas.Page.Elements);
+				choose(new Point(200, 300), "Paste");
+				Assert.Equal(new Rectangle(200, 300, 60, 40), shown(0));
+				Assert.Equal(new Rectangle(600, 600, 60, 40), shown(1));
+				choose(new Point(400, 200), "Delete");
+				Assert.Empty(canvas.Page.Elements);
+
+				dialogs.Answer<PageSetupForm>(dialog =>
+				{
+					dialog.Controls.OfType<RadioButton>().Single(b => b.Text == "Landscape").Checked = true;
+					((Button)dialog.AcceptButton).PerformClick();
+				});
+				choose(new Point(400, 200), "Page Setup");
+				Size2D size = canvas.Page.PageSize.DisplaySize.Size;
+				Assert.True(Mm(size.Width) > Mm(size.Height));
+
+				Page second = canvas.Document.AddPage();
+				choose(new Point(400, 200), "Delete Page");
+				Assert.Equal(new[] { second }, canvas.Document.Pages.Cast<Page>());
+				Assert.Equal(0, dialogs.Unexpected);
+			}
+		}
 	}
 }

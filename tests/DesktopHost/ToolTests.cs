@@ -256,5 +256,53 @@ namespace CycadProcess.Tests.DesktopHostTests
 				Assert.True(Mm(canvas.Page.PageView.ViewRectangle.Left) > left);
 			}
 		}
+
+		[Fact]
+		public void ImageToolFillsTheDraggedFrameWithThePictureChosen()
+		{
+			string file = System.IO.Path.GetTempFileName();
+			using (Bitmap picture = new Bitmap(80, 50))
+			{
+				using (Graphics g = Graphics.FromImage(picture))
+					g.Clear(Color.Navy);
+				picture.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+			}
+			using (Canvas canvas = new Canvas())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				canvas.Host.CurrentTool = "Image";
+				dialogs.PickFile(file);
+				canvas.Drag(new Point(100, 100), new Point(260, 180));
+				canvas.Wait(100);
+				System.IO.File.Delete(file);
+
+				// The 80 x 50 picture is stretched over the frame, and drawn nowhere else.
+				Rectangle frame = new Rectangle(100, 100, 160, 80);
+				Assert.IsType<ElementPicture>(Single(canvas));
+				Assert.Equal(frame, canvas.ToPixels(Single(canvas).Bounds));
+				Assert.Equal(156 * 76, canvas.Ink(Rectangle.Inflate(frame, -2, -2)));
+				Assert.Equal(canvas.Ink(frame), canvas.Ink(Rectangle.Inflate(frame, 10, 10)));
+				Assert.Equal(0, dialogs.Unexpected);
+			}
+		}
+
+		[Fact]
+		public void HandlesOfTheSelectedShapeResizeAndRotateIt()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				// The shape just drawn is selected, its handles on its frame.
+				ElementRectangle rectangle = AddRectangle(canvas, new Point(100, 100), new Point(220, 160));
+				canvas.Host.CurrentTool = "Selection";
+				canvas.Drag(new Point(220, 160), new Point(280, 200));
+				Assert.Equal(new Rectangle(100, 100, 180, 100), canvas.ToPixels(rectangle.Bounds));
+
+				// The rotation handle, 12 pixels out from the top right corner, turned a quarter
+				// round the centre (190, 150).
+				canvas.Drag(new Point(292, 88), new Point(252, 252));
+				Assert.Equal(90, rectangle.Angle.Degree, 1);
+				Assert.Equal(new Rectangle(140, 60, 100, 180), canvas.ToPixels(rectangle.Bounds));
+			}
+		}
 	}
 }

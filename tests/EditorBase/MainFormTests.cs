@@ -1,7 +1,15 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Actions;
+using IxdaLio.CycadDOM.Geometry2D;
+using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.EditorBase.CommandManager;
+using CycadProcess.Tests.DesktopHostTests;
+using CycadProcess.Tests.StyleTests;
 using Syncfusion.Windows.Forms.Tools;
 using Xunit;
 
@@ -46,6 +54,48 @@ namespace CycadProcess.Tests.EditorBase
 				// The File button opens the backstage over the window.
 				items.Single(i => i.Text == "File").PerformClick();
 				Assert.True(form.Controls.OfType<BackStage>().Single().Visible);
+			}
+		}
+
+		[Fact]
+		public void DrawingSavedAsIsOpenedAgainFromTheBackstageAndItsRecentFiles()
+		{
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cyc");
+			using (MainForm form = new MainForm())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				form.Show();
+				PageFunctionality.AddElementToPage(ModifierTests.Host(form).Document.ActivePage, new ElementRectangle(new Rectangle2D(10, 10, 40, 20, MeasurementUnitType.Millimeter)));
+				// The File button opens the backstage, where the entry is clicked.
+				Func<string, Button> backstage = text =>
+				{
+					Items(form.Controls.OfType<RibbonControlAdv>().Single()).Single(i => i.Text == "File").PerformClick();
+					return form.Controls.OfType<BackStage>().Single().Controls.OfType<BackStageButton>().Single(b => b.Text == text);
+				};
+				Func<Element> shown = () => Assert.Single(ModifierTests.Host(form).Document.ActivePage.Elements.Cast<Element>());
+				try
+				{
+					dialogs.PickFile(file);
+					backstage("Save As...").PerformClick();
+					Assert.Equal("CycadProcess - " + Path.GetFileName(file), form.Text);
+
+					backstage("New").PerformClick();
+					Assert.Empty(ModifierTests.Host(form).Document.ActivePage.Elements);
+					dialogs.PickFile(file);
+					backstage("Open...").PerformClick();
+					Assert.IsType<ElementRectangle>(shown());
+
+					backstage("New").PerformClick();
+					Dialogs.ChooseFromMenu(form, item => item.Index == 0);
+					backstage("Recent Files").PerformClick();
+					Assert.IsType<ElementRectangle>(shown());
+					Assert.Equal(file, Path.GetFullPath(ModifierTests.Host(form).Document.FileName));
+					Assert.Equal(0, dialogs.Unexpected);
+				}
+				finally
+				{
+					File.Delete(file);
+				}
 			}
 		}
 	}

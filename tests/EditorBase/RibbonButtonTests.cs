@@ -23,22 +23,26 @@ namespace CycadProcess.Tests.EditorBase
 		}
 
 		[Fact]
-		public void UndoButtonDisabledByItsOwnClickIsNotLeftPressed()
+		public void UndoAndRedoButtonsStepTheHistoryAndAreNotLeftPressed()
 		{
 			using (MainForm form = new MainForm())
 			{
 				form.Show();
-				Document document = ModifierTests.Host(form).Document;
-				PageFunctionality.AddElementToPage(document.ActivePage, new ElementRectangle(new Rectangle2D(10, 10, 40, 20, MeasurementUnitType.Millimeter)));
+				Page page = ModifierTests.Host(form).Document.ActivePage;
+				PageFunctionality.AddElementToPage(page, new ElementRectangle(new Rectangle2D(10, 10, 40, 20, MeasurementUnitType.Millimeter)));
 				ToolStripItem undo = ModifierTests.Items(form).Single(i => i.Name == "Undo");
+				ToolStripItem redo = ModifierTests.Items(form).Single(i => i.Name == "Redo");
 				Assert.True(undo.Enabled);
+				Assert.False(redo.Enabled);
 
 				Click(undo);
-				Assert.False(document.ActionJournal.CanUndo);
+				Assert.Empty(page.Elements);
 				Assert.False(undo.Enabled);
 
-				// Enabled again by the next step, it is drawn as a plain button, not a pressed one.
-				document.ActionJournal.Redo();
+				// Enabled again by the redo, the undo button is drawn as a plain button, not a pressed one.
+				Click(redo);
+				Assert.Single(page.Elements);
+				Assert.False(redo.Enabled);
 				Assert.True(undo.Enabled);
 				Assert.False(undo.Pressed);
 				Assert.False(undo.Selected);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.Drawing;
 using System.Drawing.Design;
 using System.IO;
 using System.Linq;
@@ -207,10 +208,16 @@ namespace CycadProcess.Tests.Parameters
 			{
 				form.Show();
 				SheetView sheet = Sheet(form);
+				// The chart's plot runs from x = 75 to 393 pixels; its line (green) is highest
+				// where the ramp is: at its end, then, with a point down again, in its middle.
+				RampControllerUserControl chart = Find<RampControllerUserControl>(form);
+				Color line = Color.FromArgb(128, 191, 20);
+				Assert.InRange(StyleTests.ModifierTests.FirstPixel(chart, line).X, 385, 393);
 				Assert.Equal("80", sheet.Cells[1, 1].Text);
 				sheet.Cells[2, 0].Text = "8";
 				sheet.Cells[2, 1].Text = "20";
 				Find<Button>(form, b => b.Text == "Apply").PerformClick();
+				Assert.InRange(StyleTests.ModifierTests.FirstPixel(chart, line).X, 226, 240);
 			}
 			Assert.Equal(new[] { 0.0, 4.0, 8.0 }, ramp.Data.Cast<DataXY>().Select(p => p.X));
 		}

@@ -1,12 +1,16 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using System.Xml;
 using DorvoTec;
 using FarPoint.Win.Spread;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Actions;
 using IxdaLio.CycadDOM.Measurement;
+using CycadProcess.Tests.DesktopHostTests;
+using CycadProcess.Tests.Parameters;
+using CycadProcess.Tests.StyleTests;
 using Xunit;
 
 namespace CycadProcess.Tests.Reporting
@@ -14,8 +18,9 @@ namespace CycadProcess.Tests.Reporting
 	using Document = IxdaLio.CycadDOM.Document;
 
 	/// <summary>
-	/// The equipment list, the design criteria and the solver file of a flowsheet: a feed flag, a
-	/// tank, a pump and a product flag joined by three streams.
+	/// The equipment list, the design criteria and the solver file of a flowsheet (through the
+	/// main window's Home > Reports buttons where the user has them): a feed flag, a tank, a pump
+	/// and a product flag joined by three streams.
 	/// </summary>
 	public class ReportsTests
 	{
@@ -63,6 +68,30 @@ namespace CycadProcess.Tests.Reporting
 			return stream;
 		}
 
+		/// <summary>
+		/// Shows the flowsheet in the main window and clicks its Home > Reports button; the file
+		/// dialog the button opens is given the file. Returns the sheet of the report window it
+		/// opened, if any.
+		/// </summary>
+		private SheetView Click(string button, string file = null)
+		{
+			using (MainForm form = new MainForm())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				form.Show();
+				ModifierTests.Host(form).Document = this.document;
+				if (file != null)
+					dialogs.PickFile(file);
+				ModifierTests.Items(form).Single(i => i.Text == button).PerformClick();
+				Assert.Equal(0, dialogs.Unexpected);
+				Form report = form.OwnedForms.SingleOrDefault();
+				if (report == null)
+					return null;
+				using (report)
+					return ParameterDialogTests.Sheet(report);
+			}
+		}
+
 		[Fact]
 		public void EquipmentListHasOneRowPerUnitInTagOrderWithItsTypeTemperaturePressureAndVolume()
 		{
@@ -70,7 +99,7 @@ namespace CycadProcess.Tests.Reporting
 			this.transfer.MBStream.StreamTotalMassLiquid = 5;
 			this.transfer.MBStream.StreamTotalMassUnit = "kg/s";
 
-			SheetView sheet = Reports.EquipmentList(this.document);
+			SheetView sheet = Click("Equipment List");
 
 			Assert.Equal(2, sheet.RowCount);
 			Assert.Equal(new[] { "P-101", "T-101" }, new[] { sheet.Cells[0, 0].Text, sheet.Cells[1, 0].Text });
@@ -86,7 +115,7 @@ namespace CycadProcess.Tests.Reporting
 		[Fact]
 		public void DesignCriteriaGiveEachUnitsDesignBasisBelowItsTag()
 		{
-			SheetView sheet = Reports.ProcessDesignCriteria(this.document);
+			SheetView sheet = Click("Design Criteria");
 
 			int tankRow = Enumerable.Range(0, sheet.RowCount).Single(r => sheet.Cells[r, 0].Text == "T-101");
 			Assert.True(Enumerable.Range(0, sheet.RowCount).Single(r => sheet.Cells[r, 0].Text == "P-101") < tankRow);
@@ -118,17 +147,17 @@ namespace CycadProcess.Tests.Reporting
 		[Fact]
 		public void FlowEditedInTheFileComesBackOnTheStreamWithItsTagAsItWas()
 		{
-			string file = Path.GetTempFileName();
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
 			try
 			{
-				SolverFile.Export(this.document, file);
+				Click("Export Solver File...", file);
 				XmlDocument xml = new XmlDocument();
 				xml.Load(file);
 				XmlNode s2 = xml.SelectSingleNode("Project/ProcessStreamList/ProcessStream[Tag='S-2']");
 				s2.SelectSingleNode("ParameterList/Parameter[Name='Total Mass Liquid']/Value").InnerText = "42.5";
 				xml.Save(file);
 
-				SolverFile.Import(this.document, file);
+				Click("Import Results...", file);
 			}
 			finally
 			{

@@ -48,17 +48,23 @@ namespace CycadProcess.Tests.StyleTests
 					yield return item;
 		}
 
+		/// <summary>The first pixel of the colour where the control shows it, top row first.</summary>
+		public static Point FirstPixel(Control control, Color color)
+		{
+			using (Bitmap image = new Bitmap(control.Width, control.Height))
+			{
+				control.DrawToBitmap(image, new Rectangle(Point.Empty, control.Size));
+				return Enumerable.Range(0, image.Width * image.Height).Select(i => new Point(i % image.Width, i / image.Width))
+					.First(p => image.GetPixel(p.X, p.Y).ToArgb() == color.ToArgb());
+			}
+		}
+
 		/// <summary>Clicks the picker where it shows the colour.</summary>
 		private static void ClickColor(ColorPickerControl picker, Color color)
 		{
-			using (Bitmap image = new Bitmap(picker.Width, picker.Height))
-			{
-				picker.DrawToBitmap(image, new Rectangle(Point.Empty, picker.Size));
-				Point at = Enumerable.Range(0, image.Width * image.Height).Select(i => new Point(i % image.Width, i / image.Width))
-					.First(p => image.GetPixel(p.X, p.Y).ToArgb() == color.ToArgb());
-				typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
-					.Invoke(picker, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X + 2, at.Y + 2, 0) });
-			}
+			Point at = FirstPixel(picker, color);
+			typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(picker, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X + 2, at.Y + 2, 0) });
 		}
 
 		[Fact]

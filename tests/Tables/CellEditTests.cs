@@ -23,7 +23,7 @@ namespace CycadProcess.Tests.Tables
 				bool redrawn = false;
 				table.Invalidated += (s, e) => redrawn = true;
 				string shown = null;
-				sheet.Answer<EditTextForm>(dialog =>
+				sheet.Dialogs.Answer<EditTextForm>(dialog =>
 				{
 					shown = dialog.txbEditText.Text;
 					dialog.txbEditText.Text = "Feed";
@@ -34,7 +34,7 @@ namespace CycadProcess.Tests.Tables
 				TablePage.DoubleClick(table, TablePage.At(table, x, 5));
 
 				Assert.Equal("old", shown);
-				Assert.Equal(0, sheet.UnexpectedDialogs);
+				Assert.Equal(0, sheet.Dialogs.Unexpected);
 				Assert.Equal("Feed", table[1, 0]);
 				Assert.True(redrawn);
 				sheet.Document.ActionJournal.Undo();
@@ -52,13 +52,13 @@ namespace CycadProcess.Tests.Tables
 				TableElement table = sheet.Place<TableElement>("Table Element");
 				table[0, 0] = "Tag";
 
-				sheet.Answer<EditTextForm>(dialog =>
+				sheet.Dialogs.Answer<EditTextForm>(dialog =>
 				{
 					dialog.txbEditText.Text = "typed";
 					((Button)dialog.CancelButton).PerformClick();
 				});
 				TablePage.DoubleClick(table, TablePage.At(table, 1, 1));
-				sheet.Answer<EditTextForm>(dialog => ((Button)dialog.AcceptButton).PerformClick());
+				sheet.Dialogs.Answer<EditTextForm>(dialog => ((Button)dialog.AcceptButton).PerformClick());
 				TablePage.DoubleClick(table, TablePage.At(table, 1, 1));
 
 				Assert.Equal("Tag", table[0, 0]);

@@ -57,9 +57,9 @@ namespace CycadProcess.Tests.Tables
 			using (TablePage sheet = new TablePage())
 			{
 				TableElementExtended table = sheet.Place<TableElementExtended>("Table Element Extended");
-				sheet.Answer<RowHeightForm>(dialog => TablePage.Enter(dialog, 12));
-				sheet.Answer<ColumnWidthForm>(dialog => TablePage.Enter(dialog, 0));
-				sheet.Answer<ColumnWidthForm>(dialog => TablePage.Enter(dialog, 20));
+				sheet.Dialogs.Answer<RowHeightForm>(dialog => TablePage.Enter(dialog, 12));
+				sheet.Dialogs.Answer<ColumnWidthForm>(dialog => TablePage.Enter(dialog, 0));
+				sheet.Dialogs.Answer<ColumnWidthForm>(dialog => TablePage.Enter(dialog, 20));
 
 				TablePage.Choose(table, TablePage.At(table, 40, 20), "Rows", "Set Row Height");
 				TablePage.Choose(table, TablePage.At(table, 40, 20), "Columns", "Set Column Width");
@@ -69,7 +69,7 @@ namespace CycadProcess.Tests.Tables
 				Assert.Equal(new[] { 25.4, 20 }, Widths(table));
 				Assert.Equal(24.7, TablePage.Mm(table.BoundingRectangle.Height), 6);
 				Assert.Equal(45.4, TablePage.Mm(table.BoundingRectangle.Width), 6);
-				Assert.Equal(0, sheet.UnexpectedDialogs);
+				Assert.Equal(0, sheet.Dialogs.Unexpected);
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace CycadProcess.Tests.Tables
 			{
 				TableElement table = sheet.Place<TableElement>("Table Element");
 				TablePage.Choose(table, TablePage.At(table, 1, 40), "Rows", "Remove Row");
-				sheet.Answer<Form>(warning => warning.Close());
+				sheet.Dialogs.Answer<Form>(warning => warning.Close());
 
 				TablePage.Choose(table, TablePage.At(table, 1, 1), "Rows", "Remove Row");
 				Assert.Equal(1, table.NumberOfRows);
@@ -88,7 +88,7 @@ namespace CycadProcess.Tests.Tables
 				Assert.Equal(1, table.NumberOfRows);
 				sheet.Document.ActionJournal.Undo();
 				Assert.Equal(2, table.NumberOfRows);
-				Assert.Equal(0, sheet.UnexpectedDialogs);
+				Assert.Equal(0, sheet.Dialogs.Unexpected);
 			}
 		}
 	}

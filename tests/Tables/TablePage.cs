@@ -31,6 +31,9 @@ namespace CycadProcess.Tests.Tables
 		/// <summary>The shown host the page is on (null for a host not shown).</summary>
 		public readonly Canvas Canvas;
 
+		/// <summary>The user's answers to the dialogs the tables open.</summary>
+		public readonly Dialogs Dialogs = new Dialogs();
+
 		public TablePage()
 		{
 			Host = new DesktopHost(true);
@@ -38,7 +41,6 @@ namespace CycadProcess.Tests.Tables
 			Document = new Document();
 			Page = Document.AddPage();
 			Host.Document = Document;
-			watch.Tick += OnWatch;
 		}
 
 		/// <summary>The page of a host shown in a form, driven with the mouse.</summary>
@@ -48,7 +50,6 @@ namespace CycadProcess.Tests.Tables
 			Host = canvas.Host;
 			Document = canvas.Document;
 			Page = canvas.Page;
-			watch.Tick += OnWatch;
 		}
 
 		private static TemplateInstanceType LibraryType(string typeName)
@@ -135,43 +136,6 @@ namespace CycadProcess.Tests.Tables
 			((MenuItem)item).PerformClick();
 		}
 
-		/// <summary>Dialogs that showed with no answer waiting (cancelled, so that no test hangs on them).</summary>
-		public int UnexpectedDialogs;
-
-		private readonly Timer watch = new Timer { Interval = 50 };
-		private readonly System.Collections.Generic.Queue<Func<Form, bool>> answers = new System.Collections.Generic.Queue<Func<Form, bool>>();
-		private readonly System.Collections.Generic.HashSet<Form> seen = new System.Collections.Generic.HashSet<Form>();
-
-		/// <summary>
-		/// Does what the user does in the next dialog, of type T, once it shows. A dialog that
-		/// shows with no answer waiting is cancelled and counted in <see cref="UnexpectedDialogs"/>.
-		/// </summary>
-		public void Answer<T>(Action<T> user) where T : Form
-		{
-			answers.Enqueue(form =>
-			{
-				if (!(form is T))
-					return false;
-				user((T)form);
-				return true;
-			});
-			watch.Start();
-		}
-
-		private void OnWatch(object sender, EventArgs e)
-		{
-			foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
-			{
-				if (!seen.Add(form))
-					continue;
-				if (answers.Count == 0 || !answers.Dequeue()(form))
-				{
-					UnexpectedDialogs++;
-					form.DialogResult = DialogResult.Cancel;
-				}
-			}
-		}
-
 		/// <summary>Types the value into an entry dialog's number box and presses OK.</summary>
 		public static void Enter(EntryForm dialog, decimal value)
 		{
@@ -186,7 +150,7 @@ namespace CycadProcess.Tests.Tables
 
 		public void Dispose()
 		{
-			watch.Dispose();
+			Dialogs.Dispose();
 			if (Canvas == null)
 				Host.Dispose();
 		}

@@ -48,7 +48,7 @@ namespace CycadProcess.Tests.Tables
 				double width = TablePage.Mm(table.ColWidth1), top = TablePage.Mm(table.RowHeight), height = TablePage.Mm(table.RowHeight1);
 				Rectangle cell = sheet.Pixels(table, 0, top, width, height);
 				int before = sheet.Ink(cell);
-				sheet.Answer<EditTextForm>(dialog =>
+				sheet.Dialogs.Answer<EditTextForm>(dialog =>
 				{
 					dialog.txbEditText.Text = "Pump";
 					((Button)dialog.AcceptButton).PerformClick();
