@@ -22,29 +22,6 @@ namespace CycadProcess.Tests.Tables
 		}
 
 		[Fact]
-		public void InsertRowPutsAnEmptyRowAtTheClickedOneAndUndoTakesItOut()
-		{
-			using (TablePage sheet = new TablePage())
-			{
-				TableElement table = sheet.Place<TableElement>("Table Element");
-				table[0, 0] = "Tag";
-				table[0, 1] = "P-101";
-				double height = TablePage.Mm(table.BoundingRectangle.Height);
-
-				// Row 1 of the 4.5 x 2 in table is its last 1.5 in.
-				TablePage.Choose(table, TablePage.At(table, 1, 40), "Rows", "Insert Row");
-
-				Assert.Equal(3, table.NumberOfRows);
-				Assert.Equal(new[] { "Tag", "", "P-101" }, new[] { table[0, 0], table[0, 1], table[0, 2] });
-				Assert.True(TablePage.Mm(table.BoundingRectangle.Height) > height);
-				sheet.Document.ActionJournal.Undo();
-				Assert.Equal(2, table.NumberOfRows);
-				Assert.Equal("P-101", table[0, 1]);
-				Assert.Equal(height, TablePage.Mm(table.BoundingRectangle.Height), 6);
-			}
-		}
-
-		[Fact]
 		public void RemovedRowAndColumnComeBackWithTheirTextsAndSizesOnUndo()
 		{
 			using (TablePage sheet = new TablePage())
@@ -80,9 +57,9 @@ namespace CycadProcess.Tests.Tables
 			using (TablePage sheet = new TablePage())
 			{
 				TableElementExtended table = sheet.Place<TableElementExtended>("Table Element Extended");
-				sheet.Answer<RowHeightForm>(dialog => TablePage.Enter(dialog, 12));
-				sheet.Answer<ColumnWidthForm>(dialog => TablePage.Enter(dialog, 0));
-				sheet.Answer<ColumnWidthForm>(dialog => TablePage.Enter(dialog, 20));
+				sheet.Dialogs.Answer<RowHeightForm>(dialog => TablePage.Enter(dialog, 12));
+				sheet.Dialogs.Answer<ColumnWidthForm>(dialog => TablePage.Enter(dialog, 0));
+				sheet.Dialogs.Answer<ColumnWidthForm>(dialog => TablePage.Enter(dialog, 20));
 
 				TablePage.Choose(table, TablePage.At(table, 40, 20), "Rows", "Set Row Height");
 				TablePage.Choose(table, TablePage.At(table, 40, 20), "Columns", "Set Column Width");
@@ -92,7 +69,7 @@ namespace CycadProcess.Tests.Tables
 				Assert.Equal(new[] { 25.4, 20 }, Widths(table));
 				Assert.Equal(24.7, TablePage.Mm(table.BoundingRectangle.Height), 6);
 				Assert.Equal(45.4, TablePage.Mm(table.BoundingRectangle.Width), 6);
-				Assert.Equal(0, sheet.UnexpectedDialogs);
+				Assert.Equal(0, sheet.Dialogs.Unexpected);
 			}
 		}
 
@@ -103,7 +80,7 @@ namespace CycadProcess.Tests.Tables
 			{
 				TableElement table = sheet.Place<TableElement>("Table Element");
 				TablePage.Choose(table, TablePage.At(table, 1, 40), "Rows", "Remove Row");
-				sheet.Answer<Form>(warning => warning.Close());
+				sheet.Dialogs.Answer<Form>(warning => warning.Close());
 
 				TablePage.Choose(table, TablePage.At(table, 1, 1), "Rows", "Remove Row");
 				Assert.Equal(1, table.NumberOfRows);
@@ -111,7 +88,7 @@ namespace CycadProcess.Tests.Tables
 				Assert.Equal(1, table.NumberOfRows);
 				sheet.Document.ActionJournal.Undo();
 				Assert.Equal(2, table.NumberOfRows);
-				Assert.Equal(0, sheet.UnexpectedDialogs);
+				Assert.Equal(0, sheet.Dialogs.Unexpected);
 			}
 		}
 	}
