@@ -873,7 +873,7 @@ namespace DorvoTec
             else
             {
                 // With 1 or 2 columns, the last special column absorbs the whole remaining width,
-                // and colWidth becomes zero.
+                // and colWidth is kept for a column inserted later.
                 if (NumberOfColumns == 1)
                 {
                     colWidth1 = BoundingRectangle.Width;
@@ -883,8 +883,6 @@ namespace DorvoTec
                 {
                     colWidth2 = BoundingRectangle.Width - colWidth1;
                 }
-
-                colWidth = new MeasurementUnit(0, MeasurementUnitType.Millimeter);
             }
 
             Invalidate();

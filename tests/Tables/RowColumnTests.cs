@@ -22,14 +22,15 @@ namespace CycadProcess.Tests.Tables
 		}
 
 		[Fact]
-		public void InsertRowPutsAnEmptyRowAtTheClickedOneAndUndoTakesItOut()
+		public void InsertRowAndColumnPutEmptyOnesAtTheClickedOnesAndUndoTakesThemOut()
 		{
 			using (TablePage sheet = new TablePage())
 			{
 				TableElement table = sheet.Place<TableElement>("Table Element");
 				table[0, 0] = "Tag";
 				table[0, 1] = "P-101";
-				double height = TablePage.Mm(table.BoundingRectangle.Height);
+				table[1, 0] = "Flow";
+				double height = TablePage.Mm(table.BoundingRectangle.Height), width = TablePage.Mm(table.BoundingRectangle.Width);
 
 				// Row 1 of the 4.5 x 2 in table is its last 1.5 in.
 				TablePage.Choose(table, TablePage.At(table, 1, 40), "Rows", "Insert Row");
@@ -41,6 +42,13 @@ namespace CycadProcess.Tests.Tables
 				Assert.Equal(2, table.NumberOfRows);
 				Assert.Equal("P-101", table[0, 1]);
 				Assert.Equal(height, TablePage.Mm(table.BoundingRectangle.Height), 6);
+
+				// A column inserted into the two-column table is 1.5 in wide, as a new table's
+				// columns past the second.
+				TablePage.Choose(table, TablePage.At(table, 1, 1), "Columns", "Insert Column");
+				Assert.Equal(new[] { "", "Tag", "Flow" }, new[] { table[0, 0], table[1, 0], table[2, 0] });
+				Assert.Equal(38.1, TablePage.Mm(table.ColWidth), 6);
+				Assert.Equal(width + 38.1, TablePage.Mm(table.BoundingRectangle.Width), 6);
 			}
 		}
 
