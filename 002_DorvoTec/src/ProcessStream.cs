@@ -2520,6 +2520,34 @@ namespace DorvoTec
         }
 
 		/// <summary>
+		/// The stream's table, where it is drawn, is hit with the stream.
+		/// </summary>
+		public override bool HitTest(Point2D point, IMeasurementUnit padWidth)
+		{
+			return base.HitTest(point, padWidth) || this.StreamGridHit(point);
+		}
+
+		/// <summary>
+		/// A right-click on the stream's table shows the table's menu.
+		/// </summary>
+		public override void CompleteContextMenu(IList activeObjects, ContextMenuContext context, Point2D interactiveLogicalLocation, ContextMenu menu)
+		{
+			base.CompleteContextMenu(activeObjects, context, interactiveLogicalLocation, menu);
+			if (this.StreamGridHit(interactiveLogicalLocation))
+			{
+				this.streamGrid.CompleteContextMenu(activeObjects, context, interactiveLogicalLocation, menu);
+			}
+		}
+
+		/// <summary>
+		/// Whether the point lies on the stream's table while it is drawn (see DrawShape).
+		/// </summary>
+		private bool StreamGridHit(Point2D point)
+		{
+			return this.streamGrid.Visible && this.streamGrid.StreamGridStyle.Visible && this.streamGrid.HitTest(point, null);
+		}
+
+		/// <summary>
 		/// The tag is drawn only when the local displayTag field is set; the property getter is not
 		/// used here.
 		/// </summary>

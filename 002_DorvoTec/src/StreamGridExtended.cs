@@ -151,6 +151,18 @@ namespace DorvoTec
         }
 
         /// <summary>
+        /// A stream's own grid lies on the page of its stream, which draws it.
+        /// </summary>
+        [Browsable(false)]
+        public override Page Page
+        {
+            get
+            {
+                return owner == null ? base.Page : owner.Page;
+            }
+        }
+
+        /// <summary>
         /// The value is stored in the local field and passed on to base.Location, so both stay
         /// equal as long as they are set through this property.
         /// </summary>
@@ -379,21 +391,41 @@ namespace DorvoTec
 
         #region Events and event handling
 
+        /// <summary>
+        /// The grid's own items replace the host's, as in TableElementExtended. Export to Excel is
+        /// left out: its handler does nothing.
+        /// </summary>
         public override void CompleteContextMenu(IList activeObjects, ContextMenuContext context, Point2D interactiveLogicalLocation, ContextMenu menu)
         {
+            menu.MenuItems.Clear();
+            if (context != ContextMenuContext.DiagramArea)
+                return;
+            this.SelectCellFromMouseLocation(interactiveLogicalLocation);
+            menu.MenuItems.Add(new MenuItem("Select...", new EventHandler(this.OnSelect)));
+            menu.MenuItems.Add(new MenuItem("Edit Text", new EventHandler(this.OnContextMenuEditTextClicked)));
+            menu.MenuItems.Add(new MenuItem("Column Width", new EventHandler(this.OnContextMenuColumnWidthClicked)));
+            menu.MenuItems.Add(new MenuItem("Update Grid", new EventHandler(this.OnContextMenuUpdateGridClicked)));
+            menu.MenuItems.Add(new MenuItem("Update All Grids", new EventHandler(this.OnContextMenuUpdateAllGridsClicked)));
+            menu.MenuItems.Add(new MenuItem("Clear Grid", new EventHandler(this.OnContextMenuClearGridClicked)));
         }
 
         /// <summary>
-        /// Opens the check dialog on mbStreamCheck. Only on OK are the edited flags copied back and
-        /// the grid refilled. A cancelled dialog changes nothing.
+        /// Opens the check dialog on mbStreamCheck, which starts from the stream's own values while
+        /// it is unset (from an empty stream for a grid that has none). Only on OK are the edited
+        /// flags copied back and the grid refilled. A cancelled dialog changes nothing.
         /// </summary>
         private void OnSelect(object sender, EventArgs e)
         {
+            if (mbStreamCheck == null)
+                mbStreamCheck = mbStream == null ? new MassBalanceStream() : (MassBalanceStream)mbStream.Clone();
             ComponentCheckForm ccf = new ComponentCheckForm(mbStreamCheck);
             if (ccf.ShowDialog() == DialogResult.OK)
             {
                 ccf.CopyChecks(mbStreamCheck, ccf.CheckStream);
                 FillGrid();
+                // A stream's own grid is drawn again with its stream.
+                if (owner != null)
+                    owner.Invalidate();
                 ccf.Close();
             }
         }

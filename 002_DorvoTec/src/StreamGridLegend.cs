@@ -241,14 +241,33 @@ public class StreamGridLegend : TableElementExtended
 		Rendering.DrawString(engine, text, boundingRectangle);
 	}
 
+	/// <summary>
+	/// The legend's own items replace the host's, as in TableElementExtended. Export to Excel is
+	/// left out: its handler does nothing.
+	/// </summary>
 	public override void CompleteContextMenu(IList activeObjects, ContextMenuContext context, Point2D interactiveLogicalLocation, System.Windows.Forms.ContextMenu menu)
 	{
+		menu.MenuItems.Clear();
+		if (context != ContextMenuContext.DiagramArea)
+			return;
+		SelectCellFromMouseLocation(interactiveLogicalLocation);
+		menu.MenuItems.Add(new MenuItem("Select...", new EventHandler(OnSelect)));
+		menu.MenuItems.Add(new MenuItem("Edit Text", new EventHandler(OnContextMenuEditTextClicked)));
+		menu.MenuItems.Add(new MenuItem("Column Width", new EventHandler(OnContextMenuColumnWidthClicked)));
+		menu.MenuItems.Add(new MenuItem("Update Grid", new EventHandler(OnContextMenuUpdateGridClicked)));
+		menu.MenuItems.Add(new MenuItem("Update All Grids", new EventHandler(OnContextMenuUpdateAllGridsClicked)));
+		menu.MenuItems.Add(new MenuItem("Clear Grid", new EventHandler(OnContextMenuClearGridClicked)));
 	}
 
 	private void OnSelect(object sender, EventArgs e)
 	{
 		// The dialog edits its own check stream. The checks are copied back into mbStreamCheck and
-		// the grid is rebuilt only when the user confirms with OK.
+		// the grid is rebuilt only when the user confirms with OK. A legend has no stream of its
+		// own: while its check stream is unset it starts from an empty one.
+		if (mbStreamCheck == null)
+		{
+			mbStreamCheck = new MassBalanceStream();
+		}
 		ComponentCheckForm componentCheckForm = new ComponentCheckForm(mbStreamCheck);
 		if (componentCheckForm.ShowDialog() == DialogResult.OK)
 		{

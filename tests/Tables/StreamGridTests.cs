@@ -1,5 +1,11 @@
+using System;
+using System.Collections;
 using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using CycadProcess.Tests.DesktopHostTests;
 using DorvoTec;
+using FarPoint.Win.Spread;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Actions;
 using IxdaLio.CycadDOM.Geometry2D;
@@ -16,9 +22,29 @@ namespace CycadProcess.Tests.Tables
 	[Collection("Tables")]
 	public class StreamGridTests
 	{
-		private static ProcessStream Stream(Page page, double y, double solids, double liquid, double temperature)
+		/// <summary>
+		/// A stream that hands the menu the host opened on it to the test, which plays the user
+		/// choosing an item; the menu is emptied then, so nothing is left to show.
+		/// </summary>
+		private class MenuStream : ProcessStream
 		{
-			ProcessStream stream = new ProcessStream(new Point2D(10, y, MeasurementUnitType.Millimeter), new Point2D(70, y, MeasurementUnitType.Millimeter));
+			public Action<ContextMenu> Choose;
+
+			public MenuStream(Point2D start, Point2D end) : base(start, end)
+			{
+			}
+
+			public override void CompleteContextMenu(IList activeObjects, ContextMenuContext context, Point2D interactiveLogicalLocation, ContextMenu menu)
+			{
+				base.CompleteContextMenu(activeObjects, context, interactiveLogicalLocation, menu);
+				Choose(menu);
+				menu.MenuItems.Clear();
+			}
+		}
+
+		private static ProcessStream Stream(Page page, double y, double solids, double liquid, double temperature, Func<Point2D, Point2D, ProcessStream> create = null)
+		{
+			ProcessStream stream = (create ?? ((start, end) => new ProcessStream(start, end)))(new Point2D(10, y, MeasurementUnitType.Millimeter), new Point2D(70, y, MeasurementUnitType.Millimeter));
 			PageFunctionality.AddElementToPage(page, stream);
 			stream.MBStream.StreamTotalMassSolid = solids;
 			stream.MBStream.StreamTotalMassLiquid = liquid;
@@ -67,6 +93,65 @@ namespace CycadProcess.Tests.Tables
 			// Two values ticked: the tag stays in the table's third cell.
 			Assert.Equal(new[] { "100", "30.0", "000", "" }, Cells(first.StreamGrid));
 			Assert.Equal(new[] { "6.50", "85.3", "000", "" }, Cells(second.StreamGrid));
+		}
+
+		[Fact]
+		public void RightClickOnAStreamsTableTicksValuesOfTheStreamAndUpdatesTheTablesOfThePage()
+		{
+			// With the page's menu switched off, a right-click that does not reach the table shows nothing.
+			IxdaLio.DesktopHost.Functionality.ApplicationFunctionality functionality = CycadProcess.MainForm.LoadFunctionality();
+			functionality.EnableFeature("Diagram", "Page", "ContextMenu", false);
+			using (Canvas canvas = new Canvas(functionality))
+			using (TablePage sheet = new TablePage(canvas))
+			{
+				MenuStream stream = (MenuStream)Stream(canvas.Page, 20, 25, 75, 30, (start, end) => new MenuStream(start, end));
+				stream.DisplayStreamGrid = true;
+				stream.ProcessStreamGridStyle.Visible = true;
+				StreamGridExtended other = new StreamGridExtended();
+				PageFunctionality.AddElementToPage(canvas.Page, other);
+				other.Location = new Point2D(100, 100, MeasurementUnitType.Millimeter);
+				other.FillGrid(stream.MBStream, Check(stream, false));
+				other[0, 0] = "typed";
+				canvas.Wait(100);
+				// The table's lower left cell, empty until a third value is ticked.
+				Rectangle cell = sheet.Pixels(stream.StreamGrid, 3, 15, 19, 9);
+				int before = sheet.Ink(cell);
+				Action<ComponentCheckForm> tickTotals = dialog =>
+				{
+					// Rows of Total, Solids and Liquids, below the stream's own flows and a blank row.
+					int flows = dialog.CheckStream.FlowList.Count;
+					SheetView values = dialog.Controls.Find("fpSpread1", true).OfType<FpSpread>().Single().Sheets[0];
+					for (int row = flows + 1; row <= flows + 3; row++)
+						values.Cells[row, 3].Value = true;
+					dialog.Controls.Find("buttonApply", true).OfType<Button>().Single().PerformClick();
+					dialog.Controls.Find("buttonOK", true).OfType<Button>().Single().PerformClick();
+				};
+				sheet.Answer(tickTotals);
+				string[] texts = null;
+				stream.Choose = menu =>
+				{
+					texts = menu.MenuItems.Cast<MenuItem>().Select(i => i.Text).ToArray();
+					menu.MenuItems.Cast<MenuItem>().Single(i => i.Text == "Select...").PerformClick();
+				};
+
+				canvas.Click(canvas.ToPixels(TablePage.At(stream.StreamGrid, 5, 5)), MouseButtons.Right);
+				canvas.Wait(100);
+
+				Assert.Equal(new[] { "Select...", "Edit Text", "Column Width", "Update Grid", "Update All Grids", "Clear Grid" }, texts);
+				Assert.Equal(new[] { "100", "25.0", "75.0", "" }, Cells(stream.StreamGrid));
+				Assert.True(sheet.Ink(cell) > before);
+				stream.Choose = menu => menu.MenuItems.Cast<MenuItem>().Single(i => i.Text == "Update All Grids").PerformClick();
+				canvas.Click(canvas.ToPixels(TablePage.At(stream.StreamGrid, 5, 5)), MouseButtons.Right);
+				Assert.Equal("100", other[0, 0]);
+
+				// A legend, which has no stream, names what is ticked in it.
+				StreamGridLegend legend = new StreamGridLegend();
+				PageFunctionality.AddElementToPage(canvas.Page, legend);
+				sheet.Answer(tickTotals);
+				TablePage.Choose(legend, TablePage.At(legend, 5, 5), "Select...");
+				Assert.Equal(new[] { "TOTAL MASS t/hr", "MASS SOLIDS t/hr", "MASS LIQUIDS t/hr", "" }, Cells(legend));
+				Assert.Equal(0, sheet.UnexpectedDialogs);
+			}
 		}
 
 		[Fact]
