@@ -1381,7 +1381,6 @@ namespace DorvoTec
             shv.Cells[j, i].CellType = nup;
 
             i += 1;
-            i += 1;
 
             shv.Cells[j, i].Text = heatTransferDuty.EnergyRate + " " + heatTransferDuty.Unit;
             // The row is returned unchanged, because this unit writes a single row.

@@ -79,6 +79,21 @@ namespace CycadProcess.Tests.Reporting
 		}
 
 		[Fact]
+		public void SlurryPumpWritesItsHeatDutyUnderTheHeatDutyHeading()
+		{
+			PumpSlurry slurry = new PumpSlurry();
+			PageFunctionality.AddElementToPage(this.page, slurry);
+			slurry.EquipmentTag = "P-102";
+
+			SheetView sheet = Reports.EquipmentList(this.document);
+
+			Assert.Equal("P-102", sheet.Cells[1, 0].Text);
+			Assert.Equal("Heat Duty", Reports.EquipmentListHeadings[11]);
+			Assert.Equal("0.0 MW", sheet.Cells[1, 11].Text);
+			Assert.Equal(Reports.EquipmentListHeadings.Length, sheet.ColumnCount);
+		}
+
+		[Fact]
 		public void DesignCriteriaGiveEachUnitsDesignBasisBelowItsTag()
 		{
 			SheetView sheet = Reports.ProcessDesignCriteria(this.document);
