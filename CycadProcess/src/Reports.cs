@@ -437,7 +437,8 @@ namespace CycadProcess
 		}
 
 		/// <summary>
-		/// Takes the solver document in the file into the flowsheet.
+		/// Takes the solver document in the file into the flowsheet. A file that is no solver
+		/// document (its root is not Project) is refused, as a file that is no XML is.
 		/// </summary>
 		[Description("Takes the solver document in the file into the flowsheet.")]
 		public static void Import(Document document, string fileName)
@@ -445,6 +446,10 @@ namespace CycadProcess
 			XmlDocument xml = new XmlDocument();
 			xml.XmlResolver = null;
 			xml.Load(fileName);
+			if (xml.DocumentElement.Name != "Project")
+			{
+				throw new XmlException("The file is not a solver file.");
+			}
 			Read(document, xml);
 		}
 		#endregion Reading

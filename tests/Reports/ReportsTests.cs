@@ -153,6 +153,21 @@ namespace CycadProcess.Tests.Reporting
 		}
 
 		[Fact]
+		public void XmlFileThatIsNoSolverFileIsRefused()
+		{
+			string file = Path.GetTempFileName();
+			try
+			{
+				File.WriteAllText(file, "<Settings><Colour>blue</Colour></Settings>");
+				Assert.Equal("The file is not a solver file.", Assert.Throws<XmlException>(() => SolverFile.Import(this.document, file)).Message);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
 		public void ResultsGoToTheUnitOfTheirNumberAndUnknownNumbersArePassedOver()
 		{
 			StreamJoin first = new StreamJoin(), second = new StreamJoin();
