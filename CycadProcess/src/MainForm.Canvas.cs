@@ -63,9 +63,10 @@ namespace CycadProcess
 			this.propertyBrowser.Leave += delegate { this.commandManager.InteractiveEditMode = false; };
 
 			// A value edited inside a property (a tag, a unit value) changes no property of the
-			// element itself: the elements shown are repainted.
+			// element itself: the elements shown are repainted, and the drawing has changes to save.
 			this.propertyBrowser.PropertyValueChanged += delegate
 			{
+				this.desktopHost.Document.IsDirty = true;
 				foreach (object selected in this.propertyBrowser.SelectedObjects)
 				{
 					if (selected is Element)

@@ -8,6 +8,7 @@ using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.DesktopHost;
 using CycadProcess.Tests.DesktopHostTests;
+using CycadProcess.Tests.Tables;
 using Xunit;
 
 namespace CycadProcess.Tests.Library
@@ -59,6 +60,40 @@ namespace CycadProcess.Tests.Library
 				host.Document.ActionJournal.Undo();
 				Assert.Empty(host.Document.ActivePage.Elements);
 				Assert.Empty(grid.SelectedObjects);
+			}
+		}
+
+		[Fact]
+		public void TagEditedInThePropertyGridIsAChangeThatNewAsksToSave()
+		{
+			using (MainForm form = new MainForm())
+			using (TablePage dialogs = new TablePage())
+			{
+				form.Show();
+				Application.DoEvents();
+				DesktopHost host = All(form).OfType<DesktopHost>().Single();
+				PropertyGrid grid = (PropertyGrid)form.EditorComponents["PropertyBrowser"];
+				Flowsheet.Drop(host.PageViewer, Flowsheet.Library.FindElementType(typeof(PumpSlurry)), new Point(300, 250));
+				Document saved = host.Document;
+				saved.IsDirty = false;
+
+				// The row's text box hands the typed text to its entry, as Mono's grid does.
+				GridItem root = grid.SelectedGridItem;
+				while (root.Parent != null)
+					root = root.Parent;
+				GridItem tag = root.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).Single(i => i.Label == "EquipmentTag");
+				tag.GetType().GetMethod("SetValue", new[] { typeof(object), typeof(string).MakeByRefType() }).Invoke(tag, new object[] { "P-101", null });
+				string buttons = null;
+				dialogs.Answer<Form>(box =>
+				{
+					buttons = string.Join(" ", All(box).Select(c => c.Text));
+					box.Close();
+				});
+				((IxdaLio.EditorBase.CommandManager.CommandManager)form.EditorComponents["CommandManager"]).FireCommand("New", form);
+
+				// "Save the changes to Drawing1?", cancelled: the drawing stays.
+				Assert.Equal("Yes No Cancel", buttons);
+				Assert.Same(saved, host.Document);
 			}
 		}
 
