@@ -113,6 +113,21 @@ namespace CycadProcess.Tests.Reporting
 		}
 
 		[Fact]
+		public void SlurryPumpWritesItsHeatDutyUnderTheHeatDutyHeading()
+		{
+			PumpSlurry slurry = new PumpSlurry();
+			PageFunctionality.AddElementToPage(this.page, slurry);
+			slurry.EquipmentTag = "P-102";
+
+			SheetView sheet = Reports.EquipmentList(this.document);
+
+			Assert.Equal("P-102", sheet.Cells[1, 0].Text);
+			Assert.Equal("Heat Duty", Reports.EquipmentListHeadings[11]);
+			Assert.Equal("0.0 MW", sheet.Cells[1, 11].Text);
+			Assert.Equal(Reports.EquipmentListHeadings.Length, sheet.ColumnCount);
+		}
+
+		[Fact]
 		public void DesignCriteriaGiveEachUnitsDesignBasisBelowItsTag()
 		{
 			SheetView sheet = Click("Design Criteria");
@@ -169,6 +184,21 @@ namespace CycadProcess.Tests.Reporting
 			Assert.Equal("S-2", this.transfer.ProcessStreamTag);
 			Assert.Equal(0.1, this.transfer.ProcessStreamTagAndPosition.TagSpacing.Inch, 6);
 			Assert.Equal(new MeasurementUnit(0.3, MeasurementUnitType.PointSize).Millimeter, this.transfer.ProcessStreamTagAndPosition.BorderLineWeight.Millimeter, 6);
+		}
+
+		[Fact]
+		public void XmlFileThatIsNoSolverFileIsRefused()
+		{
+			string file = Path.GetTempFileName();
+			try
+			{
+				File.WriteAllText(file, "<Settings><Colour>blue</Colour></Settings>");
+				Assert.Equal("The file is not a solver file.", Assert.Throws<XmlException>(() => SolverFile.Import(this.document, file)).Message);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
 		}
 
 		[Fact]

@@ -22,6 +22,25 @@ namespace CycadProcess.Tests.Tables
 		}
 
 		[Fact]
+		public void ColumnInsertedIntoATwoColumnTableHasAWidthAndTheTextsStay()
+		{
+			using (TablePage sheet = new TablePage())
+			{
+				TableElement table = sheet.Place<TableElement>("Table Element");
+				table[0, 0] = "Tag";
+				table[1, 0] = "Flow";
+				double width = TablePage.Mm(table.BoundingRectangle.Width);
+
+				// A column inserted into the two-column table is 1.5 in wide, as a new table's
+				// columns past the second.
+				TablePage.Choose(table, TablePage.At(table, 1, 1), "Columns", "Insert Column");
+				Assert.Equal(new[] { "", "Tag", "Flow" }, new[] { table[0, 0], table[1, 0], table[2, 0] });
+				Assert.Equal(38.1, TablePage.Mm(table.ColWidth), 6);
+				Assert.Equal(width + 38.1, TablePage.Mm(table.BoundingRectangle.Width), 6);
+			}
+		}
+
+		[Fact]
 		public void RemovedRowAndColumnComeBackWithTheirTextsAndSizesOnUndo()
 		{
 			using (TablePage sheet = new TablePage())
