@@ -20,10 +20,10 @@ namespace DorvoTec
     Rectangle2D topTextAreaRect;
     private string titleTextProperty = "Title goes here";
     /// <summary>
-    /// Stored untransformed, in element coordinates. A value of 0.5 of the height puts the divider
-    /// at mid-height at first.
+    /// Stored untransformed, in element coordinates; its Y is the divider's distance below the top.
+    /// 1.25 inches, half the default 2.5 inch height, puts the divider at mid-height at first.
     /// </summary>
-    private Point2D transversalLineControlPointLocation = new Point2D(0.0, 0.5, MeasurementUnitType.HeightPercentage);
+    private Point2D transversalLineControlPointLocation = new Point2D(0.0, 1.25, MeasurementUnitType.Inches);
     private ControlPoint transversalLineControlPoint;
 
     public TwoTextAreasElement()

@@ -200,14 +200,14 @@ namespace IxdaLio.CycadDOM
 			if (typeof(PlugPoint).IsAssignableFrom(type) || type.IsAssignableFrom(typeof(PlugPoint)))
 				foreach (ElementPoint point in this.PlugPoints)
 					if (type.IsInstanceOfType(point)) points.Add(point);
-			if (type.IsAssignableFrom(typeof(ControlPoint)) || typeof(ControlPoint).IsAssignableFrom(type))
-				foreach (ElementPoint point in this.ControlPoints)
-					if (type.IsInstanceOfType(point)) points.Add(point);
 			if (type.IsAssignableFrom(typeof(ResizeHandle)))
 				foreach (ElementPoint point in this.ResizeHandles)
 					if (type.IsInstanceOfType(point)) points.Add(point);
 			if (type.IsAssignableFrom(typeof(RotationPoint)))
 				foreach (ElementPoint point in this.RotationPoints)
+					if (type.IsInstanceOfType(point)) points.Add(point);
+			if (type.IsAssignableFrom(typeof(ControlPoint)) || typeof(ControlPoint).IsAssignableFrom(type))
+				foreach (ElementPoint point in this.ControlPoints)
 					if (type.IsInstanceOfType(point)) points.Add(point);
 			if (this.pinPoint != null && type.IsInstanceOfType(this.pinPoint))
 				points.Add(this.pinPoint);
@@ -344,7 +344,8 @@ namespace IxdaLio.CycadDOM
 				Rectangle2D grown = Rectangle2D.FromLTRB(bounds.Left - pad, bounds.Top - pad, bounds.Right + pad, bounds.Bottom + pad);
 				if (grown.Contains(location))
 				{
-					// On a tie the later kind wins: a resize handle over an edge's connection point.
+					// On a tie the later kind wins: a resize handle over an edge's connection point, a
+					// control point (drawn over the handles) over a resize handle.
 					double distance = SquaredDistance(point.Location, location, unitType);
 					if (distance <= best)
 					{

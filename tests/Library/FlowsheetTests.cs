@@ -2,9 +2,11 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using CycadProcessJALTELINDesignTool;
 using CycadProcessPFDLibrary;
 using DorvoTec;
 using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.DesktopHost;
 using CycadProcess.Tests.DesktopHostTests;
@@ -262,6 +264,28 @@ namespace CycadProcess.Tests.Library
 				Assert.Equal(2, host.Document.Pages.Count);
 				Assert.Same(host.Document.Pages[1], host.Document.ActivePage);
 				Assert.Same(host.Document.Pages[1], host.PageViewer.Page);
+			}
+		}
+
+		[Fact]
+		public void YellowPointsOfTheDevelopmentShapesRoundTheCornersAndMoveTheDivider()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				// At no rounding the point lies on the bottom-left handle, yet it rounds and does not resize.
+				RoundedRectangle box = Flowsheet.Drop<RoundedRectangle>(canvas, new Point(200, 200));
+				Rectangle2D bounds = box.Bounds;
+				Point corner = Flowsheet.Pixels(canvas, box.ControlPoints[0]);
+				canvas.Drag(corner, new Point(corner.X + 20, corner.Y));
+				Assert.Equal(bounds, box.Bounds);
+				Assert.Equal(canvas.PixelsToMillimetres(20, 0).Width, box.Style.OutlineProperties.Rounding.AbsoluteValue.Millimeter, 1);
+
+				// The divider starts at mid-height, on the left middle handle, and follows the mouse.
+				TwoTextAreasElement areas = Flowsheet.Drop<TwoTextAreasElement>(canvas, new Point(500, 300));
+				Point divider = Flowsheet.Pixels(canvas, areas.ControlPoints[0]);
+				Assert.Equal(canvas.ToPixels(areas.Bounds.Center).Y, divider.Y);
+				canvas.Drag(divider, new Point(divider.X, divider.Y - 30));
+				Assert.Equal(divider.Y - 30, Flowsheet.Pixels(canvas, areas.ControlPoints[0]).Y);
 			}
 		}
 
