@@ -398,11 +398,15 @@ namespace DorvoTec
                 wrkIn = archive.ReadDouble();
                 MBStream.MaterialProperties.UniaxialCompressiveStrength.Pressure = wrkIn.ToString();
             }
-            // Unit type and selection behaviour are forced after loading, whatever the file held.
+            // The unit type is forced after loading, whatever the file held; the selected state
+            // read keeps its frame and ends and gets the properties, context menu and text.
             this.UnitType = MeasurementUnitType.Inch;
-            this.Behavior.ShowInSelectedState = ShowElementAttributes.GeneralProperties | ShowElementAttributes.ContextMenu | ShowElementAttributes.Text ;
+            this.Behavior.ShowInSelectedState |= ShowElementAttributes.GeneralProperties | ShowElementAttributes.ContextMenu | ShowElementAttributes.Text ;
             // The tag object may have been replaced during loading, so its parent is set again.
             this.AssignPaternity();
+            // The tag is kept as a distance along the route, which is not written: it is taken
+            // back from the point read, before anything places the tag from the distance.
+            this.InitializeRelativeDistance(processStreamTagControlPointLocation);
 		}
         private void AssignPaternity()
         {

@@ -422,8 +422,8 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Reads what <see cref="SerializeData"/> wrote; the elements are added to the document
-		/// (their connections are joined again).
+		/// Reads what <see cref="SerializeData"/> wrote (the pages join the document; their
+		/// connections are joined again once all is read).
 		/// </summary>
 		protected override void DeserializeData(StructuredDeserializationArchive archive)
 		{
@@ -453,14 +453,15 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// After loading, the elements of every page join the document and the document counts
-		/// as unchanged.
+		/// After loading, the connectors of every page glue again and the document counts as
+		/// unchanged. The elements are not added again: their OnAddToDiagram ran when they were
+		/// first placed, and it would put back what they read since (tag places).
 		/// </summary>
 		protected override void OnDeserialized()
 		{
 			base.OnDeserialized();
 			foreach (Page page in this.pages)
-				page.SetDocument(this);
+				Element.ResolvePendingConnections(page);
 			this.actionJournal.Clear();
 			this.isDirty = false;
 		}

@@ -924,7 +924,7 @@ namespace IxdaLio.CycadDOM
 				ResolvePendingConnections((IElementContainer)page);
 		}
 
-		private static void ResolvePendingConnections(IElementContainer container)
+		internal static void ResolvePendingConnections(IElementContainer container)
 		{
 			if (container == null || container.Elements == null)
 				return;

@@ -242,8 +242,9 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Tells the element that it became part of the document (put on one of its pages, or
-		/// loaded with it). Called by the page after it set <see cref="Container"/>.
+		/// Tells the element that it became part of the document (put on one of its pages; an
+		/// element opened with the document is not added again). Called by the page after it set
+		/// <see cref="Container"/>.
 		/// </summary>
 		public void AddToDocument(Document document)
 		{

@@ -8,6 +8,7 @@ using DorvoTec;
 using IxdaLio.CycadDOM;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
+using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.DesktopHost;
 using CycadProcess.Tests.DesktopHostTests;
 using Xunit;
@@ -286,6 +287,37 @@ namespace CycadProcess.Tests.Library
 				Assert.Equal(canvas.ToPixels(areas.Bounds.Center).Y, divider.Y);
 				canvas.Drag(divider, new Point(divider.X, divider.Y - 30));
 				Assert.Equal(divider.Y - 30, Flowsheet.Pixels(canvas, areas.ControlPoints[0]).Y);
+			}
+		}
+
+		[Fact]
+		public void ReopenedFlowsheetKeepsItsDraggedTagsAndItsStreamEndGluesAsANewOne()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				Tank tank = Flowsheet.Drop<Tank>(canvas, new Point(150, 250));
+				Point tag = Flowsheet.Pixels(canvas, tank.ControlPoints[0]);
+				canvas.Drag(tag, new Point(tag.X + 60, tag.Y + 30));
+				ProcessStream stream = Flowsheet.Drop<ProcessStream>(canvas, new Point(400, 450));
+				canvas.Drag(Flowsheet.Pixels(canvas, stream.PlugPoints[1]), new Point(700, 450));
+				tag = Flowsheet.Pixels(canvas, stream.ControlPoints[0]);
+				canvas.Drag(tag, new Point(tag.X + 120, tag.Y));
+				Point2D tankTag = tank.EquipmentTagControlPoint, streamTag = stream.ControlPoints[0].Location;
+
+				// (The reopened page is drawn before anything else asks where the tags are.)
+				Document reopened = Flowsheet.Reopen(canvas.Document);
+				reopened.Pages[0].SnapTo = SnappingOptions.None;
+				canvas.Host.Document = reopened;
+				canvas.Viewer.Refresh();
+				tank = reopened.Pages[0].Elements.OfType<Tank>().Single();
+				stream = reopened.Pages[0].Elements.OfType<ProcessStream>().Single();
+				Assert.Equal(tankTag, tank.EquipmentTagControlPoint);
+				Assert.Equal(streamTag.ToPointF(MeasurementUnitType.Millimeter), stream.ControlPoints[0].Location.ToPointF(MeasurementUnitType.Millimeter));
+
+				Point start = Flowsheet.Pixels(canvas, stream.PlugPoints[0]);
+				canvas.Click(new Point(start.X + 20, start.Y));
+				Flowsheet.DragOnto(canvas, stream.PlugPoints[1], tank.ConnectionPoints["Gas In"]);
+				Assert.Same(tank, stream.PlugPoints[1].ConnectedTo.Owner);
 			}
 		}
 
