@@ -26,7 +26,8 @@ namespace CycadProcess.Tests.Library
 		/// <summary>The library the main window shows in its toolbox.</summary>
 		public static readonly LibraryDatabase Library = MainForm.LoadLibrary();
 
-		private static void Raise(Control control, string method, EventArgs e)
+		/// <summary>Raises the control's event as Windows Forms does (through its On... method).</summary>
+		internal static void Raise(Control control, string method, EventArgs e)
 		{
 			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
 		}

@@ -10,6 +10,7 @@ using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.DesktopHost;
+using IxdaLio.ToolBox.PageControl;
 using CycadProcess.Tests.DesktopHostTests;
 using Xunit;
 
@@ -318,6 +319,28 @@ namespace CycadProcess.Tests.Library
 				canvas.Click(new Point(start.X + 20, start.Y));
 				Flowsheet.DragOnto(canvas, stream.PlugPoints[1], tank.ConnectionPoints["Gas In"]);
 				Assert.Same(tank, stream.PlugPoints[1].ConnectedTo.Owner);
+			}
+		}
+
+		[Fact]
+		public void OpenedDrawingShowsTheTabOfItsActivePage()
+		{
+			using (MainForm form = new MainForm())
+			{
+				form.Show();
+				Application.DoEvents();
+				DesktopHost host = All(form).OfType<DesktopHost>().Single();
+				Document drawing = new Document();
+				drawing.AddPage();
+				drawing.AddPage();
+				drawing.ActivePage = drawing.AddPage();
+				Document reopened = Flowsheet.Reopen(drawing);
+				host.Document = reopened;
+
+				// The tab at the right end of the narrow strip is the active page's, drawn in front: clicking it changes nothing.
+				PageControl tabs = All(host).OfType<PageControl>().Single();
+				Flowsheet.Raise(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, tabs.ClientSize.Width - 10, tabs.ClientSize.Height / 2, 0));
+				Assert.Same(reopened.Pages[2], reopened.ActivePage);
 			}
 		}
 

@@ -112,6 +112,8 @@ namespace IxdaLio.ToolBox.PageControl
 				this.firstVisible = 0;
 			}
 			this.firstVisible = Math.Max(0, Math.Min(this.firstVisible, this.pages.Count - 1));
+			// A page selected while the tabs were being rebuilt is scrolled into view now.
+			EnsureSelectedVisible();
 			Invalidate();
 		}
 
