@@ -2,11 +2,15 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using CycadProcessJALTELINDesignTool;
 using CycadProcessPFDLibrary;
 using DorvoTec;
 using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
+using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.DesktopHost;
+using IxdaLio.ToolBox.PageControl;
 using CycadProcess.Tests.DesktopHostTests;
 using Xunit;
 
@@ -305,6 +309,81 @@ namespace CycadProcess.Tests.Library
 				Assert.Equal(2, host.Document.Pages.Count);
 				Assert.Same(host.Document.Pages[1], host.Document.ActivePage);
 				Assert.Same(host.Document.Pages[1], host.PageViewer.Page);
+			}
+		}
+
+		[Fact]
+		public void YellowPointsOfTheDevelopmentShapesRoundTheCornersAndMoveTheDivider()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				// At no rounding the point lies on the bottom-left handle, yet it rounds and does not resize.
+				RoundedRectangle box = Flowsheet.Drop<RoundedRectangle>(canvas, new Point(200, 200));
+				Rectangle2D bounds = box.Bounds;
+				Point corner = Flowsheet.Pixels(canvas, box.ControlPoints[0]);
+				canvas.Drag(corner, new Point(corner.X + 20, corner.Y));
+				Assert.Equal(bounds, box.Bounds);
+				Assert.Equal(canvas.PixelsToMillimetres(20, 0).Width, box.Style.OutlineProperties.Rounding.AbsoluteValue.Millimeter, 1);
+
+				// The divider starts at mid-height, on the left middle handle, and follows the mouse.
+				TwoTextAreasElement areas = Flowsheet.Drop<TwoTextAreasElement>(canvas, new Point(500, 300));
+				Point divider = Flowsheet.Pixels(canvas, areas.ControlPoints[0]);
+				Assert.Equal(canvas.ToPixels(areas.Bounds.Center).Y, divider.Y);
+				canvas.Drag(divider, new Point(divider.X, divider.Y - 30));
+				Assert.Equal(divider.Y - 30, Flowsheet.Pixels(canvas, areas.ControlPoints[0]).Y);
+			}
+		}
+
+		[Fact]
+		public void ReopenedFlowsheetKeepsItsDraggedTagsAndItsStreamEndGluesAsANewOne()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				Tank tank = Flowsheet.Drop<Tank>(canvas, new Point(150, 250));
+				Point tag = Flowsheet.Pixels(canvas, tank.ControlPoints[0]);
+				canvas.Drag(tag, new Point(tag.X + 60, tag.Y + 30));
+				ProcessStream stream = Flowsheet.Drop<ProcessStream>(canvas, new Point(400, 450));
+				canvas.Drag(Flowsheet.Pixels(canvas, stream.PlugPoints[1]), new Point(700, 450));
+				tag = Flowsheet.Pixels(canvas, stream.ControlPoints[0]);
+				canvas.Drag(tag, new Point(tag.X + 120, tag.Y));
+				Point2D tankTag = tank.EquipmentTagControlPoint, streamTag = stream.ControlPoints[0].Location;
+
+				// (The reopened page is drawn before anything else asks where the tags are.)
+				Document reopened = Flowsheet.Reopen(canvas.Document);
+				reopened.Pages[0].SnapTo = SnappingOptions.None;
+				canvas.Host.Document = reopened;
+				canvas.Viewer.Refresh();
+				tank = reopened.Pages[0].Elements.OfType<Tank>().Single();
+				stream = reopened.Pages[0].Elements.OfType<ProcessStream>().Single();
+				Assert.Equal(tankTag, tank.EquipmentTagControlPoint);
+				Assert.Equal(streamTag.ToPointF(MeasurementUnitType.Millimeter), stream.ControlPoints[0].Location.ToPointF(MeasurementUnitType.Millimeter));
+
+				Point start = Flowsheet.Pixels(canvas, stream.PlugPoints[0]);
+				canvas.Click(new Point(start.X + 20, start.Y));
+				Flowsheet.DragOnto(canvas, stream.PlugPoints[1], tank.ConnectionPoints["Gas In"]);
+				Assert.Same(tank, stream.PlugPoints[1].ConnectedTo.Owner);
+			}
+		}
+
+		[Fact]
+		public void OpenedDrawingShowsTheTabOfItsActivePage()
+		{
+			using (MainForm form = new MainForm())
+			{
+				form.Show();
+				Application.DoEvents();
+				DesktopHost host = All(form).OfType<DesktopHost>().Single();
+				Document drawing = new Document();
+				drawing.AddPage();
+				drawing.AddPage();
+				drawing.ActivePage = drawing.AddPage();
+				Document reopened = Flowsheet.Reopen(drawing);
+				host.Document = reopened;
+
+				// The tab at the right end of the narrow strip is the active page's, drawn in front: clicking it changes nothing.
+				PageControl tabs = All(host).OfType<PageControl>().Single();
+				Flowsheet.Raise(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, tabs.ClientSize.Width - 10, tabs.ClientSize.Height / 2, 0));
+				Assert.Same(reopened.Pages[2], reopened.ActivePage);
 			}
 		}
 
