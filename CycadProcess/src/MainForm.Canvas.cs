@@ -114,7 +114,7 @@ namespace CycadProcess
 		}
 
 		/// <summary>
-		/// Shows the document in the canvas.
+		/// Shows the document in the canvas; its units and streams get its components.
 		/// </summary>
 		[Description("Shows the document in the canvas.")]
 		private void SetDocument(Document document)
@@ -126,6 +126,7 @@ namespace CycadProcess
 			}
 			this.propertyBrowser.SelectedObject = null;
 			this.desktopHost.Document = document;
+			ComponentsFile.Give(document);
 			document.ActionJournal.Changed += new EventHandler(ActionJournal_Changed);
 			if (document.FileName == null)
 			{
@@ -148,11 +149,12 @@ namespace CycadProcess
 
 		/// <summary>
 		/// The undo and redo buttons follow the document's history; units and streams that came
-		/// onto the pages get their numbers.
+		/// onto the pages get their numbers and the drawing's components.
 		/// </summary>
 		private void ActionJournal_Changed(object sender, EventArgs e)
 		{
 			SolverFile.NumberElements(this.desktopHost.Document);
+			ComponentsFile.Give(this.desktopHost.Document);
 			UpdateUndoRedo();
 		}
 
@@ -199,6 +201,8 @@ namespace CycadProcess
 			AddCommand("SaveAs", "Save As...", "Save the drawing under another name", delegate { SaveDrawing(true); });
 			AddCommand("RecentFiles", "Recent Files", "Open a drawing opened or saved lately", delegate { ShowRecentFiles(); });
 			AddCommand("NewPage", "New Page", "Add a page to the drawing and show it", delegate { this.desktopHost.Document.ActivePage = this.desktopHost.Document.AddPage(); });
+			AddCommand("ImportComponents", "Import Components...", "Read the drawing's components from a file and give them to its units and streams", delegate { ComponentsFile.ImportComponents(this.desktopHost.Document, this); });
+			AddCommand("ExportComponents", "Export Components...", "Write the drawing's components to a file", delegate { ComponentsFile.ExportComponents(this.desktopHost.Document, this); });
 		}
 
 		/// <summary>
@@ -244,7 +248,7 @@ namespace CycadProcess
 		[Description("Adds the document file entries to the File backstage.")]
 		private void BuildFileBackStage()
 		{
-			foreach (string commandName in new string[] { "New", "NewPage", "Open", "Save", "SaveAs", "RecentFiles" })
+			foreach (string commandName in new string[] { "New", "NewPage", "Open", "Save", "SaveAs", "RecentFiles", "ImportComponents", "ExportComponents" })
 			{
 				BackStageButton button = new BackStageButton();
 				button.Text = this.commands.Commands[commandName].Text;

@@ -222,7 +222,8 @@ namespace CycadProcess
 
 	/// <summary>
 	/// The solver file of a flowsheet: one XML document, root "Project", holding the project
-	/// table's settings (ProjectTable), every unit's XmlProcessUnit parameters under its number
+	/// table's settings (ProjectTable), the drawing's components, a parameter line each
+	/// (ComponentList/Parameter), every unit's XmlProcessUnit parameters under its number
 	/// (ProcessUnitList/ProcessUnit) and every stream's verbose node with its mass flows under its
 	/// number (ProcessStreamList/ProcessStream). The steady-state simulator reads it and writes
 	/// its results back in the same shape, which Read takes into the streams and units.
@@ -249,6 +250,12 @@ namespace CycadProcess
 			table.XmlProjectTable(tableNode);
 			table.XmlFlowSheetTable(tableNode);
 			table.XmlProjectCalculation(tableNode);
+
+			XmlNode componentList = cycadXml.AppendXmlNode(project, "ComponentList");
+			foreach (ProcessComponent component in document.Components)
+			{
+				component.XmlProcessComponent(componentList);
+			}
 
 			NumberElements(document);
 			XmlNode unitList = cycadXml.AppendXmlNode(project, "ProcessUnitList");
@@ -460,7 +467,7 @@ namespace CycadProcess
 		{
 			using (SaveFileDialog dialog = new SaveFileDialog())
 			{
-				RunOnFile(dialog, owner, "Export Solver File", delegate(string fileName) { Export(document, fileName); });
+				RunOnFile(dialog, owner, "Export Solver File", FileFilter, delegate(string fileName) { Export(document, fileName); });
 			}
 		}
 
@@ -473,19 +480,19 @@ namespace CycadProcess
 		{
 			using (OpenFileDialog dialog = new OpenFileDialog())
 			{
-				RunOnFile(dialog, owner, "Import Results", delegate(string fileName) { Import(document, fileName); });
+				RunOnFile(dialog, owner, "Import Results", FileFilter, delegate(string fileName) { Import(document, fileName); });
 			}
 		}
 
 		/// <summary>
-		/// Runs the action on the file the user picks in the dialog, showing what went wrong (the
-		/// innermost exception's message) if it fails.
+		/// Runs the action on the file the user picks in the dialog (of the file types of the
+		/// filter), showing what went wrong (the innermost exception's message) if it fails.
 		/// </summary>
 		[Description("Runs the action on the file the user picks.")]
-		private static void RunOnFile(FileDialog dialog, IWin32Window owner, string title, Action<string> action)
+		internal static void RunOnFile(FileDialog dialog, IWin32Window owner, string title, string filter, Action<string> action)
 		{
 			dialog.Title = title;
-			dialog.Filter = FileFilter;
+			dialog.Filter = filter;
 			if (dialog.ShowDialog(owner) == DialogResult.OK)
 			{
 				try

@@ -3,6 +3,7 @@ namespace IxdaLio.CycadDOM
 	#region Using Directives
 
 	using System;
+	using System.Collections;
 	using System.ComponentModel;
 	using System.Drawing;
 	using System.IO;
@@ -31,6 +32,7 @@ namespace IxdaLio.CycadDOM
 		private ActionJournal actionJournal;
 		private Background background;
 		private string fileName;
+		private ArrayList components;
 		private readonly Guid instanceId = Guid.NewGuid();
 
 		#endregion
@@ -70,6 +72,7 @@ namespace IxdaLio.CycadDOM
 			this.recordingActions = true;
 			this.actionJournal = new ActionJournal(this);
 			this.background = new Background(true);
+			this.components = new ArrayList();
 			this.isDirty = false;
 		}
 
@@ -213,6 +216,16 @@ namespace IxdaLio.CycadDOM
 		public string FileName
 		{
 			get { return this.fileName; }
+		}
+
+		/// <summary>
+		/// Gets or sets the components the application keeps with the drawing (saved with it).
+		/// </summary>
+		[Browsable(false)]
+		public ArrayList Components
+		{
+			get { return this.components; }
+			set { this.components = value; }
 		}
 
 		/// <summary>
@@ -408,17 +421,20 @@ namespace IxdaLio.CycadDOM
 		#region Serialization
 
 		/// <summary>
-		/// Writes the default style, the pages and the active page.
+		/// Writes the default style, the pages and the active page, then the components.
 		/// </summary>
 		protected override void SerializeData(StructuredSerializationArchive archive)
 		{
 			base.SerializeData(archive);
-			archive.WriteVersion(1, 0, 0, 0);
+			archive.WriteVersion(1, 0, 0, 1);
 			archive.WriteObject(this.defaultStyle);
 			archive.Write(this.pages.Count);
 			foreach (Page page in this.pages)
 				archive.WriteObject(page);
 			archive.Write(this.ActivePageIndex);
+			archive.Write(this.components.Count);
+			foreach (object component in this.components)
+				archive.WriteObject(component);
 		}
 
 		/// <summary>
@@ -428,7 +444,7 @@ namespace IxdaLio.CycadDOM
 		protected override void DeserializeData(StructuredDeserializationArchive archive)
 		{
 			base.DeserializeData(archive);
-			archive.ReadVersion(1, 0, 0, 0);
+			int version = archive.ReadVersion(1, 0, 0, 1);
 			Style style = archive.ReadObject() as Style;
 			if (style != null)
 				this.defaultStyle = style;
@@ -450,6 +466,12 @@ namespace IxdaLio.CycadDOM
 			}
 			int activeIndex = archive.ReadInt32();
 			this.activePage = activeIndex >= 0 && activeIndex < this.pages.Count ? this.pages[activeIndex] : null;
+			if (version > DottedVersion.BuildVersion(1, 0, 0, 0))
+			{
+				int components = archive.ReadInt32();
+				for (int i = 0; i < components; i++)
+					this.components.Add(archive.ReadObject());
+			}
 		}
 
 		/// <summary>

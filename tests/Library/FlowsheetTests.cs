@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CycadProcessPFDLibrary;
@@ -262,6 +263,59 @@ namespace CycadProcess.Tests.Library
 				Assert.Equal(2, host.Document.Pages.Count);
 				Assert.Same(host.Document.Pages[1], host.Document.ActivePage);
 				Assert.Same(host.Document.Pages[1], host.PageViewer.Page);
+			}
+		}
+
+		/// <summary>Fires the main window's command and, once its file dialog shows, takes the file in it.</summary>
+		private static void FireOnFile(MainForm form, string command, string file)
+		{
+			Timer timer = new Timer { Interval = 50 };
+			timer.Tick += (s, e) =>
+			{
+				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal);
+				if (dialog != null)
+				{
+					timer.Stop();
+					All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+					All(dialog).OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+				}
+			};
+			timer.Start();
+			((IxdaLio.EditorBase.CommandManager.CommandManager)form.EditorComponents["CommandManager"]).FireCommand(command, form);
+			timer.Dispose();
+		}
+
+		[Fact]
+		public void ComponentsImportedFromTheFileMenuGoToUnitsOnThePagesAndStayWithTheDrawing()
+		{
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cyc");
+			using (MainForm form = new MainForm())
+			{
+				form.Show();
+				Application.DoEvents();
+				DesktopHost host = All(form).OfType<DesktopHost>().Single();
+				SpiralConcentrator spiral = (SpiralConcentrator)Flowsheet.Drop(host.PageViewer, Flowsheet.Library.FindElementType(typeof(SpiralConcentrator)), new Point(200, 250));
+
+				FireOnFile(form, "ImportComponents", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "components.xml"));
+				string[] names = { "Cu (aq)", "CuSO4 (aq)", "H2O (l)", "Fe2O3 (s)", "SiO2 (s)", "O2 (g)" };
+				Assert.Equal(names, spiral.ComponentsList.Cast<ProcessComponent>().Select(c => c.ChemicalFormulaName + " " + c.State));
+				Assert.Equal(6, spiral.SeparationsList.Count);
+				// A unit placed after the import gets them too, and the solver file lists them.
+				BallMill mill = (BallMill)Flowsheet.Drop(host.PageViewer, Flowsheet.Library.FindElementType(typeof(BallMill)), new Point(450, 250));
+				Assert.Equal(spiral.ComponentsList.Cast<object>(), mill.ComponentsList.Cast<object>());
+				Assert.Equal(6, SolverFile.Write(host.Document).SelectNodes("Project/ComponentList/Parameter").Count);
+
+				try
+				{
+					FireOnFile(form, "SaveAs", file);
+					FireOnFile(form, "Open", file);
+					Assert.Equal(names.Length, host.Document.Components.Count);
+					Assert.All(host.Document.ActivePage.Elements.OfType<IProcessUnit>(), u => Assert.Equal(names.Length, u.ComponentsList.Count));
+				}
+				finally
+				{
+					File.Delete(file);
+				}
 			}
 		}
 
