@@ -873,8 +873,8 @@ namespace DorvoTec
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             // value is returned unchanged when a dialog is cancelled or nothing is selected.
-            // Several branches set the target property directly rather than relying on the
-            // returned value.
+            // Branches that set the target property directly return the value now on it, since
+            // the property grid writes the returned value back (Mono's always does).
             object UIObject = context.Instance;
             EventArgs e = new EventArgs();
 
@@ -905,6 +905,7 @@ namespace DorvoTec
                     if (lineForm.ShowDialog() == DialogResult.OK)
                     {
                         ((VariableValueAndUnit)UIObject).Component = lineForm.ElementState;
+                        value = ((VariableValueAndUnit)UIObject).Component;
                     }
                 }
                 else if (((VariableValueAndUnit)UIObject).Variable == "Element Composition" || ((VariableValueAndUnit)UIObject).Variable == "Flow Element")
@@ -913,6 +914,7 @@ namespace DorvoTec
                     if (lineForm.ShowDialog() == DialogResult.OK)
                     {
                         ((VariableValueAndUnit)UIObject).Component = lineForm.ElementState;
+                        value = ((VariableValueAndUnit)UIObject).Component;
                     }
                 }
                 else
@@ -993,6 +995,7 @@ namespace DorvoTec
                     if (lineForm.DialogResult == DialogResult.OK)
                     {
                         ((DesignValueAndUnit)UIObject).Component = lineForm.SelectedReaction.ReactionText;
+                        value = ((DesignValueAndUnit)UIObject).Component;
                     }
                 }
                 if (((DesignValueAndUnit)UIObject).Variable == "Separation")
@@ -1011,6 +1014,7 @@ namespace DorvoTec
                     lineForm.ShowDialog();
                     if (lineForm.SelectedPhase > 0)
                     {
+                        value = ((DesignValueAndUnit)UIObject).Component;
                     }
                 }
             }

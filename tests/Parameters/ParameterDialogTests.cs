@@ -57,9 +57,10 @@ namespace CycadProcess.Tests.Parameters
 
 		/// <summary>
 		/// Clicks "..." of a unit's property: runs the editor, and does what the user does in the
-		/// dialog it opens (of type T) once the dialog shows.
+		/// dialog it opens (of type T) once the dialog shows; returns the value the editor hands
+		/// back to the grid.
 		/// </summary>
-		internal static void EditInDialog<T>(UITypeEditor editor, object unit, Action<T> user) where T : Form
+		internal static object EditInDialog<T>(UITypeEditor editor, object unit, Action<T> user) where T : Form
 		{
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += (s, e) =>
@@ -72,8 +73,9 @@ namespace CycadProcess.Tests.Parameters
 				}
 			};
 			timer.Start();
-			editor.EditValue(new EditContext(unit), null, "Parameters");
+			object value = editor.EditValue(new EditContext(unit), null, "Parameters");
 			timer.Dispose();
+			return value;
 		}
 
 		internal static void ClickOK(Form dialog)
@@ -153,6 +155,37 @@ namespace CycadProcess.Tests.Parameters
 			}
 			Assert.Equal(new[] { "SiO2 0.1", "FeTiO3 0.95" },
 				spiral.SeparationsList.Cast<Separation>().Select(s => s.ChemicalFormulaName + " " + s.Expression));
+		}
+
+		[Fact]
+		public void ElementPhaseAndReactionPickedAreHandedBackToTheGridThatWritesThemBack()
+		{
+			VariableValueAndUnit measurement = new VariableValueAndUnit();
+			measurement.Variable = "Element Composition";
+			Assert.Equal("Cu(aq)", EditInDialog<ElementFormNew>(new UICompositionEventEditor(), measurement, form =>
+			{
+				form.ChemElement = "Cu";
+				Find<RadioButton>(form, b => b.Text == "Aqueous").Checked = true;
+				ClickOK(form);
+			}));
+
+			DesignValueAndUnit design = new DesignValueAndUnit();
+			design.Variable = "Phase Separation";
+			Assert.Equal("Gas", EditInDialog<PhaseSelectionForm>(new UICompositionEventEditor(), design, form =>
+			{
+				Find<RadioButton>(form, b => b.Text == "Gas").Checked = true;
+				Find<Button>(form, b => b.Text == "Apply").PerformClick();
+				ClickOK(form);
+			}));
+
+			design.Variable = "Reaction";
+			design.ReactionList = new ReactionExtList();
+			design.ReactionList.ReactionList.Add(new Reaction { ReactionText = "Fe2O3 -> Fe2O3" });
+			Assert.Equal("Fe2O3 -> Fe2O3", EditInDialog<ReactionSelectionForm>(new UICompositionEventEditor(), design, form =>
+			{
+				Find<ListBox>(form).SelectedIndex = 0;
+				ClickOK(form);
+			}));
 		}
 
 		[Fact]
