@@ -6,7 +6,7 @@ namespace DorvoTec
 	/// Edits the mass pull (the percentage of the feed reporting to the concentrate) of a
 	/// flotation cell, spiral concentrator or magnetic separator run on its mass pull and
 	/// concentrate grade model, and for a flotation cell the concentrate grade kept in its
-	/// flotation rates. OK writes them to the unit.
+	/// flotation rates. OK writes them to the unit; it rejects a mass pull that is not a number.
 	/// </summary>
 	public class ConcentrateGradeForm : ParameterForm
 	{
@@ -65,6 +65,12 @@ namespace DorvoTec
 		{
 			if (this.massPull != null)
 			{
+				double percentage;
+				string message = ReadNumber(this.massPullBox.Text, "The mass pull", out percentage);
+				if (message != null)
+				{
+					return message;
+				}
 				this.massPull.Percentage = this.massPullBox.Text;
 			}
 			if (this.flotationRates != null)

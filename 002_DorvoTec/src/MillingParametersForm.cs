@@ -11,8 +11,8 @@ namespace DorvoTec
 	/// parameters, one column per function (one per solid component under the models whose export
 	/// writes a function per component, otherwise the overall one), written to the mill's
 	/// BreakageList by OK. Parameters are kept as text like the functions keep them;
-	/// OK rejects a pebble percentage that is not a number and a Match P80 that is not True or
-	/// False.
+	/// OK rejects a gradation curve parameter or a pebble percentage that is not a number and a
+	/// Match P80 that is not True or False.
 	/// </summary>
 	public class MillingParametersForm : ParameterForm
 	{
@@ -159,6 +159,20 @@ namespace DorvoTec
 			gradation.Component = component;
 			gradation.State = state;
 			return gradation;
+		}
+
+		/// <summary>
+		/// Rejects a curve parameter that is not a number (the curves parse them when calculated).
+		/// </summary>
+		private string CheckGradations()
+		{
+			string message = null;
+			double[] values;
+			for (int column = 4; column <= 6 && message == null; column++)
+			{
+				message = ReadNumbers(this.fpSpread1_Sheet1, column, this.fpSpread1_Sheet1.Columns[column].Label + " of", out values);
+			}
+			return message;
 		}
 
 		private void ApplyGradations()
@@ -317,13 +331,12 @@ namespace DorvoTec
 			{
 				return null;
 			}
-			if (this.GradationModel)
+			string message = this.GradationModel ? this.CheckGradations() : this.CheckFunctions();
+			if (message == null && this.GradationModel)
 			{
 				this.ApplyGradations();
-				return null;
 			}
-			string message = this.CheckFunctions();
-			if (message == null)
+			else if (message == null)
 			{
 				this.ApplyFunctions();
 			}

@@ -189,6 +189,27 @@ namespace CycadProcess.Tests.Parameters
 		}
 
 		[Fact]
+		public void MassPullAndGradationParametersThatAreNotNumbersAreRejected()
+		{
+			SpiralConcentrator spiral = new SpiralConcentrator();
+			using (ConcentrateGradeForm form = new ConcentrateGradeForm(spiral))
+			{
+				Box(form, "massPullBox").Text = "abc";
+				Assert.NotNull(form.ApplyParameters());
+			}
+			Assert.Equal("0.0", spiral.MassPull.Percentage);
+
+			BallMill mill = new BallMill();
+			mill.Model = eMillingModel.GradationCurveOverall;
+			using (MillingParametersForm form = new MillingParametersForm(mill))
+			{
+				Sheet(form).Cells[0, 4].Text = "wide";
+				Assert.NotNull(form.ApplyParameters());
+				Assert.Equal("100.0", form.GradationCurves.GradationOverallCurve.GradationCurveParameter1);
+			}
+		}
+
+		[Fact]
 		public void TimerDialogRejectsAPeriodThatIsNotANumberAndWritesItsSettingsAndActions()
 		{
 			TimerController timer = new TimerController();
