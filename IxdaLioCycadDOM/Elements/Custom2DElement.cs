@@ -154,14 +154,15 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Gets or sets the top-left corner of the bounding rectangle.
+		/// Gets or sets the location of the pin point (the centre of the bounding rectangle
+		/// unless the pin is moved); setting it moves the element.
 		/// </summary>
 		[Category("Layout")]
 		[Description("Location")]
 		public override Point2D Location
 		{
-			get { return this.boundingRectangle.Location; }
-			set { this.BoundingRectangle = new Rectangle2D(value, this.boundingRectangle.Size); }
+			get { return this.GetPivot(); }
+			set { base.Location = value; }
 		}
 
 		/// <summary>

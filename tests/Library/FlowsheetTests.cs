@@ -342,6 +342,8 @@ namespace CycadProcess.Tests.Library
 				Tank tank = Flowsheet.Drop<Tank>(canvas, new Point(150, 250));
 				Point tag = Flowsheet.Pixels(canvas, tank.ControlPoints[0]);
 				canvas.Drag(tag, new Point(tag.X + 60, tag.Y + 30));
+				// The tank's tag is dropped under the mouse (it jumped half the tank's size further).
+				Assert.Equal(new Point(tag.X + 60, tag.Y + 30), Flowsheet.Pixels(canvas, tank.ControlPoints[0]));
 				ProcessStream stream = Flowsheet.Drop<ProcessStream>(canvas, new Point(400, 450));
 				canvas.Drag(Flowsheet.Pixels(canvas, stream.PlugPoints[1]), new Point(700, 450));
 				tag = Flowsheet.Pixels(canvas, stream.ControlPoints[0]);

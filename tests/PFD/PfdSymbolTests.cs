@@ -38,8 +38,8 @@ namespace CycadProcess.Tests.PFD
 			PageFunctionality.AddElementToPage(page, symbol);
 			// Some symbols come at their real size (a flotation cell is a metre wide); on the page
 			// they are drawn 30 mm square.
-			symbol.Location = new Point2D(new MeasurementUnit(60, MeasurementUnitType.Millimeter), new MeasurementUnit(60, MeasurementUnitType.Millimeter));
 			symbol.Size = new Size2D(new MeasurementUnit(30, MeasurementUnitType.Millimeter), new MeasurementUnit(30, MeasurementUnitType.Millimeter));
+			symbol.Location = new Point2D(new MeasurementUnit(60, MeasurementUnitType.Millimeter), new MeasurementUnit(60, MeasurementUnitType.Millimeter));
 			return symbol;
 		}
 
