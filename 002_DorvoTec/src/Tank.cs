@@ -355,6 +355,9 @@ namespace DorvoTec
 			}
 
 			this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tags' offsets from the tank are not written: they are taken back from the places
+			// read, from the references OnSizePositionChanged places them from.
+			this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 
 			if (versionBuild < DottedVersion.BuildVersion(1, 0, 0, 3))
 			{
@@ -399,6 +402,7 @@ namespace DorvoTec
 				pAgTagControlPointLocation.X = this.BoundingRectangle.Center.X;
 				pAgTagControlPointLocation.Y = this.BoundingRectangle.Center.Y;
 			}
+			this.pAgTagControlPointOffset = new Point2D(this.pAgTagControlPointLocation - this.Location);
 
 			if (versionBuild > DottedVersion.BuildVersion(1, 0, 0, 6))
 			{

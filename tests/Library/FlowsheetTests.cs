@@ -359,6 +359,11 @@ namespace CycadProcess.Tests.Library
 				stream = reopened.Pages[0].Elements.OfType<ProcessStream>().Single();
 				Assert.Equal(tankTag, tank.EquipmentTagControlPoint);
 				Assert.Equal(streamTag.ToPointF(MeasurementUnitType.Millimeter), stream.ControlPoints[0].Location.ToPointF(MeasurementUnitType.Millimeter));
+				// Moved, the reopened tank takes its tags (equipment, agitator) along.
+				Point[] tags = tank.ControlPoints.Cast<ElementPoint>().Select(p => Flowsheet.Pixels(canvas, p)).ToArray();
+				Point body = canvas.ToPixels(tank.Bounds.Center);
+				canvas.Drag(new Point(body.X - 30, body.Y + 20), new Point(body.X + 10, body.Y + 20));
+				Assert.Equal(tags.Select(p => new Point(p.X + 40, p.Y)), tank.ControlPoints.Cast<ElementPoint>().Select(p => Flowsheet.Pixels(canvas, p)));
 
 				Point start = Flowsheet.Pixels(canvas, stream.PlugPoints[0]);
 				canvas.Click(new Point(start.X + 20, start.Y));
