@@ -1759,9 +1759,9 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// Perpendicular distance in mm from pt to the infinite line through the two points:
-        /// |start-to-pt length × sin(angle difference)|. For example, a point 4 mm from the start
-        /// at 30° off the line is 2 mm away.
+        /// Distance in mm from pt to the segment between the two points: beside the segment the
+        /// perpendicular one, |start-to-pt length × sin(angle difference)| (a point 4 mm from the
+        /// start at 30° off the line is 2 mm away); beyond either end the one to the nearer end.
         /// </summary>
         private double DistanceFromLine(Point2D pt, Point2D lineStPt, Point2D lineEndPt)
         {
@@ -1771,6 +1771,10 @@ namespace DorvoTec
             Angle angle2 = line.Angle;
             Angle angle3 = angle - angle2;
 
+            if (System.Math.Cos(angle3.Radian) < 0 || System.Math.Cos((angle - lineEnd.Angle).Radian) > 0)
+            {
+                return System.Math.Min(line.Length.Millimeter, lineEnd.Length.Millimeter);
+            }
             return System.Math.Abs(line.Length.Millimeter * System.Math.Sin(angle3.Radian));
         }
 

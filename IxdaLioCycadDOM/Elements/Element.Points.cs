@@ -461,7 +461,8 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Drags a point of the element by the offset (container coordinates).
+		/// Drags a point of the element by the offset (container coordinates); a point the element
+		/// moves through its callback has the element drawn again, as a moved offset does.
 		/// </summary>
 		internal void MoveElementPoint(ElementPoint point, Size2D offset)
 		{
@@ -488,6 +489,7 @@ namespace IxdaLio.CycadDOM
 				return;
 			}
 			this.MoveElementPointCallback(point, offset);
+			this.Invalidate();
 		}
 
 		/// <summary>

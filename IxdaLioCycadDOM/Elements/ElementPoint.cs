@@ -453,21 +453,22 @@ namespace IxdaLio.CycadDOM
 		#region Drawing
 
 		/// <summary>
-		/// Gets the square the point's marker covers, centred on the location, for a marker of
-		/// the given size (in the location's unit).
+		/// Gets the area (page coordinates) the drag of the point by the offset (container
+		/// coordinates) draws on: the area of the owner's points moved by the offset.
 		/// </summary>
-		public Rectangle2D GetToolBoundingRectangle(Rectangle2D location, Size2D toolSize)
+		public Rectangle2D GetToolBoundingRectangle(Rectangle2D area, Size2D offset)
 		{
-			return Rectangle2D.FromCenter(location.Center, toolSize);
+			return new Rectangle2D(area.Location + CoordinateConverter.ContainerToPage(this.owner ?? this, offset), area.Size);
 		}
 
 		/// <summary>
-		/// Draws the point's marker of the given size (page coordinates) on the engine.
+		/// Draws the point's marker (page coordinates) where a drag by the offset (container
+		/// coordinates) takes it.
 		/// </summary>
-		public void DrawTool(IRenderEngine engine, Size2D toolSize)
+		public void DrawTool(IRenderEngine engine, Size2D offset)
 		{
-			Point2D location = CoordinateConverter.ContainerToPage(this.owner ?? this, this.Location);
-			Rectangle2D rect = Rectangle2D.FromCenter(location, toolSize);
+			Point2D location = CoordinateConverter.ContainerToPage(this.owner ?? this, this.Location + offset);
+			Rectangle2D rect = Rectangle2D.FromCenter(location, CoordinateConverter.ContainerToPage(this.owner ?? this, this.Bounds.Size));
 			ElementPointMarker.Draw(engine, rect, this.shapeType, this.fillColor, this.outlineColor);
 		}
 

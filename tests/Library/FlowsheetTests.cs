@@ -344,10 +344,26 @@ namespace CycadProcess.Tests.Library
 				canvas.Drag(tag, new Point(tag.X + 60, tag.Y + 30));
 				// The tank's tag is dropped under the mouse (it jumped half the tank's size further).
 				Assert.Equal(new Point(tag.X + 60, tag.Y + 30), Flowsheet.Pixels(canvas, tank.ControlPoints[0]));
+				// The stream's end lies 4 px lower: its route steps down midway. The tag slid along
+				// its first run, with the mouse nearer the second's line, is shown under the mouse
+				// while dragged and drawn there (not at the old place) once dropped.
 				ProcessStream stream = Flowsheet.Drop<ProcessStream>(canvas, new Point(400, 450));
-				canvas.Drag(Flowsheet.Pixels(canvas, stream.PlugPoints[1]), new Point(700, 450));
+				canvas.Drag(Flowsheet.Pixels(canvas, stream.PlugPoints[1]), new Point(700, 454));
 				tag = Flowsheet.Pixels(canvas, stream.ControlPoints[0]);
-				canvas.Drag(tag, new Point(tag.X + 120, tag.Y));
+				canvas.Move(tag);
+				canvas.Down(tag);
+				canvas.Move(new Point(tag.X + 80, tag.Y + 3), MouseButtons.Left);
+				canvas.Wait(50);
+				using (Bitmap shown = new Bitmap(1, 1))
+				using (Graphics screen = Graphics.FromImage(shown))
+				{
+					screen.CopyFromScreen(canvas.Viewer.PointToScreen(new Point(tag.X + 80, tag.Y)), Point.Empty, shown.Size);
+					Assert.Equal(Color.Yellow.ToArgb(), shown.GetPixel(0, 0).ToArgb());
+				}
+				canvas.Up(new Point(tag.X + 80, tag.Y + 3));
+				Assert.Equal(new Point(tag.X + 80, tag.Y), Flowsheet.Pixels(canvas, stream.ControlPoints[0]));
+				Assert.Equal(0, canvas.Ink(new Rectangle(tag.X - 5, tag.Y - 9, 10, 5)));
+				Assert.NotEqual(0, canvas.Ink(new Rectangle(tag.X + 75, tag.Y - 9, 10, 5)));
 				Point2D tankTag = tank.EquipmentTagControlPoint, streamTag = stream.ControlPoints[0].Location;
 
 				// (The reopened page is drawn before anything else asks where the tags are.)
