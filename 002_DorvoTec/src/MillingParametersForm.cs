@@ -332,13 +332,16 @@ namespace DorvoTec
 				return null;
 			}
 			string message = this.GradationModel ? this.CheckGradations() : this.CheckFunctions();
-			if (message == null && this.GradationModel)
+			if (message == null)
 			{
-				this.ApplyGradations();
-			}
-			else if (message == null)
-			{
-				this.ApplyFunctions();
+				if (this.GradationModel)
+				{
+					this.ApplyGradations();
+				}
+				else
+				{
+					this.ApplyFunctions();
+				}
 			}
 			return message;
 		}
