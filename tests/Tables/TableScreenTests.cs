@@ -74,7 +74,7 @@ namespace CycadProcess.Tests.Tables
 			{
 				MenuTable table = new MenuTable();
 				PageFunctionality.AddElementToPage(canvas.Page, table);
-				table.Location = new Point2D(20, 20, MeasurementUnitType.Millimeter);
+				table.Location = new Point2D(80, 40, MeasurementUnitType.Millimeter);
 				table[0, 1] = "P-101";
 				string[] texts = null;
 				table.Choose = menu =>
