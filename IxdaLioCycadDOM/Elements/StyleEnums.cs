@@ -31,9 +31,9 @@ namespace IxdaLio.CycadDOM
 	/// </summary>
 	public enum GradientType
 	{
-		/// <summary>No gradient (the gradient type modifier's "None" entry).</summary>
+		/// <summary>No gradient chosen (a modifier's "mixed" value).</summary>
 		Invalid = -1,
-		None = Invalid,
+		None = 0,
 		Horizontal = 1,
 		Vertical = 2,
 		DiagonalUp = 3,

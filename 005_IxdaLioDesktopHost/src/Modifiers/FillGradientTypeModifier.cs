@@ -152,6 +152,11 @@ namespace IxdaLio.DesktopHost.Modifiers {
                 endColor = Color.FromArgb(startColor.B, startColor.R, startColor.G);
             }
 
+            // None is drawn as the "None" entry, Invalid.
+            if (gradientType == GradientType.None) {
+                gradientType = GradientType.Invalid;
+            }
+
             // The colors are part of the key because the same type looks different for each color
             // pair. Invalid uses a fixed bitmap, so its key is the type name alone.
             string key = (gradientType != GradientType.Invalid) ? (gradientType.ToString() + startColor.ToString() + endColor.ToString()) : gradientType.ToString();
@@ -260,6 +265,7 @@ namespace IxdaLio.DesktopHost.Modifiers {
         private string GradientTypeString(GradientType gradientType) {
             switch (gradientType) {
                 case GradientType.Invalid:
+                case GradientType.None:
                     return "None";
                 case GradientType.LeftToRight:
                     return "Left to right linear";
@@ -314,11 +320,13 @@ namespace IxdaLio.DesktopHost.Modifiers {
 
             ContextMenu contextMenu = new ContextMenu();
 
-            // One item per enum value in value order (the names that share a value give one item).
-            // Each one draws or reuses a preview, so the colors from InitializeFromStyle must
-            // already be set.
+            // One item per enum value in value order (the names that share a value give one item),
+            // but none for Invalid, the "mixed" value. Each one draws or reuses a preview, so the
+            // colors from InitializeFromStyle must already be set.
             foreach (GradientType gradientType in new System.Collections.Generic.SortedSet<GradientType>((GradientType[])Enum.GetValues(typeof(GradientType)))) {
-                contextMenu.MenuItems.Add(contextMenu.MenuItems.Count, new ValueMenuItem(gradientType, GradientTypeString(gradientType), GradientTypeImage(gradientType), new EventHandler(contextMenu_Click)));
+                if (gradientType != GradientType.Invalid) {
+                    contextMenu.MenuItems.Add(contextMenu.MenuItems.Count, new ValueMenuItem(gradientType, GradientTypeString(gradientType), GradientTypeImage(gradientType), new EventHandler(contextMenu_Click)));
+                }
             }
 
             coolMenuOrganizer.AttachMenu(contextMenu);
