@@ -136,7 +136,7 @@ namespace CycadProcess.Tests.StyleTests
 				Assert.Equal(new[] { "None", "Left to right linear", "Top to bottom linear", "Top-right to bottom-left linear", "Top-left to bottom-right linear",
 					"Left to center to right linear", "Top to center to bottom linear", "Center to edge rectangular" }, gradients);
 				Assert.Equal(GradientType.TopToBottom, ellipse.Style.FillProperties.GradientType);
-				// "None" is the None that drawings store (0, the first commit's value); a gradient fill draws it as no gradient.
+				// "None" is the None that drawings store (0, as this build wrote it before); a gradient fill draws it as no gradient.
 				ellipse.Style.FillProperties.Type = FillType.Gradient;
 				ChooseInMenu(form, gradient.ShowDropDown, "None");
 				Assert.Equal(0, (int)ellipse.Style.FillProperties.GradientType);
