@@ -53,6 +53,7 @@ namespace IxdaLio.CycadDOM
 			this.renderVisibility = new RenderVisibility(true);
 			this.renderVisibility["Printer"] = false;
 			this.renderVisibility["WebImage"] = false;
+			this.renderVisibility["Image"] = false;
 			this.outlineProperties = new OutlineProperties();
 			this.outlineProperties.Color = Color.DimGray;
 			this.rulerHintOutlineProperties = new OutlineProperties();

@@ -51,6 +51,9 @@ namespace CycadProcess.Tests.StyleTests
 					Func<int, int, bool> red = (x, y) => { Color c = image.GetPixel(x, y); return c.R > 200 && c.G < 60 && c.B < 60; };
 					Assert.True(red(125, 150) && red(190, 240));
 					Assert.False(red(210, 240));
+					// The rulers are the viewer's: the page's top left corner is white, as printed.
+					Color corner = image.GetPixel(4, 4);
+					Assert.True(corner.R > 240 && corner.G > 240 && corner.B > 240, corner.ToString());
 				}
 			}
 			finally
