@@ -116,8 +116,8 @@ namespace IxdaLio.CycadDOM
 		#region Connecting
 
 		/// <summary>
-		/// Glues the end to the point; with <paramref name="notify"/> both owners are told (not
-		/// while a document is loaded).
+		/// Glues the end to the point; with <paramref name="notify"/> both owners are told, and the
+		/// element each other end of the connector is glued to (not while a document is loaded).
 		/// </summary>
 		internal void Connect(ConnectionPoint connectionPoint, bool notify)
 		{
@@ -139,6 +139,15 @@ namespace IxdaLio.CycadDOM
 					pointOwner.RaiseConnectedToPlugPoint(connectionPoint, this, e);
 				if (plugOwner != null)
 					plugOwner.RaisePluggedIntoConnectionPoint(this, connectionPoint, e);
+				// The element at another end hears it as if that end were glued now: a controller
+				// glued first works out its points from the elements at the connector's far end.
+				if (plugOwner != null)
+					foreach (PlugPoint other in plugOwner.PlugPoints)
+					{
+						Element otherOwner = other.connectedTo == null ? null : other.connectedTo.Owner;
+						if (other != this && otherOwner != null && otherOwner != pointOwner && otherOwner != plugOwner)
+							otherOwner.RaiseConnectedToPlugPoint(other.connectedTo, other, new ConnectivityEventArgs(other.connectedTo, other));
+					}
 			}
 		}
 

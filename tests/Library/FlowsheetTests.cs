@@ -297,6 +297,32 @@ namespace CycadProcess.Tests.Library
 		}
 
 		[Fact]
+		public void ControllersGluedFirstHearTheUnitOrStreamTheirConnectorIsGluedToLast()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				UnitDesigner designer = Flowsheet.Drop<UnitDesigner>(canvas, new Point(150, 150));
+				Tank tank = Flowsheet.Drop<Tank>(canvas, new Point(450, 150));
+				Watch watch = Flowsheet.Drop<Watch>(canvas, new Point(150, 450));
+				ProcessStream stream = Flowsheet.Drop<ProcessStream>(canvas, new Point(450, 450));
+				stream.ToggleDataPointCollection();
+				int heard = 0;
+				designer.Connected += (s, e) => heard++;
+
+				DesignConnector design = Flowsheet.Drop<DesignConnector>(canvas, new Point(300, 300));
+				Flowsheet.DragOnto(canvas, design.PlugPoints[0], designer.ConnectionPoints["Design"]);
+				Flowsheet.DragOnto(canvas, design.PlugPoints[1], tank.DesignPoint);
+				Assert.Equal(new object[] { 2, "Tank", "Reaction" }, new object[] { heard, designer.DesignPointType, designer.DesignVariable.Variable });
+				Assert.Same(tank.ReactionList, designer.DesignVariable.ReactionList);
+
+				DesignConnector measured = Flowsheet.Drop<DesignConnector>(canvas, new Point(300, 550));
+				Flowsheet.DragOnto(canvas, measured.PlugPoints[1], watch.ConnectionPoints["Measurement"]);
+				Flowsheet.DragOnto(canvas, measured.PlugPoints[0], stream.Datapoint);
+				Assert.Equal("ProcessStream", watch.MeasurementPointType);
+			}
+		}
+
+		[Fact]
 		public void NewPageOfTheFileMenuAddsAPageAndShowsIt()
 		{
 			using (MainForm form = new MainForm())
