@@ -1705,14 +1705,15 @@ namespace IxdaLio.Rendering.GdiPlus
 
         /// <summary>
         /// For libgdiplus only: libgdiplus applies the page unit to the shapes but not to a
-        /// gradient brush, so such a brush is scaled by it (device pixels in one graphics unit).
+        /// gradient brush, so such a brush is scaled by it (device pixels in one graphics unit),
+        /// after its own transform (the rotation of a brush at an angle turns about its rectangle).
         /// </summary>
         internal void ScaleGradientBrush( Brush brush )
         {
             if ( libgdiplus ) {
                 SizeF scale = this.PixelsPerGraphicsUnit( true );
                 if ( brush is LinearGradientBrush ) {
-                    ( (LinearGradientBrush)brush ).ScaleTransform( scale.Width, scale.Height );
+                    ( (LinearGradientBrush)brush ).ScaleTransform( scale.Width, scale.Height, MatrixOrder.Append );
                 }
                 else if ( brush is PathGradientBrush ) {
                     ( (PathGradientBrush)brush ).ScaleTransform( scale.Width, scale.Height );

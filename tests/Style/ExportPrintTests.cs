@@ -13,6 +13,7 @@ using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Measurement;
 using IxdaLio.DesktopHost;
 using IxdaLio.EditorBase.CommandManager;
+using CycadProcess.Tests.DesktopHostTests;
 using Xunit;
 
 namespace CycadProcess.Tests.StyleTests
@@ -88,6 +89,68 @@ namespace CycadProcess.Tests.StyleTests
 				Assert.True(left.R > 200 && middle.R > 80 && middle.R < 180 && right.R < 50 && right.B > 100, left + " " + middle + " " + right);
 				// Each end stands out of the 1 mm line (0.5 mm each side).
 				Assert.True(At(image, 20, 44).R < 100 && At(image, 80, 44).R < 100, At(image, 20, 44) + " " + At(image, 80, 44));
+			}
+		}
+
+		/// <summary>
+		/// The red share of a red-to-blue gradient of the type at a point of the shape (fractions of
+		/// its width and height), as GDI+ runs it once across: an angle of 0 or 90 degrees, the
+		/// diagonals at the angle of the shape's diagonal, the "to center" ones out and back, the
+		/// rectangular one from the centre out.
+		/// </summary>
+		private static double Red(GradientType type, double x, double y)
+		{
+			switch (type)
+			{
+				case GradientType.Horizontal: return 1 - x;
+				case GradientType.Vertical: return 1 - y;
+				case GradientType.DiagonalUp: return 1 - (x + y) / 2;
+				case GradientType.DiagonalDown: return 1 - (1 - x + y) / 2;
+				case GradientType.CascadedHorizontal: return Math.Abs(2 * x - 1);
+				case GradientType.CascadedVertical: return Math.Abs(2 * y - 1);
+				default: return 1 - Math.Max(Math.Abs(2 * x - 1), Math.Abs(2 * y - 1));
+			}
+		}
+
+		[Fact]
+		public void EachGradientTypeRunsOnceAcrossARectangleOnScreenAtEachZoomAndInTheExport()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				canvas.Host.CurrentTool = "Rectangle";
+				// 280 x 120 pixels about the middle of the view, which a zoom keeps in place.
+				canvas.Drag(new Point(302, 282), new Point(582, 402));
+				Element rectangle = canvas.Page.Elements[0];
+				rectangle.Style.FillProperties.Type = FillType.Gradient;
+				rectangle.Style.FillProperties.Color = Color.Red;
+				rectangle.Style.FillProperties.EndColor = Color.Blue;
+				SizeF page = canvas.Page.PageSize.DisplaySize.Size.ToSizeF(96, 96);
+				foreach (GradientType type in new[] { GradientType.Horizontal, GradientType.Vertical, GradientType.DiagonalUp, GradientType.DiagonalDown,
+					GradientType.CascadedHorizontal, GradientType.CascadedVertical, GradientType.Rectangle })
+				{
+					rectangle.Style.FillProperties.GradientType = type;
+					// Inside the outline: at 5 %, half and 95 % of the width, and so of the height.
+					Action<string, Bitmap, RectangleF> check = (where, image, area) =>
+					{
+						foreach (double x in new[] { 0.05, 0.5, 0.95 })
+							foreach (double y in new[] { 0.05, 0.5, 0.95 })
+							{
+								Color color = image.GetPixel((int)(area.X + x * area.Width), (int)(area.Y + y * area.Height));
+								Assert.True(Math.Abs(color.R - 255 * Red(type, x, y)) < 40, type + " " + where + " at " + x + ", " + y + ": " + color);
+							}
+					};
+					foreach (double zoom in new[] { 50d, 100d, 200d })
+					{
+						canvas.Page.ZoomLevel = new ZoomLevel(zoom);
+						using (Bitmap screen = new Bitmap(canvas.Viewer.Width, canvas.Viewer.Height))
+						{
+							canvas.Viewer.DrawToBitmap(screen, new Rectangle(Point.Empty, screen.Size));
+							check(zoom + "%", screen, canvas.ToPixels(rectangle.Bounds));
+						}
+					}
+					using (Bitmap export = ImageExportHandler.GetPageBitmapImage(canvas.Page, (int)page.Width, (int)page.Height, 96, 96))
+						check("export", export, rectangle.Bounds.ToRectangleF(96, 96));
+				}
 			}
 		}
 
