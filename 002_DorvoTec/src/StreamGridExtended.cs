@@ -461,7 +461,7 @@ namespace DorvoTec
                         // recomputed and the element redrawn.
                         if (val > 0)
                         {
-                            ColWidth1 = new MeasurementUnit(val, MeasurementUnitType.NormalizedWorld);
+                            SetColWidth(0, new MeasurementUnit(val, MeasurementUnitType.NormalizedWorld));
                         }
 
                         ResetBoundaryRectangle(BoundingRectangle.Location.X, BoundingRectangle.Location.Y);
@@ -471,12 +471,15 @@ namespace DorvoTec
                     {
                         if(val > 0)
                         {
-                            ColWidth2 = new MeasurementUnit(val, MeasurementUnitType.NormalizedWorld);
+                            SetColWidth(1, new MeasurementUnit(val, MeasurementUnitType.NormalizedWorld));
                         }
 
                         ResetBoundaryRectangle(BoundingRectangle.Location.X, BoundingRectangle.Location.Y);
                         this.Invalidate();
                     }
+                    // A stream's own grid is drawn again with its stream.
+                    if (owner != null)
+                        owner.Invalidate();
                     
                 }                
             }            

@@ -304,7 +304,7 @@ public class StreamGridLegend : TableElementExtended
 			{
 				if (columnWidth > 0.0)
 				{
-					ColWidth1 = new MeasurementUnit(columnWidth, MeasurementUnitType.Inch);
+					SetColWidth(0, new MeasurementUnit(columnWidth, MeasurementUnitType.Inch));
 				}
 				ResetBoundaryRectangle(base.BoundingRectangle.Location.X, base.BoundingRectangle.Location.Y);
 				Invalidate();
@@ -313,7 +313,7 @@ public class StreamGridLegend : TableElementExtended
 			{
 				if (columnWidth > 0.0)
 				{
-					ColWidth2 = new MeasurementUnit(columnWidth, MeasurementUnitType.Inch);
+					SetColWidth(1, new MeasurementUnit(columnWidth, MeasurementUnitType.Inch));
 				}
 				ResetBoundaryRectangle(base.BoundingRectangle.Location.X, base.BoundingRectangle.Location.Y);
 				Invalidate();

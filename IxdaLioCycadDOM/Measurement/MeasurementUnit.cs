@@ -169,7 +169,6 @@ namespace IxdaLio.CycadDOM.Measurement
 				case MeasurementUnitType.PercentageOfPageWidth:
 				case MeasurementUnitType.Ratio:
 				case MeasurementUnitType.Normalized:
-				case MeasurementUnitType.NormalizedWorld:
 				case MeasurementUnitType.Fractional:
 				case MeasurementUnitType.RelativeToCurrentDrawingScale:
 				case MeasurementUnitType.ScalableToCurrentWidthEnd:

@@ -112,7 +112,7 @@ namespace IxdaLio.CycadDOM.Measurement
 		Percent = 48,
 		/// <summary>Page unit of the drawing, measured in inches.</summary>
 		PageUnit = 49,
-		/// <summary>Normalized world value (no physical size).</summary>
+		/// <summary>World unit of the drawing, measured in inches.</summary>
 		NormalizedWorld = 50,
 		/// <summary>Thousandth of a centimetre.</summary>
 		MetricCentimetreThou = 51,

@@ -155,6 +155,35 @@ namespace CycadProcess.Tests.Tables
 		}
 
 		[Fact]
+		public void ColumnWidthOnAStreamsTableSetsTheClickedColumnInInches()
+		{
+			using (Canvas canvas = new Canvas())
+			using (TablePage sheet = new TablePage(canvas))
+			{
+				MenuStream stream = (MenuStream)Stream(canvas.Page, 20, 25, 75, 30, (start, end) => new MenuStream(start, end));
+				stream.DisplayStreamGrid = true;
+				stream.ProcessStreamGridStyle.Visible = true;
+				canvas.Wait(100);
+				sheet.Dialogs.Answer<ColumnWidthForm>(dialog => TablePage.Enter(dialog, 1.5m));
+				stream.Choose = menu => menu.MenuItems.Cast<MenuItem>().Single(i => i.Text == "Column Width").PerformClick();
+
+				canvas.Click(canvas.ToPixels(TablePage.At(stream.StreamGrid, 5, 5)), MouseButtons.Right);
+				canvas.Wait(100);
+
+				// The line between the columns shows 1.5 in (38.1 mm) from the table's left edge, not at 1 in.
+				Assert.True(sheet.Ink(sheet.Pixels(stream.StreamGrid, 37.6, 15, 1, 8)) > 0);
+				Assert.Equal(0, sheet.Ink(sheet.Pixels(stream.StreamGrid, 24.9, 15, 1, 8)));
+				// A table that FillGrid reshapes gets two columns of 1 in.
+				StreamGridExtended other = new StreamGridExtended();
+				other.InsertColumn(1);
+				other.InsertRow(1);
+				other.FillGrid(stream.MBStream, Check(stream, false));
+				Assert.Equal(50.8, TablePage.Mm(other.Wide()), 6);
+				Assert.Equal(0, sheet.Dialogs.Unexpected);
+			}
+		}
+
+		[Fact]
 		public void StreamTablesOnThePageRefillTogetherWithTheFirstFourTickedValues()
 		{
 			Document document = new Document();
