@@ -406,7 +406,7 @@ namespace IxdaLio.Rendering.GdiPlus
 							angle = (float)(Math.Atan(bounds.Width / bounds.Height) * HalfTurn / Math.PI);
 							break;
 
-						//  diagonal, from top-left to bottom-right
+						//  diagonal, from top-right to bottom-left
 						case GradientType.DiagonalDown:
 							angle = (float)(HalfTurn - (Math.Atan(bounds.Width / bounds.Height) * HalfTurn / Math.PI));
 							break;

@@ -43,8 +43,8 @@ namespace IxdaLio.CycadDOM
 		Rectangle = 7,
 		LeftToRight = Horizontal,
 		TopToBottom = Vertical,
-		TopLeftToBottomRight = DiagonalDown,
-		TopRightToBottomLeft = DiagonalUp,
+		TopLeftToBottomRight = DiagonalUp,
+		TopRightToBottomLeft = DiagonalDown,
 		LeftToCenterToRight = CascadedHorizontal,
 		TopToCenterToBottom = CascadedVertical
 	}

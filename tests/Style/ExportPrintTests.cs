@@ -98,7 +98,7 @@ namespace CycadProcess.Tests.StyleTests
 		/// <summary>
 		/// The red share of a red-to-blue gradient of the type at a point of the shape (fractions of
 		/// its width and height), as GDI+ runs it once across: an angle of 0 or 90 degrees, the
-		/// diagonals at the angle of the shape's diagonal, the "to center" ones out and back, the
+		/// diagonals at the angle of the shape's diagonal from the corner the Style tab names, the "to center" ones out and back, the
 		/// rectangular one from the centre out.
 		/// </summary>
 		private static double Red(GradientType type, double x, double y)
@@ -107,8 +107,8 @@ namespace CycadProcess.Tests.StyleTests
 			{
 				case GradientType.Horizontal: return 1 - x;
 				case GradientType.Vertical: return 1 - y;
-				case GradientType.DiagonalUp: return 1 - (x + y) / 2;
-				case GradientType.DiagonalDown: return 1 - (1 - x + y) / 2;
+				case GradientType.TopLeftToBottomRight: return 1 - (x + y) / 2;
+				case GradientType.TopRightToBottomLeft: return 1 - (1 - x + y) / 2;
 				case GradientType.CascadedHorizontal: return Math.Abs(2 * x - 1);
 				case GradientType.CascadedVertical: return Math.Abs(2 * y - 1);
 				default: return 1 - Math.Max(Math.Abs(2 * x - 1), Math.Abs(2 * y - 1));
@@ -128,7 +128,7 @@ namespace CycadProcess.Tests.StyleTests
 				rectangle.Style.FillProperties.Color = Color.Red;
 				rectangle.Style.FillProperties.EndColor = Color.Blue;
 				SizeF page = canvas.Page.PageSize.DisplaySize.Size.ToSizeF(96, 96);
-				foreach (GradientType type in new[] { GradientType.Horizontal, GradientType.Vertical, GradientType.DiagonalUp, GradientType.DiagonalDown,
+				foreach (GradientType type in new[] { GradientType.Horizontal, GradientType.Vertical, GradientType.TopLeftToBottomRight, GradientType.TopRightToBottomLeft,
 					GradientType.CascadedHorizontal, GradientType.CascadedVertical, GradientType.Rectangle })
 				{
 					rectangle.Style.FillProperties.GradientType = type;

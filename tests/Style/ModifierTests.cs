@@ -133,7 +133,7 @@ namespace CycadProcess.Tests.StyleTests
 
 				ToolStripSplitButton gradient = (ToolStripSplitButton)Items(form).Single(i => i.Name == "StyleFillGradientType");
 				string[] gradients = ChooseInMenu(form, gradient.ShowDropDown, "Top to bottom linear");
-				Assert.Equal(new[] { "None", "Left to right linear", "Top to bottom linear", "Top-right to bottom-left linear", "Top-left to bottom-right linear",
+				Assert.Equal(new[] { "None", "Left to right linear", "Top to bottom linear", "Top-left to bottom-right linear", "Top-right to bottom-left linear",
 					"Left to center to right linear", "Top to center to bottom linear", "Center to edge rectangular" }, gradients);
 				Assert.Equal(GradientType.TopToBottom, ellipse.Style.FillProperties.GradientType);
 				// "None" is the None that drawings store (0, as this build wrote it before); a gradient fill draws it as no gradient.
