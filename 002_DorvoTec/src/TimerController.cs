@@ -874,8 +874,6 @@ namespace DorvoTec
                             // the search for this element.
                             foreach (PlugPoint plug in e.AffectedPlugPoint.Owner.PlugPoints)
                             {
-                                // An unglued plug point gives null here, and reading Name from it
-                                // throws.
                                 ConnectionPoint conn =  plug.ConnectedTo;
                                 if (dp.Name == conn.Name)
                                 {

@@ -17,11 +17,21 @@ namespace IxdaLio.CycadDOM
 		/// flow comes into its owner there.
 		/// </summary>
 		public ConnectivityEventArgs(ConnectionPoint connectionPoint, PlugPoint plugPoint)
+			: this(connectionPoint, plugPoint, connectionPoint)
+		{
+		}
+
+		/// <summary>
+		/// Creates the data of a join as the element at one end of a connector hears it: the point
+		/// and plug at the other end, with the direction of the element's own point (Output: the
+		/// other element lies downstream).
+		/// </summary>
+		public ConnectivityEventArgs(ConnectionPoint connectionPoint, PlugPoint plugPoint, ConnectionPoint ownPoint)
 		{
 			this.connectionPoint = connectionPoint;
 			this.plugPoint = plugPoint;
-			this.connectionFlow = connectionPoint != null && (connectionPoint.Type & ConnectionPointType.Output) != 0 &&
-				(connectionPoint.Type & ConnectionPointType.Input) == 0 ? ConnectionFlow.Output : ConnectionFlow.Input;
+			this.connectionFlow = ownPoint != null && (ownPoint.Type & ConnectionPointType.Output) != 0 &&
+				(ownPoint.Type & ConnectionPointType.Input) == 0 ? ConnectionFlow.Output : ConnectionFlow.Input;
 		}
 
 		/// <summary>

@@ -700,9 +700,13 @@ namespace IxdaLio.CycadDOM
 			this.OnConnected(e);
 		}
 
-		internal void RaiseConnectedToPlugPoint(ConnectionPoint connectionPoint, PlugPoint plugPoint, ConnectivityEventArgs e)
+		internal void RaiseConnectedToPlugPoint(ConnectionPoint connectionPoint, PlugPoint plugPoint)
 		{
 			this.OnConnectedToPlugPoint(connectionPoint, plugPoint);
+		}
+
+		internal void RaiseConnected(ConnectivityEventArgs e)
+		{
 			this.OnConnected(e);
 		}
 
@@ -730,8 +734,8 @@ namespace IxdaLio.CycadDOM
 		}
 
 		/// <summary>
-		/// Occurs when a connector end was glued to one of the element's connection points, or one
-		/// of the element's plug points was glued.
+		/// Occurs when a connector glued to one of the element's connection points is glued at all
+		/// its ends (the join is made), or one of the element's plug points was glued.
 		/// </summary>
 		public event EventHandler Connected;
 

@@ -116,8 +116,9 @@ namespace IxdaLio.CycadDOM
 		#region Connecting
 
 		/// <summary>
-		/// Glues the end to the point; with <paramref name="notify"/> both owners are told, and the
-		/// element each other end of the connector is glued to (not while a document is loaded).
+		/// Glues the end to the point; with <paramref name="notify"/> both owners are told (not
+		/// while a document is loaded), and once every end of the connector is glued, the elements
+		/// at its ends hear the join.
 		/// </summary>
 		internal void Connect(ConnectionPoint connectionPoint, bool notify)
 		{
@@ -134,19 +135,28 @@ namespace IxdaLio.CycadDOM
 
 			if (notify)
 			{
-				ConnectivityEventArgs e = new ConnectivityEventArgs(connectionPoint, this);
 				if (pointOwner != null)
-					pointOwner.RaiseConnectedToPlugPoint(connectionPoint, this, e);
+					pointOwner.RaiseConnectedToPlugPoint(connectionPoint, this);
 				if (plugOwner != null)
-					plugOwner.RaisePluggedIntoConnectionPoint(this, connectionPoint, e);
-				// The element at another end hears it as if that end were glued now: a controller
-				// glued first works out its points from the elements at the connector's far end.
+					plugOwner.RaisePluggedIntoConnectionPoint(this, connectionPoint, new ConnectivityEventArgs(connectionPoint, this));
 				if (plugOwner != null)
 					foreach (PlugPoint other in plugOwner.PlugPoints)
+						if (other.connectedTo == null)
+							return;
+				// The join is made: the element at each end is told of the point and plug at the
+				// other end, with the direction of its own point; an element glued before hears of
+				// its own point again, now that the connector's far end is there.
+				if (plugOwner != null)
+					foreach (PlugPoint own in plugOwner.PlugPoints)
 					{
-						Element otherOwner = other.connectedTo == null ? null : other.connectedTo.Owner;
-						if (other != this && otherOwner != null && otherOwner != pointOwner && otherOwner != plugOwner)
-							otherOwner.RaiseConnectedToPlugPoint(other.connectedTo, other, new ConnectivityEventArgs(other.connectedTo, other));
+						Element owner = own.connectedTo.Owner;
+						if (owner == null || owner == plugOwner)
+							continue;
+						if (own != this)
+							owner.RaiseConnectedToPlugPoint(own.connectedTo, own);
+						foreach (PlugPoint far in plugOwner.PlugPoints)
+							if (far != own)
+								owner.RaiseConnected(new ConnectivityEventArgs(far.connectedTo, far, own.connectedTo));
 					}
 			}
 		}

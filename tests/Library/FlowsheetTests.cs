@@ -312,13 +312,64 @@ namespace CycadProcess.Tests.Library
 				DesignConnector design = Flowsheet.Drop<DesignConnector>(canvas, new Point(300, 300));
 				Flowsheet.DragOnto(canvas, design.PlugPoints[0], designer.ConnectionPoints["Design"]);
 				Flowsheet.DragOnto(canvas, design.PlugPoints[1], tank.DesignPoint);
-				Assert.Equal(new object[] { 2, "Tank", "Reaction" }, new object[] { heard, designer.DesignPointType, designer.DesignVariable.Variable });
+				Assert.Equal(new object[] { 1, "Tank", "Reaction" }, new object[] { heard, designer.DesignPointType, designer.DesignVariable.Variable });
 				Assert.Same(tank.ReactionList, designer.DesignVariable.ReactionList);
 
 				DesignConnector measured = Flowsheet.Drop<DesignConnector>(canvas, new Point(300, 550));
 				Flowsheet.DragOnto(canvas, measured.PlugPoints[1], watch.ConnectionPoints["Measurement"]);
 				Flowsheet.DragOnto(canvas, measured.PlugPoints[0], stream.Datapoint);
 				Assert.Equal("ProcessStream", watch.MeasurementPointType);
+			}
+		}
+
+		[Fact]
+		public void TimerAndRampControllersJoinedEitherWayTakeTheUnitAndItsDesignValue()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				TimerController timer = Flowsheet.Drop<TimerController>(canvas, new Point(150, 150));
+				RampController ramp = Flowsheet.Drop<RampController>(canvas, new Point(150, 450));
+				Tank tank = Flowsheet.Drop<Tank>(canvas, new Point(450, 300));
+				tank.ProcessUnitID = 7;
+
+				DesignConnector first = Flowsheet.Drop<DesignConnector>(canvas, new Point(300, 150));
+				Flowsheet.DragOnto(canvas, first.PlugPoints[0], timer.ConnectionPoints["Control"]);
+				Flowsheet.DragOnto(canvas, first.PlugPoints[1], tank.DesignPoint);
+				DesignConnector second = Flowsheet.Drop<DesignConnector>(canvas, new Point(300, 450));
+				Flowsheet.DragOnto(canvas, second.PlugPoints[1], tank.DesignPoint);
+				Flowsheet.DragOnto(canvas, second.PlugPoints[0], ramp.ConnectionPoints["Control"]);
+
+				Assert.Equal(new object[] { 7, 7 }, new object[] { timer.ControlPointID, ramp.ControlPointID });
+				Assert.Same(tank.DesignPoint.Design, timer.ControlVariable);
+				Assert.Same(tank.DesignPoint.Design, ramp.ControlVariable);
+			}
+		}
+
+		[Fact]
+		public void ASecondConnectorOnAJoinedDesignerIsHeardOnceItsFarEndIsGlued()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				UnitDesigner designer = Flowsheet.Drop<UnitDesigner>(canvas, new Point(150, 150));
+				DesignBlock block = Flowsheet.Drop<DesignBlock>(canvas, new Point(150, 450));
+				Tank tank = Flowsheet.Drop<Tank>(canvas, new Point(450, 300));
+				ProcessStream stream = Flowsheet.Drop<ProcessStream>(canvas, new Point(450, 550));
+				stream.ToggleDataPointCollection();
+				foreach (Element controller in new Element[] { designer, block })
+				{
+					DesignConnector design = Flowsheet.Drop<DesignConnector>(canvas, new Point(300, 300));
+					Flowsheet.DragOnto(canvas, design.PlugPoints[0], controller.ConnectionPoints["Design"]);
+					Flowsheet.DragOnto(canvas, design.PlugPoints[1], tank.DesignPoint);
+
+					// The designer reads the stream at the connector's end, the block at its start.
+					int atStream = controller is UnitDesigner ? 1 : 0;
+					DesignConnector measured = Flowsheet.Drop<DesignConnector>(canvas, new Point(300, 400));
+					Flowsheet.DragOnto(canvas, measured.PlugPoints[1 - atStream], controller.ConnectionPoints["Measurement"]);
+					Flowsheet.DragOnto(canvas, measured.PlugPoints[atStream], stream.Datapoint);
+				}
+
+				Assert.Equal(new object[] { eUnitDesignerConnection.ProcessStream, "Tank" }, new object[] { designer.MeasurementPointType, designer.DesignPointType });
+				Assert.Equal(new object[] { "ProcessStream", "Tank" }, new object[] { block.MeasurementPointType, block.DesignPointType });
 			}
 		}
 
