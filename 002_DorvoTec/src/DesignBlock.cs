@@ -1361,15 +1361,15 @@ namespace DorvoTec
 			DesignPoint fpoint=null;
 			SimpleElementCollection connectedDesignElt = new SimpleElementCollection();
 			connectedDesignElt = this.GetConnectedElements( ConnectionFlow.Output, true );
-			// Only the first design point of each container is checked. designPointID comes from
-			// element j, which stays 0, so every pass reads the first connected element.
+			// Only an element holding design points is read, and only its first design point is
+			// checked.
 			int i=0;var j=0;
 			for( i=0; i < connectedDesignElt.Count; i++)
 			{
-				connectPoints = ((IDesignPointContainer)connectedDesignElt[i]).DesignPoints;
+				connectPoints = connectedDesignElt[i] is IDesignPointContainer ? ((IDesignPointContainer)connectedDesignElt[i]).DesignPoints : null;
 				if(connectPoints != null)
 				{
-					j=0;
+					j=i;
 					fpoint=(DesignPoint)connectPoints[0];
 					if ( fpoint!=null && fpoint.Name == "Design Point")
 					{

@@ -1519,14 +1519,13 @@ namespace DorvoTec {
             for(j = 0; j < design.Count; j++) {
 
 
-                // Every output element is cast to IDesignPointContainer, and only the first design
-                // point is checked.
-                points = ((IDesignPointContainer)design[j]).DesignPoints;
+                // Only an element holding design points is read, and only its first design point
+                // is checked.
+                points = design[j] is IDesignPointContainer ? ((IDesignPointContainer)design[j]).DesignPoints : null;
                 // design[j] connected to this unit
 
-                dpLocation = 0;
+                dpLocation = j;
                 if(points != null) {
-                    // The unit is always read at position 0, not j.
                     designPo = (DesignPoint)points[0];
                     if(designPo != null) {
                         if(designPo.Name == "Design Point") {

@@ -115,7 +115,9 @@ namespace CycadProcess
 		}
 
 		/// <summary>
-		/// Shows the document in the canvas; its units and streams get its components.
+		/// Shows the document in the canvas; its units and streams get its components, and its
+		/// designers the reactions or components of the units they are joined to (their saved
+		/// design values keep no such lists).
 		/// </summary>
 		[Description("Shows the document in the canvas.")]
 		private void SetDocument(Document document)
@@ -128,6 +130,14 @@ namespace CycadProcess
 			this.propertyBrowser.SelectedObject = null;
 			this.desktopHost.Document = document;
 			ComponentsFile.Give(document);
+			foreach (Element element in Reports.Elements(document, typeof(Element)))
+			{
+				MethodInfo designPoints = Reports.Method(element, "GetConnectedDesignPoints");
+				if (designPoints != null)
+				{
+					designPoints.Invoke(element, null);
+				}
+			}
 			document.ActionJournal.Changed += new EventHandler(ActionJournal_Changed);
 			if (document.FileName == null)
 			{

@@ -444,6 +444,62 @@ namespace CycadProcess.Tests.Library
 		}
 
 		[Fact]
+		public void DesignersOpenedFromTheFileMenuListTheReactionsOfTheirTankAndKeepTheOnePicked()
+		{
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cyc");
+			using (MainForm form = new MainForm())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				form.Show();
+				Application.DoEvents();
+				DesktopHost host = All(form).OfType<DesktopHost>().Single();
+				Func<Type, Point, Element> drop = (type, at) => Flowsheet.Drop(host.PageViewer, Flowsheet.Library.FindElementType(type), at);
+				Tank tank = (Tank)drop(typeof(Tank), new Point(400, 250));
+				foreach (string text in new[] { "A + B -> C", "C -> D + E" })
+					tank.ReactionList.ReactionList.Add(new Reaction { ReactionText = text });
+				// A designer joined to a dryer (no IDesignPointContainer) does not stop the file opening.
+				Element dryer = drop(typeof(Dryer), new Point(400, 500));
+				foreach (Element[] join in new[] { new[] { drop(typeof(UnitDesigner), new Point(150, 150)), tank }, new[] { drop(typeof(DesignBlock), new Point(150, 400)), tank }, new[] { drop(typeof(UnitDesigner), new Point(150, 550)), dryer } })
+				{
+					DesignConnector connector = (DesignConnector)drop(typeof(DesignConnector), new Point(250, 300));
+					join[0].Glue(connector.PlugPoints[0], join[0].ConnectionPoints["Design"]);
+					join[1].Glue(connector.PlugPoints[1], join[1].ConnectionPoints["Design Point"]);
+				}
+				IxdaLio.EditorBase.CommandManager.CommandManager commands = (IxdaLio.EditorBase.CommandManager.CommandManager)form.EditorComponents["CommandManager"];
+				try
+				{
+					dialogs.PickFile(file);
+					commands.FireCommand("SaveAs", form);
+					commands.FireCommand("New", form);
+					dialogs.PickFile(file);
+					commands.FireCommand("Open", form);
+				}
+				finally
+				{
+					File.Delete(file);
+				}
+				Page page = host.Document.ActivePage;
+				foreach (DesignValueAndUnit variable in new[] { page.Elements.OfType<UnitDesigner>().Single(d => d.DesignPointType == "Tank").DesignVariable, page.Elements.OfType<DesignBlock>().Single().DesignVariable })
+				{
+					// Component "..." in the property grid: the last reaction listed is picked.
+					string[] listed = null;
+					dialogs.Answer<ReactionSelectionForm>(picker =>
+					{
+						ListBox reactions = All(picker).OfType<ListBox>().Single();
+						listed = reactions.Items.Cast<string>().ToArray();
+						reactions.SelectedIndex = listed.Length - 1;
+						((Button)(listed.Length > 0 ? picker.AcceptButton : picker.CancelButton)).PerformClick();
+					});
+					System.ComponentModel.PropertyDescriptor component = Flowsheet.Property(variable, "Component");
+					((System.Drawing.Design.UITypeEditor)component.GetEditor(typeof(System.Drawing.Design.UITypeEditor))).EditValue(new Flowsheet.GridContext(variable, component), null, variable.Component);
+					Assert.Equal(new[] { "A + B -> C", "C -> D + E" }, listed);
+					Assert.Equal("C -> D + E", variable.Component);
+				}
+				Assert.Equal(0, dialogs.Unexpected);
+			}
+		}
+
+		[Fact]
 		public void YellowPointsOfTheDevelopmentShapesRoundTheCornersAndMoveTheDivider()
 		{
 			using (Canvas canvas = new Canvas())
