@@ -151,8 +151,12 @@ namespace CycadProcess
 		/// <summary>
 		/// One block per unit: the walker writes the tag on the first of the two rows each unit
 		/// leaves above its Equipment heading, and the unit writes its design basis (names in
-		/// column 1, values in 3, units in 4) down to the row it returns, where the next unit
-		/// starts.
+		/// column 1, values in 3, units in 4) down to the row it returns; each UnitDesigner that
+		/// designs the unit (its ProcessUnitID) writes its sentence a row below that, and the next
+		/// unit starts on the row after the sentence. The designer looks its stream's tag up among
+		/// the streams of the document (its sentence reads no linked streams, so none are given);
+		/// one with no measurement point yet is not properly joined (as its solver writer says)
+		/// and is left out.
 		/// </summary>
 		[Description("The process design criteria of the document: one block per unit.")]
 		public static SheetView ProcessDesignCriteria(Document document)
@@ -167,6 +171,8 @@ namespace CycadProcess
 			}
 
 			int row = 0;
+			ArrayList streams = ProcessStreams(document);
+			ArrayList designers = Elements(document, typeof(UnitDesigner));
 			foreach (IProcessUnit unit in ProcessUnits(document))
 			{
 				MethodInfo designCriteria = Method(unit, "ProcessDesignCriteria", typeof(int), typeof(SheetView));
@@ -174,6 +180,13 @@ namespace CycadProcess
 				{
 					sheet.Cells[row, 0].Text = UnitTag(unit);
 					row = (int)designCriteria.Invoke(unit, new object[] { row, sheet });
+					foreach (UnitDesigner designer in designers)
+					{
+						if (designer.ProcessUnitID == unit.ProcessUnitID && designer.MeasurementPointID != "")
+						{
+							row = designer.ProcessDesignCriteria(row, sheet, streams, new ArrayList(), UnitTag(unit)) + 1;
+						}
+					}
 				}
 			}
 			return sheet;

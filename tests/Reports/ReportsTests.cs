@@ -68,6 +68,15 @@ namespace CycadProcess.Tests.Reporting
 			return stream;
 		}
 
+		/// <summary>A design connector glued from one point to the other, as the connector tool glues it.</summary>
+		private void Connect(ConnectionPoint start, ConnectionPoint end)
+		{
+			DesignConnector connector = new DesignConnector(start.Location, end.Location);
+			PageFunctionality.AddElementToPage(this.page, connector);
+			Assert.True(start.Owner.Glue(connector.PlugPoints[0], start));
+			Assert.True(end.Owner.Glue(connector.PlugPoints[1], end));
+		}
+
 		/// <summary>
 		/// Shows the flowsheet in the main window and clicks its Home > Reports button; the file
 		/// dialog the button opens is given the file. Returns the sheet of the report window it
@@ -138,6 +147,29 @@ namespace CycadProcess.Tests.Reporting
 			Assert.Equal("12", sheet.Cells[volume, 3].Text);
 			int temperature = Enumerable.Range(tankRow, sheet.RowCount - tankRow).First(r => sheet.Cells[r, 1].Text == "Temperature");
 			Assert.Equal("80.0000", sheet.Cells[temperature, 3].Text);
+		}
+
+		[Fact]
+		public void DesignCriteriaGiveAUnitDesignersSentenceInTheBlockOfTheUnitItDesignsAndLeaveOutOneMeasuringNothing()
+		{
+			this.tank.ReactionList.ReactionList.Add(new Reaction { ReactionText = "4 Fe + 3 O2 -> 2 Fe2O3" });
+			this.transfer.ToggleDataPointCollection();
+			UnitDesigner designer = new UnitDesigner(), unmeasured = new UnitDesigner();
+			PageFunctionality.AddElementToPage(this.page, designer);
+			PageFunctionality.AddElementToPage(this.page, unmeasured);
+			SolverFile.NumberElements(this.document);
+			Connect(designer.ConnectionPoints["Design"], this.tank.DesignPoint);
+			Connect(designer.ConnectionPoints["Measurement"], this.transfer.Datapoint);
+			Connect(unmeasured.ConnectionPoints["Design"], this.tank.DesignPoint);
+			designer.DesignVariable.Component = "4 Fe + 3 O2 -> 2 Fe2O3";
+			designer.MeasurementVariable.Value = "40";
+
+			SheetView sheet = Click("Design Criteria");
+
+			int tankRow = Enumerable.Range(0, sheet.RowCount).Single(r => sheet.Cells[r, 0].Text == "T-101");
+			int line = Enumerable.Range(0, sheet.RowCount).Single(r => sheet.Cells[r, 1].Text.Contains("is adjusted"));
+			Assert.True(line > tankRow);
+			Assert.Equal("The conversion of reaction 4 Fe + 3 O2 -> 2 Fe2O3 at Unit T-101 is adjusted so that Temperature in Stream S-2 has a value of 40 Celcius", sheet.Cells[line, 1].Text);
 		}
 
 		[Fact]
