@@ -224,9 +224,12 @@ namespace CycadProcess
 	/// The solver file of a flowsheet: one XML document, root "Project", holding the project
 	/// table's settings (ProjectTable), the drawing's components, a parameter line each
 	/// (ComponentList/Parameter), every unit's XmlProcessUnit parameters under its number
-	/// (ProcessUnitList/ProcessUnit) and every stream's verbose node with its mass flows under its
-	/// number (ProcessStreamList/ProcessStream). The steady-state simulator reads it and writes
-	/// its results back in the same shape, which Read takes into the streams and units.
+	/// (ProcessUnitList/ProcessUnit), every stream's verbose node with its mass flows under its
+	/// number (ProcessStreamList/ProcessStream) and every controller's settings under its number,
+	/// a list for each kind (UnitDesignerList/UnitDesigner, DesignBlockList/DesignBlock,
+	/// WatchList/Watch, TimerControllerList/TimerController, RampControllerList/RampController).
+	/// The steady-state simulator reads it and writes its results back in the same shape, which
+	/// Read takes into the streams and units.
 	/// </summary>
 	[Description("Solver File class.")]
 	public static class SolverFile
@@ -234,8 +237,9 @@ namespace CycadProcess
 		#region Writing
 
 		/// <summary>
-		/// The solver document of the flowsheet. Units and streams without a number of their own
-		/// are numbered first. A document without a project table gets the settings of a new one.
+		/// The solver document of the flowsheet. Units, streams and controllers without a number of
+		/// their own are numbered first. A document without a project table gets the settings of a
+		/// new one.
 		/// </summary>
 		[Description("The solver document of the flowsheet.")]
 		public static XmlDocument Write(Document document)
@@ -271,27 +275,53 @@ namespace CycadProcess
 			}
 
 			XmlNode streamList = cycadXml.AppendXmlNode(project, "ProcessStreamList");
-			foreach (ProcessStream stream in Reports.ProcessStreams(document))
+			ArrayList streams = Reports.ProcessStreams(document);
+			foreach (ProcessStream stream in streams)
 			{
+				// The stream's number, which the controllers write for it, is its place in the list.
+				stream.ProcessStreamNumber = streams.IndexOf(stream);
 				// The node ProcessStream builds of itself for its undo record: number, then verbose.
 				XmlNode streamNode = cycadXml.AppendXmlNode(streamList, "ProcessStream");
 				cycadXml.AppendXmlNode(streamNode, "ProcessStreamID", stream.ProcessStreamID.ToString());
 				stream.XmlProcessStreamWriteVerbose(streamNode, xml);
 				WriteFlows(stream.MBStream, cycadXml.AppendXmlNode(streamNode, "ParameterList"));
 			}
+
+			// Each kind of controller in a list of its own (UnitDesignerList/UnitDesigner, ...): its
+			// number, then what its writer (XmlUnitDesigner, ...) appends; one whose writer says it
+			// is not properly joined is left out. Every stream is written, none is left out as
+			// continued through a page flag, so the writers look up no linked stream.
+			foreach (Type kind in Controllers)
+			{
+				XmlNode controllerList = cycadXml.AppendXmlNode(project, kind.Name + "List");
+				foreach (Element controller in Reports.Elements(document, kind))
+				{
+					XmlNode controllerNode = cycadXml.AppendXmlNode(controllerList, kind.Name);
+					cycadXml.AppendXmlNode(controllerNode, kind.Name + "ID", kind.GetProperty(kind.Name + "ID").GetValue(controller, null).ToString());
+					MethodInfo writer = Reports.Method(controller, "Xml" + kind.Name, typeof(XmlNode), typeof(XmlDocument), typeof(ArrayList), typeof(ArrayList));
+					if (false.Equals(writer.Invoke(controller, new object[] { controllerNode, xml, streams, new ArrayList() })))
+					{
+						controllerList.RemoveChild(controllerNode);
+					}
+				}
+			}
 			return xml;
 		}
 
 		/// <summary>
-		/// Numbers the units and streams that have no number of their own, the numbers their
-		/// properties say are set automatically (the split dialog, the page flags and the solver
-		/// file tell streams and units apart by them).
+		/// Numbers the units, streams and controllers that have no number of their own, the
+		/// numbers their properties say are set automatically (the split dialog, the page flags and
+		/// the solver file tell them apart by these numbers).
 		/// </summary>
-		[Description("Numbers the units and streams that have no number of their own.")]
+		[Description("Numbers the units, streams and controllers that have no number of their own.")]
 		public static void NumberElements(Document document)
 		{
 			Number(Reports.Elements(document, typeof(IProcessUnit)), "ProcessUnitID");
 			Number(Reports.Elements(document, typeof(ProcessStream)), "ProcessStreamID");
+			foreach (Type kind in Controllers)
+			{
+				Number(Reports.Elements(document, kind), kind.Name + "ID");
+			}
 		}
 
 		/// <summary>
@@ -525,6 +555,9 @@ namespace CycadProcess
 
 		[Description("The file types of the solver file dialogs.")]
 		private const string FileFilter = "Solver files (*.xml)|*.xml|All files (*.*)|*.*";
+
+		[Description("The kinds of controller the solver file writes, each in a list of its own.")]
+		private static readonly Type[] Controllers = { typeof(UnitDesigner), typeof(DesignBlock), typeof(Watch), typeof(TimerController), typeof(RampController) };
 		#endregion Members
 	}
 }

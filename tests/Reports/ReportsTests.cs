@@ -69,6 +69,17 @@ namespace CycadProcess.Tests.Reporting
 		}
 
 		/// <summary>
+		/// A DesignConnector glued from the one point to the other, as the connector tool glues it.
+		/// </summary>
+		private void Connect(ConnectionPoint start, ConnectionPoint end)
+		{
+			DesignConnector connector = new DesignConnector(start.Location, end.Location);
+			PageFunctionality.AddElementToPage(this.page, connector);
+			Assert.True(start.Owner.Glue(connector.PlugPoints[0], start));
+			Assert.True(end.Owner.Glue(connector.PlugPoints[1], end));
+		}
+
+		/// <summary>
 		/// Shows the flowsheet in the main window and clicks its Home > Reports button; the file
 		/// dialog the button opens is given the file. Returns the sheet of the report window it
 		/// opened, if any.
@@ -157,6 +168,49 @@ namespace CycadProcess.Tests.Reporting
 			Assert.Equal(3, streams.Cast<XmlNode>().Select(s => s.SelectSingleNode("ProcessStreamID").InnerText).Distinct().Count());
 			Assert.Equal("30", streams[0].SelectSingleNode("ParameterList/Parameter[Name='Total Mass Liquid']/Value").InnerText);
 			Assert.Equal("SteadyState", xml.SelectSingleNode("Project/ProjectTable/Module").InnerText);
+		}
+
+		[Fact]
+		public void SolverFileHoldsEachJoinedControllerWithTheNumberIdAndTagOfItsStreamAndUnit()
+		{
+			UnitDesigner designer = new UnitDesigner(), loose = new UnitDesigner();
+			TimerController timer = new TimerController();
+			RampController ramp = new RampController();
+			Watch watch = new Watch();
+			foreach (Element controller in new Element[] { designer, loose, timer, ramp, watch })
+				PageFunctionality.AddElementToPage(this.page, controller);
+			// Numbered as the main window numbers what comes onto the page, before the joins.
+			SolverFile.NumberElements(this.document);
+			this.transfer.ToggleDataPointCollection();
+			Connect(designer.ConnectionPoints["Design"], this.tank.DesignPoint);
+			Connect(designer.ConnectionPoints["Measurement"], this.transfer.Datapoint);
+			Connect(timer.ConnectionPoints["Control"], this.tank.DesignPoint);
+			Connect(ramp.ConnectionPoints["Control"], this.tank.DesignPoint);
+			Connect(this.transfer.Datapoint, watch.ConnectionPoints["Measurement"]);
+
+			// The designer joined to nothing says so and is left out.
+			string warning = null;
+			XmlDocument xml;
+			using (Dialogs dialogs = new Dialogs())
+			{
+				dialogs.Answer<Form>(box => { warning = box.Text; box.Close(); });
+				xml = SolverFile.Write(this.document);
+				Assert.Equal(0, dialogs.Unexpected);
+			}
+			Assert.Equal("Invalid Entry", warning);
+
+			// S-2, the tank's outlet, is the second stream written.
+			XmlNode measured = xml.SelectSingleNode("Project/UnitDesignerList/UnitDesigner[UnitDesignerID='" + designer.UnitDesignerID + "']/MeasurementParameterList");
+			Assert.Equal(new[] { "1", this.transfer.ProcessStreamID.ToString(), "S-2", "Temperature" },
+				new[] { "MeasurementPointNum", "MeasurementPointID", "MeasurementPointTag", "MeasurementVariable" }.Select(n => measured.SelectSingleNode("Parameter[Name='" + n + "']/Value").InnerText));
+			XmlNode design = measured.SelectSingleNode("../DesignParameterList");
+			Assert.Equal(new[] { this.tank.ProcessUnitID.ToString(), "Tank", "Reaction" },
+				new[] { "DesignPointID", "DesignPointType", "DesignPointVariable" }.Select(n => design.SelectSingleNode("Parameter[Name='" + n + "']/Value").InnerText));
+			Assert.Single(xml.SelectNodes("Project/UnitDesignerList/UnitDesigner"));
+
+			Assert.Equal(this.transfer.ProcessStreamID.ToString(), xml.SelectSingleNode("Project/WatchList/Watch[WatchID='" + watch.WatchID + "']/MeasurementParameterList/Parameter[Name='MeasurementPointID']/Value").InnerText);
+			Assert.Equal(this.tank.ProcessUnitID.ToString(), xml.SelectSingleNode("Project/TimerControllerList/TimerController[TimerControllerID='" + timer.TimerControllerID + "']/ParameterList/Parameter[Name='ControlPointID']/Value").InnerText);
+			Assert.Equal(this.tank.ProcessUnitID.ToString(), xml.SelectSingleNode("Project/RampControllerList/RampController[RampControllerID='" + ramp.RampControllerID + "']/ParameterList/Parameter[Name='ControlPointID']/Value").InnerText);
 		}
 
 		[Fact]
