@@ -78,17 +78,6 @@ namespace CycadProcess.Tests.Reporting
 		}
 
 		/// <summary>
-		/// A DesignConnector glued from the one point to the other, as the connector tool glues it.
-		/// </summary>
-		private void Connect(ConnectionPoint start, ConnectionPoint end)
-		{
-			DesignConnector connector = new DesignConnector(start.Location, end.Location);
-			PageFunctionality.AddElementToPage(this.page, connector);
-			Assert.True(start.Owner.Glue(connector.PlugPoints[0], start));
-			Assert.True(end.Owner.Glue(connector.PlugPoints[1], end));
-		}
-
-		/// <summary>
 		/// Shows the flowsheet in the main window and clicks its Home > Reports button; the file
 		/// dialog the button opens is given the file. Returns the sheet of the report window it
 		/// opened, if any.
