@@ -159,8 +159,8 @@ namespace CycadProcess
 		}
 
 		/// <summary>
-		/// The undo and redo buttons follow the document's history; units and streams that came
-		/// onto the pages get their numbers and the drawing's components.
+		/// The undo and redo buttons follow the document's history; units, streams and controllers
+		/// that came onto the pages get their numbers and the drawing's components.
 		/// </summary>
 		private void ActionJournal_Changed(object sender, EventArgs e)
 		{
