@@ -611,8 +611,8 @@ namespace DorvoTec
 		}
 		/// <summary>
 		/// Appends this watch's measurement settings under node as a MeasurementParameterList.
-		/// Returns false when the watch has no point ID, after warning the user, or when the ID is
-		/// not numeric; in the non-numeric case nothing is appended.
+		/// Returns false when the watch has no point ID, after warning the user, or when a unit's
+		/// ID is not numeric; in the non-numeric case nothing is appended.
 		/// </summary>
 		public bool XmlWatch(XmlNode node, XmlDocument doc, ArrayList psList, ArrayList psListLinked)
         {
@@ -624,8 +624,8 @@ namespace DorvoTec
             XmlElement xDesignParameterList = node.OwnerDocument.CreateElement("DesignParameterList");
             CycadXml myCycadXML = new CycadXml();
 			int parsedID;
-			// Looks up the stream number and tag in the given stream lists while the ID parses as
-			// a number.
+			// A stream's ID is looked up in the given stream lists for its number and tag; a unit
+			// uses its numeric ID as both, as the designers' writers do.
 			if (int.TryParse(measurementPointID, out parsedID))
 			{
 				iNumberTag = matchIDwithNumber(parsedID, psList, psListLinked);
@@ -637,7 +637,7 @@ namespace DorvoTec
 				retVal = false;
 				MessageBox.Show("The Watch is not properly connected", "Invalid Entry", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
-            else
+            else if (this.measurementPointType != "ProcessStream")
             {
                 int result = 0;
                 if (int.TryParse(measurementPointID, out result))

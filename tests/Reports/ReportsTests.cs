@@ -229,7 +229,8 @@ namespace CycadProcess.Tests.Reporting
 				new[] { "DesignPointID", "DesignPointType", "DesignPointVariable" }.Select(n => design.SelectSingleNode("Parameter[Name='" + n + "']/Value").InnerText));
 			Assert.Single(xml.SelectNodes("Project/UnitDesignerList/UnitDesigner"));
 
-			Assert.Equal(this.transfer.ProcessStreamID.ToString(), xml.SelectSingleNode("Project/WatchList/Watch[WatchID='" + watch.WatchID + "']/MeasurementParameterList/Parameter[Name='MeasurementPointID']/Value").InnerText);
+			XmlNode watched = xml.SelectSingleNode("Project/WatchList/Watch[WatchID='" + watch.WatchID + "']/MeasurementParameterList");
+			Assert.Equal(new[] { "1", "S-2" }, new[] { "MeasurementPointID", "MeasurementPointTag" }.Select(n => watched.SelectSingleNode("Parameter[Name='" + n + "']/Value").InnerText));
 			Assert.Equal(this.tank.ProcessUnitID.ToString(), xml.SelectSingleNode("Project/TimerControllerList/TimerController[TimerControllerID='" + timer.TimerControllerID + "']/ParameterList/Parameter[Name='ControlPointID']/Value").InnerText);
 			Assert.Equal(this.tank.ProcessUnitID.ToString(), xml.SelectSingleNode("Project/RampControllerList/RampController[RampControllerID='" + ramp.RampControllerID + "']/ParameterList/Parameter[Name='ControlPointID']/Value").InnerText);
 		}
