@@ -133,31 +133,29 @@ namespace IxdaLio.CycadDOM
 			if (plugOwner != null)
 				plugOwner.FollowConnectionPoint(this);
 
-			if (notify)
+			if (!notify)
+				return;
+			if (pointOwner != null)
+				pointOwner.RaiseConnectedToPlugPoint(connectionPoint, this);
+			if (plugOwner == null)
+				return;
+			plugOwner.RaisePluggedIntoConnectionPoint(this, connectionPoint, new ConnectivityEventArgs(connectionPoint, this));
+			foreach (PlugPoint other in plugOwner.PlugPoints)
+				if (other.connectedTo == null)
+					return;
+			// The join is made: the element at each end is told of the point and plug at the other
+			// end, with the direction of its own point; an element glued before hears of its own
+			// point again, now that the connector's far end is there.
+			foreach (PlugPoint own in plugOwner.PlugPoints)
 			{
-				if (pointOwner != null)
-					pointOwner.RaiseConnectedToPlugPoint(connectionPoint, this);
-				if (plugOwner != null)
-					plugOwner.RaisePluggedIntoConnectionPoint(this, connectionPoint, new ConnectivityEventArgs(connectionPoint, this));
-				if (plugOwner != null)
-					foreach (PlugPoint other in plugOwner.PlugPoints)
-						if (other.connectedTo == null)
-							return;
-				// The join is made: the element at each end is told of the point and plug at the
-				// other end, with the direction of its own point; an element glued before hears of
-				// its own point again, now that the connector's far end is there.
-				if (plugOwner != null)
-					foreach (PlugPoint own in plugOwner.PlugPoints)
-					{
-						Element owner = own.connectedTo.Owner;
-						if (owner == null || owner == plugOwner)
-							continue;
-						if (own != this)
-							owner.RaiseConnectedToPlugPoint(own.connectedTo, own);
-						foreach (PlugPoint far in plugOwner.PlugPoints)
-							if (far != own)
-								owner.RaiseConnected(new ConnectivityEventArgs(far.connectedTo, far, own.connectedTo));
-					}
+				Element owner = own.connectedTo.Owner;
+				if (owner == null || owner == plugOwner)
+					continue;
+				if (own != this)
+					owner.RaiseConnectedToPlugPoint(own.connectedTo, own);
+				foreach (PlugPoint far in plugOwner.PlugPoints)
+					if (far != own)
+						owner.RaiseConnected(new ConnectivityEventArgs(far.connectedTo, far, own.connectedTo));
 			}
 		}
 
