@@ -1727,11 +1727,14 @@ namespace DorvoTec
             designpt.ComponentsList = componentsList;
 
             // Need to get to the Unit Operation name
-            for (int i = 0; i < componentsList.Count; i++)
+            if (separationsList.Count == 0)
             {
-                // One default separation with factor "0.0" is added per component. Existing
-                // entries are kept, so calling this again can add duplicates.
-                separationsList.Add(new Separation(((ProcessComponent)componentsList[i]).ChemicalFormulaName, ((ProcessComponent)componentsList[i]).State, ((ProcessComponent)componentsList[i]).Component, "0.0", ""));
+                for (int i = 0; i < componentsList.Count; i++)
+                {
+                    // One default separation with factor "0.0" is added per component, only
+                    // when no separations exist yet.
+                    separationsList.Add(new Separation(((ProcessComponent)componentsList[i]).ChemicalFormulaName, ((ProcessComponent)componentsList[i]).State, ((ProcessComponent)componentsList[i]).Component, "0.0", ""));
+                }
             }
 
             PositionConnectionPoints();
