@@ -38,8 +38,8 @@ namespace DorvoTec
             this.axAcroPDF1.OcxState = (AxHost.State)manager.GetObject("axAcroPDF1.OcxState");
             this.axAcroPDF1.Size = new System.Drawing.Size(383, 0x113);
             this.axAcroPDF1.TabIndex = 0;
-            // Focus leaving the viewer runs Exit, which nulls the field, so LoadFile must not be
-            // called after that.
+            // Focus leaving the viewer runs Exit, which nulls the field; LoadFile then takes the
+            // control back from panelAdobe.
             this.axAcroPDF1.Leave += new EventHandler(this.axAcroPDF1_Leave);
             base.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
@@ -53,6 +53,10 @@ namespace DorvoTec
 
         public void LoadFile(string fileName)
         {
+            if (this.axAcroPDF1 == null)
+            {
+                this.axAcroPDF1 = (AxAcroPDF)this.panelAdobe.Controls["axAcroPDF1"];
+            }
             // Only the first call loads a file; later calls ignore fileName and only reset the
             // toolbar and page.
             if (!this.fileLoaded)
