@@ -91,6 +91,11 @@ namespace DorvoTec
         protected AfterSettler(StructuredDeserializationArchive archive)
            : base(archive)
         {
+            designPoints = new ConnectionPointCollection((Element)this);
+            if (DesignPoints.Count == 0)
+            {
+                designPoints.Add((ConnectionPoint)designpt);
+            }
         }
         #region Serialization
         [Description("Serializes the object info part for the element.")]
@@ -210,7 +215,7 @@ namespace DorvoTec
             (shallowCopy as AfterSettler).equipmentDescription = this.equipmentDescription;
             (shallowCopy as AfterSettler).ProcessType = this.processType;
             (shallowCopy as AfterSettler).heatTransferEquipment = heatTransferEquipment;
-            (shallowCopy as AfterSettler).heatTransferDuty = this.heatTransferDuty;
+            (shallowCopy as AfterSettler).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
             (shallowCopy as AfterSettler).Style = (Style)((BaseStyleProperty)this.Style).Clone();
             (shallowCopy as AfterSettler).Size = this.Size;
             (shallowCopy as AfterSettler).equipmentType = this.equipmentType;
