@@ -381,9 +381,10 @@ namespace DorvoTec
             (shallowCopy as Ausmelt).equipmentTag = equipmentTag;
             (shallowCopy as Ausmelt).equipmentDescription = equipmentDescription;
             (shallowCopy as Ausmelt).ProcessType = processType;
-            (shallowCopy as Ausmelt).heatTransferDuty = heatTransferDuty;
+            (shallowCopy as Ausmelt).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
             (shallowCopy as Ausmelt).Style = (Style)Style.Clone();
-            (shallowCopy as Ausmelt).finesCarryover = finesCarryover;
+            (shallowCopy as Ausmelt).finesCarryover = (ValueAndPercentage)finesCarryover.Clone();
+            (shallowCopy as Ausmelt).separationsList = (ArrayList)separationsList.Clone();
             (shallowCopy as Ausmelt).Size = base.Size;
             (shallowCopy as Ausmelt).equipmentType = equipmentType;
             (shallowCopy as Ausmelt).pTagControlPointLocation = pTagControlPointLocation;
