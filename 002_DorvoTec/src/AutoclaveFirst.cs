@@ -427,12 +427,12 @@ namespace DorvoTec
                 (shallowCopy as AutoclaveFirst).heatTransferDuty = this.heatTransferDuty;
                 (shallowCopy as AutoclaveFirst).heatTransferDeltaT = this.heatTransferDeltaT;
                 (shallowCopy as AutoclaveFirst).Style = this.Style.Clone() as Style;
-                (shallowCopy as AutoclaveFirst).heatingFluid = this.heatingFluid;
-                (shallowCopy as AutoclaveFirst).coolingFluid = this.coolingFluid;
+                (shallowCopy as AutoclaveFirst).heatingFluid = this.heatingFluid == null ? null : this.heatingFluid.Clone() as CompositionSelection;
+                (shallowCopy as AutoclaveFirst).coolingFluid = this.coolingFluid == null ? null : this.coolingFluid.Clone() as CompositionSelection;
                 (shallowCopy as AutoclaveFirst).equipmentType = this.equipmentType;
-                (shallowCopy as AutoclaveFirst).flash = this.flash;
+                (shallowCopy as AutoclaveFirst).flash = (ValueAndPercentage)this.flash.Clone();
 
-                (shallowCopy as AutoclaveFirst).shaftWork = this.shaftWork;
+                (shallowCopy as AutoclaveFirst).shaftWork = this.shaftWork.Clone() as Shaftwork;
                 (shallowCopy as AutoclaveFirst).heatTransfer = this.heatTransfer.Clone() as HeatTransfer;
                 (shallowCopy as AutoclaveFirst).pTagControlPointLocation = this.pTagControlPointLocation;
                 (shallowCopy as AutoclaveFirst).pTagControlPointOffset = this.pTagControlPointOffset;
@@ -1164,15 +1164,15 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.User, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(pTagControlPoint);
             }
+            controlPoints.Add(pTagControlPoint);
             if (pAgTagControlPoint == null)
             {
                 pAgTagControlPoint = new ControlPoint(ElementPointPositionType.User, Point2DExtended.Empty);
                 pAgTagControlPoint.FillColor = Color.Green;
                 pAgTagControlPoint.ShapeSize = ElementPointShapeSize.Medium;
-                controlPoints.Add(pAgTagControlPoint);
             }
+            controlPoints.Add(pAgTagControlPoint);
             return controlPoints;
         }
 
