@@ -315,11 +315,12 @@ namespace DorvoTec
             ((AutogeneousMill)shallowCopy).equipmentTag = this.equipmentTag;
             ((AutogeneousMill)shallowCopy).equipmentDescription = this.equipmentDescription;
             ((AutogeneousMill)shallowCopy).ProcessType = this.processType;
-            ((AutogeneousMill)shallowCopy).heatTransferCoefficient = this.heatTransferCoefficient;
-            ((AutogeneousMill)shallowCopy).heatTransferDuty = this.heatTransferDuty;
+            ((AutogeneousMill)shallowCopy).heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
+            ((AutogeneousMill)shallowCopy).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
             ((AutogeneousMill)shallowCopy).Style = (Style)Style.Clone();
             ((AutogeneousMill)shallowCopy).millingModel = this.millingModel;
-            ((AutogeneousMill)shallowCopy).heatloss = this.heatloss;
+            ((AutogeneousMill)shallowCopy).heatloss = (EnergyLoss)this.heatloss.Clone();
+            ((AutogeneousMill)shallowCopy).millParameters = (MillParameters)this.millParameters.Clone();
             ((AutogeneousMill)shallowCopy).equipmentType = this.equipmentType;
             ((AutogeneousMill)shallowCopy).pTagControlPointLocation = this.pTagControlPointLocation;
             ((AutogeneousMill)shallowCopy).pTagControlPointOffset = this.pTagControlPointOffset;
@@ -861,8 +862,8 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                baseList.Add(pTagControlPoint);
             }
+            baseList.Add(pTagControlPoint);
             return baseList;
         }
 
@@ -1720,14 +1721,15 @@ namespace DorvoTec
                         // Get the name and value, if one exists
                         XmlNode nodeNames = node.SelectSingleNode("Name");
                         XmlNode nodeValue = node.SelectSingleNode("Value");
+                        XmlNode nodeUnit = node.SelectSingleNode("Unit");
+                        string unitText = nodeUnit != null ? nodeUnit.InnerText : "";
 
                         // A node with a matching Name but no Value would throw on reading Value.
                         if (nodeNames != null && nodeNames.InnerText == "Power Bond")
                         {
                             millParameters.MillResults.PowerProcess.Power = nodeValue.InnerText;                            
-                            // Unit is filled from the Name text, so after loading each Unit holds
-                            // the result name such as "Power Bond".
-                            millParameters.MillResults.PowerProcess.Unit = nodeNames.InnerText;
+                            // Unit is filled from the Unit text of the result.
+                            millParameters.MillResults.PowerProcess.Unit = unitText;
                         }
 
                         // This starts a new if chain, so "Power Bond" is checked separately from
@@ -1735,28 +1737,28 @@ namespace DorvoTec
                         if (nodeNames != null && nodeNames.InnerText == "Power Gross")
                         {
                             millParameters.MillResults.PowerGross.Power = nodeValue.InnerText;
-                            millParameters.MillResults.PowerGross.Unit = nodeNames.InnerText;
+                            millParameters.MillResults.PowerGross.Unit = unitText;
                         }
                         //Austin
                         else if (nodeNames != null && nodeNames.InnerText == "Power Austin")
                         {
                             millParameters.MillResults.PowerAustin.Power = nodeValue.InnerText;
-                            millParameters.MillResults.PowerAustin.Unit = nodeNames.InnerText;
+                            millParameters.MillResults.PowerAustin.Unit = unitText;
                         }
                         else if (nodeNames != null && nodeNames.InnerText == "Power Morrell")
                         {
                             millParameters.MillResults.PowerMorrell.Power = nodeValue.InnerText;
-                            millParameters.MillResults.PowerMorrell.Unit = nodeNames.InnerText;
+                            millParameters.MillResults.PowerMorrell.Unit = unitText;
                         }
                         else if (nodeNames != null && nodeNames.InnerText == "Power Overfilling")
                         {
                             millParameters.MillResults.PowerOverfilling.Power = nodeValue.InnerText;
-                            millParameters.MillResults.PowerOverfilling.Unit = nodeNames.InnerText;
+                            millParameters.MillResults.PowerOverfilling.Unit = unitText;
                         }
                         else if (nodeNames != null && nodeNames.InnerText == "Diameter")
                         {
                             millParameters.MillDiameter.Length = nodeValue.InnerText;
-                            millParameters.MillDiameter.Unit = nodeNames.InnerText;
+                            millParameters.MillDiameter.Unit = unitText;
                         }
                         //end austin
 
@@ -1764,14 +1766,14 @@ namespace DorvoTec
                         else if (nodeNames != null && nodeNames.InnerText == "Power Net")
                         {
                             millParameters.MillResults.PowerNet.Power = nodeValue.InnerText;
-                            millParameters.MillResults.PowerNet.Unit = nodeNames.InnerText;
+                            millParameters.MillResults.PowerNet.Unit = unitText;
                         }
 
                         // Power Slurry
                         else if (nodeNames != null && nodeNames.InnerText == "Power Slurry")
                         {
                             millParameters.MillResults.PowerSlurry.Power = nodeValue.InnerText;
-                            millParameters.MillResults.PowerSlurry.Unit = nodeNames.InnerText;
+                            millParameters.MillResults.PowerSlurry.Unit = unitText;
                         }
 
                         //Feed D80
@@ -1779,32 +1781,32 @@ namespace DorvoTec
                         else if (nodeNames != null && nodeNames.InnerText == "Feed D80")
                         {
                             millParameters.MillResults.FeedD80.Length = nodeValue.InnerText;
-                            millParameters.MillResults.FeedD80.Unit = nodeNames.InnerText;
+                            millParameters.MillResults.FeedD80.Unit = unitText;
                         }
                         //Product D80
                         else if (nodeNames != null && nodeNames.InnerText == "Product D80")
                         {
                             millParameters.MillResults.ProductD80.Length = nodeValue.InnerText;
-                            millParameters.MillResults.ProductD80.Unit = nodeNames.InnerText;
+                            millParameters.MillResults.ProductD80.Unit = unitText;
                         }
 
                         //Gross Specific Energy
                         else if (nodeNames != null && nodeNames.InnerText == "Specific Energy Gross")
                         {
                             millParameters.MillResults.GrossSpecificEnergy.SpecificEnergy = nodeValue.InnerText;
-                            millParameters.MillResults.GrossSpecificEnergy.Unit = nodeNames.InnerText;
+                            millParameters.MillResults.GrossSpecificEnergy.Unit = unitText;
                         }
                         //Operating Work index
                         else if (nodeNames != null && nodeNames.InnerText == "Operating Work Index")
                         {
                             millParameters.MillResults.OperatingWorkIndex.WorkIndex = nodeValue.InnerText;
-                            millParameters.MillResults.OperatingWorkIndex.Unit = nodeNames.InnerText;
+                            millParameters.MillResults.OperatingWorkIndex.Unit = unitText;
                         }
                         //Mill Load
                         else if (nodeNames != null && nodeNames.InnerText == "Mill Load")
                         {
                             millParameters.MillLoad.Mass = nodeValue.InnerText;
-                            millParameters.MillLoad.Unit = nodeNames.InnerText;
+                            millParameters.MillLoad.Unit = unitText;
                         }
 
                     }
