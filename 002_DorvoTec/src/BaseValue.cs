@@ -57,9 +57,9 @@ namespace DorvoTec
 			{
 				if (value != this.unit)
 				{
-					RaisePropertyChangingEvent("HeatCapacity", this.FromConvert);
+					RaisePropertyChangingEvent("Unit", this.FromConvert);
 					this.unit = value;
-					RaisePropertyChangedEvent("HeatCapacity", this.FromConvert);
+					RaisePropertyChangedEvent("Unit", this.FromConvert);
 				}
 			}
 		}
@@ -382,9 +382,9 @@ namespace DorvoTec
 			{
 				if (value != unit)
 				{
-					RaisePropertyChangingEvent("Power", this.FromConvert);
+					RaisePropertyChangingEvent("Unit", this.FromConvert);
 					unit = value;
-					RaisePropertyChangedEvent("Power", this.FromConvert);
+					RaisePropertyChangedEvent("Unit", this.FromConvert);
 				}
 			}
 		}
@@ -669,10 +669,10 @@ namespace DorvoTec
 				try
 				{
 					string v = (string)value;
-					// Only the first comma splits: "30, Kelvin" gives value "30" and unit
+					// Only the last comma splits: "30, Kelvin" gives value "30" and unit
 					// "Kelvin". With no comma, the whole trimmed text is the value and the unit
 					// falls back to "Celcius".
-					int pos = v.IndexOf(',');
+					int pos = v.LastIndexOf(',');
 					string temperature = "";
 					string unit = "";
 
@@ -986,10 +986,10 @@ namespace DorvoTec
 				try
 				{
 					string v = (string)value;
-					// Only the first comma splits: "300, kPa A" gives value "300" and unit "kPa
+					// Only the last comma splits: "300, kPa A" gives value "300" and unit "kPa
 					// A". With no comma, the whole trimmed text is the value and the unit falls
 					// back to "kPa G".
-					int pos = v.IndexOf(',');					
+					int pos = v.LastIndexOf(',');					
 					string pressure = "";
 					string unit = "";
 
