@@ -285,8 +285,8 @@ namespace DorvoTec
 		/// <summary>
 		/// Copies the reactor settings into the clone. Reaction list, volume, motor power,
 		/// temperature, pressure, utilisation, gearbox efficiency and style get their own copies.
-		/// The heat-transfer coefficient, duty and delta-T objects are assigned by reference, so
-		/// the clone and the source share them. Fields not listed here, such as fluids' area, heat
+		/// The heat-transfer coefficient, duty and delta-T objects also get their own copies, so
+		/// the clone and the source do not share them. Fields not listed here, such as fluids' area, heat
 		/// loss, numberOf, active and the mass-balance streams, are left as the base copy made
 		/// them.
 		/// </summary>
@@ -313,9 +313,9 @@ namespace DorvoTec
 			(shallowCopy as BatchReactor).equipmentDescription = equipmentDescription;
 			(shallowCopy as BatchReactor).ProcessType = processType;
 			(shallowCopy as BatchReactor).heatTransferEquipment = heatTransferEquipment;
-			(shallowCopy as BatchReactor).heatTransferCoefficient = heatTransferCoefficient;
-			(shallowCopy as BatchReactor).heatTransferDuty = heatTransferDuty;
-			(shallowCopy as BatchReactor).heatTransferDeltaT = heatTransferDeltaT;
+			(shallowCopy as BatchReactor).heatTransferCoefficient = (HeatTransferAndUnit)heatTransferCoefficient.Clone();
+			(shallowCopy as BatchReactor).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
+			(shallowCopy as BatchReactor).heatTransferDeltaT = (TemperatureAndUnit)heatTransferDeltaT.Clone();
 			(shallowCopy as BatchReactor).Style = (Style)Style.Clone();
 			(shallowCopy as BatchReactor).heatingFluid = heatingFluid;
 			(shallowCopy as BatchReactor).coolingFluid = coolingFluid;
