@@ -907,7 +907,8 @@ namespace DorvoTec
 			}
 
 			// Update refrence point
-			this.pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2d * 1.5;
+			if (this.pTagControlPointOffset == new Point2D())
+				this.pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2d * 1.5;
 			Point2D center = this.BoundingRectangle.Center;
 			center.Offset(pTagControlPointOffset);
 			this.pTagControlPointLocation = center;
