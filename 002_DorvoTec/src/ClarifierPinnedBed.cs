@@ -249,9 +249,9 @@ namespace DorvoTec
 
 		/// <summary>
 		/// Copies this element's settings onto the shallow copy made by the base clone. Volume,
-		/// temperature, pressure, style and the reaction list get their own clones; pcSolids,
-		/// heatTransferDuty and the tag points are assigned by reference, so the copy shares those
-		/// objects with the source.
+		/// temperature, pressure, style, pcSolids, heatTransferDuty and the reaction list get their
+		/// own clones; the tag points are assigned by reference, so the copy shares those objects
+		/// with the source.
 		/// </summary>
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
@@ -275,9 +275,9 @@ namespace DorvoTec
 			u_o.equipmentTag = this.equipmentTag;
 			u_o.equipmentDescription = this.equipmentDescription;
 			u_o.ProcessType = this.processType;
-			u_o.heatTransferDuty = this.heatTransferDuty;
+			u_o.heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 			u_o.Style = (Style)this.Style.Clone();
-			u_o.pcSolids = this.pcSolids;
+			u_o.pcSolids = (ValueAndPercentage)this.pcSolids.Clone();
 			u_o.backWashRatio = this.backWashRatio;
 			u_o.thickenerModel = this.thickenerModel;
 			u_o.suspendedSolids = this.suspendedSolids;
