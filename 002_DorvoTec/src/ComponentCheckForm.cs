@@ -639,6 +639,9 @@ namespace DorvoTec
 			else
 				flag = false;
 
+			buttonOK.Enabled = false;
+			buttonApply.Enabled = true;
+
 			int i = 0;
 			int n = 0;
 			n = checkStream.FlowList.Count;
@@ -714,6 +717,9 @@ namespace DorvoTec
 				flag = true;
 			else
 				flag = false;
+
+			buttonOK.Enabled = false;
+			buttonApply.Enabled = true;
 			int i = 0;
 
 			int numOfComponents = 0;
@@ -737,6 +743,9 @@ namespace DorvoTec
 				flag = true;
 			else
 				flag = false;
+
+			buttonOK.Enabled = false;
+			buttonApply.Enabled = true;
 			int i = 0;
 
 			int numOfComponents = 0;
@@ -760,6 +769,9 @@ namespace DorvoTec
 				flag = true;
 			else
 				flag = false;
+
+			buttonOK.Enabled = false;
+			buttonApply.Enabled = true;
 			int i = 0;
 
 			int numOfComponents = 0;
@@ -783,6 +795,9 @@ namespace DorvoTec
 				flag = true;
 			else
 				flag = false;
+
+			buttonOK.Enabled = false;
+			buttonApply.Enabled = true;
 			int i = 0;
 
 			int numOfComponents = 0;
