@@ -77,6 +77,8 @@ namespace DorvoTec
 	[Description ("Constructor.")]
 	protected CondensatePot (StructuredDeserializationArchive archive) : base(archive)
 	{
+            this.designPoints = new ConnectionPointCollection(this);
+            this.designPoints.Add(this.designpt);
 	}
 			
 	// DOM Stuff ----------
@@ -270,8 +272,7 @@ namespace DorvoTec
         {
             get
             {
-		// Reading this property also caches the equipment kind. ProcessDesignCriteria prints the
-		// cached value, so it shows what was current at the last read here.
+		// Reading this property also caches the equipment kind.
 		heatTransferEquipment = heatTransfer.HeatTransferEquipment;
 		this.Invalidate();
 		return heatTransfer;
@@ -684,16 +685,16 @@ namespace DorvoTec
         protected override ControlPointCollection BuildControlPoints()
         {
             var controlPoints = base.BuildControlPoints();
-            // The tag handle is created once and reused on later rebuilds. Only the first build
-            // adds it to the returned collection.
+            // The tag handle is created once and reused on later rebuilds. Every build adds it to
+            // the returned collection.
             if (this.pTagControlPoint == null)
             {
                 // Its real position comes from GetElementPointLocationCallback, not from this
                 // empty point.
                 this.pTagControlPoint = new ControlPoint(ElementPointPositionType.Other, Geometry2D.Point2DExtended.Empty);
                 this.pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(this.pTagControlPoint);
             }
+            controlPoints.Add(this.pTagControlPoint);
             return controlPoints;
         }
 
@@ -891,8 +892,8 @@ namespace DorvoTec
             pdc.Cells[r, 3].Text = numberOf.ToString();
             r++;
             pdc.Cells[r, 1].Text = "Heat Transfer Equipment";
-            // Uses the value cached by the HeatTransfer getter, not heatTransfer directly.
-            pdc.Cells[r, 3].Text = heatTransferEquipment.ToString();
+            // Uses the current heatTransfer value directly.
+            pdc.Cells[r, 3].Text = heatTransfer.HeatTransferEquipment.ToString();
             r++;
             pdc.Cells[r, 1].Text = "Volume";
             pdc.Cells[r, 3].Text = Volume.Volume;
@@ -1110,9 +1111,10 @@ namespace DorvoTec
 
             Point2D p1 = new Point2D();
             p1 = this.BoundingRectangle.Center;
-            // Moves the tag down by three quarters of the height on every add. For a 1.5 inch tall
-            // symbol that is 1.125 inch below the centre.
-            this.pTagControlPointOffset.Y += (this.BoundingRectangle.Height / 2) * 1.5;
+            // A tag not yet placed goes three quarters of the height below the centre. For a 1.5
+            // inch tall symbol that is 1.125 inch below the centre.
+            if (this.pTagControlPointOffset == new Point2D())
+                this.pTagControlPointOffset.Y = (this.BoundingRectangle.Height / 2) * 1.5;
             p1.Offset(this.pTagControlPointOffset);
             this.pTagControlPointLocation = p1;
             PositionConnectionPoints();
