@@ -93,6 +93,8 @@ namespace DorvoTec
 		[Description("Constructor.")]
 		protected Condenser(StructuredDeserializationArchive archive) : base(archive)
 		{
+			this.designPoints = new ConnectionPointCollection(this);
+			this.designPoints.Add(this.designpt);
 		}
 
 		[Description("Serializes the object info part for the element.")]
@@ -285,12 +287,12 @@ namespace DorvoTec
 			((Condenser)shallowCopy).equipmentDescription = this.equipmentDescription;
 			((Condenser)shallowCopy).ProcessType = this.processType;
 
-			((Condenser)shallowCopy).heatTransferCoefficient = this.heatTransferCoefficient;
-			((Condenser)shallowCopy).heatTransferDuty = this.heatTransferDuty;
-			((Condenser)shallowCopy).heatTransferDeltaT = this.heatTransferDeltaT;
+			((Condenser)shallowCopy).heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
+			((Condenser)shallowCopy).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+			((Condenser)shallowCopy).heatTransferDeltaT = (TemperatureAndUnit)this.heatTransferDeltaT.Clone();
 			((Condenser)shallowCopy).Style = (Style)this.Style.Clone();
 			((Condenser)shallowCopy).heatingFluid = this.heatingFluid;
-			((Condenser)shallowCopy).coolingFluid = this.coolingFluid;
+			((Condenser)shallowCopy).coolingFluid = (CompositionSelection)this.coolingFluid.Clone();
 			((Condenser)shallowCopy).EquipmentType = this.equipmentType;
 			((Condenser)shallowCopy).pTagControlPointLocation = this.pTagControlPointLocation;
 			((Condenser)shallowCopy).pTagControlPointOffset = this.pTagControlPointOffset;
@@ -838,6 +840,8 @@ namespace DorvoTec
 			c.X = c.X + pTagControlPointOffset.X;
 			c.Y = c.Y + pTagControlPointOffset.Y;
 			pTagControlPointLocation = c;
+
+			PositionConnectionPoints();
 		}
 		/// <summary>
 		/// The geometry mirrors DrawShape: D is half the width, r a quarter of the width, and
