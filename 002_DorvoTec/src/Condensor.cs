@@ -297,18 +297,27 @@ namespace DorvoTec
             }
 
             //Version 1.0.0.2 and later
-            approachTemperature = archive.ReadObject() as TemperatureAndUnit;
-            heatExchangerModel = (eHeatExchangerModel)(Int16)archive.ReadInt32();
-            heatLoss = archive.ReadObject() as EnergyRateAndUnit;
-            heatTransfer = archive.ReadObject() as HeatTransfer;
+            if (version >= DottedVersion.BuildVersion(1, 0, 0, 2))
+            {
+                approachTemperature = archive.ReadObject() as TemperatureAndUnit;
+                heatExchangerModel = (eHeatExchangerModel)(Int16)archive.ReadInt32();
+                heatloss = archive.ReadObject() as EnergyLoss;
+                heatTransfer = archive.ReadObject() as HeatTransfer;
+            }
 
             //Version 1.0.0.4 and later
-            numberOf = archive.ReadInt32();
-            drawAsBlock = archive.ReadBoolean();
+            if (version >= DottedVersion.BuildVersion(1, 0, 0, 4))
+            {
+                numberOf = archive.ReadInt32();
+                drawAsBlock = archive.ReadBoolean();
+            }
 
             //Version 1.0.0.5 and later
-            equipmentType = archive.ReadString();
-            active = archive.ReadBoolean();
+            if (version >= DottedVersion.BuildVersion(1, 0, 0, 5))
+            {
+                equipmentType = archive.ReadString();
+                active = archive.ReadBoolean();
+            }
 
         }
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
