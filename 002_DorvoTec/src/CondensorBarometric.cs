@@ -313,7 +313,7 @@ namespace DorvoTec
             ( shallowCopy as CondensorBarometric ).equipmentDescription = this.equipmentDescription;
             ( shallowCopy as CondensorBarometric ).EnergyBalance = this.energyBalance;
             ( shallowCopy as CondensorBarometric ).ProcessType = this.processType;
-            ( shallowCopy as CondensorBarometric ).heatTransferDuty = this.heatTransferDuty;
+            ( shallowCopy as CondensorBarometric ).heatTransferDuty = ( EnergyRateAndUnit )this.heatTransferDuty.Clone( );
             ( shallowCopy as CondensorBarometric ).Style = ( Style )this.Style.Clone( );
             ( shallowCopy as CondensorBarometric ).Size = base.Size;
             ( shallowCopy as CondensorBarometric ).EquipmentType = equipmentType;
@@ -759,8 +759,8 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint( ElementPointPositionType.User, Point2DExtended.Empty );
                 pTagControlPoint.FillColor = Color.Yellow;
-                newControlPoints.Add( pTagControlPoint );
             }
+            newControlPoints.Add( pTagControlPoint );
 
             return newControlPoints;
         }
