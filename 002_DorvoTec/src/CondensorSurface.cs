@@ -203,7 +203,7 @@ namespace DorvoTec
             {
                 equipmentType = archive.ReadString();
             }
-            if (version > IxdaLio.Serialization.DottedVersion.BuildVersion(1, 0, 0, 6))                                 // 1.0.6
+            if (version > IxdaLio.Serialization.DottedVersion.BuildVersion(2, 0, 0, 6))                                 // 2.0.0.7
             {
                 active = archive.ReadBoolean();
             }
@@ -267,8 +267,8 @@ namespace DorvoTec
             (shallowCopy as CondensorSurface).EquipmentTag = this.equipmentTag;
             (shallowCopy as CondensorSurface).EquipmentDescription = this.equipmentDescription;
             (shallowCopy as CondensorSurface).ProcessType = this.processType;
-            (shallowCopy as CondensorSurface).HeatTransferCoefficient = this.heatTransferCoefficient;
-            (shallowCopy as CondensorSurface).HeatTransferDuty = this.heatTransferDuty;
+            (shallowCopy as CondensorSurface).HeatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
+            (shallowCopy as CondensorSurface).HeatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
             (shallowCopy as CondensorSurface).Style = (IxdaLio.CycadDOM.Style)this.Style.Clone();
             (shallowCopy as CondensorSurface).EquipmentType = this.equipmentType;
             (shallowCopy as CondensorSurface).pTagControlPointLocation = this.pTagControlPointLocation;
