@@ -51,6 +51,7 @@ namespace DorvoTec
         protected ControllerPoint(StructuredDeserializationArchive archive)
             : base(archive)
         {
+            this.objectId = Guid.NewGuid();
         }
         /// <summary>
         /// Base data is written first and read first; version, type and control must stay in this
