@@ -62,8 +62,11 @@ namespace DorvoTec
 
 		private void buttonApply_Click(object sender, System.EventArgs e)
 		{
-			GetData() ;
-			this.rampGraph1.ActionPerformed(this.rampController.Data);
+			if(this.rampController != null)
+			{
+				GetData() ;
+				this.rampGraph1.ActionPerformed(this.rampController.Data);
+			}
 			this.buttonApply.Enabled = false;
 			this.buttonOK.Enabled = true;
 		}
@@ -72,7 +75,7 @@ namespace DorvoTec
 		{
 			// The data is re-read and the graph redrawn only when editing ends in column index 2.
 			// Edits in other columns only reset the button state.
-			if(fpSpread1.ActiveSheet.ActiveColumn.Index == 2)
+			if(this.rampController != null && fpSpread1.ActiveSheet.ActiveColumn.Index == 2)
 			{
 				this.SuspendLayout();
 				GetData();
@@ -135,9 +138,9 @@ namespace DorvoTec
 			double value = 0;
 			string timeText = "";
 			string valueText = "";
-			// The old points are discarded first. At most 50 rows are read, and reading stops at
-			// the first row with either cell blank, so rows after a gap are dropped.
-			this.rampController.Data.Clear();
+			System.Collections.Generic.List<DataXY> points = new System.Collections.Generic.List<DataXY>();
+			// The old points are discarded only after all rows are read. At most 50 rows are read,
+			// and reading stops at the first row with either cell blank, so rows after a gap are dropped.
 			for(int i =0; i< 50; i++)
 			{
 				timeText = this.fpSpread1_Sheet2 .Cells[i,0].Text ;
@@ -145,13 +148,22 @@ namespace DorvoTec
 				if( timeText == string.Empty || valueText == "")
 					break;
 
-				// double.Parse uses the current culture and throws on non-numeric text. That
-				// leaves Data holding only the rows parsed so far.
-				double  time = double.Parse(timeText);
-				value = double.Parse(valueText);
+				// double.TryParse uses the current culture. On non-numeric text Data keeps its
+				// old points.
+				double  time;
+				if(!double.TryParse(timeText, out time) || !double.TryParse(valueText, out value))
+				{
+					MessageBox.Show(this, "Ramp time and value must be numeric.");
+					return;
+				}
 				DataXY xy = new DataXY(time, value);
 				xy.DataName = "Ramp";
-				this.rampController.Data.Add(xy);
+				points.Add(xy);
+			}
+			this.rampController.Data.Clear();
+			foreach(DataXY point in points)
+			{
+				this.rampController.Data.Add(point);
 			}
 		}
 
