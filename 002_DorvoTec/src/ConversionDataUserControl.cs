@@ -16,6 +16,8 @@ namespace DorvoTec
     {
         private AxisTitle xAxisTitle;
         private AxisTitle yAxisTitle;
+        private string xAxisTitleText = "Time";
+        private string yAxisTitleText = "Conversion, %";
         ArrayList data;
         public CartesianCoordinates pTransform1;
         public SimpleLineMarkerPlot thePlot1;
@@ -76,6 +78,11 @@ namespace DorvoTec
 
         public void SetAxisTitles(string _xAxisTitle, string _yAxisTitle)
         {
+            xAxisTitleText = _xAxisTitle;
+            yAxisTitleText = _yAxisTitle;
+            if (xAxis1 == null || yAxis1 == null)
+                return;
+
             // Removes the titles currently on the chart before new ones are added, so repeated
             // calls do not stack titles.
             DeleteChartObject(xAxisTitle);
@@ -168,12 +175,12 @@ namespace DorvoTec
             pDrawable.AddChartObject(yTickLabels);
 
             Font fontPlainSmall = new Font("Segoe UI", (float)7, FontStyle.Regular);
-            xAxisTitle = new AxisTitle(xAxis1, fontPlainSmall, "Time");
+            xAxisTitle = new AxisTitle(xAxis1, fontPlainSmall, xAxisTitleText);
             xAxisTitle.SetColor(Color.Black);
             xAxisTitle.SetTextFont(fontPlain);
             pDrawable.AddChartObject(xAxisTitle);
 
-            yAxisTitle = new AxisTitle(yAxis1, fontPlainSmall, "Conversion, %");
+            yAxisTitle = new AxisTitle(yAxis1, fontPlainSmall, yAxisTitleText);
             yAxisTitle.SetColor(Color.Black);
             yAxisTitle.SetTextFont(fontPlain);
             pDrawable.AddChartObject(yAxisTitle);
