@@ -47,9 +47,9 @@ namespace DorvoTec
         // as different values.
         if ( value != this.evporationRate )
         {
-          this.RaisePropertyChangingEvent ( "EvporationRate", this.FromConvert );
+          this.RaisePropertyChangingEvent ( "EvaporationRate", this.FromConvert );
           this.evporationRate = value;
-          this.RaisePropertyChangedEvent ( "EvporationRate", this.FromConvert );
+          this.RaisePropertyChangedEvent ( "EvaporationRate", this.FromConvert );
         }
       }
     }
