@@ -292,7 +292,7 @@ namespace DorvoTec
                 ((CoolingTower)shallowCopy).equipmentDescription = this.equipmentDescription;
                 ((CoolingTower)shallowCopy).EnergyBalance = this.energyBalance;
                 ((CoolingTower)shallowCopy).ProcessType = this.processType;
-                ((CoolingTower)shallowCopy).heatTransferDuty = this.heatTransferDuty;
+                ((CoolingTower)shallowCopy).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
                 ((CoolingTower)shallowCopy).Style = (Style)((BaseStyleProperty)this.Style).Clone();
                 ((CoolingTower)shallowCopy).Size = this.Size;
                 ((CoolingTower)shallowCopy).EquipmentType = this.equipmentType;
@@ -922,9 +922,9 @@ namespace DorvoTec
             {
                 this.pTagControlPoint = new ControlPoint(ElementPointPositionType.Top, Point2DExtended.Empty);
                 this.pTagControlPoint.FillColor = Color.Yellow;
-
-                elementPoints.Add(this.pTagControlPoint);
             }
+
+            elementPoints.Add(this.pTagControlPoint);
 
             return elementPoints;
         }
