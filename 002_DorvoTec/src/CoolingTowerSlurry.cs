@@ -227,8 +227,8 @@ namespace DorvoTec
 		}
 
 		/// <summary>
-		/// Copies reaction, volume, temperature, pressure and style as clones, so the copy can be
-		/// edited without touching this unit. Other fields are copied as plain assignments.
+		/// Copies reaction, volume, temperature, pressure, heat duty and style as clones, so the copy
+		/// can be edited without touching this unit. Other fields are copied as plain assignments.
 		/// </summary>
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
@@ -250,7 +250,7 @@ namespace DorvoTec
 			(shallowCopy as CoolingTowerSlurry).equipmentDescription = this.equipmentDescription;
 			(shallowCopy as CoolingTowerSlurry).EnergyBalance = this.energyBalance;
 			(shallowCopy as CoolingTowerSlurry).ProcessType = this.processType;
-			(shallowCopy as CoolingTowerSlurry).heatTransferDuty = this.heatTransferDuty;
+			(shallowCopy as CoolingTowerSlurry).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 			(shallowCopy as CoolingTowerSlurry).Style = (Style)this.Style.Clone();
 			(shallowCopy as CoolingTowerSlurry).Size = this.Size;
 			(shallowCopy as CoolingTowerSlurry).EquipmentType = this.equipmentType;
