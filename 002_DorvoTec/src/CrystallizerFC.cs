@@ -455,10 +455,10 @@ namespace DorvoTec
 
 			(shallowCopy as CrystallizerFC).Style = (Style)Style.Clone();
 			(shallowCopy as CrystallizerFC).Size = Size;
-			(shallowCopy as CrystallizerFC).HeatLoss = heatLoss;
-			(shallowCopy as CrystallizerFC).RecirculationSplit = recircSplit;
-			(shallowCopy as CrystallizerFC).HeatTransfer = heatTransfer;
-			(shallowCopy as CrystallizerFC).BoilingPointRise = boilingPointRise;
+			(shallowCopy as CrystallizerFC).HeatLoss = (EnergyLoss)heatLoss.Clone();
+			(shallowCopy as CrystallizerFC).RecirculationSplit = (ValueAndPercentage)recircSplit.Clone();
+			(shallowCopy as CrystallizerFC).HeatTransfer = (HeatTransfer)heatTransfer.Clone();
+			(shallowCopy as CrystallizerFC).BoilingPointRise = (TemperatureAndUnit)boilingPointRise.Clone();
 
 			(shallowCopy as CrystallizerFC).EquipmentType = equipmentType;
 			(shallowCopy as CrystallizerFC).pTagControlPointLocation = pTagControlPointLocation;
@@ -1038,15 +1038,15 @@ namespace DorvoTec
 				ConnectionPoints.Add(output2);
 				ConnectionPoints.Add(output3);
 				ConnectionPoints.Add(designpt);
-			}
 
-			Point2D pos = base.BoundingRectangle.Center;
-			// The tag sits below the centre by three quarters of the unit height; for a 4.5 cm
-			// tall unit that is 3.375 cm. The offset grows by that amount every time the unit is
-			// added to a diagram.
-			pTagControlPointOffset.Y = pTagControlPointOffset.Y + BoundingRectangle.Height / 2 * 1.5;
-			pos.Offset(pTagControlPointOffset);
-			pTagControlPointLocation = pos;
+				Point2D pos = base.BoundingRectangle.Center;
+				// The tag sits below the centre by three quarters of the unit height; for a 4.5 cm
+				// tall unit that is 3.375 cm. The offset is set to that amount when the unit is
+				// first added to a diagram; later adds (grouping, ungrouping) leave the tag where it is.
+				pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
+				pos.Offset(pTagControlPointOffset);
+				pTagControlPointLocation = pos;
+			}
 
 			PositionConnectionPoints();
 		}
