@@ -177,9 +177,6 @@ namespace DorvoTec
             this.measurement.ComponentList = componentsList;
 			this.ConnectionsLimit = MaxLimit.TwentyOne;
 			this.ConnectionsLimit = MaxLimit.NoLimit;
-            // Replaces the GUID the constructors just made with an all-zero one, so every
-            // DataPoint built this way has the same ObjectId.
-            this.objectId = new Guid();
         } 
         public ProcessComponent SelectedComponent
         {
