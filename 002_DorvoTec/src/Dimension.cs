@@ -103,9 +103,9 @@ namespace DorvoTec
 
 		private Guid objectId;
 		private bool deserializing;
-		private LengthAndUnit length = new LengthAndUnit("1.0", "m3");
-		private LengthAndUnit diameter = new LengthAndUnit("1.0", "m3");
-		private LengthAndUnit outerdiameter = new LengthAndUnit("1.0", "m3");
+		private LengthAndUnit length = new LengthAndUnit("1.0", "m");
+		private LengthAndUnit diameter = new LengthAndUnit("1.0", "m");
+		private LengthAndUnit outerdiameter = new LengthAndUnit("1.0", "m");
 		private ValueAndPercentage fill = new ValueAndPercentage("100.0");
 
 		#region ISerializable Members
