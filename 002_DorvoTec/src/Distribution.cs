@@ -944,7 +944,7 @@ namespace DorvoTec
 
             if ((p > 0) && (q > 0))
             {
-                // Above q, both the density and the cumulative value are 0 here.
+                // Above q, the density is 0 and the cumulative value is 1.
                 if (s <= q)
                 {
                     if (text == "Density")
@@ -960,9 +960,9 @@ namespace DorvoTec
                     }
 
                 }
-                else
+                else if ((text == "Probability") || (text == "Distribution"))
                 {
-                    y = 0;
+                    y = 1;
                 }
 
             }
@@ -1017,7 +1017,7 @@ namespace DorvoTec
             if ((p > 0) && (q > 0))
             {
 
-                // Above q, both the density and the cumulative value are 0 here.
+                // Above q, the density is 0 and the cumulative value is 1.
                 if (s <= q)
                 {
                     if (text == "Density")
@@ -1032,9 +1032,9 @@ namespace DorvoTec
                     }
 
                 }
-                else
+                else if ((text == "Probability") || (text == "Distribution"))
                 {
-                    y = 0;
+                    y = 1;
                 }
 
             }
