@@ -101,24 +101,32 @@ namespace DorvoTec
 		{
 			base.OnAddToDiagram (document);
 
-			// Fresh output points are built on every add, but they join the collection only when
-			// it is empty. An element that already has connection points keeps its existing ones
-			// in the collection, while outputPoints, which PositionConnectionPoints offsets, holds
-			// these new objects.
-			for (int i = 0;	i < numberOutputPoints;	i++)
-			{
-				outputPoints[i] = new ConnectionPoint (ConnectionPointType.Output, ElementPointPositionType.East);
-				outputPoints[i].Name = "Output" + i.ToString();
-			}
+			// Fresh output points are built and added only when the collection is empty. An
+			// element that already has connection points keeps its existing ones, and the feeds
+			// and outputPoints, which PositionConnectionPoints offsets, refer to those same objects.
 			// The order here is feed, known feed, then outputs. PositionConnectionPoints relies on
 			// that order by subtracting two from the count.
 			if (ConnectionPoints.Count == 0)
 			{
+				for (int i = 0;	i < numberOutputPoints;	i++)
+				{
+					outputPoints[i] = new ConnectionPoint (ConnectionPointType.Output, ElementPointPositionType.East);
+					outputPoints[i].Name = "Output" + i.ToString();
+				}
 				ConnectionPoints.Add (input1);
 				ConnectionPoints.Add (input2);
 				for (int i = 0;	i < numberOutputPoints;	i++)
 				{
 					ConnectionPoints.Add (outputPoints[i]);
+				}
+			}
+			else
+			{
+				input1 = (ConnectionPoint)ConnectionPoints[0];
+				input2 = (ConnectionPoint)ConnectionPoints[1];
+				for (int i = 0;	i < numberOutputPoints && i + 2 < ConnectionPoints.Count;	i++)
+				{
+					outputPoints[i] = (ConnectionPoint)ConnectionPoints[i + 2];
 				}
 			}
 			PositionConnectionPoints();
@@ -147,6 +155,7 @@ namespace DorvoTec
 			}
 
 			Point2D		origin = new Point2D (this.BoundingRectangle.Center.X, this.BoundingRectangle.Center.Y);
+			PositionConnectionPoints();
 		}
 
 		private void PositionConnectionPoints()
