@@ -53,15 +53,8 @@ namespace DorneNor
                 return;
 
             // GetNewData just sized x2 and y2 from PsdXSizes, so the arrays match this count.
-            // Current keeps the length it got in InitializeChart.
-            int size = newDistr.PsdXSizes.Count;
-            Point2D p = new Point2D();
-            for (int i = 0; i < size; i++)
-            {
-                p.X = x2[i];
-                p.Y = y2[i];
-                Current.SetDataPoint(i, p);
-            }
+            // Current, which the plot holds, is refilled from them.
+            Current.InitDataset("Current", x2, y2);
 
             double lower = SetXAxisLowerBounds(Current, linear);
             double upper = SetXAxisUpperBounds(Current, linear);
@@ -101,7 +94,8 @@ namespace DorneNor
             userPoints = new SimpleDataset("Data", xpoint, ypoint);
 
             // The x range comes from the first distribution's data and the y range is reset to 0
-            // to 1 on both scales. Before InitializeChart has run there is no NewSet, so the
+            // to 1, or on the log scale from a decade below the data minimum to 1. Before
+            // InitializeChart has run there is no NewSet, so the
             // bounds are left alone.
             if (NewSet != null)
             {
@@ -116,7 +110,7 @@ namespace DorneNor
                 }
                 else
                 {
-                    pTransform1.SetCoordinateBounds(lower, 0, upper, 1);
+                    pTransform1.SetCoordinateBounds(lower, SetDecade(NewSet.GetDatasetMin(ChartObj.Y_AXIS)) / 10, upper, 1);
                 }
             }
           
