@@ -83,6 +83,7 @@ namespace DorneNor
             r.Width = e.Bounds.Height;
 
             e.Graphics.DrawImage(lv, e.Bounds);
+            lv.Dispose();
         }
 
         /// <summary>
