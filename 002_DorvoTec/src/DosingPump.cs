@@ -324,8 +324,8 @@ namespace DorvoTec
             (shallowCopy as DosingPump).equipmentDescription = this.equipmentDescription;
 
             (shallowCopy as DosingPump).ProcessType = this.processType;
-            (shallowCopy as DosingPump).heatTransferDuty = heatTransferDuty;
-            (shallowCopy as DosingPump).heatTransferDeltaT = heatTransferDeltaT;
+            (shallowCopy as DosingPump).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+            (shallowCopy as DosingPump).heatTransferDeltaT = (TemperatureAndUnit)this.heatTransferDeltaT.Clone();
             (shallowCopy as DosingPump).Style = (Style)this.Style.Clone();
 
             (shallowCopy as DosingPump).EquipmentType = this.equipmentType;
