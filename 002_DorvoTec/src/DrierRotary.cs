@@ -1166,8 +1166,8 @@ namespace DorvoTec
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
         {
             base.CloneInternals(shallowCopy, resetNontransferableData);
-            // Reference-type values such as the reaction list, temperature, pressure and style are
-            // cloned so the copy does not share them; heatTransferDuty is assigned as is.
+            // Reference-type values such as the reaction list, temperature, pressure, heat duty
+            // and style are cloned so the copy does not share them.
             if (shallowCopy is DrierRotary == false) return;
             (shallowCopy as DrierRotary).reactionExtList = (ReactionExtList)reactionExtList.Clone();
             (shallowCopy as DrierRotary).Temperature = (TemperatureAndUnit)Temperature.Clone();
@@ -1177,7 +1177,7 @@ namespace DorvoTec
             (shallowCopy as DrierRotary).equipmentTag = equipmentTag;
             (shallowCopy as DrierRotary).equipmentDescription = equipmentDescription;
             (shallowCopy as DrierRotary).ProcessType = processType;
-            (shallowCopy as DrierRotary).heatTransferDuty = heatTransferDuty;
+            (shallowCopy as DrierRotary).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
             (shallowCopy as DrierRotary).Style = (Style)Style.Clone();
             (shallowCopy as DrierRotary).Size = Size;
             (shallowCopy as DrierRotary).equipmentType = equipmentType;
