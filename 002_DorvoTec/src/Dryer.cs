@@ -883,12 +883,12 @@ namespace DorvoTec
         {
             if (elementPoint == this.pTagControlPoint)
             {
-                // The tag position is stored as an offset from Location. Later size or position
+                // The tag position is stored as an offset from the bounding centre. Later size or position
                 // changes reposition the tag relative to the unit.
                 Point2D point = this.EquipmentTagControlPoint;
                 point.Offset((Point2D)offset);
-                this.pTagControlPointOffset.X = point.X - this.Location.X;
-                this.pTagControlPointOffset.Y = point.Y - this.Location.Y;
+                this.pTagControlPointOffset.X = point.X - this.BoundingRectangle.Center.X;
+                this.pTagControlPointOffset.Y = point.Y - this.BoundingRectangle.Center.Y;
                 this.EquipmentTagControlPoint = point;
             }
         }
@@ -905,16 +905,17 @@ namespace DorvoTec
                 this.ConnectionPoints.Add(this.output1);
                 this.ConnectionPoints.Add(this.output2);
                 this.ConnectionPoints.Add(this.designpt);
+
+                Point2D pnt = this.BoundingRectangle.Center;
+                // This pushes the tag 0.75 of the bounding height below the centre. For example, a
+                // height of 2 sets the stored Y offset to 1.5. The value is assigned to
+                // pTagControlPointOffset, not added to it, and only on the first add; later adds
+                // (grouping, ungrouping) leave the tag where it is.
+                this.pTagControlPointOffset.Y = (this.BoundingRectangle.Height / 2) * 1.5;
+                pnt.Offset(this.pTagControlPointOffset);
+
+                this.pTagControlPointLocation = pnt;
             }
-
-            Point2D pnt = this.BoundingRectangle.Center;
-            // This pushes the tag 0.75 of the bounding height below the centre. For example, a
-            // height of 2 adds 1.5 to the stored offset. The addition is cumulative on
-            // pTagControlPointOffset.
-            this.pTagControlPointOffset.Y += (this.BoundingRectangle.Height / 2) * 1.5;
-            pnt.Offset(this.pTagControlPointOffset);
-
-            this.pTagControlPointLocation = pnt;
             this.PositionConnectionPoints();
         }
 
@@ -1365,9 +1366,8 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// Reactions, temperature, pressure and style are cloned. heatTransferDuty and the
-        /// remaining fields are copied by assignment, so the copy shares the same heatTransferDuty
-        /// object.
+        /// Reactions, temperature, pressure, heatTransferDuty and style are cloned. The
+        /// remaining fields are copied by assignment.
         /// </summary>
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
         {
@@ -1387,7 +1387,7 @@ namespace DorvoTec
             (shallowCopy as Dryer).equipmentTag = this.equipmentTag;
             (shallowCopy as Dryer).equipmentDescription = this.equipmentDescription;
             (shallowCopy as Dryer).ProcessType = this.processType;
-            (shallowCopy as Dryer).heatTransferDuty = this.heatTransferDuty;
+            (shallowCopy as Dryer).heatTransferDuty = this.heatTransferDuty.Clone() as EnergyRateAndUnit;
             (shallowCopy as Dryer).Style = (Style)(this.Style as BaseStyleProperty).Clone();
             (shallowCopy as Dryer).Size = this.Size;
             (shallowCopy as Dryer).equipmentType = this.equipmentType;
