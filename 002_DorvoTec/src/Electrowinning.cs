@@ -231,6 +231,9 @@ namespace DorvoTec
             designpt = archive.ReadObject() as DesignPoint;
             deltaC = archive.ReadObject() as CompositionValueAndUnit;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            this.pTagControlPointOffset.X = pTagControlPointLocation.X - BoundingRectangle.Center.X;
+            this.pTagControlPointOffset.Y = pTagControlPointLocation.Y - BoundingRectangle.Center.Y;
+            tagOffsetSet = true;
             heatingFluid = archive.ReadObject() as CompositionSelection;
             coolingFluid = archive.ReadObject() as CompositionSelection;
 
@@ -748,9 +751,13 @@ namespace DorvoTec
 
             // We'll make the offset equal to the starting distance to make it more
             // easily seen (otherwise it overlaps the object).
-            pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
+            if (!tagOffsetSet)
+            {
+                pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
+                tagOffsetSet = true;
+            }
 
-            // The Y offset grows by 0.75 of the height on each call; for a 1.5 inch high unit the
+            // The Y offset starts at 0.75 of the height; for a 1.5 inch high unit the
             // tag sits 1.125 inches from the centre after the first add.
             controlPointStart.Offset(pTagControlPointOffset);
 
@@ -2199,10 +2206,11 @@ namespace DorvoTec
         // ---------------------------------------------------------------------
         private ControlPoint pTagControlPoint = null;
         /// <summary>
-        /// Offset of the tag from the element centre; set when the tag is dragged and increased
-        /// each time the element is added to a diagram.
+        /// Offset of the tag from the element centre; set when the tag is dragged, on load, or
+        /// the first time the element is added to a diagram.
         /// </summary>
         private Point2D pTagControlPointOffset;
+        private bool tagOffsetSet = false;
         // ---------------------------------------------------------------------
         // Connection Points
         // ---------------------------------------------------------------------
