@@ -114,10 +114,10 @@ namespace DorvoTec
             {
                 if (value != modelText)
                 {
-                    this.RaisePropertyChangingEvent("Model", true);
+                    this.RaisePropertyChangingEvent("Model", this.FromConvert);
 
                     modelText = value;
-                    this.RaisePropertyChangedEvent("Model", true);
+                    this.RaisePropertyChangedEvent("Model", this.FromConvert);
                 }
             }
         }
