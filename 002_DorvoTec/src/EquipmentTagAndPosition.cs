@@ -382,12 +382,12 @@ namespace DorvoTec
                             String strDis = s[3].Trim();
                             // Only the number before the first space is used, and the unit is
                             // always Millimeters, so "0.5 in" becomes 0.5 mm. If the number does
-                            // not parse in the current culture, spacing stays 0.2 mm.
+                            // not parse in the invariant culture, spacing stays 0.2 mm.
                             string[] stringTemp = strDis.Split(' ');
                             double Dis = 0;
                             if (stringTemp.Length > 0)
                             {
-                                if(Double.TryParse(stringTemp[0],out Dis))
+                                if(Double.TryParse(stringTemp[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Dis))
                                 {
                                     EquipmentTag.TagSpacing = new MeasurementUnit(Dis, MeasurementUnitType.Millimeters);
                                 }
@@ -417,7 +417,7 @@ namespace DorvoTec
                
                 // DisplayTag and LineWeight are not part of the text. ConvertFrom reads back only
                 // the leading number of the spacing text and treats it as millimetres.
-                return c.EquipmentTag.ToString() + ", " + c.Position.ToString() + ", " + c.BorderShape.ToString() + ", " + c.TagSpacing.ToString();
+                return c.EquipmentTag.ToString() + ", " + c.Position.ToString() + ", " + c.BorderShape.ToString() + ", " + c.TagSpacing.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + MeasurementUnit.UnitTypeShortName(c.TagSpacing.UnitType);
             }
             return base.ConvertTo(context, culture, value, destinationType);
         }
