@@ -435,8 +435,7 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// The tag handle is created once and added to the list only on that first build, so later
-        /// rebuilds of the list do not add it again.
+        /// The tag handle is created once and added to every build of the list.
         /// </summary>
         protected override ControlPointCollection BuildControlPoints()
         {
@@ -445,8 +444,8 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.BottomCenter, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                list.Add(pTagControlPoint);
             }
+            list.Add(pTagControlPoint);
 
             return list;
         }
@@ -501,6 +500,7 @@ namespace DorvoTec
             base.OnAddToDiagram(document);
 
             designpt.ComponentsList = componentsList;
+            bool placeTag = ConnectionPoints.Count == 0;
             if (ConnectionPoints.Count == 0)
             {
                 ConnectionPoints.Add(input1);
@@ -510,15 +510,24 @@ namespace DorvoTec
             }
 
             Point2D pt = BoundingRectangle.Center;
-            // The vertical offset is increased on every add rather than assigned, so the tag is
-            // placed three quarters of the height below the centre. For a height of 1.5 in, that
-            // is 1.125 in below the centre.
-            pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
-            pt.Offset(pTagControlPointOffset);
-            pTagControlPointLocation = pt;
-            // The boiling point rise is reset to "0.0" each time the element is added to a
-            // diagram, which overwrites any stored value.
-            boilingPointRise.Temperature = "0.0";
+            // On the first add the tag is placed three quarters of the height below the centre.
+            // For a height of 1.5 in, that is 1.125 in below the centre. Later adds keep the
+            // current tag location and take the offset from it.
+            if (placeTag)
+            {
+                pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
+                pt.Offset(pTagControlPointOffset);
+                pTagControlPointLocation = pt;
+            }
+            else
+            {
+                pTagControlPointOffset.X = pTagControlPointLocation.X - pt.X;
+                pTagControlPointOffset.Y = pTagControlPointLocation.Y - pt.Y;
+            }
+            // The boiling point rise is set to "0.0" only when it holds no value, so a stored
+            // value is kept.
+            if (string.IsNullOrEmpty(boilingPointRise.Temperature))
+                boilingPointRise.Temperature = "0.0";
             PositionConnectionPoints();
         }
 
@@ -1498,8 +1507,7 @@ namespace DorvoTec
         private int numberOf = 1;
 
         /// <summary>
-        /// This starts as the default Point2D, so the tag offset grows from there when the element
-        /// is first added to a diagram.
+        /// This starts as the default Point2D and is set when the element is added to a diagram.
         /// </summary>
         private Point2D pTagControlPointOffset;
 
