@@ -947,9 +947,10 @@ namespace DorvoTec
             pTagControlPointOffset.Y = pTagControlPointOffset.Y + BoundingRectangle.Height / 2 * 1.5;
             tagLocation.Offset(pTagControlPointOffset);
             pTagControlPointLocation = tagLocation;
-            // Resets the boiling point rise to zero each time the element is added, replacing any
-            // value it had.
-            boilingPointRise.Temperature = "0.0";
+            // Sets the boiling point rise to zero when the element is added without a value, and
+            // keeps any value it already had.
+            if (string.IsNullOrEmpty(boilingPointRise.Temperature))
+                boilingPointRise.Temperature = "0.0";
             // Must follow the size being known, because the offsets are fractions of
             // BoundingRectangle.Height.
             PositionConnectionPoints();
