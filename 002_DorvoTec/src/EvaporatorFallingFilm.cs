@@ -342,12 +342,12 @@ namespace DorvoTec
       newElement.ProcessType = this.processType;
       newElement.Style = (Style)this.Style.Clone();
       newElement.Size = this.Size;
-      // HeatLoss, HeatTransfer and BoilingPointRise are assigned by reference, not cloned. The
-      // copy and the source share these objects afterwards.
-      newElement.HeatLoss = this.heatLoss;
+      // HeatLoss, HeatTransfer and BoilingPointRise are cloned as well, so the copy and the
+      // source do not share these objects afterwards.
+      newElement.HeatLoss = (EnergyLoss)this.heatLoss.Clone();
       newElement.SteamEconomy = this.steamEconomy;
-      newElement.HeatTransfer = this.heatTransfer;
-      newElement.BoilingPointRise = this.boilingPointRise;
+      newElement.HeatTransfer = (HeatTransfer)this.heatTransfer.Clone();
+      newElement.BoilingPointRise = (TemperatureAndUnit)this.boilingPointRise.Clone();
       newElement.EquipmentType = this.equipmentType;
       // Point2D values are copied over directly, so the tag keeps its position relative to the
       // element.
@@ -1040,9 +1040,12 @@ namespace DorvoTec
       pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
       center.Offset(pTagControlPointOffset);
       pTagControlPointLocation = center;
-      // Any boiling point rise set before the element is added to the diagram is reset to 0.0
-      // here.
-      this.boilingPointRise.Temperature = "0.0";
+      // A boiling point rise that has not been set before the element is added to the diagram
+      // is defaulted to 0.0 here.
+      if (string.IsNullOrEmpty(this.boilingPointRise.Temperature))
+      {
+        this.boilingPointRise.Temperature = "0.0";
+      }
 
       // This runs after the connection points have been added, so their offsets are set from the
       // current size.
