@@ -948,8 +948,8 @@ namespace DorvoTec
 			{
 				pTagControlPoint = new ControlPoint(CycadDOM.ElementPointPositionType.Anywhere, CycadDOM.Geometry2D.Point2DExtended.Empty);
 				pTagControlPoint.FillColor = System.Drawing.Color.Yellow;
-				controlPoints.Add(pTagControlPoint);
 			}
+			controlPoints.Add(pTagControlPoint);
 
 			return controlPoints;
 		}
@@ -1328,7 +1328,6 @@ namespace DorvoTec
             Line topLine = new Line(start, end);
             Arc rightLine = new Arc(new Rectangle2D(topRight.X - (length * .70 / 4.0), topRight.Y, 
                 (length * .70 / 4.0), (length * .70 / 4.0)), 270, 180);
-            filterBeltLeft.AddToTail(rightLine);
             start.X = bottomRight.X - (length * .70 / 4.0);
             start.Y = bottomRight.Y - (length * .70 / 4.0);
             end.X = bottomLeft.X + (length * .70 / 4.0);
@@ -1337,6 +1336,7 @@ namespace DorvoTec
             filterBeltLeft.AddToTail(leftLine);
             filterBeltLeft.AddToTail(topLine);
             filterBeltLeft.AddToTail(rightLine);
+            filterBeltLeft.AddToTail(bottomLine);
 
             Rendering.FillGeometryPrimitive(engine, filterBeltLeft);
             Rendering.DrawGeometryPrimitive(engine, filterBeltLeft);
