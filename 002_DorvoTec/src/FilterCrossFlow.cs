@@ -65,7 +65,7 @@ namespace DorvoTec
 		private ConnectionPointCollection designPoints;
 		/// <summary>
 		/// A new element gets a 0.5 mm outline and a single design point. The archive constructor
-		/// below skips this setup and relies on DeserializeObjectInfo to restore state.
+		/// below gives a loaded element the design point too.
 		/// </summary>
 		public FilterCrossFlow()
 		{
@@ -82,7 +82,10 @@ namespace DorvoTec
 		[Description("Constructor.")]
 		protected FilterCrossFlow(StructuredDeserializationArchive archive) :
 			 base(archive)
-		{ }
+		{
+			this.designPoints = new ConnectionPointCollection(this);
+			this.designPoints.Add(designpt);
+		}
 		/// <summary>
 		/// The write order below is the file format. DeserializeObjectInfo reads the same values in
 		/// the same order, so any reordering or insertion must be mirrored there.
@@ -870,6 +873,8 @@ namespace DorvoTec
 				this.ConnectionPoints.Add(output1);
 				this.ConnectionPoints.Add(output2);
 				this.ConnectionPoints.Add(designpt);
+				this.ConnectionPoints.Add(input2);
+				this.ConnectionPoints.Add(output3);
 				this.PositionConnectionPoints();
 			}
 
@@ -1415,6 +1420,10 @@ namespace DorvoTec
 			(shallowCopy as FilterCrossFlow).Temperature = (TemperatureAndUnit)this.Temperature.Clone();
 			(shallowCopy as FilterCrossFlow).Pressure = (PressureAndUnit)this.Pressure.Clone();
 			(shallowCopy as FilterCrossFlow).EnergyBalance = this.energyBalance;
+			(shallowCopy as FilterCrossFlow).cakeMoisture = (ValueAndPercentage)this.cakeMoisture.Clone();
+			(shallowCopy as FilterCrossFlow).washingEfficiency = (ValueAndPercentage)this.washingEfficiency.Clone();
+			(shallowCopy as FilterCrossFlow).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+			(shallowCopy as FilterCrossFlow).heatloss = (EnergyLoss)this.heatloss.Clone();
 
 			(shallowCopy as FilterCrossFlow).designMode = this.designMode;
 
