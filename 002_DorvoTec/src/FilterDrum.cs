@@ -81,8 +81,7 @@ namespace DorvoTec
 			this.Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.75, MeasurementUnitType.Points));
 
 			designPoints = new ConnectionPointCollection(this);
-			// The parameterless constructor seeds the design point once. The archive constructor
-			// does not, so a loaded element relies on what the base restores.
+			// Both constructors seed the design point once.
 			if(DesignPoints.Count==0)
 				designPoints.Add(designpt);
 		}
@@ -94,6 +93,8 @@ namespace DorvoTec
 		[Description("Constructor.")]
 		protected FilterDrum(StructuredDeserializationArchive archive):base(archive)
 		{
+			designPoints = new ConnectionPointCollection(this);
+			designPoints.Add(designpt);
 		}
 
 		/// <summary>
