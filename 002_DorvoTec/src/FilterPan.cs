@@ -213,6 +213,10 @@ namespace DorvoTec
 				// Files older than this load as active.
 				active = archive.ReadBoolean();
 			}
+			if (version >= DottedVersion.BuildVersion(2, 0, 0, 9))
+			{
+				reactionExtList = archive.ReadObject() as ReactionExtList;
+			}
 		}
 		#endregion
         #region properties
