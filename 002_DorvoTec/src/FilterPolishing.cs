@@ -735,8 +735,8 @@ namespace DorvoTec
 			{
 				this.pTagControlPoint = new ControlPoint( ElementPointPositionType.BoundingCenter, Point2DExtended.Empty);
 				this.pTagControlPoint.FillColor = Color.Yellow;
-				cp.Add(this.pTagControlPoint);
 			}
+			cp.Add(this.pTagControlPoint);
 			return cp;
 		}
 
@@ -1288,7 +1288,7 @@ namespace DorvoTec
 			base.OnConnectedToPlugPoint (connectionPoint, plugPoint);            
             // The stream ID is taken only when a ProcessStream plugs into the output point whose
             // name matches this string exactly.
-            if ( (plugPoint != null) && (connectionPoint.Type == ConnectionPointType.Output) && (connectionPoint.Name == "Solids Out") && (plugPoint.Owner is ProcessStream))
+            if ( (plugPoint != null) && (connectionPoint.Type == ConnectionPointType.Output) && (connectionPoint.Name == "Cake") && (plugPoint.Owner is ProcessStream))
             {
                 this.streamOut = ((ProcessStream)(plugPoint.Owner)).ProcessStreamID;
             }		
@@ -1298,7 +1298,7 @@ namespace DorvoTec
 			base.OnDisconnectedFromPlugPoint (connectionPoint, plugPoint);            
             // The stream ID is reset to -1 only when the output point name matches this string
             // exactly.
-            if ((plugPoint != null) && (connectionPoint.Type == ConnectionPointType.Output) && (connectionPoint.Name == "Solids"))
+            if ((plugPoint != null) && (connectionPoint.Type == ConnectionPointType.Output) && (connectionPoint.Name == "Cake"))
             {
                 this.streamOut = -1;
             }
