@@ -73,6 +73,8 @@ namespace DorvoTec
 			// units look alike.
 			MeasurementUnit lineWeight = new MeasurementUnit(0.75, MeasurementUnitType.Pixel);
 			Style.OutlineProperties.Weight = new LineWeight(lineWeight);
+			designPoints = new ConnectionPointCollection(this);
+			designPoints.Add(designpt);
 		}
 		#endregion
 
