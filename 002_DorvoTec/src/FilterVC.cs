@@ -629,10 +629,11 @@ namespace DorvoTec
             }
             //position the control point
             Point2D cp = BoundingRectangle.Center;
-            // Places the tag three quarters of the height below the centre; for a 2.5 inch high
-            // symbol that is 1.875 inches below. The amount is added to the stored offset, so it
-            // accumulates if this runs again for the same element.
-            pTagControlPointOffset.Y += BoundingRectangle.Height / 2.0 * 1.5;
+            // While no offset is stored, places the tag three quarters of the height below the
+            // centre; for a 2.5 inch high symbol that is 1.875 inches below. A stored offset (a
+            // copy's, or one dragged before) is kept.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = BoundingRectangle.Height / 2.0 * 1.5;
             cp.Offset(pTagControlPointOffset);
             pTagControlPointLocation = cp;
             PositionConnectionPoints();
@@ -1000,7 +1001,7 @@ namespace DorvoTec
             {
                 // The stream number is taken only from an outgoing point with this name that is
                 // plugged into a ProcessStream.
-                if (connectionPoint.Type == ConnectionPointType.Out && connectionPoint.Name == "Solids Out" && ((ElementPoint)plugPoint).Owner is ProcessStream)
+                if (connectionPoint.Type == ConnectionPointType.Out && connectionPoint.Name == "Cake" && ((ElementPoint)plugPoint).Owner is ProcessStream)
                 {
                     streamOut = ((ProcessStream)((ElementPoint)plugPoint).Owner).ProcessStreamID;
                 }
@@ -1013,7 +1014,7 @@ namespace DorvoTec
             if (plugPoint != null)
             {
                 // Disconnecting an outgoing point with this name sets the stream number to -1.
-                if (connectionPoint.Type == ConnectionPointType.Out && connectionPoint.Name == "Solids")
+                if (connectionPoint.Type == ConnectionPointType.Out && connectionPoint.Name == "Cake")
                 {
                     streamOut = -1;
                 }
