@@ -850,8 +850,8 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.Rotation, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                pts.Add(pTagControlPoint);
             }
+            pts.Add(pTagControlPoint);
 
             return pts;
         }
@@ -942,9 +942,10 @@ namespace DorvoTec
 			}
 
 			Point2D pt = BoundingRectangle.Center;
-			// This adds to the offset, so each call pushes the tag further down by three quarters
-			// of the box height. For a box 2 high, every call adds 1.5.
-			pTagControlPointOffset.Y += BoundingRectangle.Height / 2.0 * 1.5;
+			// While no offset is stored, the tag is placed three quarters of the box height below
+			// the center. For a box 2 high, that is 1.5.
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y += BoundingRectangle.Height / 2.0 * 1.5;
 			pt.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = pt;
 		}
