@@ -1695,7 +1695,7 @@ namespace DorvoTec
 				(shallowCopy as FlashDrum).equipmentTag = this.equipmentTag;
 				(shallowCopy as FlashDrum).equipmentDescription = this.equipmentDescription;
 				(shallowCopy as FlashDrum).ProcessType = this.processType;
-				(shallowCopy as FlashDrum).heatTransferDuty = this.heatTransferDuty;
+				(shallowCopy as FlashDrum).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 
 				(shallowCopy as FlashDrum).Style = (IxdaLio.CycadDOM.Style)this.Style.Clone();
 				(shallowCopy as FlashDrum).equipmentType = this.equipmentType;
