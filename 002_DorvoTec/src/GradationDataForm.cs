@@ -595,6 +595,10 @@ namespace DorvoTec
         private void ApplyChangesIndividual()
         {
             Gradation g = FindGradationCurve();
+            if (g == null)
+            {
+                return;
+            }
             double d50;
             double.TryParse(this.textBoxParameter1Individual.Text, out d50);
             this.okButton.Enabled = true;
@@ -871,11 +875,15 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// This handler has no still_loading check, so it also runs when code sets the curve name
-        /// during load or fitting.
+        /// This handler returns early while the dialog is loading, but still runs when code sets
+        /// the curve name during fitting.
         /// </summary>
         private void distributionNameComboBox_SelectedIndexChanged(object sender, System.EventArgs e)
         {
+            if (still_loading)
+            {
+                return;
+            }
 
 
             WriteLabel();
