@@ -24,7 +24,8 @@ namespace DorvoTec
         public IonicComponent(String chemicalFormulaText, string dataBase)
 		{
             // The constructor stores the formula untrimmed, unlike the property setters, and
-            // leaves objectId as Guid.Empty.
+            // gives the component a new objectId.
+            this.objectId = System.Guid.NewGuid();
             this.chemicalFormulaText = chemicalFormulaText;
             this.dataBaseText = dataBase;
 
