@@ -784,6 +784,7 @@ namespace DorvoTec
             mp.bondP80 = this.bondP80.Clone() as LengthAndUnit;
 
             mp.targetRecirculatingLoad = this.targetRecirculatingLoad.Clone() as ValueAndPercentage;
+            mp.recirculatingLoad = this.recirculatingLoad.Clone() as ValueAndPercentage;
             mp.matchLoadAndBondPower = this.matchLoadAndBondPower;
             mp.targetPower = this.targetPower.Clone() as PowerAndUnit;
 
