@@ -359,12 +359,12 @@ namespace DorvoTec
             (shallowCopy as MixerSettler).equipmentDescription = this.equipmentDescription;
             (shallowCopy as MixerSettler).ProcessType = this.processType;
             (shallowCopy as MixerSettler).heatTransferEquipment = this.heatTransferEquipment;
-            (shallowCopy as MixerSettler).heatTransferCoefficient = this.heatTransferCoefficient;
-            (shallowCopy as MixerSettler).heatTransferDuty = this.heatTransferDuty;
-            (shallowCopy as MixerSettler).heatTransferDeltaT = this.heatTransferDeltaT;
+            (shallowCopy as MixerSettler).heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
+            (shallowCopy as MixerSettler).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+            (shallowCopy as MixerSettler).heatTransferDeltaT = (TemperatureAndUnit)this.heatTransferDeltaT.Clone();
             (shallowCopy as MixerSettler).Style = (Style)this.Style.Clone();
-            (shallowCopy as MixerSettler).heatingFluid = this.heatingFluid;
-            (shallowCopy as MixerSettler).coolingFluid = this.coolingFluid;
+            (shallowCopy as MixerSettler).heatingFluid = (CompositionSelection)this.heatingFluid.Clone();
+            (shallowCopy as MixerSettler).coolingFluid = (CompositionSelection)this.coolingFluid.Clone();
             (shallowCopy as MixerSettler).Size = this.Size;
             (shallowCopy as MixerSettler).flipped = this.flipped;
             (shallowCopy as MixerSettler).EquipmentType = this.equipmentType;
