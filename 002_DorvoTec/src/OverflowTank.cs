@@ -1173,9 +1173,10 @@ typeof(UITypeEditor))
 			cycadXml.AppendXmlParameterUtilNode(eParameterList, "Volume", this.Volume.Volume, this.Volume.Unit,this.Volume.VolumeLiquid);
 			cycadXml.AppendXmlParameterNode(eParameterList, "Temperature", this.Temperature.Temperature, this.Temperature.Unit);
 			cycadXml.AppendXmlParameterNode(eParameterList, "Pressure", this.Pressure.Pressure, this.Pressure.Unit);
-			// The overflow stream is resolved lazily. When it is still null after
+			// The overflow stream is resolved again on each export. When it is still null after
 			// OutGoingStreamsToUnit, no OverflowStream node is written, and the user gets that
 			// method's message box.
+			overflowStream = null;
 			if (overflowStream == null)
 			{
 				OutGoingStreamsToUnit();
@@ -2282,7 +2283,7 @@ typeof(UITypeEditor))
 
 		/// <summary>
 		/// Copies the tank settings onto a clone. Volume, temperature, pressure and style are
-		/// cloned. motorPower is assigned by reference, so both tanks share one PowerAndUnit.
+		/// cloned. motorPower is cloned too, so each tank has its own PowerAndUnit.
 		/// </summary>
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
@@ -2305,7 +2306,7 @@ typeof(UITypeEditor))
 			(shallowCopy as OverflowTank).Size = this.Size;
 
 			(shallowCopy as OverflowTank).materialsOfConstruction = this.materialsOfConstruction;
-			(shallowCopy as OverflowTank).motorPower = this.motorPower;
+			(shallowCopy as OverflowTank).motorPower = (PowerAndUnit)this.motorPower.Clone();
 			(shallowCopy as OverflowTank).agitationEquipment = this.agitationEquipment;
 
 			(shallowCopy as OverflowTank).EquipmentType = this.equipmentType;
