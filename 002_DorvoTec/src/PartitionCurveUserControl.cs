@@ -224,6 +224,7 @@ namespace DorvoTec
             userPoints = new SimpleDataset("Data", x, y);
 
             #region Scale
+            if (pTransform1 == null || Current.NumberDatapoints == 0) return;
             if (Current != null)
             {
 
