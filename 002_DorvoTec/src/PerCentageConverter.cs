@@ -38,7 +38,7 @@ namespace DorvoTec
 
 		{
 
-			return base.GetStandardValuesSupported(context);
+			return true;
 
 		}
 
