@@ -54,22 +54,22 @@ namespace DorvoTec
             if (radioButtonSolid.Checked)
             {
                 this.selectedPhase = 1;
-                ((DesignValueAndUnit)this.element1).Component = "Solid";
+                if (this.element1 != null) ((DesignValueAndUnit)this.element1).Component = "Solid";
             }
             else if (radioButtonLiquid.Checked)
             {
                 this.selectedPhase = 2;
-                ((DesignValueAndUnit)this.element1).Component = "Liquid";
+                if (this.element1 != null) ((DesignValueAndUnit)this.element1).Component = "Liquid";
             }
             else if (radioButtonGas.Checked)
             {
                 this.selectedPhase = 3;
-                ((DesignValueAndUnit)this.element1).Component = "Gas";
+                if (this.element1 != null) ((DesignValueAndUnit)this.element1).Component = "Gas";
             }
             else if (radioButtonAqueous.Checked)
             {
                 this.selectedPhase = 4;
-                ((DesignValueAndUnit)this.element1).Component = "Aqueous";
+                if (this.element1 != null) ((DesignValueAndUnit)this.element1).Component = "Aqueous";
             }
         }
 
