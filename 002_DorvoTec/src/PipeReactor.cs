@@ -348,7 +348,7 @@ namespace DorvoTec
             (shallowCopy as PipeReactor).equipmentDescription = this.equipmentDescription;
             (shallowCopy as PipeReactor).ProcessType = this.processType;
 			(shallowCopy as PipeReactor).heatTransferEquipment = this.heatTransferEquipment;
-			(shallowCopy as PipeReactor).heatTransferDuty = this.heatTransferDuty;
+			(shallowCopy as PipeReactor).heatTransferDuty = (EnergyRateAndUnit) this.heatTransferDuty.Clone();
 			(shallowCopy as PipeReactor).Style = (Style)this.Style.Clone();
 			(shallowCopy as PipeReactor).EquipmentType = this.equipmentType;
 			(shallowCopy as PipeReactor).HeatTransfer = (HeatTransfer)this.heatTransfer.Clone();
@@ -1127,14 +1127,13 @@ namespace DorvoTec
 		{
       ControlPointCollection list = base.BuildControlPoints();
        
-      // The tag handle is created once and added only on the first build; later builds rely on the
-      // base list to carry it.
+      // The tag handle is created once and added to every list that is built.
       if (pTagControlPoint == null)
       {
         pTagControlPoint = new ControlPoint(ElementPointPositionType.AtBottom,Point2DExtended.Empty);
         pTagControlPoint.FillColor = Color.Yellow;
-        list.Add(pTagControlPoint);
       }
+      list.Add(pTagControlPoint);
       
       return list;
 		}
