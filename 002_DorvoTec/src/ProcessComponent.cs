@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
@@ -1450,26 +1451,25 @@ namespace DorvoTec {
 
             // This is a positional line: consumers split it on commas. Fields must keep this
             // order, and new fields must be appended at the end. A name or formula containing a
-            // comma, or a number formatted by the current culture with a comma decimal separator,
-            // adds extra fields.
+            // comma adds extra fields. Numbers are written with the invariant culture.
             parameterNode = ChemicalFormulaName + "," + ChemicalFormula + "," + State + "," + Component + "," + DataBase + "," +
-				Density.ToString() + "," + Enthalpy.ToString() + "," + Entropy.ToString() + "," 
-				+ GibbsFreeEnergy.ToString() + "," + EquationHeatCapacity.ToString() + "," + heatCapacityA.ToString() + ","
-				+ heatCapacityB.ToString() + "," + heatCapacityC.ToString() + "," + heatCapacityD.ToString() + "," 
-				+ heatCapacityE.ToString() +","+ heatCapacityF.ToString() + "," + heatCapacityG.ToString() + ","                        
-				+ meltingPoint.ToString() + "," + boilingPoint.ToString() + "," + temperatureMin.ToString() + ","
-				+ temperatureMax.ToString() + "," + heatCapacityH.ToString() + "," + heatCapacityI.ToString() + ","
-				+ heatCapacityJ.ToString() + "," + gibbsA.ToString() + "," + gibbsB.ToString() + "," + gibbsC.ToString() + ","
-				+ gibbsD.ToString() + "," + gibbsE.ToString() + "," + gibbsF.ToString() + "," + gibbsG.ToString() + ","
-				+ lc0.ToString() + "," + lc1.ToString() + "," + lc2.ToString() + "," + lc3.ToString() + "," + lc4.ToString() + ","
-				+ lcTmax.ToString() + "," + lcTmin.ToString() + "," + lcwmax.ToString() + "," + heatDilutionCheckValue.ToString() + "," + heatDilutionA.ToString() + "," + heatDilutionB.ToString() + ","
-				+ heatDilutionC.ToString() + "," + heatDilutionD.ToString() + "," + heatDilutionE.ToString() + "," + heatDilutionF.ToString() + "," + heatDilutionG.ToString() + ","
-				+ exoEndo.ToString()	+ "," + antoineA.ToString() + "," + antoineB.ToString() + "," + antoineC.ToString() + "," + antoineTmin.ToString() + "," + antoineTmax.ToString()
+				Density.ToString(CultureInfo.InvariantCulture) + "," + Enthalpy.ToString(CultureInfo.InvariantCulture) + "," + Entropy.ToString(CultureInfo.InvariantCulture) + "," 
+				+ GibbsFreeEnergy.ToString(CultureInfo.InvariantCulture) + "," + EquationHeatCapacity.ToString() + "," + heatCapacityA.ToString(CultureInfo.InvariantCulture) + ","
+				+ heatCapacityB.ToString(CultureInfo.InvariantCulture) + "," + heatCapacityC.ToString(CultureInfo.InvariantCulture) + "," + heatCapacityD.ToString(CultureInfo.InvariantCulture) + "," 
+				+ heatCapacityE.ToString(CultureInfo.InvariantCulture) +","+ heatCapacityF.ToString(CultureInfo.InvariantCulture) + "," + heatCapacityG.ToString(CultureInfo.InvariantCulture) + ","                        
+				+ meltingPoint.ToString(CultureInfo.InvariantCulture) + "," + boilingPoint.ToString(CultureInfo.InvariantCulture) + "," + temperatureMin.ToString(CultureInfo.InvariantCulture) + ","
+				+ temperatureMax.ToString(CultureInfo.InvariantCulture) + "," + heatCapacityH.ToString(CultureInfo.InvariantCulture) + "," + heatCapacityI.ToString(CultureInfo.InvariantCulture) + ","
+				+ heatCapacityJ.ToString(CultureInfo.InvariantCulture) + "," + gibbsA.ToString(CultureInfo.InvariantCulture) + "," + gibbsB.ToString(CultureInfo.InvariantCulture) + "," + gibbsC.ToString(CultureInfo.InvariantCulture) + ","
+				+ gibbsD.ToString(CultureInfo.InvariantCulture) + "," + gibbsE.ToString(CultureInfo.InvariantCulture) + "," + gibbsF.ToString(CultureInfo.InvariantCulture) + "," + gibbsG.ToString(CultureInfo.InvariantCulture) + ","
+				+ lc0.ToString(CultureInfo.InvariantCulture) + "," + lc1.ToString(CultureInfo.InvariantCulture) + "," + lc2.ToString(CultureInfo.InvariantCulture) + "," + lc3.ToString(CultureInfo.InvariantCulture) + "," + lc4.ToString(CultureInfo.InvariantCulture) + ","
+				+ lcTmax.ToString(CultureInfo.InvariantCulture) + "," + lcTmin.ToString(CultureInfo.InvariantCulture) + "," + lcwmax.ToString(CultureInfo.InvariantCulture) + "," + heatDilutionCheckValue.ToString() + "," + heatDilutionA.ToString(CultureInfo.InvariantCulture) + "," + heatDilutionB.ToString(CultureInfo.InvariantCulture) + ","
+				+ heatDilutionC.ToString(CultureInfo.InvariantCulture) + "," + heatDilutionD.ToString(CultureInfo.InvariantCulture) + "," + heatDilutionE.ToString(CultureInfo.InvariantCulture) + "," + heatDilutionF.ToString(CultureInfo.InvariantCulture) + "," + heatDilutionG.ToString(CultureInfo.InvariantCulture) + ","
+				+ exoEndo.ToString()	+ "," + antoineA.ToString(CultureInfo.InvariantCulture) + "," + antoineB.ToString(CultureInfo.InvariantCulture) + "," + antoineC.ToString(CultureInfo.InvariantCulture) + "," + antoineTmin.ToString(CultureInfo.InvariantCulture) + "," + antoineTmax.ToString(CultureInfo.InvariantCulture)
 				//v2.8
-			+ "," + lcCp1.ToString() + "," + lcCp2.ToString() + "," + lcCp3.ToString() + "," + lcCp4.ToString() 
-			+ "," + lcCp5.ToString() + "," + lcCp6.ToString() + "," + lcCpTMax.ToString() + "," + lcCpTMin.ToString() + "," + lcCpWMax.ToString() 
-			+ "," + lcV1.ToString() + "," + lcV2.ToString() + "," + lcV3.ToString() + "," + lcV4.ToString() 
-			+ "," + lcV5.ToString() + "," + lcV6.ToString() + "," + lcVTMax.ToString() + "," + lcVTMin.ToString() + "," + lcVWMax.ToString() 
+			+ "," + lcCp1.ToString(CultureInfo.InvariantCulture) + "," + lcCp2.ToString(CultureInfo.InvariantCulture) + "," + lcCp3.ToString(CultureInfo.InvariantCulture) + "," + lcCp4.ToString(CultureInfo.InvariantCulture) 
+			+ "," + lcCp5.ToString(CultureInfo.InvariantCulture) + "," + lcCp6.ToString(CultureInfo.InvariantCulture) + "," + lcCpTMax.ToString(CultureInfo.InvariantCulture) + "," + lcCpTMin.ToString(CultureInfo.InvariantCulture) + "," + lcCpWMax.ToString(CultureInfo.InvariantCulture) 
+			+ "," + lcV1.ToString(CultureInfo.InvariantCulture) + "," + lcV2.ToString(CultureInfo.InvariantCulture) + "," + lcV3.ToString(CultureInfo.InvariantCulture) + "," + lcV4.ToString(CultureInfo.InvariantCulture) 
+			+ "," + lcV5.ToString(CultureInfo.InvariantCulture) + "," + lcV6.ToString(CultureInfo.InvariantCulture) + "," + lcVTMax.ToString(CultureInfo.InvariantCulture) + "," + lcVTMin.ToString(CultureInfo.InvariantCulture) + "," + lcVWMax.ToString(CultureInfo.InvariantCulture) 
 				;
 
 
