@@ -969,7 +969,7 @@ namespace DorvoTec
           currDist = Math.Sqrt(Math.Pow(ptMid.X.Value - PtPts[j].X.Value, 2) + Math.Pow(ptMid.Y.Value - PtPts[j].Y.Value, 2));
           if (currDist < minDist)
           {
-            if (ptNew != this.StartPoint && ptNew != this.EndPoint)
+            if (PtPts[j] != this.StartPoint && PtPts[j] != this.EndPoint)
             {
               if (j != 0 && j != PtPts.Count)
               {
@@ -1106,7 +1106,7 @@ namespace DorvoTec
           lines.Add(new LinePoints(i, sizeOut, routingDirection, compass));
 
           i += 1;
-          if ((routingDirection == eRoutingDirection.Horizontal) && Math.Abs(diffX.Millimeter) > minLengthToDrawArrow.Value)
+          if ((routingDirection == eRoutingDirection.Horizontal) && Math.Abs(diffX.Millimeter) > minLengthToDrawArrow.Millimeter)
           {
             if (pts[j].X < pts[j + 1].X)
             {
@@ -1316,13 +1316,12 @@ namespace DorvoTec
       // The data point is given this element's components list each time the element is added to a
       // diagram.
       datapt.ComponentsList = this.ComponentsList;
+      // The tag is repositioned onto the route only the first time the element is added.
       if (firstTimeCreation)
       {
         firstTimeCreation = false;
+        RepositionProcessStreamTag();
       }
-      // The tag is repositioned onto the route every time the element is added, whatever the
-      // first-creation flag says.
-      RepositionProcessStreamTag();
     }
 
     protected override void OnPropertyChanged(BaseObject source,
@@ -1441,10 +1440,15 @@ namespace DorvoTec
 
     public override void MoveElementPointCallback(ElementPoint elementPoint, Size2D offset)
     {
+      if (elementPoint != processStreamTagControlPoint)
+      {
+        base.MoveElementPointCallback(elementPoint, offset);
+        return;
+      }
       Point2D point = ProcessStreamTagControlPoint;
       point.Offset(offset);
       ProcessStreamTagControlPoint = point;
-      processStreamTagControlPointLocation = point;
+      processStreamTagControlPointLocation = GetInvertedPoint(point);
       Invalidate();
     }
     #endregion ElementPoint overrides
@@ -1540,7 +1544,8 @@ namespace DorvoTec
       // In the Barycenter layout the tag's Y is set on the straight line from StartPoint to
       // EndPoint at the new X, and the vertical offset is cleared. For example, from (0,0) to
       // (100,50), an X of 40 gives a Y of 20.
-      if (this.Page != null && this.Page.LayoutStyle == "Barycenter")
+      if (this.Page != null && this.Page.LayoutStyle == "Barycenter"
+          && this.EndPoint.X.Millimeter != this.StartPoint.X.Millimeter)
       {
         MeasurementUnit newX = new MeasurementUnit(0, MeasurementUnitType.Millimeter);
         MeasurementUnit newY = new MeasurementUnit(0, MeasurementUnitType.Millimeter);
