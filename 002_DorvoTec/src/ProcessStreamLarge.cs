@@ -1100,11 +1100,10 @@ namespace DorvoTec
 				for (int i = 0; i < pts.Count - 1; i++)
 				{
 					shortest = Math.Sqrt(Math.Pow(processStreamTagPos.X.Value - ((Point2D)pts[i]).X.Value, 2) + Math.Pow(processStreamTagPos.Y.Value - ((Point2D)pts[i]).Y.Value, 2));
-					// pointt starts as StartPoint and is only replaced inside this branch, so the
-					// test on pointt depends on how Point2D compares for equality. When no point
+					// Only points other than StartPoint and EndPoint can be picked. When no point
 					// is picked, location keeps the value it had after the copy loop above, which
 					// is RoutingPoints.Count.
-					if (shortest < temp && pointt != this.StartPoint && pointt != this.EndPoint && i != 0 && i != pts.Count)
+					if (shortest < temp && (Point2D)pts[i] != this.StartPoint && (Point2D)pts[i] != this.EndPoint && i != 0 && i != pts.Count)
 					{
 						temp = shortest;
 						pointt = ((Point2D)pts[i]);
@@ -1889,10 +1888,10 @@ namespace DorvoTec
 		{
 			Point2D ptLoc = this.ProcessStreamTagControlPoint;
 			ptLoc.Offset((Point2D)offset);
-			// The setter stores the inverted point, and the next line then overwrites it with the
-			// untransformed one.
+			// The setter stores the inverted point, and the next line stores the same inverted
+			// point.
 			this.ProcessStreamTagControlPoint = ptLoc;
-			processStreamTagControlPointLocation = ptLoc;
+			processStreamTagControlPointLocation = GetInvertedPoint(ptLoc);
 			this.Invalidate();
 		} //public override void MoveElementPointCallback(ElementPoint elementPoint, Size2D offset)
 
@@ -1985,8 +1984,9 @@ namespace DorvoTec
 			} //else ie  (Math.Abs(pts[point].X - pts[point - 1].X) 
 			// In Barycenter layout the tag is placed on the straight line from StartPoint to
 			// EndPoint, y = m·x + c. For example, a start of (0,0) and an end of (10,5) give m =
-			// 0.5, so x = 4 yields y = 2. A vertical start-to-end line makes m a division by zero.
-			if (this.Page != null && this.Page.LayoutStyle == "Barycenter")
+			// 0.5, so x = 4 yields y = 2. A vertical start-to-end line is not handled here, since m
+			// would be undefined.
+			if (this.Page != null && this.Page.LayoutStyle == "Barycenter" && this.EndPoint.X.Millimeter != this.StartPoint.X.Millimeter)
 			{
 				MeasurementUnit x = new MeasurementUnit(0, MeasurementUnitType.Pixel);
 				MeasurementUnit y = new MeasurementUnit(0, MeasurementUnitType.Pixel);
