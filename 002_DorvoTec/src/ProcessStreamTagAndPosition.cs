@@ -168,9 +168,9 @@ namespace DorvoTec
             {
                 if (value != borderShape)
                 {
-                    RaisePropertyChangingEvent("ProcessStreamDescription", FromConvert);
+                    RaisePropertyChangingEvent("BorderShape", FromConvert);
                     borderShape = value;
-                    RaisePropertyChangedEvent("ProcessStreamDescription", FromConvert);
+                    RaisePropertyChangedEvent("BorderShape", FromConvert);
                 }
             }
         }
@@ -185,9 +185,9 @@ namespace DorvoTec
             {
                 if (displayOnFlowsheetTable != value)
                 {
-                    RaisePropertyChangingEvent("ProcessStreamDescription", FromConvert);
+                    RaisePropertyChangingEvent("DisplayOnFlowsheetTable", FromConvert);
                     displayOnFlowsheetTable = value;
-                    RaisePropertyChangedEvent("ProcessStreamDescription", FromConvert);
+                    RaisePropertyChangedEvent("DisplayOnFlowsheetTable", FromConvert);
                 }
             }
         }
