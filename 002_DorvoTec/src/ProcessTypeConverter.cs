@@ -29,6 +29,12 @@ namespace DorvoTec
 
             return props;
         }
+
+        override
+        public bool GetPropertiesSupported(ITypeDescriptorContext context)
+        {
+            return true;
+        }
     }
 
     internal class MeasurementVariableTypeConverter : ExpandableObjectConverter
