@@ -9,6 +9,7 @@ using System.Drawing.Imaging;
 using FarPoint.Win.Spread;
 using System.IO;
 using System.Collections;
+using System.Globalization;
 
 namespace DorvoTec
 {
@@ -112,9 +113,9 @@ namespace DorvoTec
                     {
                         u[j].x[c] = ((double)c) * xScale / (s.Length - 1);
                         double value = 0;
-                        // Parsing uses the current culture, so the decimal separator follows the
-                        // user's locale. A value that cannot be parsed is plotted as 0.
-                        if (double.TryParse(s[c], out value))
+                        // Parsing uses the invariant culture, because the comma already separates
+                        // values. A value that cannot be parsed is plotted as 0.
+                        if (double.TryParse(s[c], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                         {
                             u[j].y[c] = value;
                         }
@@ -333,6 +334,7 @@ namespace DorvoTec
             GetData(list, xScale);
             for (j = 0; j < names.Count; j++)
             {
+                if (u[j] == null) continue;
                 if (_names == null)
                 {
                     string[] a = names[j].Split(new char[] { ',' });
@@ -415,7 +417,7 @@ namespace DorvoTec
             GetData(data, xScale);
             for (j = 0; j < names.Count; j++)
             {
-                u[j].Name = names[j];
+                if (u[j] != null) u[j].Name = names[j];
             }
             numData = data.Count;
             base.ResetChartObjectList();
