@@ -29,7 +29,7 @@ namespace DorvoTec
         public ProfileMultiChart(ChartView chartVu, int leftoright, double min, double max, double left, double right, XYDatasets data, bool last)
         {
             chartVu.SetResizeMode(0);
-            if (data == null) return;
+            if (data == null || data.Datasets.Count == 0) return;
             PutGroupData(data);
             InitializeChart(chartVu, leftoright, min, max, left, right, data, last);
         }
@@ -40,7 +40,7 @@ namespace DorvoTec
         public ProfileMultiChart(ChartView chartVu, int leftoright, double min, double max, double left, double right, XYDatasets data, bool last, int time)
         {
             chartVu.SetResizeMode(0);
-            if (data == null) return;
+            if (data == null || data.Datasets.Count == 0) return;
             if (thePlot1 != null)
                 chartVu.DeleteChartObject(thePlot1);
             PutGroupData(data, time);
@@ -67,7 +67,7 @@ namespace DorvoTec
             int numPoints = dataCurves.Datasets[0].Length;
             double[] xValues = new double[numPoints];
             double[,] yValues = new double[1, numPoints];
-            for (int j = 0; j < numCurves; j++)
+            for (int j = 0; group != null && j < numCurves; j++)
             {
                 // One group is deleted per time step before the single chosen curve is copied in.
                 group.DeleteGroup(j);
@@ -82,11 +82,14 @@ namespace DorvoTec
                     yValues[0, c] = curve.y[c];
                 }
                 timeGroup = new GroupDataset(dataCurves.Name, xValues, yValues);
-                group.Copy(timeGroup);
+                if (group == null) group = timeGroup;
+                else group.Copy(timeGroup);
                 return;
             }
             // Past the last time step, the group is rebuilt holding every curve.
+            GroupDataset shownGroup = group;
             PutGroupData(dataCurves);
+            if (shownGroup != null) { shownGroup.Copy(group); group = shownGroup; }
         }
 
         /// <summary>
