@@ -214,6 +214,11 @@ namespace DorvoTec
             // Every version stores one more design point here, and it becomes the current
             // designpt.
             designpt = archive.ReadObject() as DesignPoint;
+            if (designPoints == null)
+            {
+                designPoints = new ConnectionPointCollection(this);
+                designPoints.Add(designpt);
+            }
 
             // DataPoints
             cCP = 0;
@@ -938,8 +943,8 @@ namespace DorvoTec
 
         #region	Override Methods
         /// <summary>
-        /// The tag control point is created once and kept in the field, so later rebuilds return
-        /// the base points without it.
+        /// The tag control point is created once and kept in the field, and every rebuild adds it
+        /// to the base points.
         /// </summary>
         protected override IxdaLio.CycadDOM.ControlPointCollection BuildControlPoints()
         {
@@ -952,8 +957,8 @@ namespace DorvoTec
                 // position is passed here.
                 pTagControlPoint = new IxdaLio.CycadDOM.ControlPoint(ElementPointPositionType.Interior, IxdaLio.CycadDOM.Geometry2D.Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(pTagControlPoint);
             }
+            controlPoints.Add(pTagControlPoint);
             return controlPoints;
         }
 
