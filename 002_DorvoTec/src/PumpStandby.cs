@@ -271,7 +271,9 @@ namespace DorvoTec
                     }
                 }
             }
-            datapt = archive.ReadObject() as DataPoint;
+            // The slot after the data points holds the controller point, so the data point
+            // read last in the loop above is kept.
+            datapt = archive.ReadObject() as DataPoint ?? datapt;
 
             length = 0;
             length = archive.ReadInt32();
@@ -1095,7 +1097,7 @@ namespace DorvoTec
             pTagControlPointLocation = posTag;
 
             //standby tag
-            Point2D posStandbyTag = new Point2D( Location.X, Location.Y );
+            Point2D posStandbyTag = new Point2D( BoundingRectangle.Center.X, BoundingRectangle.Center.Y );
             posStandbyTag.X = posStandbyTag.X + pStandbyTagControlPointOffset.X;
             posStandbyTag.Y = posStandbyTag.Y + pStandbyTagControlPointOffset.Y;
             pStandbyTagControlPointLocation = posStandbyTag;
