@@ -128,7 +128,7 @@ namespace DorvoTec
             datapt = archive.ReadObject() as DataPoint;
             controllerPoint = archive.ReadObject() as ControllerPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
-            heatLoss = archive.ReadObject() as EnergyRateAndUnit;
+            heatloss = archive.ReadObject() as EnergyLoss;
             shaftWork = archive.ReadObject() as Shaftwork;
             if (version > DottedVersion.BuildVersion(1, 0, 0, 0))
                 {
@@ -826,16 +826,16 @@ namespace DorvoTec
         /// <returns>A new collection of control points</returns>
         protected override ControlPointCollection BuildControlPoints()
             {
-            // The yellow tag handle is created only once. Later rebuilds return the base points
-            // without it.
+            // The yellow tag handle is created only once. Later rebuilds add the same handle to
+            // the base points.
             ControlPointCollection collection = base.BuildControlPoints();
 
             if (pTagControlPoint == null)
                 {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.Center, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                collection.Add(this.pTagControlPoint);
                 }
+            collection.Add(this.pTagControlPoint);
             return collection;
             }
 
