@@ -380,7 +380,7 @@ namespace DorvoTec
             (shallowCopy as PythonScriptUnit).equipmentDescription = this.equipmentDescription;
             (shallowCopy as PythonScriptUnit).ProcessType = this.processType;
             (shallowCopy as PythonScriptUnit).heatTransferEquipment = this.heatTransferEquipment;
-            (shallowCopy as PythonScriptUnit).heatTransferDuty = this.heatTransferDuty;
+            (shallowCopy as PythonScriptUnit).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 
             (shallowCopy as PythonScriptUnit).Style = (IxdaLio.CycadDOM.Style)(this.Style.Clone());
 
