@@ -669,12 +669,15 @@ namespace DorvoTec
                     controlVariable = designVariable;
                 } 
 
-                // The owner of the changed connection point is cast to IProcessUnit without a
-                // check, so a downstream owner that is not a process unit throws here.
+                // The control point ID is taken only when the owner of the changed connection
+                // point is a process unit.
                 Element el = (Element)e.ChangedConnectionPoint.Owner;
-                controlPointID = ((IProcessUnit)el).ProcessUnitID;
-                string[] split = new string[2] { "", "" };
-                split = ((IProcessUnit)el).ToString().Split(new Char[] { '.' });
+                if (el is IProcessUnit)
+                {
+                    controlPointID = ((IProcessUnit)el).ProcessUnitID;
+                    string[] split = new string[2] { "", "" };
+                    split = ((IProcessUnit)el).ToString().Split(new Char[] { '.' });
+                }
             }
 
             if (((CollectionBase)ds).Count == 0 && ((CollectionBase)dc).Count == 0)
@@ -832,7 +835,7 @@ namespace DorvoTec
                 instance = properties.Properties[guidIndex].Owner.GetObjectByGuid(properties.Properties[guidIndex].Guido);
 
             }
-            else if (instance is RampController)
+            if (instance is RampController)
             {
                 RampController rampController = (RampController)instance;
                 // The parameter form edits the controller it is given, and the returned value
