@@ -518,11 +518,12 @@ namespace DorvoTec
 			{
 				Reaction cloneReaction = (Reaction)r.Clone();
 				ArrayList tempDataXYList = new ArrayList();
-				// Only X and Y are passed to the new points; the DataName used by the XML export
-				// for units is not given to them.
+				// X and Y are passed to the new points, and the DataName used by the XML export
+				// for units is copied to them.
 				foreach (DataXY dxy in r.Data)
 				{
 					DataXY cloneDataXY = new DataXY(dxy.X, dxy.Y);
+					cloneDataXY.DataName = dxy.DataName;
 					tempDataXYList.Add(cloneDataXY);
 				}
 				cloneReaction.conversionData = tempDataXYList;
