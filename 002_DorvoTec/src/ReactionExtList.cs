@@ -179,6 +179,14 @@ namespace DorvoTec
 			rxList.IrreversibleMethod = irreversibleMethod;			
 			rxList.EquilibriumPressureMethod = equilibriumPressureMethod;			
 
+			rxList.contactSteps = contactSteps;
+			rxList.tauGf = tauGf;
+			rxList.tauG = tauG;
+			rxList.maxIters = maxIters;
+			rxList.xTolerance = xTolerance;
+			rxList.yTolerance = yTolerance;
+			rxList.verbose = verbose;
+
 			return rxList;
 		}
 		#endregion
