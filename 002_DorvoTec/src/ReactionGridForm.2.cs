@@ -378,7 +378,7 @@ namespace DorvoTec
             }
             else if (row == COLUSERPARAM)
             {
-                this.CheckReactionType(col);
+                this.CheckParameters(col);
             }
         }
 
@@ -732,9 +732,8 @@ namespace DorvoTec
         /// </summary>
         private void CheckReactionType(int row)
         {
-            // The bound is the kinetic grid's row count, even when the equilibrium tab is
-            // selected.
-            if (row <= -1 || row >= this.fpSpread1_Sheet1.RowCount) return;
+            // The bound is the row count of the grid on the selected tab.
+            if (row <= -1 || row >= (this.tabControl1.SelectedTab.Text == "Reaction Equilibrium" ? this.fpSpread3_Sheet1.RowCount : this.fpSpread1_Sheet1.RowCount)) return;
 
             if (this.tabControl1.SelectedTab.Text == "Reactions")
             {
