@@ -365,7 +365,7 @@ namespace DorvoTec
             {
                 int counter = i + fpSpread1_Sheet1.RowCount;
             
-                if (counter >= 0 && counter <= reactionList.Count)
+                if (counter >= 0 && counter < reactionList.Count)
                 {
                     ((Reaction)reactionList[counter]).ReactionText = fpSpread3_Sheet1.Cells[i, 0].Text;					
                 }	
@@ -422,7 +422,7 @@ namespace DorvoTec
                 {
                     // Reactions-grid row i maps directly to reactionList[i], because rate-based
                     // reactions occupy the front of the list.
-                    if (i >= 0 && i <= reactionList.Count)
+                    if (i >= 0 && i < reactionList.Count)
                     {
                         Reaction tempRxn = (Reaction)reactionList[i];
                     
@@ -565,6 +565,10 @@ namespace DorvoTec
                         {
                             tempRxn.ReactionCalculationType = eReactionCalcType.ConversionExpression;
                         }
+                        else if(fpSpread1_Sheet1.Cells[i, 3].Text == eReactionCalcType.RatkowskyExpression.ToString())
+                        {
+                            tempRxn.ReactionCalculationType = eReactionCalcType.RatkowskyExpression;
+                        }
                     }
                 }
             }
@@ -577,7 +581,7 @@ namespace DorvoTec
                     // reactionList[i + rows in the reactions grid].
                     int counter = i + fpSpread1_Sheet1.RowCount;
 				
-                    if (counter >= 0 && counter <= reactionList.Count)
+                    if (counter >= 0 && counter < reactionList.Count)
                     {
                         Reaction tempEquilibriumRxn = (Reaction)reactionList[counter];
                     
@@ -734,8 +738,8 @@ namespace DorvoTec
                     bottomSelectedRow = range.Row;
                 }
 
-                // The last reaction cannot move down, so nothing changes.
-                if(bottomSelectedRow >= reactionList.Count - 1)
+                // The last rate-based reaction cannot move down, so nothing changes.
+                if(bottomSelectedRow >= reactionList.Count - 1 || ((Reaction)reactionList[bottomSelectedRow + 1]).Reversible == eReactionReversible.Equilibrium)
                 {
                     return;
                 }
@@ -774,7 +778,7 @@ namespace DorvoTec
                     bottomSelectedRow = range.Row;
                 }
 
-                if(bottomSelectedRow >= reactionList.Count - 1)
+                if(bottomSelectedRow + fpSpread1_Sheet1.RowCount >= reactionList.Count - 1)
                 {
                     return;
                 }
