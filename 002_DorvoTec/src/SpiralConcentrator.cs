@@ -98,6 +98,10 @@ namespace DorvoTec
         ///<param name="archive">StructuredDeserializationArchive</param>
         protected SpiralConcentrator(StructuredDeserializationArchive archive) : base(archive)
         {
+            datapt = new DataPoint(ConnectionPointType.Output,ElementPointPositionType.TopRight);
+            datapt.Name = "Data Point";
+            datapt.ShapeType=ElementPointShapeType.Circle;
+            datapt.ShapeSize=ElementPointShapeSize.Medium;
         }
         #endregion
 
@@ -1051,8 +1055,8 @@ namespace DorvoTec
             {
                 this.pTagControlPoint = new ControlPoint(ElementPointPositionType.Any, Point2DExtended.Empty);
                 this.pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(this.pTagControlPoint);
             }
+            controlPoints.Add(this.pTagControlPoint);
             return controlPoints;
         }
 
