@@ -1414,6 +1414,9 @@ namespace DorvoTec
 			(shallowCopy as SplitCompartmentTank).volume = (VolumeAndUnit)this.Volume.Clone();
 			(shallowCopy as SplitCompartmentTank).temperature = (TemperatureAndUnit)this.Temperature.Clone();
 			(shallowCopy as SplitCompartmentTank).pressure = (PressureAndUnit)this.Pressure.Clone();
+			(shallowCopy as SplitCompartmentTank).split = (ValueAndPercentage)this.split.Clone();
+			(shallowCopy as SplitCompartmentTank).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+			(shallowCopy as SplitCompartmentTank).reactionExtList = this.reactionExtList == null ? null : (ReactionExtList)this.reactionExtList.Clone();
 			(shallowCopy as SplitCompartmentTank).equipmentTag = this.equipmentTag;
 			(shallowCopy as SplitCompartmentTank).equipmentDescription = this.equipmentDescription;
 			(shallowCopy as SplitCompartmentTank).Style = (Style)this.Style.Clone();
