@@ -33,8 +33,8 @@ namespace DorvoTec
 		private int agitatorNumberOf;
 		private ControlPoint pAgTagControlPoint;
 		/// <summary>
-		/// Agitator tag position relative to the unit. OnSizePositionChanged adds it to Location,
-		/// not to the centre.
+		/// Agitator tag position relative to the bounding-rectangle centre. OnSizePositionChanged
+		/// adds it to the centre.
 		/// </summary>
 		private Geometry2D.Point2D pAgTagControlPointOffset;
 		private bool active = true;
@@ -1158,8 +1158,8 @@ namespace DorvoTec
 				this.pAgTagControlPointOffset.X = Ag.X - this.BoundingRectangle.Center.X;
 				this.pAgTagControlPointOffset.Y = Ag.Y - this.BoundingRectangle.Center.Y;
 
-				// The agitator offset is measured from the centre here, while
-				// OnSizePositionChanged adds it to Location.
+				// The agitator offset is measured from the centre here, and
+				// OnSizePositionChanged adds it back to the centre.
 				this.AgitatorTagControlPoint = Ag;
 			}
 			this.Invalidate();
@@ -1239,8 +1239,8 @@ namespace DorvoTec
 			drawPoint.Y += this.pTagControlPointOffset.Y;
 			this.pTagControlPointLocation = drawPoint;
 
-			// The agitator tag is anchored at Location, not at the centre.
-			Geometry2D.Point2D Agpoint = new Geometry2D.Point2D(this.Location.X, this.Location.Y);
+			// The agitator tag is anchored at the centre, like the equipment tag.
+			Geometry2D.Point2D Agpoint = new Geometry2D.Point2D(this.BoundingRectangle.Center.X, this.BoundingRectangle.Center.Y);
 			Agpoint.X += this.pAgTagControlPointOffset.X;
 			Agpoint.Y += this.pAgTagControlPointOffset.Y;
 			this.pAgTagControlPointLocation = Agpoint;
@@ -2156,7 +2156,7 @@ namespace DorvoTec
 				((SplitTank)shallowCopy).bottom = this.bottom;
 				((SplitTank)shallowCopy).Size = this.Size;
 				((SplitTank)shallowCopy).materialsOfConstruction = this.materialsOfConstruction;
-				((SplitTank)shallowCopy).motorPower = this.motorPower;
+				((SplitTank)shallowCopy).motorPower = (PowerAndUnit)this.motorPower.Clone();
 				((SplitTank)shallowCopy).agitationEquipment = this.agitationEquipment;
 				((SplitTank)shallowCopy).EquipmentType = this.equipmentType;
 				((SplitTank)shallowCopy).HeatLoss = (EnergyLoss)this.heatloss.Clone();
