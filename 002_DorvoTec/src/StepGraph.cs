@@ -37,11 +37,10 @@ namespace DorvoTec
 		}
 
 		/// <summary>
-		/// This is static, so every StepGraph instance shares one dataset. A second instance's
-		/// constructor replaces it, and one instance's ActionPerformed reinitialises the data that
-		/// the other instance is plotting.
+		/// Each StepGraph instance holds its own dataset, so one instance's ActionPerformed only
+		/// reinitialises the data that this instance is plotting.
 		/// </summary>
-		static SimpleDataset Dataset1 = null;
+		SimpleDataset Dataset1 = null;
 		private double[] xValues = new double[StepGraph.nNumPnts];
 		private double[] yValues = new double[StepGraph.nNumPnts];
 		private double[] zValues = new double[StepGraph.nNumPnts];
@@ -148,16 +147,14 @@ namespace DorvoTec
 		}
 
 		/// <summary>
-		/// Each record becomes two points: (X, 0) and then (Y, Z). So xyz holds at most nNumPnts /
-		/// 2 entries, which is 50 with the default of 100. One more entry runs past the arrays and
-		/// throws IndexOutOfRangeException.
+		/// Each record becomes two points: (X, 0) and then (Y, Z). The arrays grow when xyz holds
+		/// more than nNumPnts / 2 entries.
 		/// </summary>
 		public void ActionPerformed(System.Collections.ArrayList xyz)
 		{
 			int i = 0;
-			// The arrays always keep nNumPnts slots. Any slot not refilled stays at (0, 0) and is
-			// passed into InitDataset with the real points, so the plot and the autoscale both
-			// include those zero points.
+			// The arrays keep at least nNumPnts slots. Slots not refilled stay at (0, 0); only the
+			// refilled slots are passed into InitDataset.
 			for(i=0; i<StepGraph.nNumPnts; i++)
 			{
 				xValues[i] = 0;
@@ -176,6 +173,11 @@ namespace DorvoTec
 			double X = 0;
 			double Y = 0;
 			double Z = 0;
+			if(2 * xyz.Count > xValues.Length)
+			{
+				Array.Resize(ref xValues, 2 * xyz.Count);
+				Array.Resize(ref yValues, 2 * xyz.Count);
+			}
 			foreach(DataXYZ iD in xyz)
 			{
 				X = iD.X;
@@ -189,9 +191,10 @@ namespace DorvoTec
 				i++;
 			}
 
-			// This reloads the full fixed-length arrays, with the trailing zero slots, and then
+			// This reloads only the refilled slots of the arrays, and then
 			// rescales the transform and both axes so they fit the new data.
-			Dataset1.InitDataset("data",xValues,yValues);
+			int nUsed = Math.Max(i, 1);
+			Dataset1.InitDataset("data",TrimValues(xValues,nUsed),TrimValues(yValues,nUsed));
 
 			SimpleDataset [] DataArray = {Dataset1};
 			pTransform1.AutoScale(Dataset1,2,2);
@@ -234,8 +237,13 @@ namespace DorvoTec
 			bool YValid = false;
 			bool ZValid = false;
 
-			// Each accepted line adds two points, just like the record overload. More than 50
-			// accepted lines overflow the arrays.
+			// Each accepted line adds two points, just like the record overload. The arrays grow
+			// to hold two points per line.
+			if(2 * splitString.Length > xValues.Length)
+			{
+				Array.Resize(ref xValues, 2 * splitString.Length);
+				Array.Resize(ref yValues, 2 * splitString.Length);
+			}
 			foreach(string s in splitString)
 			{
 				string[] XYZ = s.Split(',');
@@ -261,7 +269,7 @@ namespace DorvoTec
 				}
 			}
 
-			Dataset1.InitDataset("data",xValues,yValues);
+			Dataset1.InitDataset("data",TrimValues(xValues,Math.Max(i,1)),TrimValues(yValues,Math.Max(i,1)));
 
 			SimpleDataset [] DataArray = {Dataset1};
 			pTransform1.AutoScale(Dataset1,2,2);
@@ -270,6 +278,13 @@ namespace DorvoTec
 
 			UpdateDraw();
 		}
+		private static double[] TrimValues(double[] values, int count)
+		{
+			double[] result = new double[count];
+			Array.Copy(values, result, count);
+			return result;
+		}
+
 		/// <summary>
 		/// Clean up any resources being used.
 		/// </summary>
