@@ -36,6 +36,7 @@ namespace DorvoTec
         Point2D pTagControlPointLocation = new Point2D(0.5, 0.5, MeasurementUnitType.Meter);
         ControlPoint pTagControlPoint = null;
         Point2D pTagControlPointOffset;
+        bool tagOffsetInitialised = false;
         MeasurementUnit dent;
         eFlipped flipped = eFlipped.LeftToRight;
 
@@ -424,16 +425,15 @@ namespace DorvoTec
             ControlPointCollection cpc = base.BuildControlPoints();
 
             #region TagFlag control points
-            // The control point is created and added only once, so rebuilding the collection never
-            // adds a duplicate label handle.
+            // The control point is created only once and added to every freshly built collection,
+            // so the label handle stays available after a rebuild.
             if (pTagControlPoint == null)
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.CenterCenter, Point2DExtended.Empty);
 
                 pTagControlPoint.FillColor = System.Drawing.Color.Yellow;
-
-                cpc.Add(pTagControlPoint);
             }
+            cpc.Add(pTagControlPoint);
             #endregion TagFlag control points
 
             return cpc;
@@ -496,9 +496,13 @@ namespace DorvoTec
 
             Point2D center = BoundingRectangle.Center;
             // Pushes the label down from the centre by 1.5 half-heights. For example, a 0.6 m tall
-            // flag moves it by 0.45 m. The offset is added to whatever pTagControlPointOffset
-            // already holds, so each call to this method shifts the label further.
-            this.pTagControlPointOffset.Y = this.pTagControlPointOffset.Y + ((this.BoundingRectangle.Height / 2) * 1.5);
+            // flag moves it by 0.45 m. The drop is applied only on the first add, so adding the
+            // element to a diagram again does not shift the label further.
+            if (!tagOffsetInitialised)
+            {
+                this.pTagControlPointOffset.Y = this.pTagControlPointOffset.Y + ((this.BoundingRectangle.Height / 2) * 1.5);
+                tagOffsetInitialised = true;
+            }
             center.Offset(this.pTagControlPointOffset);
             this.pTagControlPointLocation = center;
 
