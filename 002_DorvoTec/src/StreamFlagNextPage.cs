@@ -949,6 +949,9 @@ namespace DorvoTec
             linkedStream = -1;
             // Raises the disconnecting pulse so listeners can unlink the matching flag.
             Disconnect = true;
+            connectedStream = -1;
+            connectedProcessStream = null;
+            Invalidate();
             
 
             
