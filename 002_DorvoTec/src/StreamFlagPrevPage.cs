@@ -637,20 +637,20 @@ namespace DorvoTec
 		}
 
 		/// <summary>
-		/// Shifts the stored stream numbers down by one when some other stream is removed. Numbers
-		/// below the removed one are also decremented, and the result is always false.
+		/// Shifts the stored stream numbers down by one when some other stream is removed. Only numbers
+		/// above the removed one are decremented, and the result is always false.
 		/// </summary>
 		public bool ProcessStreamRemoved(int removed, ArrayList psList)
 		{
 			if (connectedProcessStream != null)
 			{
-				if (connectedProcessStream.ProcessStreamID != removed)
+				if (connectedProcessStream.ProcessStreamID != removed && connectedStream > removed)
 				{
 					connectedStream--;
 				}
 			}
 
-			if (linkedStream != removed)
+			if (linkedStream != removed && linkedStream > removed)
 			{
 				linkedStream--;
 			}
