@@ -31,6 +31,7 @@ namespace DorvoTec
         private MeasurementUnit dent;
         Point2D pTagControlPointLocation = new Point2D(0.5, 0.5, MeasurementUnitType.Metric);
         private Point2D pTagControlPointOffset; // initial position of the control point relative to the icon center
+        private bool tagLocationKnown = false;
         private eFlipped flipped = eFlipped.LeftToRight;
 
         public StreamFlagProduct()
@@ -89,6 +90,14 @@ namespace DorvoTec
             this.streamFlagTag = archive.ReadString();
             this.streamFlagDescription = archive.ReadString();
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            tagLocationKnown = true;
+            // An opened drawing is not added to the diagram again, so the offset is taken back
+            // here, and input1 becomes the connection point read with the element.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - this.BoundingRectangle.Center);
+            if (this.ConnectionPoints.Count > 0)
+            {
+                input1 = this.ConnectionPoints[0];
+            }
             if (version > DottedVersion.BuildVersion(2, 0, 0, 1))
             {
                 // The value is written as an int and narrowed through short before the enum cast,
@@ -405,8 +414,8 @@ namespace DorvoTec
                 // GetElementPointLocationCallback for it instead of storing one.
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.DefinedByElement, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                points.Add(pTagControlPoint);
             }
+            points.Add(pTagControlPoint);
 
             return points;
         }
@@ -463,12 +472,21 @@ namespace DorvoTec
                 this.ConnectionPoints.Add(input1);
             }
             Point2D pos = this.BoundingRectangle.Center;
+            if (tagLocationKnown)
+            {
+                pTagControlPointOffset.X = pTagControlPointLocation.X - pos.X;
+                pTagControlPointOffset.Y = pTagControlPointLocation.Y - pos.Y;
+            }
+            else
+            {
             // Pushes the description label below the flag by 1.5 half-heights; for a 0.6 high flag
-            // the label centre sits 0.45 below the shape centre. The offset is added to, not set,
-            // so it accumulates each time the element is added to a diagram.
+            // the label centre sits 0.45 below the shape centre. This is done only the first time
+            // the element is added to a diagram.
             pTagControlPointOffset.Y += (BoundingRectangle.Height / 2) * 1.5;
             pos.Offset(pTagControlPointOffset);
             pTagControlPointLocation = pos;
+            tagLocationKnown = true;
+            }
             // Connection point placement depends on the direction, so it is refreshed whenever the
             // element enters a diagram.
             PositionConnectionPoints();
