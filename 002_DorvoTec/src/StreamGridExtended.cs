@@ -65,8 +65,8 @@ namespace DorvoTec
 
 
         /// <summary>
-        /// Does not create a ProcessStreamGridStyle. The style exists only if DeserializeObjectInfo
-        /// reads one from the archive.
+        /// Does not create a ProcessStreamGridStyle. DeserializeObjectInfo reads one from the archive,
+        /// or creates one for an archive older than 2.0.0.2.
         /// </summary>
         [Description("Constructor.")]
         protected StreamGridExtended(StructuredDeserializationArchive archive)
@@ -100,6 +100,10 @@ namespace DorvoTec
                 // The "as" cast yields null if the stored object is not a ProcessStreamGridStyle.
                 // Owner and Position then dereference a null style.
                 processStreamGridStyle = archive.ReadObject() as ProcessStreamGridStyle;
+            }
+            else
+            {
+                processStreamGridStyle = new ProcessStreamGridStyle();
             }
         }
         #endregion
