@@ -749,8 +749,8 @@ namespace DorvoTec
         return;
       }
 
-      (shallowCopy as StreamJoin).temperature = this.temperature;
-      (shallowCopy as StreamJoin).pressure = this.pressure;
+      (shallowCopy as StreamJoin).temperature = (TemperatureAndUnit)this.temperature.Clone();
+      (shallowCopy as StreamJoin).pressure = (PressureAndUnit)this.pressure.Clone();
     }
 
     #region InterfaceImplementations
