@@ -1150,10 +1150,10 @@ namespace DorvoTec
                 Point2D point = this.EquipmentTagControlPoint;
                 point.Offset((Point2D)offset);
 
-                // The offset is recorded relative to Location before the new point is stored, so
-                // that later size or position changes can re-derive the tag position.
-                pTagControlPointOffset.X = point.X - this.Location.X;
-                pTagControlPointOffset.Y = point.Y - this.Location.Y;
+                // The offset is recorded relative to the centre of the bounding rectangle before the
+                // new point is stored, so that later size or position changes can re-derive the tag position.
+                pTagControlPointOffset.X = point.X - this.BoundingRectangle.Center.X;
+                pTagControlPointOffset.Y = point.Y - this.BoundingRectangle.Center.Y;
                 this.EquipmentTagControlPoint = point;
             }
             if (elementPoint == pAgTagControlPoint)
