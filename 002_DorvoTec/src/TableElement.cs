@@ -1036,6 +1036,9 @@ namespace DorvoTec
         protected override void DeserializeData(StructuredDeserializationArchive archive)
         {
             table = (Table) archive.ReadObject();
+            // An archive older than 2.0.0.2 holds no rowHeight1; it follows from the bounds and the other rows.
+            if (rowHeight1.Equals(new MeasurementUnit()))
+                rowHeight1 = BoundingRectangle.Height - (table.NumberOfRows - 1) * rowHeight;
         }
 
         #endregion
