@@ -459,13 +459,13 @@ namespace DorvoTec
 			(shallowCopy as Tank).ProcessType = this.processType;
 
 			(shallowCopy as Tank).heatTransferEquipment = this.heatTransferEquipment;
-			(shallowCopy as Tank).heatTransferCoefficient = this.heatTransferCoefficient;
-			(shallowCopy as Tank).heatTransferDuty = this.heatTransferDuty;
-			(shallowCopy as Tank).heatTransferDeltaT = this.heatTransferDeltaT;
+			(shallowCopy as Tank).heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
+			(shallowCopy as Tank).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+			(shallowCopy as Tank).heatTransferDeltaT = (TemperatureAndUnit)this.heatTransferDeltaT.Clone();
 
 			(shallowCopy as Tank).Style = (Style)(this.Style.Clone());
-			(shallowCopy as Tank).heatingFluid = this.heatingFluid;
-			(shallowCopy as Tank).coolingFluid = this.coolingFluid;
+			(shallowCopy as Tank).heatingFluid = (CompositionSelection)this.heatingFluid.Clone();
+			(shallowCopy as Tank).coolingFluid = (CompositionSelection)this.coolingFluid.Clone();
 			(shallowCopy as Tank).lid = this.lid;
 			(shallowCopy as Tank).bottom = this.bottom;
 			(shallowCopy as Tank).Size = this.Size;
@@ -1215,9 +1215,9 @@ namespace DorvoTec
 				Point2D p = this.EquipmentTagControlPoint;
 				p.Offset((Point2D)offset);
 
-				//	Calculate the offset between the point-position and the location of the unit. 
-				this.pTagControlPointOffset.X = p.X - this.Location.X;
-				this.pTagControlPointOffset.Y = p.Y - this.Location.Y;
+				//	Calculate the offset between the point-position and the centre of the unit. 
+				this.pTagControlPointOffset.X = p.X - this.BoundingRectangle.Center.X;
+				this.pTagControlPointOffset.Y = p.Y - this.BoundingRectangle.Center.Y;
 
 				this.EquipmentTagControlPoint = p;
 			}
@@ -1247,7 +1247,8 @@ namespace DorvoTec
 
 			// The connection points are added only on the first placement, so a tank restored from
 			// a file keeps the points it loaded.
-			if (this.ConnectionPoints.Count == 0)
+			bool firstPlacement = (this.ConnectionPoints.Count == 0);
+			if (firstPlacement)
 			{
 				this.ConnectionPoints.Add(this.input1);	
 				this.ConnectionPoints.Add(this.input2);	
@@ -1265,16 +1266,35 @@ namespace DorvoTec
 
 			Point2D pdTag = this.BoundingRectangle.Center;
 			// The equipment tag starts 1.5 half-heights below the centre, that is three quarters
-			// of the height. For a 1.5 inch tall tank that is 1.125 inches down.
-			this.pTagControlPointOffset.Y += ((BoundingRectangle.Height / 2) * 1.5);
-			pdTag.Offset(this.pTagControlPointOffset);
-			this.pTagControlPointLocation = pdTag;
+			// of the height. For a 1.5 inch tall tank that is 1.125 inches down. A pasted copy
+			// keeps the offsets it was copied with.
+			if (firstPlacement)
+			{
+				if (this.pTagControlPointOffset == new Point2D())
+					this.pTagControlPointOffset.Y += ((BoundingRectangle.Height / 2) * 1.5);
+				pdTag.Offset(this.pTagControlPointOffset);
+				this.pTagControlPointLocation = pdTag;
+			}
+			else
+			{
+				this.pTagControlPointOffset.X = this.pTagControlPointLocation.X - pdTag.X;
+				this.pTagControlPointOffset.Y = this.pTagControlPointLocation.Y - pdTag.Y;
+			}
 
 			Point2D pAgTag = this.BoundingRectangle.Center;
 			// The agitator tag starts one full height below the centre, below the equipment tag.
-			this.pAgTagControlPointOffset.Y += ((BoundingRectangle.Height / 2) * 2);
-			pAgTag.Offset( this.pAgTagControlPointOffset);
-			this.pAgTagControlPointLocation = pAgTag;
+			if (firstPlacement)
+			{
+				if (this.pAgTagControlPointOffset == new Point2D())
+					this.pAgTagControlPointOffset.Y += ((BoundingRectangle.Height / 2) * 2);
+				pAgTag.Offset( this.pAgTagControlPointOffset);
+				this.pAgTagControlPointLocation = pAgTag;
+			}
+			else
+			{
+				this.pAgTagControlPointOffset.X = this.pAgTagControlPointLocation.X - this.Location.X;
+				this.pAgTagControlPointOffset.Y = this.pAgTagControlPointLocation.Y - this.Location.Y;
+			}
 
 			this.PositionConnectionPoints();
 
