@@ -345,14 +345,14 @@ namespace DorvoTec
 
             (shallowCopy as TankReactor).heatTransferEquipment = this.heatTransferEquipment;
 
-            (shallowCopy as TankReactor).heatTransferCoefficient = this.heatTransferCoefficient;
-            (shallowCopy as TankReactor).heatTransferDuty = this.heatTransferDuty;
-            (shallowCopy as TankReactor).heatTransferDeltaT = this.heatTransferDeltaT;
+            (shallowCopy as TankReactor).heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
+            (shallowCopy as TankReactor).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+            (shallowCopy as TankReactor).heatTransferDeltaT = (TemperatureAndUnit)this.heatTransferDeltaT.Clone();
             
             (shallowCopy as TankReactor).Style = (Style)Style.Clone();
 
-            (shallowCopy as TankReactor).heatingFluid = this.heatingFluid;
-            (shallowCopy as TankReactor).coolingFluid = this.coolingFluid;
+            (shallowCopy as TankReactor).heatingFluid = (CompositionSelection)this.heatingFluid.Clone();
+            (shallowCopy as TankReactor).coolingFluid = (CompositionSelection)this.coolingFluid.Clone();
 
             (shallowCopy as TankReactor).EquipmentType = equipmentType;
             
@@ -439,7 +439,7 @@ namespace DorvoTec
 			impellerBaseRight.Y = impellerStart.Y;
 
             Point2D bottomPoint = new Point2D();
-            bottomPoint.Y = BoundingRectangle.Top;
+            bottomPoint.Y = BoundingRectangle.Bottom + r / 2.0;
             bottomPoint.X = (BoundingRectangle.Right + BoundingRectangle.Left)/2;
 
             // This is the bottom-right corner of the bounding box. The coil drawing is placed from
@@ -1693,6 +1693,8 @@ namespace DorvoTec
             // edge. This overwrites the field's initial value.
             pTagControlPointLocation.X = BoundingRectangle.Left + tagControlPosition.X;
             pTagControlPointLocation.Y = BoundingRectangle.Bottom + tagControlPosition.Y;
+            pTagControlPointOffset.X = (pTagControlPointLocation.X - BoundingRectangle.Center.X);
+            pTagControlPointOffset.Y = (pTagControlPointLocation.Y - BoundingRectangle.Center.Y);
              PositionConnectionPoints();
 		}
 
@@ -1706,7 +1708,7 @@ namespace DorvoTec
 		{
 			base.OnSizePositionChanged (e);
             // The tag is placed by re-adding the stored offset to the new centre. The offset is
-            // set only by dragging the tag in MoveElementPointCallback.
+            // set when the element is added and when the tag is dragged in MoveElementPointCallback.
             Point2D tempPoint = new Point2D(BoundingRectangle.Center.X, BoundingRectangle.Center.Y);
             tempPoint.X = tempPoint.X + pTagControlPointOffset.X;
             tempPoint.Y = tempPoint.Y + pTagControlPointOffset.Y;
