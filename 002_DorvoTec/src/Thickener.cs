@@ -95,6 +95,7 @@ namespace DorvoTec
         int numberOf = 1;
         ControlPoint pTagControlPoint;
         Point2D pTagControlPointOffset = new Point2D();
+        bool tagLocationLoaded = false;
         /// <summary>
         /// The default outline is 0.75 pt. A single design point is added to a new collection.
         /// </summary>
@@ -259,6 +260,9 @@ namespace DorvoTec
             designpt = archive.ReadObject() as DesignPoint;
 
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            tagLocationLoaded = true;
+            // An opened drawing is not added to the diagram again, so the offset is taken back here.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - this.BoundingRectangle.Center);
             pcSolids = archive.ReadObject() as ValueAndPercentage;
             washWaterRatio = archive.ReadDouble();
             thickenerModel = (eThickenerModel)(Int16)archive.ReadInt32();
@@ -323,9 +327,9 @@ namespace DorvoTec
             (shallowCopy as Thickener).equipmentTag = this.equipmentTag;
             (shallowCopy as Thickener).equipmentDescription = this.equipmentDescription;
             (shallowCopy as Thickener).ProcessType = this.processType;
-            (shallowCopy as Thickener).heatTransferDuty = heatTransferDuty;
+            (shallowCopy as Thickener).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
             (shallowCopy as Thickener).Style = (IxdaLio.CycadDOM.Style)this.Style.Clone();
-            (shallowCopy as Thickener).pcSolids = pcSolids;
+            (shallowCopy as Thickener).pcSolids = (ValueAndPercentage)this.pcSolids.Clone();
             (shallowCopy as Thickener).washWaterRatio = washWaterRatio;
             (shallowCopy as Thickener).thickenerModel = thickenerModel;
             (shallowCopy as Thickener).suspendedSolids = suspendedSolids;
@@ -1050,13 +1054,22 @@ namespace DorvoTec
                 this.ConnectionPoints.Add(this.designpt);
             }
 
-            // The tag starts below the centre at 1.5 half-heights. A height of 0.65 m gives an
-            // offset of 0.325 × 1.5 = 0.4875 m. The Y offset is added to rather than set, so each
-            // call moves the tag a further 0.4875 m.
-            Point2D newLocation = new Point2D(this.BoundingRectangle.Center);
-            pTagControlPointOffset.Y += (this.BoundingRectangle.Height / 2) * 1.5;
-            newLocation.Offset(this.pTagControlPointOffset);
-            this.pTagControlPointLocation = newLocation;
+            // A loaded element keeps its stored tag location and takes its offset from it.
+            // Otherwise the tag starts below the centre at 1.5 half-heights. A height of 0.65 m
+            // gives an offset of 0.325 × 1.5 = 0.4875 m. The Y offset is added to rather than set,
+            // so each such call moves the tag a further 0.4875 m.
+            if (this.tagLocationLoaded)
+            {
+                this.pTagControlPointOffset.X = this.pTagControlPointLocation.X - this.BoundingRectangle.Center.X;
+                this.pTagControlPointOffset.Y = this.pTagControlPointLocation.Y - this.BoundingRectangle.Center.Y;
+            }
+            else
+            {
+                Point2D newLocation = new Point2D(this.BoundingRectangle.Center);
+                pTagControlPointOffset.Y += (this.BoundingRectangle.Height / 2) * 1.5;
+                newLocation.Offset(this.pTagControlPointOffset);
+                this.pTagControlPointLocation = newLocation;
+            }
 
             PositionConnectionPoints();
         }
