@@ -79,6 +79,7 @@ namespace DorvoTec
 		private eDesignMode designMode = eDesignMode.Design;
 		private Point2D pTagControlPointLocation = new Point2D(0.5, 0.5, MeasurementUnitType.Inch);
 		private int numberOf = 1;
+		private bool tagLocationLoaded;
 
 		#endregion Fields
 
@@ -235,6 +236,9 @@ namespace DorvoTec
 			// one read in the loop above.
 			designpt = archive.ReadObject() as DesignPoint;
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			this.tagLocationLoaded = true;
+			// An opened drawing is not added to the diagram again, so the offset is taken back here.
+			this.pTagControlPointOffset = new Point2D(pTagControlPointLocation - this.BoundingRectangle.Center);
 			pcSolids = archive.ReadObject() as ValueAndPercentage;
 			washWaterRatio = archive.ReadDouble();	
 			thickenerModel = (eThickenerModel)archive.ReadInt32();
@@ -288,9 +292,9 @@ namespace DorvoTec
 			(shallowCopy as ThickenerHighRate).equipmentTag = this.equipmentTag;
 			(shallowCopy as ThickenerHighRate).equipmentDescription = this.equipmentDescription;
 			(shallowCopy as ThickenerHighRate).ProcessType = this.processType;
-			(shallowCopy as ThickenerHighRate).heatTransferDuty = this.heatTransferDuty;
+			(shallowCopy as ThickenerHighRate).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 			(shallowCopy as ThickenerHighRate).Style = (Style)this.Style.Clone();
-			(shallowCopy as ThickenerHighRate).pcSolids = this.pcSolids;
+			(shallowCopy as ThickenerHighRate).pcSolids = (ValueAndPercentage)this.pcSolids.Clone();
 			(shallowCopy as ThickenerHighRate).washWaterRatio = this.washWaterRatio;
 			(shallowCopy as ThickenerHighRate).thickenerModel = this.thickenerModel;
 			(shallowCopy as ThickenerHighRate).suspendedSolids = this.suspendedSolids;
@@ -938,9 +942,17 @@ namespace DorvoTec
 			}
 
 			Point2D newTagControlPos = this.BoundingRectangle.Center;
-			// Each call moves the tag a further 0.75 of the unit height down from the centre. For
+			// On first placement the tag is put 0.75 of the unit height down from the centre. For
 			// a 2 inch tall unit that is 1.5 inches.
-			this.pTagControlPointOffset.Y += (this.BoundingRectangle.Height / 2) * 1.5;
+			if (this.tagLocationLoaded)
+			{
+				this.tagLocationLoaded = false;
+				this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation.X - newTagControlPos.X, this.pTagControlPointLocation.Y - newTagControlPos.Y);
+			}
+			else if (this.pTagControlPointOffset == new Point2D())
+			{
+				this.pTagControlPointOffset.Y = (this.BoundingRectangle.Height / 2) * 1.5;
+			}
 			newTagControlPos.Offset(this.pTagControlPointOffset);
 			this.pTagControlPointLocation = newTagControlPos;
 
