@@ -188,6 +188,7 @@ namespace DorvoTec
         return;
       }
       twoTextAreasElement.titleTextProperty = titleTextProperty;
+      twoTextAreasElement.transversalLineControlPoint = null;
 	  // Copies the untransformed divider location, so the clone keeps the divider at the same
 	  // relative position.
 	  twoTextAreasElement.transversalLineControlPointLocation = GetInvertedPoint(TransversalLineControlPoint);
