@@ -220,11 +220,13 @@ namespace DorvoTec
     {
         // The name is resolved against the editor type's namespace. Moving the class or renaming
         // the resource breaks the lookup.
-        Image image = new Bitmap(typeof(UIMineralProcessParameterEventEditor), "Resources.Images.Parameters.bmp");
+        using (Image image = new Bitmap(typeof(UIMineralProcessParameterEventEditor), "Resources.Images.Parameters.bmp"))
+        {
         Rectangle bounds = new Rectangle();
         bounds.Height = e.Bounds.Height;
         bounds.Width = e.Bounds.Height;
         e.Graphics.DrawImage(image, e.Bounds);
+        }
     }
     }
 }
