@@ -37,7 +37,7 @@ namespace DorvoTec
                 }
                 instance = table.Properties[index].Owner.GetObjectByGuid(table.Properties[index].Guido);
             }
-            else if (instance is UnitDesigner)
+            if (instance is UnitDesigner)
             {
                 new ControllerParametersForm(instance).ShowDialog();
             }
