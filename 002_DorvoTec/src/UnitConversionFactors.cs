@@ -43,7 +43,7 @@ namespace DorvoTec
       "m3/hr,L/min,16.66666666666667",
       "L/min,m3/hr,0.06",
       "m3/s,L/min,60000.0",
-      "L/min,m3/s,1.66666666666667e-6",
+      "L/min,m3/s,1.66666666666667e-5",
       "m3/hr,m3/hr,1",
       "m3/s,m3/s,1",
       "L/min,L/min,1",
@@ -92,7 +92,7 @@ namespace DorvoTec
         // The match is exact and case-sensitive. The first matching row wins, so a later duplicate
         // pair is never used.
         if(parts[0] == from && parts[1] == to)
-        return double.Parse(parts[2]);
+        return double.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
         }
       // no factor found -- return 1
       return 1.0;
