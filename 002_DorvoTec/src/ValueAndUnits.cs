@@ -688,7 +688,8 @@ namespace DorvoTec
 					RaisePropertyChangingEvent("Unit", this.FromConvert);	
 					// Scrubbing Efficiency accepts only %, and Composition accepts only g/L or
 					// mg/L. The % offered by CompositionUnitConverter is therefore ignored for
-					// Composition. An accepted unit also resets the component to a placeholder.
+					// Composition. An accepted Scrubbing Efficiency unit also resets the component
+					// to a placeholder; Composition restores it only if the component is empty.
 					if (variable == "Scrubbing Efficiency" && value == "%") 
 					{
 						unit = value; 
@@ -700,7 +701,10 @@ namespace DorvoTec
 						if (value == "g/L" || value == "mg/L") 
 						{
 							unit = value;
-							component = "Enter component";
+							if (component == "")
+							{
+								component = "Enter component";
+							}
 						}
 					}
 					RaisePropertyChangedEvent("Unit", this.FromConvert);	
