@@ -441,7 +441,7 @@ namespace DorvoTec
 			
 			(shallowCopy as Valve).ProcessType = this.processType;
 			
-			(shallowCopy as Valve).heatTransferDuty = this.heatTransferDuty;
+			(shallowCopy as Valve).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 			(shallowCopy as Valve).Style = (Style)Style.Clone();
 			(shallowCopy as Valve).EquipmentType = this.equipmentType;
 			(shallowCopy as Valve).HeatLoss = (EnergyLoss)this.heatloss.Clone();
