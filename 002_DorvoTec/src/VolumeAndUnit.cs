@@ -45,6 +45,7 @@ namespace DorvoTec
 			{
 				if (this.volume != value)
 				{
+					Double.Parse((string)value);
 					RaisePropertyChangingEvent("Volume", FromConvert);
 					this.volume = value; 
 					RaisePropertyChangedEvent("Volume", FromConvert);
@@ -106,6 +107,7 @@ namespace DorvoTec
 			{
 				if (this.volumeLiquid != value)
 				{
+					Double.Parse((string)value);
 					RaisePropertyChangingEvent("VolumeLiquid", FromConvert);
 					this.volumeLiquid = value; 
 					RaisePropertyChangedEvent("VolumeLiquid", FromConvert);
