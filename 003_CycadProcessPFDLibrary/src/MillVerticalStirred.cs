@@ -384,10 +384,10 @@ namespace CycadProcessPFDLibrary
                     if (ConnectionPoints.Contains("Inlet"))
                         {
                         // The Inlet offset scales with the size. For the default 1.5 x 3.0, it
-                        // moves 0.075 right and 0.9 down from the right-middle anchor, which puts
+                        // moves 0.075 right and 0.45 up from the right-middle anchor, which puts
                         // it at the stub at about 0.35 of the height.
                         pt.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.05;
-                        pt.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.3;
+                        pt.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.15;
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.RightMiddle;
                         ConnectionPoints["Inlet"].Offset = pt;
                         }
@@ -410,7 +410,7 @@ namespace CycadProcessPFDLibrary
                         // This mirrors the left-to-right case: the Inlet moves to the left-middle
                         // anchor, and its X offset is negated to stay at the stub.
                         pt.X = -(BoundingRectangle.Right - BoundingRectangle.Left) * 0.05;
-                        pt.Y = (BoundingRectangle.Bottom - BoundingRectangle.Top) * 0.3;
+                        pt.Y = (BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.15;
                         ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.LeftMiddle;
                         ConnectionPoints["Inlet"].Offset = pt;
                         }
