@@ -74,6 +74,9 @@ namespace CycadProcessPFDLibrary
 
 			(shallowCopy as PFDLibBase).drawAsBlock = this.drawAsBlock;
             (shallowCopy as PFDLibBase).pDirectionLR = this.pDirectionLR;
+            (shallowCopy as PFDLibBase).text = this.text;
+            if (this.elementPic != null)
+                (shallowCopy as PFDLibBase).elementPic = (ElementPicture)this.elementPic.Clone();
 		}
 
         /// <summary>
