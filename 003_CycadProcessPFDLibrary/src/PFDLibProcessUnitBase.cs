@@ -258,7 +258,7 @@ namespace CycadProcessPFDLibrary
             (shallowCopy as PFDLibProcessUnitBase).EnergyBalance = this.energyBalance;
             (shallowCopy as PFDLibProcessUnitBase).designMode = this.designMode;
             (shallowCopy as PFDLibProcessUnitBase).ProcessType = this.processType;
-            (shallowCopy as PFDLibProcessUnitBase).heatTransferDuty = this.heatTransferDuty;
+            (shallowCopy as PFDLibProcessUnitBase).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
             (shallowCopy as PFDLibProcessUnitBase).Style = (Style)(this.Style as BaseStyleProperty).Clone();
             (shallowCopy as PFDLibProcessUnitBase).HeatLoss = (EnergyLoss)this.heatloss.Clone();
             (shallowCopy as PFDLibProcessUnitBase).MBStreamIn = (MassBalanceStream)this.MBStreamIn.Clone();
