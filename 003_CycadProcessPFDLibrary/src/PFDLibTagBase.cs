@@ -187,6 +187,7 @@ namespace CycadProcessPFDLibrary
                 RaisePropertyChangingEvent("EquipmentDescriptionAndType", false);
                 this.equipmentDescriptionAndType = value;
                 Invalidate();
+                RaisePropertyChangedEvent("EquipmentDescriptionAndType", false);
             }
         }
 
