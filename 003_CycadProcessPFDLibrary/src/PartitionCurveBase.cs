@@ -76,7 +76,10 @@ namespace CycadProcessPFDLibrary
       if (!(shallowCopy is PartitionCurveBase))
       { return; }
 
-      ((PartitionCurveBase)shallowCopy).PartitionCurves = (ArrayList)this.partitionCurves.Clone();
+      ArrayList curvesCopy = new ArrayList(this.partitionCurves.Count);
+      foreach (PartitionCurve curve in this.partitionCurves)
+      { curvesCopy.Add(curve == null ? null : (PartitionCurve)curve.Clone()); }
+      ((PartitionCurveBase)shallowCopy).PartitionCurves = curvesCopy;
       ((PartitionCurveBase)shallowCopy).PartitionOverall = (PartitionCurve)this.partitionOverall.Clone();
 
     }
