@@ -80,6 +80,17 @@ namespace CycadProcessPFDLibrary
     protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
     {
      base.CloneInternals(shallowCopy, resetNontransferableData) ;
+
+     ScreenDoubleDeck copy = (ScreenDoubleDeck)shallowCopy ;
+     copy.overTopSizeMoisture = CloneValue(this.overTopSizeMoisture) ;
+     copy.overTopSizeFraction = CloneValue(this.overTopSizeFraction) ;
+     copy.overLowerSizeMoisture = CloneValue(this.overLowerSizeMoisture) ;
+     copy.overLowerSizeFraction = CloneValue(this.overLowerSizeFraction) ;
+    }
+
+    private static ValueAndPercentage CloneValue(ValueAndPercentage value)
+    {
+     return value == null ? null : (ValueAndPercentage)value.Clone() ;
     }
 
     [
