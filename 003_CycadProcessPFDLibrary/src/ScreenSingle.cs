@@ -256,12 +256,12 @@ namespace CycadProcessPFDLibrary
 
             if (ConnectionPoints.Contains("Oversize"))
             {
-                // Offset is relative to the bottom-left corner, and with a positive height this
-                // moves it 0.25 H downward rather than up to the band edge at E. For 1.5 by 0.75,
+                // Offset is relative to the top-left corner, and with a positive height this
+                // places it 0.25 H down on the left edge, at the band edge E. For 1.5 by 0.75,
                 // the offset is (0, 0.1875).
                 position.X = (BoundingRectangle.Right - BoundingRectangle.Left) * 0.0;
                 position.Y = -(BoundingRectangle.Top - BoundingRectangle.Bottom) * 0.25;
-                ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.RelativeToEleBottomLeftCorner;
+                ConnectionPoints["Oversize"].PositionType = ElementPointPositionType.RelativeToEleTopLeftCorner;
                 ConnectionPoints["Oversize"].Offset = position;
             }
         }
