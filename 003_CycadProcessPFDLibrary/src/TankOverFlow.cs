@@ -31,8 +31,8 @@ namespace CycadProcessPFDLibrary
         private string parameters = "Parameters";
         public ArrayList overFlowList = new ArrayList();
         /// <summary>
-        /// Fixed at 20 slots to match maxNumberOutputPoints. NumberOfOutputPoints above 20 would
-        /// index past the end in OnAddToDiagram and PositionConnectionPoints.
+        /// Fixed at 20 slots to match maxNumberOutputPoints. NumberOfOutputPoints takes no count
+        /// above 20 (nor below 1), so OnAddToDiagram and PositionConnectionPoints stay inside it.
         /// </summary>
         private ConnectionPoint[] outputPoints = new ConnectionPoint[20];
 
@@ -324,6 +324,10 @@ namespace CycadProcessPFDLibrary
             get { return numberOutputPoints; }
             set
             {
+                if (value < 1 || value > maxNumberOutputPoints)
+                {
+                    throw new ArgumentOutOfRangeException("value");
+                }
                 if (numberOutputPoints != value)
                 {
                     // Note that the event name differs from the property name.
@@ -412,6 +416,7 @@ namespace CycadProcessPFDLibrary
                     {
                         ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Absolute;
                         point.X = -BoundingRectangle.Width * 0.30;
+                        ((ElementPoint)ConnectionPoints["Inlet"]).Offset = new Point2DExtended(point);
                     }
                     
                 }
@@ -419,10 +424,10 @@ namespace CycadProcessPFDLibrary
 
 
             // The points are spread evenly over the full height. With height 10 and 5 points,
-            // deltaH is 2.5 and the offsets are -5, -2.5, 0, 2.5 and 5. A count of 1 makes the
-            // divisor zero.
+            // deltaH is 2.5 and the offsets are -5, -2.5, 0, 2.5 and 5. A count of 1 uses a
+            // divisor of 1, so the single point sits at the top edge.
             MeasurementUnit deltaH =
-                BoundingRectangle.Height/(double)(numberOutputPoints - 1);
+                BoundingRectangle.Height/(double)Math.Max(numberOutputPoints - 1, 1);
 
 
             point.X = new MeasurementUnit(0.0, MeasurementUnitType.StandardLength);
@@ -440,6 +445,7 @@ namespace CycadProcessPFDLibrary
                 {
                     ((ElementPoint)outputPoints[i]).PositionType = ElementPointPositionType.Normalized;
                     ((ElementPoint)outputPoints[i]).Offset = pointExt;
+                    (outputPoints[i]).SetVisibility(true);
                 }
             }
             // Slots beyond the current count are hidden rather than removed, so reducing the count
