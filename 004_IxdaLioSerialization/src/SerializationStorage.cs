@@ -756,6 +756,8 @@ namespace IxdaLio.Serialization
 		{
 			// Update our serializing counter
 			++this.serializingCounter;
+			try
+			{
 
 			// See if there's anything to serialize at all
 			if (instance == null)
@@ -803,8 +805,12 @@ namespace IxdaLio.Serialization
 				}
 			}
 
-			// Update our counter
-			--this.serializingCounter;
+			}
+			finally
+			{
+				// Update our counter
+				--this.serializingCounter;
+			}
 
 			// If our serialization state is zero, it means we're done serializing objects, and it's time to flush
 			// the overall storage
