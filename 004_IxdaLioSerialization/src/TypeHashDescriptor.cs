@@ -257,6 +257,12 @@ namespace IxdaLio.Serialization
 					}
 				}
 
+				if (result == null)
+				{
+					typeCache = LoadAssemblyFromCache(tempAssemblyName).GetType(tempTypeName, true, false);
+					result = typeCache;
+				}
+
 				return result;
 			}
 		}
