@@ -62,7 +62,7 @@ namespace IxdaLio.Serialization
 
 			if (test[testIndex] == '\0')
 			{
-				return (pattern[patternIndex] == '*' && WildcardMatch(test, testIndex, pattern, patternIndex));
+				return (pattern[patternIndex] == '*' && WildcardMatch(test, testIndex, pattern, patternIndex + 1));
 			}
 
 			if (pattern[patternIndex] == '?')
@@ -76,7 +76,7 @@ namespace IxdaLio.Serialization
 				{
 					while (test[testIndex] != '\0')
 					{
-						if (WildcardMatch(test, ++testIndex, pattern, patternIndex))
+						if (WildcardMatch(test, testIndex++, pattern, patternIndex))
 						{
 							return true;
 						}
