@@ -65,7 +65,7 @@ namespace IxdaLio.Serialization
 			XmlDocument xmlDom = new XmlDocument();
 			xmlDom.XmlResolver = null;
 
-			string xmlString = "";
+			MemoryStream xmlBytes = new MemoryStream();
 
 			while (true)
 			{
@@ -78,11 +78,12 @@ namespace IxdaLio.Serialization
 
 				if (character != 26)
 				{
-					xmlString += ((char) character).ToString();
+					xmlBytes.WriteByte((byte) character);
 				}
 			}
 
-			xmlDom.LoadXml(xmlString);
+			xmlBytes.Position = 0;
+			xmlDom.Load(xmlBytes);
 
 			if (xmlDom.DocumentElement.Name != "BravotorFile" && xmlDom.DocumentElement.Name != "DundasFile")
 			{
