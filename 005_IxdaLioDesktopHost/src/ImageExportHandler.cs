@@ -147,7 +147,7 @@ namespace IxdaLio.DesktopHost
                     }
                 }
 
-            return true;
+            return image != null;
             }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace IxdaLio.DesktopHost
                     }
                 }
 
-            return true;
+            return image != null;
             }
 
         /// <summary>
