@@ -48,6 +48,7 @@ for (int i = 0; i < VisibleElements.Count; i++)
 		//if its hit, the answer is 0, we can stop looking
 		if(testElement.HitTest(testPoint, MeasurementUnit.Empty))
 			{
+			Element previousClosestElement = closestElement;
 			closestElement = testElement;
 			// Each level asks the container which child lies under the point. The walk stops at a
 			// locked container, or at a container with no child under the point, and that
@@ -90,6 +91,7 @@ for (int i = 0; i < VisibleElements.Count; i++)
 				closestSquaredDistance = 0;
 				break;
 				}
+			closestElement = previousClosestElement;
 			}
 
 		// Once an exact zero has been recorded, for instance from a nested child whose bounds
@@ -297,6 +299,7 @@ foreach (Element testElement in setOfElementsForHitTesting)
 			//if its hit, the answer is 0, we can stop looking
 			if(testElement.HitTest(testPoint, MeasurementUnit.Empty))
 				{
+				Element previousClosestElement = closestElement;
 				closestElement = testElement;
 				if(closestElement is ElementContainer)
 					{
@@ -333,6 +336,7 @@ foreach (Element testElement in setOfElementsForHitTesting)
 					closestSquaredDistance = 0;
 					break;
 					}
+				closestElement = previousClosestElement;
 				}
 
 			// As in the unranged search, a recorded zero skips the rest. A hit that produced an
