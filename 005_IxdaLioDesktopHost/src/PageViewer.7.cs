@@ -751,7 +751,10 @@ namespace IxdaLio.DesktopHost
                 // Just to make sure that there is a default tool there in case
                 // one isn't set.
                 currentTool = Owner.CurrentToolInfo.BuildTool();
-                currentTool.Initialize(Owner, this);
+                if (currentTool != null)
+                {
+                    currentTool.Initialize(Owner, this);
+                }
             }
 
             if (currentTool != null)
@@ -846,7 +849,10 @@ namespace IxdaLio.DesktopHost
                 // Just to make sure that there is a default tool there in case
                 // one isn't set.
                 currentTool = Owner.CurrentToolInfo.BuildTool();
-                currentTool.Initialize(Owner, this);
+                if (currentTool != null)
+                {
+                    currentTool.Initialize(Owner, this);
+                }
             }
 
             if (currentTool != null)
@@ -887,7 +893,10 @@ namespace IxdaLio.DesktopHost
                 // Just to make sure that there is a default tool there in case
                 // one isn't set.
                 currentTool = Owner.CurrentToolInfo.BuildTool();
-                currentTool.Initialize(Owner, this);
+                if (currentTool != null)
+                {
+                    currentTool.Initialize(Owner, this);
+                }
             }
 
             if (currentTool != null)
