@@ -46,7 +46,7 @@ namespace IxdaLio.DesktopHost.Tools
 		private void BuildElement()
 		{
 			// Last Bezier part
-			if (bezierPoints.Count == 0)
+			if (bezierPoints.Count == 0 || drawingState != DrawingState.WaitingNextLine)
 			{
 				bezierPoints.Add(points[0]);
 				bezierPoints.Add(drawingState==DrawingState.WaitingC1 ? points[0] : points[1]);
