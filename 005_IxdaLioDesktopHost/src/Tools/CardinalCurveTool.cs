@@ -324,6 +324,11 @@ namespace IxdaLio.DesktopHost.Tools
                 }
                 path.Add(p);
             }
+            // With only two points the step of two keeps just the start, so the end is added here.
+            if (this.points.Count == 2)
+            {
+                path.Add(GetElementEndPoint(this.points[1]));
+            }
 
             ElementCardinalCurve element = new ElementCardinalCurve(path);
 
