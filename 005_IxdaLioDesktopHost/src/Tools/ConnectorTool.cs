@@ -379,7 +379,7 @@ namespace IxdaLio.DesktopHost.Tools
         {
             // Used both by Escape and by the host when the tool is removed. With cancel false, a
             // pending connector is still inserted.
-            OnFinishInteractiveSession(cancel);
+            OnFinishInteractiveSession(cancel || CurrentState == ConnectorTool.DrawingState.NotDrawing);
         }
 
         /// <summary>
