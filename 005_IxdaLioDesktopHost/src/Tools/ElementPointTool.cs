@@ -186,6 +186,7 @@ namespace IxdaLio.DesktopHost.Tools
 		/// </summary>
 		protected void OnFinishInteractiveSession( bool cancel )
 		{
+			ElementPoint movedPoint = elementPoint;
 			if( cancel == false )
 			{
 				if( CompoundOffset.IsEmpty == false )
@@ -360,7 +361,7 @@ namespace IxdaLio.DesktopHost.Tools
 
 			// These cleanup steps run on every path, including cancel and an empty offset, so the
 			// tool never leaves ruler hints, suspect glue or guides behind.
-			elementPoint.EndInteractiveMove( );
+			movedPoint.EndInteractiveMove( );
 			Viewer.ClearSuspectGluePoints( );
 			ResetRulerHints( );
 
