@@ -228,7 +228,7 @@ namespace IxdaLio.DesktopHost.Tools
         /// be cancelled, so nothing changes.</param>
         protected void OnFinishInteractiveSession(bool cancel)
         {
-            if (!cancel)
+            if (!cancel && drawingState != DrawingState.NotDrawing)
             {
                 // The element is built before the state is reset, because BuildElement reads
                 // points and the Owner mode.
