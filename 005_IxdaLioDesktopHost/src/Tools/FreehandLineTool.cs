@@ -295,7 +295,7 @@ namespace IxdaLio.DesktopHost.Tools
         [Description("Revokes the tool from the page viewer prematurely.")]
         public override void Revoke(bool cancel)
         {
-            OnFinishInteractiveSession(cancel);
+            OnFinishInteractiveSession(cancel || drawingState == DrawingState.NotDrawing);
         }
 
         /// <summary>
