@@ -94,15 +94,17 @@ namespace IxdaLio.DesktopHost.Tools
                 {
                     // Loading the file here means an unreadable or unsupported file fails inside
                     // the try and shows a message instead of throwing.
-                    System.Drawing.Image image = System.Drawing.Image.FromFile(openfiledlg.FileName);
-                    // A click without a drag gives the frame the image size scaled by the page
-                    // zoom percentage. For example, a 200 px wide image at zoom 150 becomes 300
-                    // px.
-                    if (points[0] == points[1])
+                    using (System.Drawing.Image image = System.Drawing.Image.FromFile(openfiledlg.FileName))
                     {
-                        double zoomLevel = Viewer.Page.ZoomLevel.Value;
-                        points[1].X += (int)(image.Width * zoomLevel / 100.0);
-                        points[1].Y += (int)(image.Height * zoomLevel / 100.0);
+                        // A click without a drag gives the frame the image size scaled by the page
+                        // zoom percentage. For example, a 200 px wide image at zoom 150 becomes 300
+                        // px.
+                        if (points[0] == points[1])
+                        {
+                            double zoomLevel = Viewer.Page.ZoomLevel.Value;
+                            points[1].X += (int)(image.Width * zoomLevel / 100.0);
+                            points[1].Y += (int)(image.Height * zoomLevel / 100.0);
+                        }
                     }
                     // The dialog may have changed the active tool, so this tool is made current
                     // again before the element is inserted.
