@@ -347,6 +347,9 @@ namespace IxdaLio.DesktopHost.Tools
 
                 // re-instate our default cursor
                 CursorIndex = 0;
+
+                // no drawing at this point.
+                drawingState = DrawingState.NotDrawing;
             }
 
             // relase this tool
