@@ -252,6 +252,7 @@ namespace IxdaLio.DesktopHost.Tools
                     // Begin dragging the selected element.
                     if (this.ClickedElement != null && this.ClickedElement.Selected)
                     {
+                        this.selectingBoundsBox = false;
                         if (this.Owner.FeatureEnabled("Diagram", "Element", "Move"))
                         {
                             IDesktopTool tool2 = new MovingTool();
