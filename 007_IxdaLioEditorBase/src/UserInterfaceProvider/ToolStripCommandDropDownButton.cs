@@ -8,7 +8,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
     /// Tool Strip Command Drop Down Button class.
     /// </summary>
     [Description("Tool Strip Command Drop Down Button class.")]
-    public class ToolStripCommandDropDownButton : ToolStripSplitButton, ICommandUserInterfaceComponent
+    public class ToolStripCommandDropDownButton : ToolStripDropDownButton, ICommandUserInterfaceComponent
     {
         /// <summary>
         /// The currently attached command for the given user interface component.
