@@ -1822,11 +1822,13 @@ namespace IxdaLio.Rendering.GdiPlus
                             new PointF( rect.Left, rect.Top ),
                             new PointF( rect.Right, rect.Top ),
                             new PointF( rect.Left, rect.Bottom ) };
+                        GraphicsUnit unit = GraphicsUnit.Pixel;
+                        RectangleF srcRect = image.GetBounds( ref unit );
                         if ( libgdiplus ) {
-                            this.DrawImageInDeviceSpace( image, pts, rect, GraphicsUnit.Pixel, imageAttributes );
+                            this.DrawImageInDeviceSpace( image, pts, srcRect, unit, imageAttributes );
                         }
                         else {
-                            this.Graphics.DrawImage( image, pts, rect, GraphicsUnit.Pixel, imageAttributes );
+                            this.Graphics.DrawImage( image, pts, srcRect, unit, imageAttributes );
                         }
                     }
                 }
