@@ -844,11 +844,12 @@ namespace IxdaLio.Rendering.GdiPlus
 						}
 					}
 
-					// The second assignment overrides the first, so the graphics always ends at
-					// HighQuality regardless of EnableAntialiasing.
+					// With EnableAntialiasing set, the second assignment raises the mode to
+					// HighQuality; otherwise smoothing stays off.
 					this.GdiGraphics.Graphics.SmoothingMode = ( op.EnableAntialiasing ) ?
 						SmoothingMode.AntiAlias : SmoothingMode.None;
-					this.GdiGraphics.Graphics.SmoothingMode = SmoothingMode.HighQuality;
+					if ( op.EnableAntialiasing )
+						this.GdiGraphics.Graphics.SmoothingMode = SmoothingMode.HighQuality;
 				}
 			}
 		}
