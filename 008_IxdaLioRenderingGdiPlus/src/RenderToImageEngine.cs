@@ -67,7 +67,10 @@ namespace IxdaLio.Rendering.GdiPlus
 			{
 				throw new ArgumentException("Invalid rendering device for image rendering engine", "renderingDevice");
 			}
-			this.renderingDevice = renderingDevice;
+			if (!String.IsNullOrEmpty(renderingDevice))
+			{
+				this.renderingDevice = renderingDevice;
+			}
 		}
 
 		public override IRenderEngine CloneEngine(IRenderGraphics graphics) 
