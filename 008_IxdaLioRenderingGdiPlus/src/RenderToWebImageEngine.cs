@@ -297,7 +297,8 @@ namespace IxdaLio.Rendering.GdiPlus
 			}
 			if (visible)
 			{
-				throw new Exception("Hey, this element is not visible!");
+				base.OnFinishRendering(obj);
+				return;
 			}
 
 			if (!this.Graphics.RenderShadow && !this.RenderSelectionAttributes && IsImageMapRequired(element) && this.textWriter != null)
