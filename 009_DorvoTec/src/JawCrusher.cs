@@ -84,6 +84,7 @@ namespace DorvoTec
         ControlPoint pTagControlPoint = null;
         Point2D pTagControlPointLocation = new Point2D(0.5, 0.5, MeasurementUnitType.Centimeter);
         Point2D pTagControlPointOffset;
+        bool tagPlaced = false;
 
         int numberOf = 1;
 
@@ -101,6 +102,7 @@ namespace DorvoTec
 		[Description("Constructor.")]
 		protected JawCrusher(StructuredDeserializationArchive archive) : base(archive)
 		{
+            tagPlaced = true;
 		}
 
 		[Description("Serializes the object info part for the element.")]
@@ -280,10 +282,9 @@ namespace DorvoTec
 		}
 
 		/// <summary>
-		/// Copies unit settings into a shallow clone. Reactions, volume, temperature, pressure and
-		/// style get their own copies; heat transfer values, heat loss, the overall breakage
-		/// function and the tag offset are assigned by reference, so the clone shares those objects
-		/// with this unit.
+		/// Copies unit settings into a shallow clone. Reactions, volume, temperature, pressure,
+		/// style, heat transfer values, heat loss and the breakage functions get their own copies;
+		/// the tag location, its offset and whether it is placed are assigned directly.
 		/// </summary>
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
@@ -307,24 +308,26 @@ namespace DorvoTec
                 other.equipmentDescription = this.equipmentDescription;
                 other.ProcessType = this.processType;
 
-                other.heatTransferCoefficient = this.heatTransferCoefficient;
-                other.heatTransferDuty = this.heatTransferDuty;
+                other.heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
+                other.heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 
 				other.Style = (Style)this.Style.Clone();
 
                 other.crushingModel = crushingModel;
  
-                other.heatloss = this.heatloss;
+                other.heatloss = (EnergyLoss)this.heatloss.Clone();
 
                 other.equipmentType = this.equipmentType;
 
                 other.pTagControlPointLocation = this.pTagControlPointLocation;
                 other.pTagControlPointOffset = this.pTagControlPointOffset;
+                other.tagPlaced = this.tagPlaced;
 
-                // ArrayList.Clone is shallow: the list is new but the BreakageAndSelectionFunction
-                // items are shared with this unit.
-                other.breakageFunctions = (ArrayList)this.breakageFunctions.Clone();
-                other.breakageOverall = this.breakageOverall;
+                // Each BreakageAndSelectionFunction is cloned so the copy's items are its own.
+                other.breakageFunctions = new ArrayList();
+                foreach (BreakageAndSelectionFunction function in this.breakageFunctions)
+                    other.breakageFunctions.Add(function.Clone());
+                other.breakageOverall = (BreakageAndSelectionFunction)this.breakageOverall.Clone();
                 other.gradationCurves = (GradationCurves)this.gradationCurves.Clone();
  
 			}
@@ -344,8 +347,8 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// Adds the yellow equipment tag handle once; later rebuilds reuse the same control point
-        /// instance, which the element point callbacks compare by reference.
+        /// Creates the yellow equipment tag handle once and adds it on every build; rebuilds reuse
+        /// the same control point instance, which the element point callbacks compare by reference.
         /// </summary>
         protected override ControlPointCollection BuildControlPoints()
         {
@@ -355,8 +358,8 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.Center, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(pTagControlPoint);
             }
+            controlPoints.Add(pTagControlPoint);
 
             return controlPoints;
         }
@@ -422,13 +425,23 @@ namespace DorvoTec
                 ConnectionPoints.Add(designpt);
             }
 
-            // Places the tag below the unit. The offset's Y grows by 1.5 times the half height
-            // each time the unit is added; for a 2 cm tall unit that adds 1.5 cm.
-            Point2D pTagXY = this.BoundingRectangle.Center;
-            this.pTagControlPointOffset.Y += (this.BoundingRectangle.Height/2)*(1.50);
-            pTagXY.Offset(this.pTagControlPointOffset);
+            // Places the tag below the unit the first time it is added, with an offset's Y of 1.5
+            // times the half height; for a 2 cm tall unit that is 1.5 cm. Afterwards, and for a
+            // loaded unit, the stored tag location is kept and the offset is taken from it.
+            if (!tagPlaced)
+            {
+                Point2D pTagXY = this.BoundingRectangle.Center;
+                this.pTagControlPointOffset.Y = (this.BoundingRectangle.Height/2)*(1.50);
+                pTagXY.Offset(this.pTagControlPointOffset);
             
-            this.pTagControlPointLocation = pTagXY;
+                this.pTagControlPointLocation = pTagXY;
+                tagPlaced = true;
+            }
+            else
+            {
+                this.pTagControlPointOffset.X = this.pTagControlPointLocation.X - this.BoundingRectangle.Center.X;
+                this.pTagControlPointOffset.Y = this.pTagControlPointLocation.Y - this.BoundingRectangle.Center.Y;
+            }
            
         }
 
@@ -443,10 +456,9 @@ namespace DorvoTec
                     new MeasurementUnit(2, MeasurementUnitType.Inches),
                     new MeasurementUnit(2, MeasurementUnitType.Inches));
 
-            // Rebuilds the tag position from Location plus the stored offset.
-            // MoveElementPointCallback measures that offset from the bounding rectangle centre,
-            // not from Location.
-            Point2D pTagNew = new Point2D(this.Location.X, this.Location.Y);
+            // Rebuilds the tag position from the bounding rectangle centre plus the stored offset,
+            // matching how MoveElementPointCallback measures that offset.
+            Point2D pTagNew = this.BoundingRectangle.Center;
 
             pTagNew.X = pTagNew.X + this.pTagControlPointOffset.X;
             pTagNew.Y = pTagNew.Y + this.pTagControlPointOffset.Y;
