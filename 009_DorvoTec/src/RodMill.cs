@@ -855,8 +855,8 @@ namespace DorvoTec
 			Point2D newPT = this.BoundingRectangle.Center;
 			// Pushes the tag below the symbol by 1.5 half-heights, i.e. 0.75 of the height from
 			// the centre. For a 2 in tall unit that is 1.5 in below the centre. The Y offset
-			// accumulates, so each call moves it further down.
-			pTagControlPointOffset.Y = pTagControlPointOffset.Y + this.BoundingRectangle.Height / 2 * 1.5;
+			// is set, not added, so repeated adds place the tag at the same distance.
+			pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
 			newPT.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = newPT;
 		}
