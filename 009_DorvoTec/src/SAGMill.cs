@@ -337,16 +337,18 @@ namespace DorvoTec
 			(shallowCopy as SAGMill).equipmentTag = equipmentTag;
 			(shallowCopy as SAGMill).equipmentDescription = equipmentDescription;
             (shallowCopy as SAGMill).ProcessType = processType;
-			(shallowCopy as SAGMill).heatTransferCoefficient = heatTransferCoefficient;
-			(shallowCopy as SAGMill).heatTransferDuty = heatTransferDuty;
+			(shallowCopy as SAGMill).heatTransferCoefficient = heatTransferCoefficient.Clone() as HeatTransferAndUnit;
+			(shallowCopy as SAGMill).heatTransferDuty = heatTransferDuty.Clone() as EnergyRateAndUnit;
 			(shallowCopy as SAGMill).Style = (Style)this.Style.Clone();
 			(shallowCopy as SAGMill).millingModel = millingModel;
-			(shallowCopy as SAGMill).heatloss = heatloss;
+			(shallowCopy as SAGMill).heatloss = heatloss.Clone() as EnergyLoss;
 			(shallowCopy as SAGMill).equipmentType = equipmentType;
 			(shallowCopy as SAGMill).pTagControlPointLocation = pTagControlPointLocation;
 			(shallowCopy as SAGMill).pTagControlPointOffset = pTagControlPointOffset;
-            (shallowCopy as SAGMill).breakageFunctions = (ArrayList)this.breakageFunctions.Clone();
-            (shallowCopy as SAGMill).breakageOverall = breakageOverall;
+            (shallowCopy as SAGMill).breakageFunctions = new ArrayList();
+            foreach (BreakageAndSelectionFunction f in this.breakageFunctions)
+                (shallowCopy as SAGMill).breakageFunctions.Add(f == null ? null : f.Clone());
+            (shallowCopy as SAGMill).breakageOverall = breakageOverall.Clone() as BreakageAndSelectionFunction;
             (shallowCopy as SAGMill).gradationCurves = (GradationCurves)gradationCurves.Clone();
 		}
 
