@@ -249,9 +249,9 @@ namespace DorvoTec
 				try
 				{
 					string s = (string) value;
-					// Only the first comma splits the text. Everything before it is the rate and
+					// Only the last comma splits the text. Everything before it is the rate and
 					// everything after it is the unit.
-					int i = s.IndexOf(',');
+					int i = s.LastIndexOf(',');
 					string v = "";
 					string u = "";
 					if (i != -1) 
