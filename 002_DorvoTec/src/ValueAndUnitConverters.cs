@@ -40,7 +40,7 @@ namespace DorvoTec
 
 	/// <summary>
 	/// Parses and formats the "value, unit" text shown for a value-and-unit type whose value is
-	/// the string property named in the constructor. Only the first comma splits: "1.5, kW" gives
+	/// the string property named in the constructor. Only the last comma splits: "1.5, kW" gives
 	/// "1.5" and "kW". With no comma, or nothing after it, the unit is the type's default unit.
 	/// Text that does not parse as a number (current culture) is stored as "0.0".
 	/// </summary>
@@ -75,7 +75,7 @@ namespace DorvoTec
 					// A fresh instance holds the default unit, used when the text names none.
 					string unit = (string)this.unitProperty.GetValue(res, null);
 					string number = s.Trim();
-					int pos = s.IndexOf(',');
+					int pos = s.LastIndexOf(',');
 					if (pos != -1)
 					{
 						number = s.Substring(0, pos).Trim();
