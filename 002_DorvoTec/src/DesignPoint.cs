@@ -66,6 +66,7 @@ namespace DorvoTec
         protected DesignPoint(StructuredDeserializationArchive archive)
             : base(archive)
         {
+            this.objectId = Guid.NewGuid();
         }
         /// <summary>
         /// Base data is written first and read first; version, type and design must stay in this
