@@ -47,6 +47,7 @@ namespace DorvoTec
         protected HeatTransferPoint(StructuredDeserializationArchive archive)
             : base(archive)
         {
+            this.objectId = Guid.NewGuid();
         }
         /// <summary>
         /// Base data is written first and read first, then this type's version.
