@@ -1716,10 +1716,10 @@ namespace DorvoTec
             }
 
             Point2D CenteerLocation = this.BoundingRectangle.Center;
-            // Each call adds three quarters of the body height to the offset. For a 2.5 m column
-            // the first call puts the tag 1.875 m below the centre, and later calls move it
-            // further.
-            pTagControlPointOffset.Y = pTagControlPointOffset.Y + (this.BoundingRectangle.Height / 2 * 1.5);
+            // A tag not yet placed goes three quarters of the body height below the centre. For a
+            // 2.5 m column that is 1.875 m below the centre.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
             CenteerLocation.Offset(pTagControlPointOffset);
             pTagControlPointLocation = CenteerLocation;
 
