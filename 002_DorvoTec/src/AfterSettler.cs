@@ -633,9 +633,9 @@ namespace DorvoTec
             }
             Point2D pointOnContour = this.BoundingRectangle.Center;
             // Places the tag half the height times 1.5 from the centre. For example, a height of
-            // 1.0 gives an offset of 0.75. The += adds to any offset that is already stored, so
-            // the shift builds up if this runs more than once.
-            this.pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
+            // 1.0 gives an offset of 0.75. An offset already stored (a placed tag) is kept.
+            if (this.pTagControlPointOffset == new Point2D())
+                this.pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
             pointOnContour.Offset(this.pTagControlPointOffset);
             this.pTagControlPointLocation = pointOnContour;
             PositionConnectionPoints();
