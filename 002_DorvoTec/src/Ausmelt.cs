@@ -1056,9 +1056,9 @@ namespace DorvoTec
             }
 
             Point2D temp = this.BoundingRectangle.Center;
-            // Moves the tag 0.75 × height below the centre. The move is added to the stored
-            // offset, so every call pushes the tag further down.
-            pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
+            // A tag not yet placed goes 0.75 × height below the centre; a placed one is kept.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
             temp.Offset(pTagControlPointOffset);
             pTagControlPointLocation = temp;
             // Must run after the points are added so their offsets match the current size.
