@@ -1586,14 +1586,16 @@ namespace DorvoTec
             // A new DataPoint replaces any loaded one each time the element is added to a diagram.
             datapt = new DataPoint(ConnectionPointType.Outlet, ElementPointPositionType.Center);
             Point2D tmpt = this.BoundingRectangle.Center;
-            // The offsets are added with +=, so they build up if this runs more than once. The
-            // equipment tag sits 0.75 of the height below centre and the agitator tag one full
-            // height below. For a height of 40, these are 30 and 40.
-            pTagControlPointOffset.Y += BoundingRectangle.Height/2 *1.5;
+            // Tags not yet placed are set; placed ones are kept. The equipment tag sits 0.75 of
+            // the height below centre and the agitator tag one full height below. For a height of
+            // 40, these are 30 and 40.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = BoundingRectangle.Height/2 *1.5;
             tmpt.Offset(pTagControlPointOffset);
             pTagControlPointLocation = tmpt;
             tmpt = this.BoundingRectangle.Center;
-            pAgTagControlPointOffset.Y += BoundingRectangle.Height/2 *2.0;
+            if (pAgTagControlPointOffset == new Point2D())
+                pAgTagControlPointOffset.Y = BoundingRectangle.Height/2 *2.0;
             tmpt.Offset(pAgTagControlPointOffset);
             pAgTagControlPointLocation = tmpt;
 
