@@ -927,9 +927,10 @@ namespace DorvoTec
             }
 
             Point2D loc = this.BoundingRectangle.Center;
-            // Each call adds another 1.5 half-heights to the stored Y offset; for a 2 m tall
-            // symbol that is 1.5 m below the centre on the first add.
-            pTagControlPointOffset.Y +=  this.BoundingRectangle.Height / 2 * 1.5;
+            // A tag not yet placed goes 1.5 half-heights below the centre; for a 2 m tall symbol
+            // that is 1.5 m.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
             loc.Offset(pTagControlPointOffset);            
             this.pTagControlPointLocation = loc;
             PositionConnectionPoints();
