@@ -907,9 +907,10 @@ namespace DorvoTec
 
 			Point2D center = this.BoundingRectangle.Center;
 			// Pushes the tag down by 0.75 of the vessel height from the centre. For example, a 1.5
-			// m tall vessel places the tag 1.125 m below the centre. Because this adds to the
-			// existing offset, each call moves it further.
-			pTagControlPointOffset.Y += BoundingRectangle.Height / 2.0 * 1.5;
+			// m tall vessel places the tag 1.125 m below the centre. A placed tag keeps its
+			// offset.
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y = BoundingRectangle.Height / 2.0 * 1.5;
 			center.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = center;
 			PositionConnectionPoints();
