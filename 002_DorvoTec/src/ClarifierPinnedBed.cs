@@ -924,9 +924,9 @@ namespace DorvoTec
 			Point2D pTagControlPointPosition = this.BoundingRectangle.Center;
 
 			// Moves the tag below the centre by 0.75 of the box height; for a 2 inch tall box that
-			// is 1.5 inches. The amount is added to the stored offset, so each call to this method
-			// pushes the tag that much further down.
-			this.pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
+			// is 1.5 inches. A placed tag keeps its stored offset.
+			if (this.pTagControlPointOffset == new Point2D())
+				this.pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
 
 			pTagControlPointPosition.Offset(this.pTagControlPointOffset);
 
