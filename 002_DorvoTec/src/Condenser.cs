@@ -817,9 +817,9 @@ namespace DorvoTec
 			Point2D c = this.BoundingRectangle.Center;
 
 			// The tag starts below the shape by 1.5 half-heights from the centre; e.g. a 2 cm tall
-			// vessel puts it 1.5 cm below centre. The offset is added to, so each extra call moves
-			// it further down.
-			pTagControlPointOffset.Y += (this.BoundingRectangle.Height / 2) * 1.5;
+			// vessel puts it 1.5 cm below centre. A placed tag keeps its offset.
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y = (this.BoundingRectangle.Height / 2) * 1.5;
 			c.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = c;
 
