@@ -1063,7 +1063,8 @@ namespace DorvoTec
             Point2D center = BoundingRectangle.Center;
 
             // Offset the center by three quarters of the height towards the top of the unit
-            pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
 
             // Add the offset to the center to give the control point location 
             center.Offset(pTagControlPointOffset);
