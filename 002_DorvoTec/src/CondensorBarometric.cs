@@ -878,8 +878,9 @@ namespace DorvoTec
 
             Point2D center = this.BoundingRectangle.Center;
             // Moves the tag 1.5 half-heights from the centre. For example, with a height of 1.5,
-            // this adds 1.125. The value is added to the stored offset, not assigned to it.
-            this.pTagControlPointOffset.Y += ( this.BoundingRectangle.Height / 2 )*1.5;
+            // this is 1.125. A placed tag keeps its stored offset.
+            if (this.pTagControlPointOffset == new Point2D())
+                this.pTagControlPointOffset.Y = ( this.BoundingRectangle.Height / 2 )*1.5;
             center.Offset( this.pTagControlPointOffset );
 
             pTagControlPointLocation = center;
