@@ -1456,15 +1456,16 @@ namespace DorvoTec
             this.datapt.Name = "Data Point";
             Point2D center = new Point2D();
             center = this.BoundingRectangle.Center;
-            // The offsets are increased rather than set, so each call moves the tags further down.
-            // For a box 2 cm high, the equipment tag offset grows by 1.5 cm and the agitator tag
-            // offset by 2 cm.
-            this.pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2.0 * 1.5;
+            // Tags not yet placed go below the centre; placed ones are kept. For a box 2 cm high,
+            // the equipment tag offset is 1.5 cm and the agitator tag offset 2 cm.
+            if (this.pTagControlPointOffset == new Point2D())
+                this.pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2.0 * 1.5;
             center.Offset(this.pTagControlPointOffset);
             this.pTagControlPointLocation = center;
 
             center = this.BoundingRectangle.Center;
-            this.pAgTagControlPointOffset.Y += this.BoundingRectangle.Height / 2.0 * 2.0;
+            if (this.pAgTagControlPointOffset == new Point2D())
+                this.pAgTagControlPointOffset.Y = this.BoundingRectangle.Height / 2.0 * 2.0;
             center.Offset(this.pAgTagControlPointOffset);
             this.pAgTagControlPointLocation = center;
 
