@@ -1166,16 +1166,17 @@ namespace DorvoTec
                 }
                 Point2D location = this.BoundingRectangle.Center;
                 // Places the equipment tag below the centre, offset by 1.5 half-heights, for
-                // example 0.75 in for a 1 in high symbol; the offset is added to, not replaced, so
-                // each call moves it further.
-                this.pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
+                // example 0.75 in for a 1 in high symbol, when it is not placed yet.
+                if (this.pTagControlPointOffset == new Point2D())
+                    this.pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
                 location.Offset(this.pTagControlPointOffset);
                 pTagControlPointLocation = location;
 
                 location = this.BoundingRectangle.Center;
-                // The agitator tag offset grows by a full height each time, placing it below the
+                // The agitator tag not placed yet goes a full height below the centre, below the
                 // equipment tag.
-                this.pAgTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 2;
+                if (this.pAgTagControlPointOffset == new Point2D())
+                    this.pAgTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 2;
                 location.Offset(this.pAgTagControlPointOffset);
                 pAgTagControlPointLocation = location;
 
