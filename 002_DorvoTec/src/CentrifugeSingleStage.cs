@@ -1016,10 +1016,10 @@ namespace DorvoTec
             //Position the pTagControlPoint relative to rectangle
 
             Point2D c = this.BoundingRectangle.Center;
-            // Adds 0.75 of the bounding height to the stored Y offset, placing the tag below the
-            // centre. With a 1 inch high unit, the offset grows by 0.75 in. The addition
-            // accumulates on each call, so each re-add to a diagram moves the tag further down.
-            this.pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2.0*1.5;
+            // A tag not yet placed goes 0.75 of the bounding height below the centre: 0.75 in for
+            // a 1 inch high unit. A placed tag keeps its offset when re-added to a diagram.
+            if (this.pTagControlPointOffset == new Point2D())
+                this.pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2.0*1.5;
 
             c.Offset(this.pTagControlPointOffset);
             this.pTagControlPointLocation = c;
