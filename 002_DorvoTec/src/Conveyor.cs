@@ -860,8 +860,9 @@ namespace DorvoTec
 
 			Point2D tempControlPoint = BoundingRectangle.Center;
 			// Moves the tag below the centre by 0.75 of the height. With a height of 0.25 page
-			// this is 0.1875. The offset is added to, not replaced, on every call.
-			pTagControlPointOffset.Y += BoundingRectangle.Height / 2d * 1.5d;
+			// this is 0.1875. A placed tag keeps its offset.
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y = BoundingRectangle.Height / 2d * 1.5d;
 			tempControlPoint.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = tempControlPoint;
 			PositionConnectionPoints();
