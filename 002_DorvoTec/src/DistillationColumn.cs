@@ -1575,14 +1575,16 @@ namespace DorvoTec
 				ConnectionPoints.Add(designpt);
 			}
 			Point2D tTagControlPointLocation = BoundingRectangle.Center;
-			// The offset is added to rather than replaced, so each call moves the stored tag
-			// offset further down by another 0.75 of the height.
-			pTagControlPointOffset.Y += BoundingRectangle.Height /2 * 1.5;
+			// A tag not yet placed goes 0.75 of the height below the centre; a placed one keeps
+			// its offset.
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y = BoundingRectangle.Height /2 * 1.5;
 			tTagControlPointLocation.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = tTagControlPointLocation;
 			
-			// Adds a separation with factor "0.0" for every component. These add to any
-			// separations already in the list, so duplicates are possible.
+			// Adds a separation with factor "0.0" for every component, only when no separations
+			// exist yet.
+			if (separationsList.Count == 0)
 			for(int i = 0; i < componentsList.Count; i++)
 			{
 				separationsList.Add(new Separation(((ProcessComponent)componentsList[i]).ChemicalFormulaName, ((ProcessComponent)componentsList[i]).State, ((ProcessComponent)componentsList[i]).Component, "0.0", ""));
