@@ -141,5 +141,65 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 				File.Delete(file);
 			}
 		}
+
+		[Fact]
+		public void PastedUnitsKeepTheirTagPlaceTheirSeparationsAndTheirOwnValues()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			AbsorptionColumn column = new AbsorptionColumn();
+			foreach (string formula in new[] { "H2O", "SO2" })
+			{
+				ProcessComponent component = new ProcessComponent();
+				component.ChemicalFormulaName = formula;
+				column.ComponentsList.Add(component);
+			}
+			CentrifugeTricanter centrifuge = new CentrifugeTricanter();
+			CondensatePot pot = new CondensatePot();
+			AfterSettler settler = new AfterSettler();
+			Element[] units = { column, centrifuge, pot, settler };
+			foreach (Element unit in units)
+				PageFunctionality.AddElementToPage(page, unit);
+			Assert.Equal(2, column.SeparationsList.Count);
+			IxdaLio.CycadDOM.Geometry2D.Point2D centrifugeTag = centrifuge.EquipmentTagControlPoint, potTag = pot.EquipmentTagControlPoint;
+
+			// Grouped and ungrouped, the units come onto the page again as they were.
+			ElementFunctionality.UngroupElement(ElementFunctionality.GroupElements(new SimpleElementCollection(units)));
+			Assert.Equal(2, column.SeparationsList.Count);
+			Assert.Equal(centrifugeTag, centrifuge.EquipmentTagControlPoint);
+			Assert.Equal(potTag, pot.EquipmentTagControlPoint);
+
+			// Pasted where the originals are, the copies show their tags where the originals do,
+			// and a value edited on a copy stays on the copy.
+			ElementClipping clipping = new ElementClipping();
+			clipping.CopyElements(new SimpleElementCollection(units));
+			int zOrder = page.Elements.Count;
+			object[] copies = clipping.PasteToPage(page, ref zOrder).ToArray();
+			Assert.Equal(centrifugeTag, ((CentrifugeTricanter)copies[1]).EquipmentTagControlPoint);
+			Assert.Equal(potTag, ((CondensatePot)copies[2]).EquipmentTagControlPoint);
+			((AfterSettler)copies[3]).HeatTransferDuty.EnergyRate = "250";
+			Assert.NotEqual("250", settler.HeatTransferDuty.EnergyRate);
+		}
+
+		[Fact]
+		public void CondensorKeepsItsHeatLossThroughSaveAndReopen()
+		{
+			Document document = new Document();
+			Condensor condensor = new Condensor();
+			PageFunctionality.AddElementToPage(document.AddPage(), condensor);
+			condensor.HeatLoss.HeatLoss.EnergyRate = "12.5";
+
+			string file = Path.GetTempFileName();
+			try
+			{
+				document.Save(file);
+				Condensor again = (Condensor)Document.Open(file).Pages[0].Elements[0];
+				Assert.Equal(condensor.HeatLoss.HeatLoss.EnergyRate, again.HeatLoss.HeatLoss.EnergyRate);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
 	}
 }
