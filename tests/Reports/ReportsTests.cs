@@ -299,6 +299,24 @@ namespace CycadProcess.Tests.Reporting
 		}
 
 		[Fact]
+		public void MillResultsComeBackWithTheirUnits()
+		{
+			AutogeneousMill mill = new AutogeneousMill();
+			PageFunctionality.AddElementToPage(this.page, mill);
+			mill.EquipmentTag = "AG-101";
+			XmlDocument xml = SolverFile.Write(this.document);
+
+			XmlNode list = xml.SelectSingleNode("Project/ProcessUnitList/ProcessUnit[ProcessUnitID='" + mill.ProcessUnitID + "']/ParameterList");
+			new CycadXml().AppendXmlParameterNode(list, "Power Gross", "1500", "kW");
+			new CycadXml().AppendXmlParameterNode(list, "Product D80", "150", "micron");
+			SolverFile.Read(this.document, xml);
+
+			Assert.Equal("1500", mill.MillParameters.MillResults.PowerGross.Power);
+			Assert.Equal("kW", mill.MillParameters.MillResults.PowerGross.Unit);
+			Assert.Equal("micron", mill.MillParameters.MillResults.ProductD80.Unit);
+		}
+
+		[Fact]
 		public void HeatOfReactionInTheResultsComesBackOntoTheUnitsReaction()
 		{
 			Reaction reaction = new Reaction();
