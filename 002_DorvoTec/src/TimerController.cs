@@ -901,11 +901,12 @@ namespace DorvoTec
                     this.controlVariable = value;
                 }
 
-                // Assumes the changed point is an ElementPoint whose owner is an IProcessUnit;
-                // otherwise the casts give null and this throws.
+                // The control point ID is taken only when the owner of the changed point is a
+                // process unit.
                 Element element = (e.ChangedConnectionPoint as ElementPoint).Owner;
 
-                this.controlPointID = (element as IProcessUnit).ProcessUnitID;
+                if (element is IProcessUnit)
+                    this.controlPointID = (element as IProcessUnit).ProcessUnitID;
             }
 		}
 
