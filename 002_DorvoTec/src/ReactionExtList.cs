@@ -146,11 +146,12 @@ namespace DorvoTec
 				foreach(Reaction rxn in rxnList)
 				{
 					rxList.ReactionList.Add(((Reaction)rxn.Clone())); 
-					// Each data point is rebuilt as a new DataXY from its X and Y values.
+					// Each data point is rebuilt as a new DataXY from its X and Y values and its name.
 					ArrayList newData = new ArrayList();
 					foreach(DataXY dxy in rxn.Data)
 					{
 						DataXY newDxy = new DataXY(dxy.X,dxy.Y);
+						newDxy.DataName = dxy.DataName;
 						newData.Add(newDxy); 
 					}
 					rxn.Data = newData;
