@@ -315,7 +315,7 @@ namespace DorvoTec
             (shallowCopy as Pump).equipmentTag = this.equipmentTag;
             (shallowCopy as Pump).equipmentDescription = this.equipmentDescription;
             (shallowCopy as Pump).ProcessType = this.processType;
-            (shallowCopy as Pump).heatTransferDuty = this.heatTransferDuty;
+            (shallowCopy as Pump).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
             (shallowCopy as Pump).Style = (Style)this.Style.Clone();
             (shallowCopy as Pump).EquipmentType = this.equipmentType;
             (shallowCopy as Pump).HeatLoss = (EnergyLoss)this.heatloss.Clone();
