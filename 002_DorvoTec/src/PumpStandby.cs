@@ -337,7 +337,7 @@ namespace DorvoTec
             ( shallowCopy as PumpStandby ).equipmentTag = this.equipmentTag;
             ( shallowCopy as PumpStandby ).equipmentDescription = this.equipmentDescription;
             ( shallowCopy as PumpStandby ).ProcessType = this.processType;
-            ( shallowCopy as PumpStandby ).heatTransferDuty = this.heatTransferDuty;
+            ( shallowCopy as PumpStandby ).heatTransferDuty = ( EnergyRateAndUnit ) this.heatTransferDuty.Clone();
             ( shallowCopy as PumpStandby ).Style = ( Style ) this.Style.Clone();
 
             ( shallowCopy as PumpStandby ).EquipmentType = this.equipmentType;
