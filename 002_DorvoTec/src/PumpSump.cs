@@ -153,9 +153,9 @@ namespace DorvoTec
         #region Cloning
 
         /// <summary>
-        /// Copies the process data onto the shallow copy. Temperature, pressure, style and heat
-        /// loss are cloned so the copy does not share those objects with the original. The other
-        /// fields, including heatTransferDuty, are assigned directly.
+        /// Copies the process data onto the shallow copy. Temperature, pressure, style, heat duty
+        /// and heat loss are cloned so the copy does not share those objects with the original. The
+        /// other fields are assigned directly.
         /// </summary>
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
             {
@@ -170,7 +170,7 @@ namespace DorvoTec
                 (shallowCopy as PumpSump).equipmentTag = equipmentTag;
                 (shallowCopy as PumpSump).equipmentDescription = equipmentDescription;
                 (shallowCopy as PumpSump).ProcessType = processType;
-                (shallowCopy as PumpSump).heatTransferDuty = heatTransferDuty;
+                (shallowCopy as PumpSump).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
                 (shallowCopy as PumpSump).Style = (Style)this.Style.Clone();
                 (shallowCopy as PumpSump).EquipmentType = equipmentType;
                 (shallowCopy as PumpSump).HeatLoss = (EnergyLoss)heatloss.Clone();
