@@ -269,7 +269,7 @@ namespace DorvoTec
             (shallowCopy as Autoclave).equipmentDescription = equipmentDescription;
             (shallowCopy as Autoclave).ProcessType = processType;
             (shallowCopy as Autoclave).heatTransferEquipment = heatTransferEquipment;
-            (shallowCopy as Autoclave).heatTransferDuty = heatTransferDuty;
+            (shallowCopy as Autoclave).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
             (shallowCopy as Autoclave).Style = (Style)Style.Clone();
             (shallowCopy as Autoclave).numberAgitators = numberAgitators;
             (shallowCopy as Autoclave).compartmentWalls = compartmentWalls;
