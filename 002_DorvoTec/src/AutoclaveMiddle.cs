@@ -397,7 +397,7 @@ namespace DorvoTec
             (shallowCopy as AutoclaveMiddle).ProcessType = this.processType;
             (shallowCopy as AutoclaveMiddle).heatTransferEquipment = this.heatTransferEquipment;
             (shallowCopy as AutoclaveMiddle).heatTransferCoefficient = this.heatTransferCoefficient;
-            (shallowCopy as AutoclaveMiddle).heatTransferDuty = this.heatTransferDuty;
+            (shallowCopy as AutoclaveMiddle).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
             (shallowCopy as AutoclaveMiddle).heatTransferDeltaT = this.heatTransferDeltaT;
 			(shallowCopy as AutoclaveMiddle).Style = (Style)this.Style.Clone();
             (shallowCopy as AutoclaveMiddle).heatingFluid = this.heatingFluid;
