@@ -248,8 +248,8 @@ namespace DorvoTec
 		#region Cloning and Copying
 
 		/// <summary>
-		/// Temperature, pressure, style and heat loss are cloned so the copy does not share those
-		/// objects with the original. The heat duty and the tag location and offset are assigned
+		/// Temperature, pressure, style, heat duty and heat loss are cloned so the copy does not
+		/// share those objects with the original. The tag location and offset are assigned
 		/// directly rather than cloned.
 		/// </summary>
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
@@ -266,7 +266,7 @@ namespace DorvoTec
 			(shallowCopy as Conveyor).equipmentTag = equipmentTag;
 			(shallowCopy as Conveyor).equipmentDescription = equipmentDescription;
 			(shallowCopy as Conveyor).ProcessType = processType;
-			(shallowCopy as Conveyor).heatTransferDuty = heatTransferDuty;
+			(shallowCopy as Conveyor).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
 			(shallowCopy as Conveyor).Style = (Style)this.Style.Clone();
 			(shallowCopy as Conveyor).EquipmentType = equipmentType;
 			(shallowCopy as Conveyor).HeatLoss = (EnergyLoss)heatloss.Clone();
