@@ -272,8 +272,7 @@ namespace DorvoTec
 
         /// <summary>
         /// Copies the Pond-specific state onto a clone. The reaction list, volume, temperature,
-        /// pressure, heat transfer and heat loss are cloned. heatTransferDuty is assigned by
-        /// reference, so the clone and the source share that object.
+        /// pressure, heat transfer, heat duty and heat loss are cloned.
         /// </summary>
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
         {
@@ -296,7 +295,7 @@ namespace DorvoTec
             (shallowCopy as Pond).equipmentDescription = this.equipmentDescription;
             (shallowCopy as Pond).ProcessType = this.processType;
 
-            (shallowCopy as Pond).heatTransferDuty = this.heatTransferDuty;
+            (shallowCopy as Pond).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
             (shallowCopy as Pond).Style = (IxdaLio.CycadDOM.Style)Style.Clone();
             (shallowCopy as Pond).lid = this.lid;
             (shallowCopy as Pond).Size = this.Size;
