@@ -319,7 +319,7 @@ namespace DorvoTec
             (shallowCopy as PumpDrum).equipmentTag = this.equipmentTag;
             (shallowCopy as PumpDrum).equipmentDescription = this.equipmentDescription;
             (shallowCopy as PumpDrum).ProcessType = this.processType;
-            (shallowCopy as PumpDrum).heatTransferDuty = this.heatTransferDuty;
+            (shallowCopy as PumpDrum).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
             (shallowCopy as PumpDrum).Style = (Style)this.Style.Clone();
             (shallowCopy as PumpDrum).EquipmentType = this.equipmentType;
             (shallowCopy as PumpDrum).HeatLoss = (EnergyLoss)this.heatloss.Clone();
