@@ -307,7 +307,7 @@ namespace DorvoTec
             (shallowCopy as PumpSlurry).equipmentTag = equipmentTag;
             (shallowCopy as PumpSlurry).equipmentDescription = equipmentDescription;
             (shallowCopy as PumpSlurry).ProcessType = processType;
-            (shallowCopy as PumpSlurry).heatTransferDuty = heatTransferDuty;
+            (shallowCopy as PumpSlurry).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
             (shallowCopy as PumpSlurry).heatTransferDeltaT = heatTransferDeltaT;
             (shallowCopy as PumpSlurry).Style = (Style)this.Style.Clone();
             (shallowCopy as PumpSlurry).EquipmentType = equipmentType;
