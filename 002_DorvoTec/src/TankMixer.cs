@@ -292,7 +292,7 @@ namespace DorvoTec
 			(shallowCopy as TankMixer).ProcessType = this.processType;
 			(shallowCopy as TankMixer).heatTransferEquipment = this.heatTransferEquipment;
 			(shallowCopy as TankMixer).heatTransferCoefficient = this.heatTransferCoefficient;
-			(shallowCopy as TankMixer).heatTransferDuty = this.heatTransferDuty;
+			(shallowCopy as TankMixer).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 			(shallowCopy as TankMixer).heatTransferDeltaT = this.heatTransferDeltaT;
 			(shallowCopy as TankMixer).Style = (Style) this.Style.Clone();
 			(shallowCopy as TankMixer).heatingFluid = this.heatingFluid;
