@@ -1475,8 +1475,7 @@ namespace DorvoTec
         /// <summary>
         /// Fields the base copy leaves shared are replaced with clones where the type offers Clone.
         /// This stops the copy and the original from editing the same reactions, conditions or
-        /// energy objects. heatTransferDuty is assigned by reference, so both copies share that
-        /// object.
+        /// energy objects.
         /// </summary>
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
         {
@@ -1495,7 +1494,7 @@ namespace DorvoTec
             (shallowCopy as Thermocompressor).equipmentTag = equipmentTag;
             (shallowCopy as Thermocompressor).equipmentDescription = equipmentDescription;
             (shallowCopy as Thermocompressor).ProcessType = processType;
-            (shallowCopy as Thermocompressor).heatTransferDuty = heatTransferDuty;
+            (shallowCopy as Thermocompressor).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
             (shallowCopy as Thermocompressor).Style = (Style)((BaseStyleProperty)Style).Clone();
             (shallowCopy as Thermocompressor).EntrainmentRatio = entrainmentRatio;
             (shallowCopy as Thermocompressor).EquipmentType = equipmentType;
