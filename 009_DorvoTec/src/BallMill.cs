@@ -379,7 +379,7 @@ namespace DorvoTec
             (shallowCopy as BallMill).equipmentDescription = this.equipmentDescription;
 			(shallowCopy as BallMill).ProcessType = this.processType;
 			(shallowCopy as BallMill).heatTransferCoefficient = this.heatTransferCoefficient;
-            (shallowCopy as BallMill).heatTransferDuty = this.heatTransferDuty;
+            (shallowCopy as BallMill).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 			(shallowCopy as BallMill).Style = (Style)this.Style.Clone();
 			(shallowCopy as BallMill).millingModel = this.millingModel;
 			(shallowCopy as BallMill).heatloss = this.heatloss;
