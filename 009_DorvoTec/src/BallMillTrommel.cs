@@ -345,7 +345,7 @@ namespace DorvoTec
             (shallowCopy as BallMillTrommel).equipmentDescription = equipmentDescription;
             (shallowCopy as BallMillTrommel).ProcessType = processType;
             (shallowCopy as BallMillTrommel).heatTransferCoefficient = heatTransferCoefficient;
-            (shallowCopy as BallMillTrommel).heatTransferDuty = heatTransferDuty;
+            (shallowCopy as BallMillTrommel).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
             (shallowCopy as BallMillTrommel).Style = (Style)Style.Clone();
             (shallowCopy as BallMillTrommel).millingModel = millingModel;
             (shallowCopy as BallMillTrommel).heatloss = heatloss;
