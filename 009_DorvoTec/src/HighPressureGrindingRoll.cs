@@ -278,7 +278,7 @@ namespace DorvoTec
 			(shallowCopy as HighPressureGrindingRoll).equipmentDescription = equipmentDescription;
 			(shallowCopy as HighPressureGrindingRoll).ProcessType = processType;
 			(shallowCopy as HighPressureGrindingRoll).heatTransferCoefficient = heatTransferCoefficient;
-			(shallowCopy as HighPressureGrindingRoll).heatTransferDuty = heatTransferDuty;
+			(shallowCopy as HighPressureGrindingRoll).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
 			(shallowCopy as HighPressureGrindingRoll).Style = (Style)Style.Clone();
 			(shallowCopy as HighPressureGrindingRoll).millingModel = millingModel;
 			(shallowCopy as HighPressureGrindingRoll).heatloss = heatloss;
