@@ -2097,7 +2097,7 @@ namespace DorvoTec
 
 
             // snap towards the line if diagram layout style is barycenter
-            if (this.Page != null && this.Page.LayoutStyle == "Barycenter")
+            if (this.Page != null && this.Page.LayoutStyle == "Barycenter" && this.EndPoint.X.Millimeter != this.StartPoint.X.Millimeter)
             {
                 MeasurementUnit x = new MeasurementUnit(0, MeasurementUnitType.Inch);
                 MeasurementUnit y = new MeasurementUnit(0, MeasurementUnitType.Inch);
