@@ -342,6 +342,47 @@ namespace CycadProcess.Tests.Library
 				Assert.Equal(new object[] { 7, 7 }, new object[] { timer.ControlPointID, ramp.ControlPointID });
 				Assert.Same(tank.DesignPoint.Design, timer.ControlVariable);
 				Assert.Same(tank.DesignPoint.Design, ramp.ControlVariable);
+
+				// Joined to a point of an element that is no process unit (a designer's), they keep the tank.
+				UnitDesigner designer = Flowsheet.Drop<UnitDesigner>(canvas, new Point(600, 150));
+				foreach (Element controller in new Element[] { timer, ramp })
+				{
+					DesignConnector other = Flowsheet.Drop<DesignConnector>(canvas, new Point(450, 500));
+					Flowsheet.DragOnto(canvas, other.PlugPoints[0], controller.ConnectionPoints["Control"]);
+					Flowsheet.DragOnto(canvas, other.PlugPoints[1], designer.ConnectionPoints["Design"]);
+				}
+				Assert.Equal(new object[] { 7, 7 }, new object[] { timer.ControlPointID, ramp.ControlPointID });
+			}
+		}
+
+		[Fact]
+		public void PumpSumpKeepsItsHeatLossWhenReopened()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				PumpSump pump = Flowsheet.Drop<PumpSump>(canvas, new Point(300, 250));
+				Flowsheet.Set(pump, "HeatLoss", "2.5, kW");
+				PumpSump again = Flowsheet.Reopen(canvas.Document).Pages[0].Elements.OfType<PumpSump>().Single();
+				Assert.Equal(Flowsheet.Shown(pump, "HeatLoss"), Flowsheet.Shown(again, "HeatLoss"));
+				Assert.Equal("2.5", again.HeatLoss.HeatLoss.EnergyRate);
+			}
+		}
+
+		[Fact]
+		public void PastedUnitsHaveAHeatDutyOfTheirOwn()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				foreach (Element unit in new Element[] { Flowsheet.Drop<PythonScriptUnit>(canvas, new Point(200, 200)), Flowsheet.Drop<Pump>(canvas, new Point(200, 450)) })
+				{
+					IxdaLio.CycadDOM.Actions.PageFunctionality.CopyElements(new SimpleElementCollection(unit));
+					ClipboardPageFunctionality.Execute(canvas.Viewer, canvas.Page, ClipboardOperation.Paste);
+					Element copy = canvas.Page.Elements[canvas.Page.Elements.Count - 1];
+					Assert.NotSame(unit, copy);
+					Flowsheet.Set(Flowsheet.Property(copy, "HeatTransferDuty").GetValue(copy), "EnergyRate", "5.0");
+					Assert.Equal("5.0, MW", Flowsheet.Shown(copy, "HeatTransferDuty"));
+					Assert.Equal("0.0, MW", Flowsheet.Shown(unit, "HeatTransferDuty"));
+				}
 			}
 		}
 
