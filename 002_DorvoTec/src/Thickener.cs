@@ -1056,8 +1056,8 @@ namespace DorvoTec
 
             // A loaded element keeps its stored tag location and takes its offset from it.
             // Otherwise the tag starts below the centre at 1.5 half-heights. A height of 0.65 m
-            // gives an offset of 0.325 × 1.5 = 0.4875 m. The Y offset is added to rather than set,
-            // so each such call moves the tag a further 0.4875 m.
+            // gives an offset of 0.325 × 1.5 = 0.4875 m. A copy or an element added again keeps
+            // the offset it has.
             if (this.tagLocationLoaded)
             {
                 this.pTagControlPointOffset.X = this.pTagControlPointLocation.X - this.BoundingRectangle.Center.X;
@@ -1066,7 +1066,8 @@ namespace DorvoTec
             else
             {
                 Point2D newLocation = new Point2D(this.BoundingRectangle.Center);
-                pTagControlPointOffset.Y += (this.BoundingRectangle.Height / 2) * 1.5;
+                if (pTagControlPointOffset == new Point2D())
+                    pTagControlPointOffset.Y += (this.BoundingRectangle.Height / 2) * 1.5;
                 newLocation.Offset(this.pTagControlPointOffset);
                 this.pTagControlPointLocation = newLocation;
             }
