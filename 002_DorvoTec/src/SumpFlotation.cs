@@ -360,6 +360,10 @@ namespace DorvoTec
                 pAgTagControlPointLocation.X = this.BoundingRectangle.Center.X;
                 pAgTagControlPointLocation.Y = this.BoundingRectangle.Center.Y;
             }
+            // The tags' offsets are not written: they are taken back from the places read, from
+            // the references OnSizePositionChanged places them from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - this.BoundingRectangle.Center);
+            pAgTagControlPointOffset = new Point2D(pAgTagControlPointLocation - this.Location);
             // Each of the following fields is present only in files newer than the version it is
             // compared against. For older files the field keeps its initialiser value.
             if (ver > DottedVersion.BuildVersion(1, 0, 0, 6))
@@ -1183,13 +1187,15 @@ namespace DorvoTec
             }
 
             Point2D Ctr = this.BoundingRectangle.Center;
-            //Offset from Origin of ellement
-            pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
+            //Offset from Origin of ellement; a copy or an element added again keeps its offsets
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
             Ctr.Offset(pTagControlPointOffset);
             pTagControlPointLocation = Ctr;
             Ctr = this.BoundingRectangle.Center;
             //Offset from Origin of ellement
-            pAgTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 2;
+            if (pAgTagControlPointOffset == new Point2D())
+                pAgTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 2;
             Ctr.Offset(pAgTagControlPointOffset);
             pAgTagControlPointLocation = Ctr;
             PositionConnectionPoints();
