@@ -306,6 +306,8 @@ namespace DorvoTec
             // one taken from the collection.
             designpt = archive.ReadObject() as DesignPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The offset is not written: it is taken back from the place read.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 
 			heatingFluid = archive.ReadObject() as CompositionSelection;
 			coolingFluid = archive.ReadObject() as CompositionSelection;
