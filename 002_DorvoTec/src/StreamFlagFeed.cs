@@ -94,6 +94,12 @@ namespace DorvoTec
             streamFlagDescription = archive.ReadString();
 
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // An opened drawing is not added to the diagram again, so the offset is taken back
+            // here, and output1 becomes the connection point read with the element.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
+            tagOffsetInitialised = true;
+            if (ConnectionPoints.Count > 0)
+                output1 = ConnectionPoints[0];
 
             if (version > DottedVersion.BuildVersion(2, 0, 0, 1))
             {
