@@ -865,6 +865,8 @@ namespace DorvoTec
 			// pulse tells listeners about it.
 			linkedStream = -1;
 			Disconnect = true;
+			connectedStream = -1;
+			connectedProcessStream = null;
 		}
 
 		public override bool CanEditText()
