@@ -617,6 +617,46 @@ namespace CycadProcess.Tests.Library
 		}
 
 		[Fact]
+		public void DraggedTagsStayWithReopenedMovedUnitsAndPastedCopies()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				Type[] types = { typeof(Thickener), typeof(ThickenerHighRate), typeof(StreamFlagProduct), typeof(Tank) };
+				Point[] at = { new Point(150, 200), new Point(400, 200), new Point(650, 200), new Point(150, 450) };
+				Func<Element, Size> tagOffset = e => (Size)Flowsheet.Pixels(canvas, e.ControlPoints[0]) - (Size)canvas.ToPixels(e.Bounds.Center);
+				Element[] units = new Element[types.Length];
+				Size[] dragged = new Size[types.Length];
+				for (int i = 0; i < types.Length; i++)
+				{
+					units[i] = Flowsheet.Drop(canvas.Viewer, Flowsheet.Library.FindElementType(types[i]), at[i]);
+					Point tag = Flowsheet.Pixels(canvas, units[i].ControlPoints[0]);
+					canvas.Drag(tag, new Point(tag.X + 60, tag.Y + 30));
+					dragged[i] = tagOffset(units[i]);
+					Assert.Equal(60, dragged[i].Width);
+				}
+				// A pasted copy of the tank keeps the tag where it was dragged (it dropped another 1.5 half-heights).
+				ElementClipping clipping = new ElementClipping();
+				clipping.CopyElement(units[3]);
+				int zOrder = canvas.Page.Elements.Count;
+				Assert.Equal(dragged[3], tagOffset((Element)clipping.PasteToPage(canvas.Page, ref zOrder)[0]));
+
+				// Reopened and moved, each unit takes its tag along (it jumped to the unit's centre).
+				Document reopened = Flowsheet.Reopen(canvas.Document);
+				canvas.Host.Document = reopened;
+				for (int i = 0; i < 3; i++)
+				{
+					Element unit = reopened.Pages[0].Elements[i];
+					unit.Move(new MeasurementUnit(0.5, MeasurementUnitType.Inch), new MeasurementUnit(0.25, MeasurementUnitType.Inch));
+					Assert.Equal(dragged[i], tagOffset(unit));
+				}
+				// The reopened flag turned round moves the point a stream glues to (another point moved).
+				StreamFlagProduct flag = (StreamFlagProduct)reopened.Pages[0].Elements[2];
+				flag.Direction = eFlipped.RightToLeft;
+				Assert.Equal(ElementPointPositionType.RightCenter, flag.ConnectionPoints[0].PositionType);
+			}
+		}
+
+		[Fact]
 		public void OpenedDrawingShowsTheTabOfItsActivePage()
 		{
 			using (MainForm form = new MainForm())
