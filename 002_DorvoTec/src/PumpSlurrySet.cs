@@ -391,7 +391,7 @@ namespace DorvoTec
 			cloned.equipmentTag = this.equipmentTag;
 			cloned.equipmentDescription = this.equipmentDescription;
 			cloned.ProcessType = this.processType;
-			cloned.heatTransferDuty = this.heatTransferDuty;
+			cloned.heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 			cloned.heatTransferDeltaT = this.heatTransferDeltaT;
 			//must deep copy styles
 			cloned.Style = (Style)(Style.Clone());
