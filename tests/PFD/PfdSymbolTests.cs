@@ -76,6 +76,7 @@ namespace CycadProcess.Tests.PFD
 			PFDLibTagBase symbol = Place(typeName, document.AddPage());
 			symbol.EquipmentTagAndPosition = (EquipmentTagAndPosition)TypeDescriptor.GetConverter(typeof(EquipmentTagAndPosition)).ConvertFromInvariantString("T-101, TopCenter");
 			symbol.DirectionLR = eDirectionLR.RightToLeft;
+			symbol.Text = "Feed";
 
 			Assert.True(DrawnPixels(symbol.Page) > 0);
 			// The outline and the tag's border are drawn at most 3 pt wide.
@@ -103,8 +104,14 @@ namespace CycadProcess.Tests.PFD
 			Assert.IsType(symbol.GetType(), copy);
 			Assert.Equal(symbol.BoundingRectangle, copy.BoundingRectangle);
 			Assert.Equal(eDirectionLR.RightToLeft, copy.DirectionLR);
+			Assert.Equal("Feed", copy.Text);
 			copy.EquipmentTag = "T-102";
 			Assert.Equal("T-101", symbol.EquipmentTag);
+			if (symbol is PFDLibProcessUnitBase)
+			{
+				((PFDLibProcessUnitBase)copy).HeatTransferDuty.EnergyRate = "5";
+				Assert.Equal("0.0", ((PFDLibProcessUnitBase)symbol).HeatTransferDuty.EnergyRate);
+			}
 		}
 
 		private static Document Reopen(Document document)
@@ -168,6 +175,22 @@ namespace CycadProcess.Tests.PFD
 			object copy = unit.Clone();
 			Set(copy, "AgitatorType", DorvoTec.eAgitatorType.Pneumatic);
 			Assert.Equal(DorvoTec.eAgitatorType.PitchBladeTurbine, Get(unit, "AgitatorType"));
+		}
+
+		[Fact]
+		public void CopiedDoubleDeckScreenKeepsItsDeckValuesAndHasItsOwnCurves()
+		{
+			Document document = new Document();
+			PFDLibTagBase screen = Place("ScreenDoubleDeck", document.AddPage());
+			((DorvoTec.ValueAndPercentage)Get(screen, "FractionToTopDeck")).Percentage = "30";
+			DorvoTec.PartitionCurve curve = new DorvoTec.PartitionCurve();
+			curve.Component = "SiO2";
+			Set(screen, "PartitionCurves", new System.Collections.ArrayList { curve });
+
+			object copy = screen.Clone();
+			Assert.Equal("30", ((DorvoTec.ValueAndPercentage)Get(copy, "FractionToTopDeck")).Percentage);
+			((DorvoTec.PartitionCurve)((System.Collections.ArrayList)Get(copy, "PartitionCurves"))[0]).PartitionCurveParameter1 = "50";
+			Assert.Equal("100.0", curve.PartitionCurveParameter1);
 		}
 
 		[Fact]
