@@ -123,6 +123,21 @@ namespace CycadProcess.Tests.DesktopHostTests
 		}
 
 		[Fact]
+		public void CardinalCurveDraggedWithOneMoveEndsWhereReleased()
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				canvas.Host.CurrentTool = "CardinalCurve";
+				canvas.Move(new Point(100, 100));
+				canvas.Down(new Point(100, 100));
+				canvas.Move(new Point(260, 180), MouseButtons.Left);
+				canvas.Up(new Point(260, 180));
+				Assert.IsType<ElementCardinalCurve>(Single(canvas));
+				Assert.Equal(new Rectangle(100, 100, 160, 80), canvas.ToPixels(Single(canvas).Bounds));
+			}
+		}
+
+		[Fact]
 		public void BezierToBezierChainsCurvesUntilReturn()
 		{
 			using (Canvas canvas = new Canvas())
@@ -131,8 +146,11 @@ namespace CycadProcess.Tests.DesktopHostTests
 				canvas.Drag(new Point(100, 200), new Point(200, 200));
 				canvas.Drag(new Point(150, 200), new Point(150, 150));
 				canvas.Drag(new Point(300, 200), new Point(300, 250));
+				// The next curve, ended by Return before its control point is dragged, is kept.
+				canvas.Drag(new Point(360, 200), new Point(400, 200));
 				canvas.Key(Keys.Return);
 				Assert.IsType<ElementBezierCurves>(Single(canvas));
+				Assert.Equal(400, canvas.ToPixels(Single(canvas).Bounds).Right);
 			}
 		}
 
