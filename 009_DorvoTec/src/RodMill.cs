@@ -48,6 +48,7 @@ namespace DorvoTec
 
 		 ControlPoint pTagControlPoint;
 		 Point2D pTagControlPointOffset;
+		 bool tagPlaced = false;
 
 		 bool active = true;
 		 string parameters = "Parameters";
@@ -100,7 +101,7 @@ namespace DorvoTec
 		 [Description("Constructor.")]
 		 protected RodMill(StructuredDeserializationArchive archive)
 			 : base(archive)
-		 { }
+		 { tagPlaced = true; }
 
 		 [Description("Serializes the object info part for the element.")]
 		 protected override void SerializeObjectInfo(StructuredSerializationArchive archive)
@@ -349,29 +350,32 @@ namespace DorvoTec
 			 (shallowCopy as RodMill).equipmentDescription = this.equipmentDescription;
 			 (shallowCopy as RodMill).ProcessType = this.processType;
 
-			 (shallowCopy as RodMill).heatTransferCoefficient = heatTransferCoefficient;
-			 (shallowCopy as RodMill).heatTransferDuty = heatTransferDuty;
+			 (shallowCopy as RodMill).heatTransferCoefficient = (HeatTransferAndUnit)heatTransferCoefficient.Clone();
+			 (shallowCopy as RodMill).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
 			 (shallowCopy as RodMill).Style =  (Style)(this.Style.Clone());
 			 (shallowCopy as RodMill).millingModel = this.millingModel;
-			 (shallowCopy as RodMill).heatloss = this.heatloss;
+			 (shallowCopy as RodMill).heatloss = (EnergyLoss)this.heatloss.Clone();
 			 (shallowCopy as RodMill).equipmentType = this.equipmentType;
 			 (shallowCopy as RodMill).pTagControlPointLocation = this.pTagControlPointLocation;
 			 (shallowCopy as RodMill).pTagControlPointOffset = this.pTagControlPointOffset;
-			 (shallowCopy as RodMill).breakageFunctions = (ArrayList)this.breakageFunctions.Clone();
-			 (shallowCopy as RodMill).breakageOverall = this.breakageOverall;
+			 (shallowCopy as RodMill).tagPlaced = this.tagPlaced;
+			 (shallowCopy as RodMill).breakageFunctions = new ArrayList();
+			 foreach (BreakageAndSelectionFunction function in this.breakageFunctions)
+				 (shallowCopy as RodMill).breakageFunctions.Add(function.Clone());
+			 (shallowCopy as RodMill).breakageOverall = (BreakageAndSelectionFunction)this.breakageOverall.Clone();
 			 (shallowCopy as RodMill).gradationCurves = (GradationCurves)this.gradationCurves.Clone();
-			 (shallowCopy as RodMill).millload = this.millload;
+			 (shallowCopy as RodMill).millload = (MassAndUnit)this.millload.Clone();
 
-			 (shallowCopy as RodMill).balldiameter = this.balldiameter;
-			 (shallowCopy as RodMill).milllength = this.milllength;
-			 (shallowCopy as RodMill).milldiameter = this.milldiameter;
-			 (shallowCopy as RodMill).liftangle = this.liftangle;
-			 (shallowCopy as RodMill).chargefilling = this.chargefilling;
-			 (shallowCopy as RodMill).ballsfilling = this.ballsfilling;
-			 (shallowCopy as RodMill).interstitialfilling = this.interstitialfilling;
-			 (shallowCopy as RodMill).criticalspeed = this.criticalspeed;
-			 (shallowCopy as RodMill).powerlosses = this.powerlosses;
-			 (shallowCopy as RodMill).balldensity = this.balldensity;
+			 (shallowCopy as RodMill).balldiameter = (LengthAndUnit)this.balldiameter.Clone();
+			 (shallowCopy as RodMill).milllength = (LengthAndUnit)this.milllength.Clone();
+			 (shallowCopy as RodMill).milldiameter = (LengthAndUnit)this.milldiameter.Clone();
+			 (shallowCopy as RodMill).liftangle = (DegreeAndUnit)this.liftangle.Clone();
+			 (shallowCopy as RodMill).chargefilling = (ValueAndPercentage)this.chargefilling.Clone();
+			 (shallowCopy as RodMill).ballsfilling = (ValueAndPercentage)this.ballsfilling.Clone();
+			 (shallowCopy as RodMill).interstitialfilling = (ValueAndPercentage)this.interstitialfilling.Clone();
+			 (shallowCopy as RodMill).criticalspeed = (ValueAndPercentage)this.criticalspeed.Clone();
+			 (shallowCopy as RodMill).powerlosses = (ValueAndPercentage)this.powerlosses.Clone();
+			 (shallowCopy as RodMill).balldensity = (DensityAndUnit)this.balldensity.Clone();
 		 }
 
 		 #endregion
@@ -783,14 +787,14 @@ namespace DorvoTec
 		protected override ControlPointCollection BuildControlPoints()
 		{
 			ControlPointCollection tmpControlPoints = base.BuildControlPoints();
-			// The tag control point is created once and reused on rebuilds. A rebuild while it
-			// already exists does not add it again to the returned collection.
+			// The tag control point is created once and reused on rebuilds, and added to every
+			// returned collection.
 			if (pTagControlPoint == null)
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				tmpControlPoints.Add(pTagControlPoint);
 			}
+			tmpControlPoints.Add(pTagControlPoint);
 			return tmpControlPoints;
 		}
 
@@ -852,10 +856,18 @@ namespace DorvoTec
 				ConnectionPoints.Add(output1);
 				ConnectionPoints.Add(designpt);
 			}
+			// A re-added or loaded unit keeps its tag where it is; the offset is taken from it.
+			if (tagPlaced)
+			{
+				pTagControlPointOffset.X = pTagControlPointLocation.X - this.BoundingRectangle.Center.X;
+				pTagControlPointOffset.Y = pTagControlPointLocation.Y - this.BoundingRectangle.Center.Y;
+				return;
+			}
+			tagPlaced = true;
 			Point2D newPT = this.BoundingRectangle.Center;
 			// Pushes the tag below the symbol by 1.5 half-heights, i.e. 0.75 of the height from
 			// the centre. For a 2 in tall unit that is 1.5 in below the centre. The Y offset
-			// is set, not added, so repeated adds place the tag at the same distance.
+			// is set, not added.
 			pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
 			newPT.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = newPT;
@@ -871,9 +883,9 @@ namespace DorvoTec
 				base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inches), new MeasurementUnit(2, MeasurementUnitType.Inches));
 			}
 
-			// Here the tag is placed from Location plus the offset, whereas the move callback
-			// measures the offset from the bounding-box centre.
-			Point2D TagPt = new Point2D(this.Location.X, this.Location.Y);
+			// The tag is placed from the bounding-box centre plus the offset, as the move callback
+			// measures it.
+			Point2D TagPt = this.BoundingRectangle.Center;
 			TagPt.X += pTagControlPointOffset.X;
 			TagPt.Y += pTagControlPointOffset.Y;
 			pTagControlPointLocation = TagPt;
