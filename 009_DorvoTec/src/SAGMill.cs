@@ -38,6 +38,7 @@ namespace DorvoTec
 		private ConnectionPointCollection designPoints;
 		private ControlPoint pTagControlPoint;
 		private Point2D pTagControlPointOffset;
+		private bool tagPlaced = false;
 		private bool active = true;
 		private string parameters = "Parameters";
 		private ArrayList breakageFunctions = new ArrayList();
@@ -98,6 +99,7 @@ namespace DorvoTec
 		protected SAGMill (StructuredDeserializationArchive archive)
 			: base(archive)
 		{
+			tagPlaced = true;
 		}
 
         /// (Overridden) -- See Element.SerializeObjectInfo.
@@ -345,6 +347,7 @@ namespace DorvoTec
 			(shallowCopy as SAGMill).equipmentType = equipmentType;
 			(shallowCopy as SAGMill).pTagControlPointLocation = pTagControlPointLocation;
 			(shallowCopy as SAGMill).pTagControlPointOffset = pTagControlPointOffset;
+			(shallowCopy as SAGMill).tagPlaced = tagPlaced;
             (shallowCopy as SAGMill).breakageFunctions = new ArrayList();
             foreach (BreakageAndSelectionFunction f in this.breakageFunctions)
                 (shallowCopy as SAGMill).breakageFunctions.Add(f == null ? null : f.Clone());
@@ -785,12 +788,12 @@ namespace DorvoTec
 			//select point
 			if (this.pTagControlPoint == null)
 			{
-				// The tag label's control point is created once and then reused. The null check
-				// stops a second point from being added when control points are rebuilt.
+				// The tag label's control point is created once and then reused; every rebuilt
+				// collection gets it.
 				this.pTagControlPoint = new ControlPoint(ElementPointPositionType.PointInDrawing, Point2DExtended.Empty);
 				this.pTagControlPoint.FillColor = Color.Yellow;
-				coll.Add(pTagControlPoint);
 			}
+			coll.Add(pTagControlPoint);
 
 			return coll;
 		}
@@ -860,12 +863,20 @@ namespace DorvoTec
 				ConnectionPoints.Add(designpt);
 			}
 			
+			// A re-added or loaded unit keeps its label where it is; the offset is taken from it.
+			if (tagPlaced)
+			{
+				this.pTagControlPointOffset.X = pTagControlPointLocation.X - this.BoundingRectangle.Center.X;
+				this.pTagControlPointOffset.Y = pTagControlPointLocation.Y - this.BoundingRectangle.Center.Y;
+				return;
+			}
+			tagPlaced = true;
+
 			//update the position and size for the label
 			Point2D newPos = this.BoundingRectangle.Center;
 			// This moves the label 0.75 of the element height below the centre. For example, a
-			// height of 20 mm moves it down by 15 mm. The offset is added to any value already
-			// stored.
-			this.pTagControlPointOffset.Y += this.BoundingRectangle.Height/2*1.5;
+			// height of 20 mm moves it down by 15 mm.
+			this.pTagControlPointOffset.Y = this.BoundingRectangle.Height/2*1.5;
 
 			newPos.Offset(pTagControlPointOffset);
 
@@ -888,9 +899,9 @@ namespace DorvoTec
                     new MeasurementUnit(2, MeasurementUnitType.Inches));
             }
 
-			// The label is placed from Location plus the stored offset. OnAddToDiagram and
-			// MoveElementPointCallback measure that offset from the centre instead.
-			Point2D labelMove = new Point2D(this.Location.X, this.Location.Y);
+			// The label is placed from the centre plus the stored offset, as OnAddToDiagram and
+			// MoveElementPointCallback measure it.
+			Point2D labelMove = this.BoundingRectangle.Center;
 
 
 			labelMove.X = labelMove.X + pTagControlPointOffset.X;
