@@ -82,9 +82,15 @@ namespace DorvoTec
 
 		public object Clone()
 		{
-			// This is a shallow copy, so the clone shares the unit objects and the ObjectId with
-			// the original.
-			return this.MemberwiseClone();
+			// The clone gets its own unit objects; it shares the ObjectId with the original.
+			EnergyLoss clone = (EnergyLoss)this.MemberwiseClone();
+			clone.heatLoss = (EnergyRateAndUnit)heatLoss.Clone();
+			clone.heatLossPercentage = (ValueAndPercentage)heatLossPercentage.Clone();
+			clone.area = (AreaAndUnit)area.Clone();
+			clone.heatTransferCoefficient = (HeatTransferAndUnit)heatTransferCoefficient.Clone();
+			clone.shellTemperature = (TemperatureAndUnit)shellTemperature.Clone();
+			clone.offsetTemperature = (TemperatureAndUnit)offsetTemperature.Clone();
+			return clone;
 		}
 
 		EnergyRateAndUnit heatLoss = new EnergyRateAndUnit();
