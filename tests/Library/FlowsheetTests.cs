@@ -7,6 +7,7 @@ using CycadProcessJALTELINDesignTool;
 using CycadProcessPFDLibrary;
 using DorvoTec;
 using IxdaLio.CycadDOM;
+using IxdaLio.CycadDOM.Actions;
 using IxdaLio.CycadDOM.Geometry2D;
 using IxdaLio.CycadDOM.Library;
 using IxdaLio.CycadDOM.Measurement;
@@ -613,6 +614,40 @@ namespace CycadProcess.Tests.Library
 				canvas.Click(new Point(start.X + 20, start.Y));
 				Flowsheet.DragOnto(canvas, stream.PlugPoints[1], tank.ConnectionPoints["Gas In"]);
 				Assert.Same(tank, stream.PlugPoints[1].ConnectedTo.Owner);
+			}
+		}
+
+		[Theory]
+		[InlineData(typeof(JawCrusher))]
+		[InlineData(typeof(RodMill))]
+		[InlineData(typeof(SAGMill))]
+		public void MillDeletedAndBackOrPastedKeepsItsDraggedTagAndTheCopyHasValuesOfItsOwn(Type type)
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				Element mill = Flowsheet.Drop(canvas.Viewer, Flowsheet.Library.FindElementType(type), new Point(250, 250));
+				Point tag = Flowsheet.Pixels(canvas, mill.ControlPoints[0]);
+				canvas.Drag(tag, new Point(tag.X + 60, tag.Y + 30));
+				tag = new Point(tag.X + 60, tag.Y + 30);
+				Assert.Equal(tag, Flowsheet.Pixels(canvas, mill.ControlPoints[0]));
+				PageFunctionality.DeleteElements(new SimpleElementCollection(mill));
+				canvas.Document.ActionJournal.Undo();
+				Assert.Same(mill, canvas.Page.Elements[0]);
+				Assert.Equal(tag, Flowsheet.Pixels(canvas, mill.ControlPoints[0]));
+
+				// Pasted where it was, the copy has its tag where the mill has it; a value edited
+				// on the copy leaves the mill's as it was.
+				PageFunctionality.CopyElements(new SimpleElementCollection(mill));
+				ClipboardPageFunctionality.Execute(canvas.Viewer, canvas.Page, ClipboardOperation.Paste);
+				Element copy = canvas.Page.Elements[canvas.Page.Elements.Count - 1];
+				Assert.NotSame(mill, copy);
+				Assert.Equal(tag, Flowsheet.Pixels(canvas, copy.ControlPoints[0]));
+				object loss = Flowsheet.Property(mill, "HeatLoss").GetValue(mill);
+				object copiedLoss = Flowsheet.Property(copy, "HeatLoss").GetValue(copy);
+				string shown = Flowsheet.Shown(loss, "HeatLoss");
+				Flowsheet.Set(Flowsheet.Property(copiedLoss, "HeatLoss").GetValue(copiedLoss), "EnergyRate", "25");
+				Assert.NotEqual(shown, Flowsheet.Shown(copiedLoss, "HeatLoss"));
+				Assert.Equal(shown, Flowsheet.Shown(loss, "HeatLoss"));
 			}
 		}
 
