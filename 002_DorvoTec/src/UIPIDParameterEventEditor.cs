@@ -51,8 +51,10 @@ namespace DorvoTec
 
         public override void PaintValue(PaintValueEventArgs e)
         {
-            Image image = new Bitmap(typeof(UIParameterEventEditor), "Resources.Images.Parameters.bmp");
+            using (Image image = new Bitmap(typeof(UIParameterEventEditor), "Resources.Images.Parameters.bmp"))
+            {
             e.Graphics.DrawImage(image, e.Bounds);
+            }
         }
     }
 }
