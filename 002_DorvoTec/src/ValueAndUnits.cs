@@ -1072,11 +1072,13 @@ namespace DorvoTec
         {
             // The resource name is resolved against the namespace of UICompositionEventEditor in
             // its own assembly, and the image is stretched to the full bounds.
-            Image valueImage = new Bitmap(typeof(UICompositionEventEditor), "Resources.Images.Components.bmp");
+            using (Image valueImage = new Bitmap(typeof(UICompositionEventEditor), "Resources.Images.Components.bmp"))
+            {
             Rectangle myRect = new Rectangle();
             myRect.Height = e.Bounds.Height;
             myRect.Width = e.Bounds.Height;
             e.Graphics.DrawImage(valueImage, e.Bounds);
+            }
 
         }
 
