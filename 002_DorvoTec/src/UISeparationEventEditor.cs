@@ -62,8 +62,10 @@ namespace DorvoTec
 
 		public override void PaintValue(PaintValueEventArgs e)
 		{
-			Image image = new Bitmap(typeof(UISeparationEventEditor), "Resources.Images.Separations.bmp");
+			using (Image image = new Bitmap(typeof(UISeparationEventEditor), "Resources.Images.Separations.bmp"))
+			{
 			e.Graphics.DrawImage(image, e.Bounds);
+			}
 		}
 	}
 }
