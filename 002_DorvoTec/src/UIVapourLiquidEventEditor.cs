@@ -51,7 +51,8 @@ namespace DorvoTec
 		{
 			// Loads an embedded image resource resolved relative to this type and draws it
 			// stretched over the whole cell bounds.
-			Image image = new Bitmap(typeof(UIVapourLiquidEventEditor), "Resources.Images.Separations.bmp");
+			using (Image image = new Bitmap(typeof(UIVapourLiquidEventEditor), "Resources.Images.Separations.bmp"))
+			{
 			Rectangle imageRectangle;
 
 			imageRectangle = new Rectangle();
@@ -60,6 +61,7 @@ namespace DorvoTec
 			imageRectangle.Width = e.Bounds.Height;
 
 			e.Graphics.DrawImage(image, e.Bounds);
+			}
 		}
 	}
 }
