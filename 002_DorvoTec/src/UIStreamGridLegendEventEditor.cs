@@ -59,8 +59,10 @@ public class UIStreamGridLegendEventEditor : UITypeEditor
 	public override void PaintValue(PaintValueEventArgs e)
 	{
 		// The bitmap is loaded from a resource resolved relative to the UIStreamGridEventEditor
-		// type, and it is reloaded on every paint.
-		Image image = new Bitmap(typeof(UIStreamGridEventEditor), "Resources.Images.Components.bmp");
+		// type, and it is reloaded and disposed on every paint.
+		using (Image image = new Bitmap(typeof(UIStreamGridEventEditor), "Resources.Images.Components.bmp"))
+		{
 		e.Graphics.DrawImage(image, e.Bounds);
+		}
 	}
 }
