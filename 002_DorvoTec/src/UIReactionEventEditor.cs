@@ -89,11 +89,13 @@ namespace DorvoTec
 
     public override void PaintValue(PaintValueEventArgs e)
     {
-        Image image = new Bitmap(typeof(UIReactionEventEditor), "Resources.Images.Reactions.bmp");
+        using (Image image = new Bitmap(typeof(UIReactionEventEditor), "Resources.Images.Reactions.bmp"))
+        {
         Rectangle bounds = new Rectangle();
         bounds.Height = e.Bounds.Height;
         bounds.Width = e.Bounds.Height;
         e.Graphics.DrawImage(image, e.Bounds);
+        }
     }
     }
 }
