@@ -142,7 +142,8 @@ namespace DorvoTec
 		public override void PaintValue(PaintValueEventArgs e)
 		{
 			//This method is inherited from the UITypeEditor class
-			Image MyImage = new Bitmap(typeof(UIParameterEventEditor), "Resources.Images.Parameters.bmp");
+			using (Image MyImage = new Bitmap(typeof(UIParameterEventEditor), "Resources.Images.Parameters.bmp"))
+			{
 
 			Rectangle rectangle = new Rectangle();
 			rectangle.Height = e.Bounds.Height;
@@ -151,6 +152,7 @@ namespace DorvoTec
 
 			// The icon is stretched to the full cell bounds.
 			e.Graphics.DrawImage(MyImage, e.Bounds);
+			}
 
 		}
 		#endregion
@@ -212,7 +214,8 @@ namespace DorvoTec
 		public override void PaintValue(PaintValueEventArgs e)
 		{
 			//This method is inherited from the UITypeEditor class
-			Image MyImage = new Bitmap(typeof(UIAddDataAndDesignPointsEventEditor), "Resources.Images.Parameters.bmp");
+			using (Image MyImage = new Bitmap(typeof(UIAddDataAndDesignPointsEventEditor), "Resources.Images.Parameters.bmp"))
+			{
 
 			Rectangle rectangle = new Rectangle();
 			rectangle.Height = e.Bounds.Height;
@@ -220,6 +223,7 @@ namespace DorvoTec
 
 
 			e.Graphics.DrawImage(MyImage, e.Bounds);
+			}
 
 		}
 		#endregion
