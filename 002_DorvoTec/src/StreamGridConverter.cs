@@ -101,14 +101,16 @@ namespace DorvoTec
         public override void PaintValue(PaintValueEventArgs e)
         {
             // Loads an embedded bitmap resource located relative to this type's namespace and
-            // stretches it over the whole cell bounds. A new Bitmap is created on every paint.
-            Image img = new Bitmap(typeof(UIStreamGridEventEditor), "Resources.Images.Components.bmp");
+            // stretches it over the whole cell bounds. Each paint disposes its own Bitmap.
+            using (Image img = new Bitmap(typeof(UIStreamGridEventEditor), "Resources.Images.Components.bmp"))
+            {
             // Draw the product thumbnail 
             System.Drawing.Rectangle rect;
             rect = new System.Drawing.Rectangle();
             rect.Height = e.Bounds.Height;
             rect.Width = e.Bounds.Height;
             e.Graphics.DrawImage(img, e.Bounds);
+            }
         }        
     }    
 }
