@@ -278,6 +278,11 @@ namespace DorvoTec
 			// Every version stores one standalone design point here, matching
 			// WriteObject(designpt) in the writer.
 			designpt =  (DesignPoint)archive.ReadObject() as DesignPoint;
+			if(designPoints == null)
+			{
+				designPoints = new ConnectionPointCollection(this);
+				designPoints.Add(designpt);
+			}
 
 			count = 0;
 			// The count prefix lets a null or empty data point collection round-trip as zero with
