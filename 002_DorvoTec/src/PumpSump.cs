@@ -125,6 +125,11 @@ namespace DorvoTec
             heatTransferDuty = (archive.ReadObject() as EnergyRateAndUnit);
             materialsOfConstruction = (eVesselMaterialsOfConstruction)(Int16)archive.ReadInt32();
             designpt = archive.ReadObject() as DesignPoint;
+            if (designPoints == null)
+                {
+                designPoints = new ConnectionPointCollection(this);
+                designPoints.Add(designpt);
+                }
             datapt = archive.ReadObject() as DataPoint;
             controllerPoint = archive.ReadObject() as ControllerPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
