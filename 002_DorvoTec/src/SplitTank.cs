@@ -207,6 +207,11 @@ namespace DorvoTec
 				this.heatloss = archive.ReadObject() as EnergyLoss;
 				this.designpt = archive.ReadObject() as DesignPoint;
 			}
+			if(this.designPoints == null)
+			{
+				this.designPoints = new ConnectionPointCollection(this);
+				this.designPoints.Add(this.designpt);
+			}
 
 			if(version > DottedVersion.BuildVersion(1, 0, 0, 4))
 			{
