@@ -117,6 +117,11 @@ namespace DorvoTec
 				heatloss = archive.ReadObject() as EnergyLoss;
 				designpt = archive.ReadObject() as DesignPoint;
 			}
+			if (designPoints == null)
+			{
+				designPoints = new ConnectionPointCollection(this);
+				designPoints.Add(designpt);
+			}
 			if (version > DottedVersion.BuildVersion(1, 0, 0, 5))
 			{
 				numberOf = archive.ReadInt32();
