@@ -227,6 +227,11 @@ namespace DorvoTec
             }
 
             designpt = archive.ReadObject() as DesignPoint;
+            if (this.designPoints == null)
+            {
+                this.designPoints = new ConnectionPointCollection(this);
+                this.designPoints.Add(designpt);
+            }
 
 
             count = 0;
