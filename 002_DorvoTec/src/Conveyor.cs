@@ -174,6 +174,11 @@ namespace DorvoTec
 				}
 			}
 			designpt =  archive.ReadObject() as DesignPoint;
+			if (designPoints == null)
+			{
+				designPoints = new ConnectionPointCollection(this);
+				designPoints.Add(designpt);
+			}
 			listCount = 0;
 			listCount = archive.ReadInt32();
 			// A count of zero leaves a null collection as null. Otherwise the points read are
