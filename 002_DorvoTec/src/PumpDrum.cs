@@ -1055,10 +1055,11 @@ namespace DorvoTec
             // Figure out the offset of the tag from the symbol
             Point2D pt = this.BoundingRectangle.Center;
 
-            // This adds 0.75 of the symbol height below the centre, for example 1.125 in for a 1.5
-            // in tall symbol. The offset is added with +=, so every call to OnAddToDiagram pushes
-            // the tag further down.
-            this.pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
+            // A tag not yet placed goes 0.75 of the symbol height below the centre, for example
+            // 1.125 in for a 1.5 in tall symbol. A placed tag (a copy, a unit added again) keeps
+            // its offset.
+            if (this.pTagControlPointOffset == new Point2D())
+                this.pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
             pt.Offset(pTagControlPointOffset);
             pTagControlPointLocation = pt;
 
