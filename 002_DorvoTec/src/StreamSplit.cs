@@ -100,8 +100,10 @@ namespace DorvoTec
 			Point2D centerOffset;
 			centerOffset = this.BoundingRectangle.Center;
 
-			//user originally positions the stream splits with the pTagControlPoint at the default 
-			pTagControlPointOffset.Y += ((BoundingRectangle.Height/2) * 1.5);
+			//user originally positions the stream splits with the pTagControlPoint at the default;
+			//a placed tag (a copy, a split added again) keeps its offset
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y = ((BoundingRectangle.Height/2) * 1.5);
 			centerOffset.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = centerOffset;
 		}
