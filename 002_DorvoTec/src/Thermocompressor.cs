@@ -521,11 +521,12 @@ namespace DorvoTec
                 ConnectionPoints.Add(gasOut);
                 ConnectionPoints.Add(designpt);
             }
-            // Places the tag below the centre. The Y offset grows by 0.75 of the height on each
-            // call, so the tag drops further every time the element is added to a diagram. For a
-            // height of 1.5 m, the first call moves it 1.125 m from the centre.
+            // Places a tag not yet placed 0.75 of the height below the centre; a placed tag (a
+            // copy, an element added again) keeps its offset. For a height of 1.5 m, the tag sits
+            // 1.125 m from the centre.
             Point2D pTagCenter = BoundingRectangle.Center;
-            pTagControlPointOffset.Y += (BoundingRectangle.Height / 2 * 1.5);
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = (BoundingRectangle.Height / 2 * 1.5);
             pTagCenter.Offset(pTagControlPointOffset);
             pTagControlPointLocation = pTagCenter;
 
