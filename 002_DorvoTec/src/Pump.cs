@@ -1015,9 +1015,10 @@ namespace DorvoTec
 				this.ConnectionPoints.Add(designpt);
 			}
 			Point2D center = this.BoundingRectangle.Center;
-			// Each add moves the tag down by three quarters of the element height. For a 0.5 in
-			// element, Y grows by 0.375 in.
-			this.pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
+			// A tag not yet placed goes three quarters of the element height below the centre; a
+			// placed one keeps its offset. For a 0.5 in element, Y is 0.375 in.
+			if (this.pTagControlPointOffset == new Point2D())
+				this.pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
 			center.Offset(this.pTagControlPointOffset);
 			this.pTagControlPointLocation = center;
 
