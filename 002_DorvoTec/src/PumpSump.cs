@@ -938,10 +938,10 @@ namespace DorvoTec
 
             //Position the equipment tag
             Point2D pt = this.BoundingRectangle.Center;
-            // Moves the tag 0.75 of the height from the centre. For example, a 2 cm high symbol
-            // puts the tag 1.5 cm off the centre. The offset accumulates, so each call to this
-            // method moves the tag by another 0.75 of the height.
-            this.pTagControlPointOffset.Y += ((BoundingRectangle.Height / 2) * 1.5);
+            // Moves a tag not yet placed 0.75 of the height from the centre. For example, a 2 cm
+            // high symbol puts the tag 1.5 cm off the centre. A placed tag keeps its offset.
+            if (this.pTagControlPointOffset == new Point2D())
+                this.pTagControlPointOffset.Y = ((BoundingRectangle.Height / 2) * 1.5);
             pt.Offset(this.pTagControlPointOffset);
             this.pTagControlPointLocation = pt;
             PositionConnectionPoints();
