@@ -1673,11 +1673,11 @@ namespace DorvoTec
             datapt = new DataPoint(ConnectionPointType.Outlet, ElementPointPositionType.North);
             datapt.Name = "Data Point";
             Point2D rectPoint = this.BoundingRectangle.Center;
-            // The equipment tag is placed below the centre by 1.5 times half the height, which is
-            // 0.75 of the height. For example, a height of 2 m moves the tag 1.5 m from the
-            // centre. Because the offset is added with +=, each call pushes the tag further by the
-            // same amount.
-            pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
+            // An equipment tag not yet placed goes below the centre by 1.5 times half the height,
+            // which is 0.75 of the height. For example, a height of 2 m moves the tag 1.5 m from
+            // the centre. A placed tag keeps its offset.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
             rectPoint.Offset(pTagControlPointOffset);
             pTagControlPointLocation = rectPoint;
             PositionConnectionPoints();
