@@ -1558,9 +1558,11 @@ namespace DorvoTec
             }
 
             Point2D tempLocation = this.BoundingRectangle.Center;
-            // The tag is placed below the centre by three quarters of the symbol height; for a 2
-            // inch high symbol, 2 / 2 * 1.5 = 1.5 inches below centre.
-            this.pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
+            // A tag not yet placed goes below the centre by three quarters of the symbol height;
+            // for a 2 inch high symbol, 2 / 2 * 1.5 = 1.5 inches below centre. A placed tag keeps
+            // its offset.
+            if (this.pTagControlPointOffset == new Point2D())
+                this.pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
             tempLocation.Offset(this.pTagControlPointOffset);
             this.pTagControlPointLocation = tempLocation;
             PositionConnectionPoints();
