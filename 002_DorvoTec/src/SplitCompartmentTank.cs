@@ -854,10 +854,11 @@ namespace DorvoTec
 
 			}
 			Point2D temp = this.BoundingRectangle.Center;
-			// The tag sits below the centre by 1.5 times half the height, which is 0.75 × height.
-			// For example, a 1 inch tall unit puts the tag 0.75 inch below centre. The += adds to
-			// any offset already held, so each call here moves the tag further down.
-			this.pTagControlPointOffset.Y += (this.BoundingRectangle.Height / 2) * 1.5;
+			// A tag not yet placed sits below the centre by 1.5 times half the height, which is
+			// 0.75 × height. For example, a 1 inch tall unit puts the tag 0.75 inch below centre.
+			// An offset already held (a placed tag) is kept.
+			if (this.pTagControlPointOffset == new Point2D())
+				this.pTagControlPointOffset.Y = (this.BoundingRectangle.Height / 2) * 1.5;
 			temp.Offset(pTagControlPointOffset);
 			this.pTagControlPointLocation = temp;
 
