@@ -1083,10 +1083,10 @@ namespace DorvoTec
 
 			//position control points
 			Point2D point = this.BoundingRectangle.Center;
-			// The tag is placed below the symbol: the offset grows by three quarters of the
-			// height, for example 0.75 in for a 1 in tall symbol. The offset is added to rather
-			// than reset, so each call moves it further down.
-			pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
+			// A tag not yet placed goes below the symbol by three quarters of the height, for
+			// example 0.75 in for a 1 in tall symbol. A placed tag keeps its offset.
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
 			point.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = point;
 
