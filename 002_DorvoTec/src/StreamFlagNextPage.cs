@@ -647,10 +647,10 @@ namespace DorvoTec
             ConnectionPoints.Add(input1);
             var location = BoundingRectangle.Center;
 
-            // Puts the tag point 1.5 half-heights from the centre; e.g. a 0.6 inch tall flag moves
-            // it 0.45 inch. It accumulates onto the current offset, so adding the same instance
-            // twice shifts it twice.
-            pTagControlPointOffset.Y += ((BoundingRectangle.Height)/2)*1.5;
+            // Puts a tag point not yet placed 1.5 half-heights from the centre; e.g. a 0.6 inch
+            // tall flag moves it 0.45 inch. A placed tag keeps its offset.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = ((BoundingRectangle.Height)/2)*1.5;
 
             location.Offset(pTagControlPointOffset);
             pTagControlPointLocation = location;
