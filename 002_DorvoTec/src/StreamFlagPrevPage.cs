@@ -581,10 +581,10 @@ namespace DorvoTec
 			}
 
 			Point2D newLocation = BoundingRectangle.Center;
-			// Drops the tag position below the centre by three quarters of the height; for a 0.6
-			// inch tall flag that is 0.45 inch. This is added to the stored offset each time the
-			// flag is added to a diagram, so re-adding it moves the tag down again.
-			pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
+			// Drops a tag not yet placed below the centre by three quarters of the height; for a
+			// 0.6 inch tall flag that is 0.45 inch. A placed tag keeps its offset.
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
 			newLocation.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = newLocation;
 		}
