@@ -1230,10 +1230,10 @@ namespace DorvoTec
 				ConnectionPoints.Add(designpt);
 			}
 			Point2D center = this.BoundingRectangle.Center;
-			// Pushes the tag 0.75 of the height below the centre. For example, a 0.25 in tall
-			// symbol puts the tag 0.1875 in lower. This adds to any existing offset, so each call
-			// moves the tag further down.
-			this.pTagControlPointOffset.Y += ((this.BoundingRectangle.Height / 2) * 1.5);
+			// Pushes a tag not yet placed 0.75 of the height below the centre. For example, a
+			// 0.25 in tall symbol puts the tag 0.1875 in lower. A placed tag keeps its offset.
+			if (this.pTagControlPointOffset == new Point2D())
+				this.pTagControlPointOffset.Y = ((this.BoundingRectangle.Height / 2) * 1.5);
 			center.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = center;
 			PositionConnectionPoints();
