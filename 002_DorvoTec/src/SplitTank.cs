@@ -1203,14 +1203,16 @@ namespace DorvoTec
 			}
 
 			Geometry2D.Point2D point = this.BoundingRectangle.Center;
-	        //position the Tag above the unit
-			this.pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 *(3d/2);
+	        //position the Tag above the unit, unless it is placed already
+			if (this.pTagControlPointOffset == new Geometry2D.Point2D())
+				this.pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 *(3d/2);
 			point.Offset(this.pTagControlPointOffset);
 			this.pTagControlPointLocation = point;
 			
 			point = this.BoundingRectangle.Center;
-			//position the Tag below the unit
-			this.pAgTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * (4d/2);
+			//position the Tag below the unit, unless it is placed already
+			if (this.pAgTagControlPointOffset == new Geometry2D.Point2D())
+				this.pAgTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * (4d/2);
 			point.Offset(this.pAgTagControlPointOffset);
 			this.pAgTagControlPointLocation = point;
             // Runs after the points are added, so the outputs get their offsets.
