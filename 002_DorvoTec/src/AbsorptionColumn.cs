@@ -1912,9 +1912,8 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// The reaction list, volume, temperature, pressure and style are cloned. All other copied
-        /// fields are assigned directly, so reference types such as heatTransferDuty and the tag
-        /// points are shared with the source.
+        /// The reaction list, volume, temperature, pressure, heat duty and style are cloned. All
+        /// other copied fields are assigned directly.
         /// </summary>
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
         {
@@ -1931,7 +1930,7 @@ namespace DorvoTec
             (shallowCopy as AbsorptionColumn).equipmentTag = this.equipmentTag;
             (shallowCopy as AbsorptionColumn).equipmentDescription = this.equipmentDescription;
             (shallowCopy as AbsorptionColumn).ProcessType = this.processType;
-            (shallowCopy as AbsorptionColumn).heatTransferDuty = this.heatTransferDuty;
+            (shallowCopy as AbsorptionColumn).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
             (shallowCopy as AbsorptionColumn).Style = (Style)this.Style.Clone();
             (shallowCopy as AbsorptionColumn).pTagControlPointLocation = this.pTagControlPointLocation;
             (shallowCopy as AbsorptionColumn).pTagControlPointOffset = this.pTagControlPointOffset;
