@@ -423,9 +423,9 @@ namespace DorvoTec
                 (shallowCopy as AutoclaveFirst).equipmentDescription = this.equipmentDescription;
                 (shallowCopy as AutoclaveFirst).ProcessType = this.processType;
                 (shallowCopy as AutoclaveFirst).heatTransferEquipment = this.heatTransferEquipment;
-                (shallowCopy as AutoclaveFirst).heatTransferCoefficient = this.heatTransferCoefficient;
-                (shallowCopy as AutoclaveFirst).heatTransferDuty = this.heatTransferDuty;
-                (shallowCopy as AutoclaveFirst).heatTransferDeltaT = this.heatTransferDeltaT;
+                (shallowCopy as AutoclaveFirst).heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
+                (shallowCopy as AutoclaveFirst).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+                (shallowCopy as AutoclaveFirst).heatTransferDeltaT = (TemperatureAndUnit)this.heatTransferDeltaT.Clone();
                 (shallowCopy as AutoclaveFirst).Style = this.Style.Clone() as Style;
                 (shallowCopy as AutoclaveFirst).heatingFluid = this.heatingFluid == null ? null : this.heatingFluid.Clone() as CompositionSelection;
                 (shallowCopy as AutoclaveFirst).coolingFluid = this.coolingFluid == null ? null : this.coolingFluid.Clone() as CompositionSelection;
