@@ -410,11 +410,11 @@ namespace DorvoTec
             (shallowCopy as SumpFlotation).ProcessType = processType;
             (shallowCopy as SumpFlotation).heatTransferEquipment = heatTransferEquipment;
             (shallowCopy as SumpFlotation).heatTransferCoefficient = heatTransferCoefficient;
-            (shallowCopy as SumpFlotation).heatTransferDuty = heatTransferDuty;
+            (shallowCopy as SumpFlotation).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
             (shallowCopy as SumpFlotation).heatTransferDeltaT = heatTransferDeltaT;
             (shallowCopy as SumpFlotation).Style = (Style)(this.Style.Clone());
-            (shallowCopy as SumpFlotation).heatingFluid = heatingFluid;
-            (shallowCopy as SumpFlotation).coolingFluid = coolingFluid;
+            (shallowCopy as SumpFlotation).heatingFluid = heatingFluid == null ? null : (CompositionSelection)heatingFluid.Clone();
+            (shallowCopy as SumpFlotation).coolingFluid = coolingFluid == null ? null : (CompositionSelection)coolingFluid.Clone();
             (shallowCopy as SumpFlotation).lid = lid;
             (shallowCopy as SumpFlotation).bottom = bottom;
             (shallowCopy as SumpFlotation).Size = this.Size;
