@@ -378,28 +378,30 @@ namespace DorvoTec
 			(shallowCopy as BallMill).equipmentTag = this.equipmentTag;
             (shallowCopy as BallMill).equipmentDescription = this.equipmentDescription;
 			(shallowCopy as BallMill).ProcessType = this.processType;
-			(shallowCopy as BallMill).heatTransferCoefficient = this.heatTransferCoefficient;
+			(shallowCopy as BallMill).heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
             (shallowCopy as BallMill).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
 			(shallowCopy as BallMill).Style = (Style)this.Style.Clone();
 			(shallowCopy as BallMill).millingModel = this.millingModel;
-			(shallowCopy as BallMill).heatloss = this.heatloss;
+			(shallowCopy as BallMill).heatloss = (EnergyLoss)this.heatloss.Clone();
 			(shallowCopy as BallMill).equipmentType = this.equipmentType;
 			(shallowCopy as BallMill).pTagControlPointLocation = this.pTagControlPointLocation;
 			(shallowCopy as BallMill).pTagControlPointOffset = this.pTagControlPointOffset;
-			(shallowCopy as BallMill).breakageFunctions = (ArrayList)this.breakageFunctions.Clone();
-			(shallowCopy as BallMill).breakageOverall = this.breakageOverall;
+			(shallowCopy as BallMill).breakageFunctions = new ArrayList();
+			foreach (BreakageAndSelectionFunction function in this.breakageFunctions)
+				(shallowCopy as BallMill).breakageFunctions.Add(function.Clone());
+			(shallowCopy as BallMill).breakageOverall = (BreakageAndSelectionFunction)this.breakageOverall.Clone();
 			(shallowCopy as BallMill).gradationCurves = (GradationCurves)this.gradationCurves.Clone();
-			(shallowCopy as BallMill).millload = this.millload;
-			(shallowCopy as BallMill).balldiameter = this.balldiameter; 
-			(shallowCopy as BallMill).milllength = this.milllength; 
-			(shallowCopy as BallMill).milldiameter = this.milldiameter; 
-			(shallowCopy as BallMill).liftangle = this.liftangle; 
-			(shallowCopy as BallMill).chargefilling = this.chargefilling; 
-			(shallowCopy as BallMill).ballsfilling = this.ballsfilling; 
-			(shallowCopy as BallMill).interstitialfilling = this.interstitialfilling; 
-			(shallowCopy as BallMill).criticalspeed = this.criticalspeed; 
-			(shallowCopy as BallMill).powerlosses = this.powerlosses; 
-			(shallowCopy as BallMill).balldensity = this.balldensity; 
+			(shallowCopy as BallMill).millload = (MassAndUnit)this.millload.Clone();
+			(shallowCopy as BallMill).balldiameter = (LengthAndUnit)this.balldiameter.Clone(); 
+			(shallowCopy as BallMill).milllength = (LengthAndUnit)this.milllength.Clone(); 
+			(shallowCopy as BallMill).milldiameter = (LengthAndUnit)this.milldiameter.Clone(); 
+			(shallowCopy as BallMill).liftangle = (DegreeAndUnit)this.liftangle.Clone(); 
+			(shallowCopy as BallMill).chargefilling = (ValueAndPercentage)this.chargefilling.Clone(); 
+			(shallowCopy as BallMill).ballsfilling = (ValueAndPercentage)this.ballsfilling.Clone(); 
+			(shallowCopy as BallMill).interstitialfilling = (ValueAndPercentage)this.interstitialfilling.Clone(); 
+			(shallowCopy as BallMill).criticalspeed = (ValueAndPercentage)this.criticalspeed.Clone(); 
+			(shallowCopy as BallMill).powerlosses = (ValueAndPercentage)this.powerlosses.Clone(); 
+			(shallowCopy as BallMill).balldensity = (DensityAndUnit)this.balldensity.Clone(); 
 
             
         }
@@ -844,9 +846,10 @@ namespace DorvoTec
             }
 
             Point2D point = BoundingRectangle.Center;
-            // Each call adds 1.5 half-heights to the Y offset, so the tag starts below the centre;
-            // a 20 mm high unit moves the tag 15 mm. Repeated calls accumulate.
-            pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
+            // A tag not yet placed starts 1.5 half-heights below the centre; a 20 mm high unit
+            // moves the tag 15 mm. A placed tag keeps its offset.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
 
             point.Offset(pTagControlPointOffset);
             pTagControlPointLocation = point;
