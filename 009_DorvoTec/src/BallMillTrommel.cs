@@ -344,27 +344,29 @@ namespace DorvoTec
             (shallowCopy as BallMillTrommel).equipmentTag = equipmentTag;
             (shallowCopy as BallMillTrommel).equipmentDescription = equipmentDescription;
             (shallowCopy as BallMillTrommel).ProcessType = processType;
-            (shallowCopy as BallMillTrommel).heatTransferCoefficient = heatTransferCoefficient;
+            (shallowCopy as BallMillTrommel).heatTransferCoefficient = (HeatTransferAndUnit)heatTransferCoefficient.Clone();
             (shallowCopy as BallMillTrommel).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
             (shallowCopy as BallMillTrommel).Style = (Style)Style.Clone();
             (shallowCopy as BallMillTrommel).millingModel = millingModel;
-            (shallowCopy as BallMillTrommel).heatloss = heatloss;
+            (shallowCopy as BallMillTrommel).heatloss = (EnergyLoss)heatloss.Clone();
             (shallowCopy as BallMillTrommel).equipmentType = equipmentType;
             (shallowCopy as BallMillTrommel).pTagControlPointLocation = pTagControlPointLocation;
             (shallowCopy as BallMillTrommel).pTagControlPointOffset = pTagControlPointOffset;
-            (shallowCopy as BallMillTrommel).breakageFunctions = (ArrayList)breakageFunctions.Clone();
-            (shallowCopy as BallMillTrommel).breakageOverall = breakageOverall;
+            (shallowCopy as BallMillTrommel).breakageFunctions = new ArrayList();
+            foreach (BreakageAndSelectionFunction function in breakageFunctions)
+                (shallowCopy as BallMillTrommel).breakageFunctions.Add(function.Clone());
+            (shallowCopy as BallMillTrommel).breakageOverall = (BreakageAndSelectionFunction)breakageOverall.Clone();
             (shallowCopy as BallMillTrommel).gradationCurves = (GradationCurves)gradationCurves.Clone();
-            (shallowCopy as BallMillTrommel).balldiameter = balldiameter;
-            (shallowCopy as BallMillTrommel).milllength = milllength;
-            (shallowCopy as BallMillTrommel).milldiameter = milldiameter;
-            (shallowCopy as BallMillTrommel).liftangle = liftangle;
-            (shallowCopy as BallMillTrommel).chargefilling = chargefilling;
-            (shallowCopy as BallMillTrommel).ballsfilling = ballsfilling;
-            (shallowCopy as BallMillTrommel).interstitialfilling = interstitialfilling;
-            (shallowCopy as BallMillTrommel).criticalspeed = criticalspeed;
-            (shallowCopy as BallMillTrommel).powerlosses = powerlosses;
-            (shallowCopy as BallMillTrommel).balldensity = balldensity;
+            (shallowCopy as BallMillTrommel).balldiameter = (LengthAndUnit)balldiameter.Clone();
+            (shallowCopy as BallMillTrommel).milllength = (LengthAndUnit)milllength.Clone();
+            (shallowCopy as BallMillTrommel).milldiameter = (LengthAndUnit)milldiameter.Clone();
+            (shallowCopy as BallMillTrommel).liftangle = (DegreeAndUnit)liftangle.Clone();
+            (shallowCopy as BallMillTrommel).chargefilling = (ValueAndPercentage)chargefilling.Clone();
+            (shallowCopy as BallMillTrommel).ballsfilling = (ValueAndPercentage)ballsfilling.Clone();
+            (shallowCopy as BallMillTrommel).interstitialfilling = (ValueAndPercentage)interstitialfilling.Clone();
+            (shallowCopy as BallMillTrommel).criticalspeed = (ValueAndPercentage)criticalspeed.Clone();
+            (shallowCopy as BallMillTrommel).powerlosses = (ValueAndPercentage)powerlosses.Clone();
+            (shallowCopy as BallMillTrommel).balldensity = (DensityAndUnit)balldensity.Clone();
         }
 
         // BaseObject implementation
@@ -951,9 +953,11 @@ namespace DorvoTec
             }
 
             Point2D newLocation = base.BoundingRectangle.Center;
-            // The tag is placed below the symbol by three quarters of its height; for a 2 inch
-            // tall symbol the tag sits 1.5 inches below the center.
-            pTagControlPointOffset.Y += (base.BoundingRectangle.Height / 2) * 1.5;
+            // A tag not yet placed goes below the symbol by three quarters of its height; for a 2
+            // inch tall symbol the tag sits 1.5 inches below the center. A placed tag keeps its
+            // offset.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = (base.BoundingRectangle.Height / 2) * 1.5;
             newLocation.Offset(pTagControlPointOffset);
 
             pTagControlPointLocation = newLocation;
