@@ -277,16 +277,18 @@ namespace DorvoTec
 			(shallowCopy as HighPressureGrindingRoll).equipmentTag = equipmentTag;
 			(shallowCopy as HighPressureGrindingRoll).equipmentDescription = equipmentDescription;
 			(shallowCopy as HighPressureGrindingRoll).ProcessType = processType;
-			(shallowCopy as HighPressureGrindingRoll).heatTransferCoefficient = heatTransferCoefficient;
+			(shallowCopy as HighPressureGrindingRoll).heatTransferCoefficient = (HeatTransferAndUnit)heatTransferCoefficient.Clone();
 			(shallowCopy as HighPressureGrindingRoll).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
 			(shallowCopy as HighPressureGrindingRoll).Style = (Style)Style.Clone();
 			(shallowCopy as HighPressureGrindingRoll).millingModel = millingModel;
-			(shallowCopy as HighPressureGrindingRoll).heatloss = heatloss;
+			(shallowCopy as HighPressureGrindingRoll).heatloss = (EnergyLoss)heatloss.Clone();
 			(shallowCopy as HighPressureGrindingRoll).equipmentType = equipmentType;
             (shallowCopy as HighPressureGrindingRoll).pTagControlPointLocation = pTagControlPointLocation;
             (shallowCopy as HighPressureGrindingRoll).pTagControlPointOffset = pTagControlPointOffset;
-            (shallowCopy as HighPressureGrindingRoll).breakageFunctions = (ArrayList)breakageFunctions.Clone();
-            (shallowCopy as HighPressureGrindingRoll).breakageOverall = breakageOverall;
+            (shallowCopy as HighPressureGrindingRoll).breakageFunctions = new ArrayList();
+            foreach (BreakageAndSelectionFunction function in breakageFunctions)
+                (shallowCopy as HighPressureGrindingRoll).breakageFunctions.Add(function.Clone());
+            (shallowCopy as HighPressureGrindingRoll).breakageOverall = (BreakageAndSelectionFunction)breakageOverall.Clone();
             (shallowCopy as HighPressureGrindingRoll).gradationCurves = (GradationCurves)gradationCurves.Clone();
         }
 
@@ -837,10 +839,10 @@ namespace DorvoTec
             }
 
 		    Point2D point = this.BoundingRectangle.Center;
-		    // Each call adds 1.5 times the half height (0.75 × height) to the stored offset. A 20
-		    // mm tall unit therefore moves the tag 15 mm down per call, and repeated adds
-		    // accumulate.
-		    pTagControlPointOffset.Y += this.BoundingRectangle.Height/2.0*1.5;
+		    // A tag not yet placed goes 1.5 times the half height (0.75 × height) below the
+		    // centre, so a 20 mm tall unit has its tag 15 mm down. A placed tag keeps its offset.
+		    if (pTagControlPointOffset == new Point2D())
+		        pTagControlPointOffset.Y = this.BoundingRectangle.Height/2.0*1.5;
             point.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = point;
 		}
