@@ -374,7 +374,8 @@ namespace CycadProcess.Tests.Library
 		{
 			using (Canvas canvas = new Canvas())
 			{
-				foreach (Element unit in new Element[] { Flowsheet.Drop<PythonScriptUnit>(canvas, new Point(200, 200)), Flowsheet.Drop<Pump>(canvas, new Point(200, 450)) })
+				foreach (Element unit in new Element[] { Flowsheet.Drop<PythonScriptUnit>(canvas, new Point(200, 200)), Flowsheet.Drop<Pump>(canvas, new Point(200, 450)),
+					Flowsheet.Drop<AbsorptionColumn>(canvas, new Point(500, 200)), Flowsheet.Drop<AutoclaveFirst>(canvas, new Point(500, 450)), Flowsheet.Drop<SumpFlotation>(canvas, new Point(800, 200)) })
 				{
 					IxdaLio.CycadDOM.Actions.PageFunctionality.CopyElements(new SimpleElementCollection(unit));
 					ClipboardPageFunctionality.Execute(canvas.Viewer, canvas.Page, ClipboardOperation.Paste);
@@ -621,6 +622,9 @@ namespace CycadProcess.Tests.Library
 		[InlineData(typeof(JawCrusher))]
 		[InlineData(typeof(RodMill))]
 		[InlineData(typeof(SAGMill))]
+		[InlineData(typeof(BallMill))]
+		[InlineData(typeof(BallMillTrommel))]
+		[InlineData(typeof(HighPressureGrindingRoll))]
 		public void MillDeletedAndBackOrPastedKeepsItsDraggedTagAndTheCopyHasValuesOfItsOwn(Type type)
 		{
 			using (Canvas canvas = new Canvas())
