@@ -934,18 +934,16 @@ namespace DorvoTec
 				this.ConnectionPoints.Add(designpt);
 				this.ConnectionPoints.Add(controllerPoint);
 				this.ConnectionPoints.Add(datapt);
+
+				Point2D pt = this.BoundingRectangle.Center;
+
+				// Puts the tag below the centre by three quarters of the height; for a 20 mm tall
+				// symbol that is 15 mm. Only the first add places it; later adds (grouping,
+				// ungrouping) leave the tag where it is.
+				pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
+				pt.Offset(pTagControlPointOffset);
+				pTagControlPointLocation = pt;
 			}
-
-			Point2D pt = this.BoundingRectangle.Center;
-
-            // Pushes the tag below the centre by three quarters of the height; for a 20 mm tall
-            // symbol that adds 15 mm. This adds to any existing offset, so each call moves the tag
-            // further down.
-            pTagControlPointOffset.Y = pTagControlPointOffset.Y + this.BoundingRectangle.Height / 2 * 1.5;
-
-
-            pt.Offset(pTagControlPointOffset);
-			pTagControlPointLocation = pt;
 
 			PositionConnectionPoints();
 		}
