@@ -1028,18 +1028,16 @@ namespace DorvoTec
         this.ConnectionPoints.Add(heatTransferPtIn);
         this.ConnectionPoints.Add(heatTransferPtOut);
         this.ConnectionPoints.Add(designpt);
+
+        /* Calculate the tag control point location based on the bounding rectangle. */
+        Point2D center = BoundingRectangle.Center;
+        // This puts the tag below the centre by 1.5 times half the height. For an element 2.5
+        // high, the tag is placed 1.875 below the centre, which is 0.625 below the bottom edge.
+        // Only the first add places it; later adds (grouping, ungrouping) leave the tag where it is.
+        pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
+        center.Offset(pTagControlPointOffset);
+        pTagControlPointLocation = center;
       }
-
-
-
-      /* Calculate the tag control point location based on the bounding rectangle. */
-      Point2D center = BoundingRectangle.Center;
-      // This pushes the tag below the centre by 1.5 times half the height. For an element 2.5
-      // high, the tag is placed 1.875 below the centre, which is 0.625 below the bottom edge. The
-      // += accumulates, so each call to OnAddToDiagram moves the tag further down.
-      pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
-      center.Offset(pTagControlPointOffset);
-      pTagControlPointLocation = center;
       // A boiling point rise that has not been set before the element is added to the diagram
       // is defaulted to 0.0 here.
       if (string.IsNullOrEmpty(this.boilingPointRise.Temperature))
