@@ -272,8 +272,8 @@ namespace DorvoTec
         /// <summary>
         /// Copies this element's settings onto the shallow copy made by the base class. Volume,
         /// temperature, pressure, volume utilisation, the reaction list and the style are cloned,
-        /// so edits to the copy do not reach the original. HeatLoss, HeatTransfer and
-        /// BoilingPointRise are assigned by reference, so both elements share those objects.
+        /// so edits to the copy do not reach the original, and so are HeatLoss, HeatTransfer and
+        /// BoilingPointRise.
         /// </summary>
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
         {
@@ -296,10 +296,10 @@ namespace DorvoTec
             (shallowCopy as EvaporatorCalandria).ProcessType = processType;
             (shallowCopy as EvaporatorCalandria).Style = (Style)Style.Clone();
             (shallowCopy as EvaporatorCalandria).Size = Size;
-            (shallowCopy as EvaporatorCalandria).HeatLoss = heatLoss;
+            (shallowCopy as EvaporatorCalandria).HeatLoss = (EnergyLoss)heatLoss.Clone();
             (shallowCopy as EvaporatorCalandria).SteamEconomy = steamEconomy;
-            (shallowCopy as EvaporatorCalandria).HeatTransfer = heatTransfer;
-            (shallowCopy as EvaporatorCalandria).BoilingPointRise = boilingPointRise;
+            (shallowCopy as EvaporatorCalandria).HeatTransfer = (HeatTransfer)heatTransfer.Clone();
+            (shallowCopy as EvaporatorCalandria).BoilingPointRise = (TemperatureAndUnit)boilingPointRise.Clone();
             (shallowCopy as EvaporatorCalandria).EquipmentType = equipmentType;
             (shallowCopy as EvaporatorCalandria).pTagControlPointLocation = pTagControlPointLocation;
             (shallowCopy as EvaporatorCalandria).pTagControlPointOffset = pTagControlPointOffset;
@@ -938,15 +938,15 @@ namespace DorvoTec
                 ConnectionPoints.Add(heatTransferPtIn);
                 ConnectionPoints.Add(heatTransferPtOut);
                 ConnectionPoints.Add(designpt);
-            }
 
-            Point2D tagLocation = BoundingRectangle.Center;
-            // Moves the tag down by three quarters of the height on top of any stored offset. For
-            // a 2.5 m high symbol, 2.5 / 2 × 1.5 = 1.875 m below the centre. The addition
-            // accumulates if this method runs again on the same element.
-            pTagControlPointOffset.Y = pTagControlPointOffset.Y + BoundingRectangle.Height / 2 * 1.5;
-            tagLocation.Offset(pTagControlPointOffset);
-            pTagControlPointLocation = tagLocation;
+                Point2D tagLocation = BoundingRectangle.Center;
+                // Puts the tag three quarters of the height below the centre. For a 2.5 m high
+                // symbol, 2.5 / 2 × 1.5 = 1.875 m below the centre. Only the first add places it;
+                // later adds (grouping, ungrouping) leave the tag where it is.
+                pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
+                tagLocation.Offset(pTagControlPointOffset);
+                pTagControlPointLocation = tagLocation;
+            }
             // Sets the boiling point rise to zero when the element is added without a value, and
             // keeps any value it already had.
             if (string.IsNullOrEmpty(boilingPointRise.Temperature))
