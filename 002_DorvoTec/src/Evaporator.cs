@@ -1721,10 +1721,10 @@ namespace DorvoTec
             (shallowCopy as Evaporator).equipmentTag = equipmentTag;
             (shallowCopy as Evaporator).equipmentDescription = equipmentDescription;
             (shallowCopy as Evaporator).ProcessType = processType;
-            (shallowCopy as Evaporator).heatTransferDuty = heatTransferDuty;
+            (shallowCopy as Evaporator).heatTransferDuty = (EnergyRateAndUnit)heatTransferDuty.Clone();
             (shallowCopy as Evaporator).Style = (Style)Style.Clone();
             (shallowCopy as Evaporator).Size = Size;
-            (shallowCopy as Evaporator).heatloss = heatloss;
+            (shallowCopy as Evaporator).heatloss = (EnergyLoss)heatloss.Clone();
             (shallowCopy as Evaporator).steamEconomy = steamEconomy;
             (shallowCopy as Evaporator).EquipmentType = equipmentType;
             (shallowCopy as Evaporator).pTagControlPointLocation = pTagControlPointLocation;
