@@ -304,13 +304,13 @@ namespace DorvoTec
             ((Electrowinning)shallowCopy).equipmentDescription = this.equipmentDescription;
             ((Electrowinning)shallowCopy).ProcessType = this.processType;
             ((Electrowinning)shallowCopy).heatTransferEquipment = this.heatTransferEquipment;
-            ((Electrowinning)shallowCopy).heatTransferCoefficient = this.heatTransferCoefficient;
-            ((Electrowinning)shallowCopy).heatTransferDuty = this.heatTransferDuty;
-            ((Electrowinning)shallowCopy).heatTransferDeltaT = this.heatTransferDeltaT;
+            ((Electrowinning)shallowCopy).heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
+            ((Electrowinning)shallowCopy).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+            ((Electrowinning)shallowCopy).heatTransferDeltaT = (TemperatureAndUnit)this.heatTransferDeltaT.Clone();
             ((Electrowinning)shallowCopy).Style = (Style)this.Style.Clone();
-            ((Electrowinning)shallowCopy).heatingFluid = this.heatingFluid;
-            ((Electrowinning)shallowCopy).coolingFluid = this.coolingFluid;
-            ((Electrowinning)shallowCopy).electrolysisCurrent = this.electrolysisCurrent;
+            ((Electrowinning)shallowCopy).heatingFluid = (CompositionSelection)this.heatingFluid.Clone();
+            ((Electrowinning)shallowCopy).coolingFluid = (CompositionSelection)this.coolingFluid.Clone();
+            ((Electrowinning)shallowCopy).electrolysisCurrent = (ElectrolysisCurrent)this.electrolysisCurrent.Clone();
             ((Electrowinning)shallowCopy).EquipmentType = this.equipmentType;
 
 
