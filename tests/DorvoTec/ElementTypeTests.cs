@@ -120,6 +120,43 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			Assert.Equal(element.Bounds.ToRectangleF(MeasurementUnitType.Millimeter), copy.Bounds.ToRectangleF(MeasurementUnitType.Millimeter));
 		}
 
+		[Theory]
+		[InlineData(typeof(CoolingTower))]
+		[InlineData(typeof(CoolingTowerSlurry))]
+		[InlineData(typeof(CrystallizerFC))]
+		[InlineData(typeof(DosingPump))]
+		[InlineData(typeof(DrierRotary))]
+		[InlineData(typeof(Dryer))]
+		[InlineData(typeof(Electrowinning))]
+		[InlineData(typeof(Evaporator))]
+		[InlineData(typeof(EvaporatorCalandria))]
+		[InlineData(typeof(EvaporatorFallingFilm))]
+		public void CopiedUnitEditedInItsSubRowsLeavesTheOriginalAlone(Type type)
+		{
+			Element unit = (Element)Activator.CreateInstance(type, true);
+			PageFunctionality.AddElementToPage(new Document().AddPage(), unit);
+			Element copy = (Element)unit.Clone();
+			// Each value of the grid with sub-rows (a duty's value and unit, a heat loss's
+			// fields) is typed into through its first text sub-row of the copy.
+			foreach (PropertyDescriptor property in new CycadElementTypeConverter().GetProperties(null, copy, null))
+			{
+				object value = property.GetValue(copy);
+				if (value == null || value is string || !property.Converter.GetPropertiesSupported())
+				{
+					continue;
+				}
+				PropertyDescriptor row = property.Converter.GetProperties(value).Cast<PropertyDescriptor>()
+					.FirstOrDefault(p => p.PropertyType == typeof(string) && !p.IsReadOnly);
+				if (row == null)
+				{
+					continue;
+				}
+				string before = (string)row.GetValue(property.GetValue(unit));
+				row.SetValue(value, "7" + before);
+				Assert.True(before == (string)row.GetValue(property.GetValue(unit)), property.Name + "." + row.Name + " of the original changed with the copy's");
+			}
+		}
+
 		[Fact]
 		public void UnitKeepsItsDataPointThroughSaveAndReopen()
 		{
