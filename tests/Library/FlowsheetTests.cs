@@ -695,6 +695,30 @@ namespace CycadProcess.Tests.Library
 			}
 		}
 
+		[Theory]
+		[InlineData(typeof(CrystallizerFC))]
+		[InlineData(typeof(DosingPump))]
+		[InlineData(typeof(Dryer))]
+		[InlineData(typeof(EvaporatorCalandria))]
+		[InlineData(typeof(EvaporatorFallingFilm))]
+		public void DraggedTagStaysWhereItIsWhenItsUnitIsGroupedAndUngrouped(Type type)
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				Element unit = Flowsheet.Drop(canvas.Viewer, Flowsheet.Library.FindElementType(type), new Point(200, 250));
+				Func<Point> tag = () => canvas.ToPixels((Point2D)type.GetProperty("EquipmentTagControlPoint").GetValue(unit, null));
+				Point dropped = tag();
+				canvas.Drag(dropped, new Point(dropped.X + 40, dropped.Y + 20));
+				Assert.Equal(new Point(dropped.X + 40, dropped.Y + 20), tag());
+				Element other = Flowsheet.Drop(canvas.Viewer, Flowsheet.Library.FindElementType(type), new Point(500, 250));
+
+				ElementFunctionality.GroupElements(new SimpleElementCollection(new[] { unit, other }));
+				Assert.Equal(new Point(dropped.X + 40, dropped.Y + 20), tag());
+				ElementFunctionality.UngroupElement(canvas.Page.Elements.OfType<Group>().Single());
+				Assert.Equal(new Point(dropped.X + 40, dropped.Y + 20), tag());
+			}
+		}
+
 		[Fact]
 		public void OpenedDrawingShowsTheTabOfItsActivePage()
 		{
