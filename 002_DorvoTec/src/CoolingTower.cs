@@ -1108,16 +1108,16 @@ namespace DorvoTec
                 this.ConnectionPoints.Add(this.gasOut);
                 this.ConnectionPoints.Add(this.gasIn);
                 this.ConnectionPoints.Add(this.designpt);
+
+                var p = this.BoundingRectangle.Center;
+                // The tag is put 1.5 times the half-height away from the centre on Y. For example,
+                // a 2.5 m high unit has the tag 1.875 m away. Only the first add places it; later
+                // adds (grouping, ungrouping) leave the tag where it is.
+                this.pTagControlPointOffset.Y = (this.BoundingRectangle.Height / 2) * 1.5;
+                p.Offset(this.pTagControlPointOffset);
+
+                this.pTagControlPointLocation = p;
             }
-
-            var p = this.BoundingRectangle.Center;
-            // The tag is pushed 1.5 times the half-height away from the centre on Y. For example,
-            // a 2.5 m high unit moves the tag by 1.875 m. The offset accumulates, so each call to
-            // this method moves the tag further.
-            this.pTagControlPointOffset.Y += (this.BoundingRectangle.Height / 2) * 1.5;
-            p.Offset(this.pTagControlPointOffset);
-
-            this.pTagControlPointLocation = p;
 
             // The connection points are placed after the tag, using the bounding rectangle current
             // at the time the unit is added.
