@@ -909,16 +909,16 @@ namespace DorvoTec
 				ConnectionPoints.Add(gasOut);
 				ConnectionPoints.Add(gasIn);
 				ConnectionPoints.Add(this.designpt);
+
+				Point2D ptLocation = BoundingRectangle.Center;
+
+				// This sets the offset to three-quarters of the box height, placing the tag below
+				// the centre. Only the first add places it; later adds (grouping, ungrouping) leave
+				// the tag where it is.
+				pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
+				ptLocation.Offset(pTagControlPointOffset);
+				pTagControlPointLocation = ptLocation;
 			}
-
-			Point2D ptLocation = BoundingRectangle.Center;
-
-			// This adds three-quarters of the box height to the stored offset, placing the tag
-			// below the centre. Because it uses +=, each call to OnAddToDiagram pushes the tag
-			// further down.
-			pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
-			ptLocation.Offset(pTagControlPointOffset);
-			pTagControlPointLocation = ptLocation;
 
 			PositionConnectionPoints();
 		}
