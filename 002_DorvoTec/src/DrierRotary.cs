@@ -795,14 +795,14 @@ namespace DorvoTec
                 ConnectionPoints.Add(output1);
                 ConnectionPoints.Add(output2);
                 ConnectionPoints.Add(designpt);
+                Point2D tagLocation = BoundingRectangle.Center;
+                // Puts the tag below the centre by three quarters of the element height; for a 1 cm
+                // high unit the tag sits 0.75 cm below centre. Only the first add places it; later
+                // adds (grouping, ungrouping) leave the tag where it is.
+                pTagControlPointOffset.Y = BoundingRectangle.Height / 2.0 * 1.5;
+                tagLocation.Offset(pTagControlPointOffset);
+                pTagControlPointLocation = tagLocation;
             }
-            Point2D tagLocation = BoundingRectangle.Center;
-            // Pushes the tag below the centre by three quarters of the element height; for a 1 cm
-            // high unit the tag sits 0.75 cm below centre. The offset accumulates, so every call
-            // moves it further down.
-            pTagControlPointOffset.Y += BoundingRectangle.Height / 2.0 * 1.5;
-            tagLocation.Offset(pTagControlPointOffset);
-            pTagControlPointLocation = tagLocation;
             PositionConnectionPoints();
         }
 
