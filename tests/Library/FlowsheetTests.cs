@@ -696,8 +696,11 @@ namespace CycadProcess.Tests.Library
 		}
 
 		[Theory]
+		[InlineData(typeof(CoolingTower))]
+		[InlineData(typeof(CoolingTowerSlurry))]
 		[InlineData(typeof(CrystallizerFC))]
 		[InlineData(typeof(DosingPump))]
+		[InlineData(typeof(DrierRotary))]
 		[InlineData(typeof(Dryer))]
 		[InlineData(typeof(EvaporatorCalandria))]
 		[InlineData(typeof(EvaporatorFallingFilm))]
