@@ -1022,10 +1022,11 @@ namespace DorvoTec
 				ConnectionPoints.Add(designpt);
 			}
 			CycadDOM.Geometry2D.Point2D tagCenter = BoundingRectangle.Center;
-			// The tag offset is pushed down by 1.5 times the half-height. For example, with a 0.5
-			// inch tall element the offset Y grows by 0.375 inch. Because this adds to the
-			// existing offset, each call to OnAddToDiagram moves the tag further.
-			pTagControlPointOffset.Y = pTagControlPointOffset.Y + BoundingRectangle.Height/2*1.5;
+			// While no offset is stored, the tag offset is pushed down by 1.5 times the
+			// half-height. For example, with a 0.5 inch tall element the offset Y is 0.375 inch. A
+			// stored offset (a copy's, or one dragged before) is kept.
+			if(pTagControlPointOffset == new CycadDOM.Geometry2D.Point2D())
+				pTagControlPointOffset.Y = pTagControlPointOffset.Y + BoundingRectangle.Height/2*1.5;
 			tagCenter.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = tagCenter;
 			// Port offsets depend on the current width, so they are set after the element has its
