@@ -880,11 +880,12 @@ namespace DorvoTec
 
 			Point2D pos = this.BoundingRectangle.Center;
 
-			// The tag starts below the centre by 1.5 half-heights. For a 1.5 m tall unit that is
-			// 0.75 × 1.5 = 1.125 m down. The amount is added to any existing offset, so each call
-			// moves the tag further down.
-			this.pTagControlPointOffset.Y = this.pTagControlPointOffset.Y +
-				 (this.BoundingRectangle.Height / 2d * 1.5);
+			// While no offset is stored, the tag starts below the centre by 1.5 half-heights. For a
+			// 1.5 m tall unit that is 0.75 × 1.5 = 1.125 m down. A stored offset (a copy's, or one
+			// dragged before) is kept.
+			if (this.pTagControlPointOffset == new Point2D())
+				this.pTagControlPointOffset.Y = this.pTagControlPointOffset.Y +
+					 (this.BoundingRectangle.Height / 2d * 1.5);
 			pos.Offset(this.pTagControlPointOffset);
 
 			this.pTagControlPointLocation = pos;
