@@ -1137,9 +1137,10 @@ namespace DorvoTec
 
 			// 3. Set the position of the Filter tag point.
 			Point2D newLocation = BoundingRectangle.Center;
-			// This adds to the stored offset instead of replacing it, so every call moves the tag
-			// further. For example, a height of 1.35 in adds 1.35 / 2 * 1.5 = 1.0125 in.
-			pTagControlPointOffset.Y += BoundingRectangle.Height/2 *1.5;	//Set the control point above the symbol.
+			// Only while no offset is stored (a copy's, or one dragged before, is kept). For
+			// example, a height of 1.35 in gives 1.35 / 2 * 1.5 = 1.0125 in.
+			if(pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y += BoundingRectangle.Height/2 *1.5;	//Set the control point above the symbol.
 
 			newLocation.Offset(pTagControlPointOffset);		//Otherwise it's located within the filter cylinder itself.
 			pTagControlPointLocation = newLocation;
