@@ -1175,9 +1175,11 @@ namespace DorvoTec
 			}
 
 			Point2D insertPoint = BoundingRectangle.Center;
-			// This moves the tag below the center by three quarters of the height, added to any
-			// existing offset. For example, a height of 0.6 adds 0.45.
-			pTagControlPointOffset.Y = pTagControlPointOffset.Y + BoundingRectangle.Height / 2 * 1.5;
+			// While no offset is stored, this moves the tag below the center by three quarters of
+			// the height. For example, a height of 0.6 gives 0.45. A stored offset (a copy's, or
+			// one dragged before) is kept.
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y = pTagControlPointOffset.Y + BoundingRectangle.Height / 2 * 1.5;
 			insertPoint.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = insertPoint;
 
