@@ -806,9 +806,10 @@ namespace DorvoTec
             }
             
             Point2D pCenterBounds = BoundingRectangle.Center;
-            // This offset accumulates: each call adds another three quarters of the height, so the
-            // tag moves further down every time the element is added to a diagram.
-            this.pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
+            // While no offset is stored, the tag goes three quarters of the height down. A stored
+            // offset (a copy's, or one dragged before) is kept.
+            if (this.pTagControlPointOffset == new Point2D())
+                this.pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
             pCenterBounds.Offset(this.pTagControlPointOffset);
 
             this.pTagControlPointLocation = pCenterBounds;
