@@ -989,10 +989,11 @@ namespace DorvoTec
 			}
 
 			Point2D p = this.BoundingRectangle.Center;
-			// The tag is pushed below the centre by 1.5 half-heights. For a height of 1.2 ft that
-			// is 0.6 * 1.5 = 0.9 ft below the centre. The amount is added to the stored offset, so
-			// each call adds it again.
-			this.pTagControlPointOffset.Y = this.pTagControlPointOffset.Y + ((this.BoundingRectangle.Height / 2) * 1.5);
+			// While no offset is stored, the tag is pushed below the centre by 1.5 half-heights.
+			// For a height of 1.2 ft that is 0.6 * 1.5 = 0.9 ft below the centre. A stored offset
+			// (a copy's, or one dragged before) is kept.
+			if (this.pTagControlPointOffset == new Point2D())
+				this.pTagControlPointOffset.Y = this.pTagControlPointOffset.Y + ((this.BoundingRectangle.Height / 2) * 1.5);
 			p.Offset(this.pTagControlPointOffset);
 			this.pTagControlPointLocation = p;		        			
 			// This runs after the connection points exist, so positioning always has the full set
