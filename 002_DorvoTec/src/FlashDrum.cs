@@ -1511,7 +1511,8 @@ namespace DorvoTec
 
 			Point2D point;
 			point = base.BoundingRectangle.Center;
-			pTagControlPointOffset.Y += (base.BoundingRectangle.Height / 2) * 1.5;
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y += (base.BoundingRectangle.Height / 2) * 1.5;
 			point.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = point;
 
