@@ -993,11 +993,12 @@ namespace DorvoTec
                 this.ConnectionPoints.Add(designpt);
             }
 
-            // Places the tag below the centre by 0.75 of the height; the Y offset is added to what
-            // is already there, so repeated calls push the tag further down.
+            // While no offset is stored, places the tag below the centre by 0.75 of the height; a
+            // stored offset (a copy's, or one dragged before) is kept.
             Point2D pTagOffset = BoundingRectangle.Center;
-            // For example, a height of 1.5 in adds 1.5 / 2 * 1.5 = 1.125 in to the offset.
-            pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
+            // For example, a height of 1.5 in gives an offset of 1.5 / 2 * 1.5 = 1.125 in.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y += BoundingRectangle.Height / 2 * 1.5;
             pTagOffset.Offset(pTagControlPointOffset);
             pTagControlPointLocation = pTagOffset;
             PositionConnectionPoints();
