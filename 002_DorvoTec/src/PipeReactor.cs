@@ -1211,10 +1211,11 @@ namespace DorvoTec
 			
             // move attachment points to default locations
             Point2D newEquipmentTagPosition = this.BoundingRectangle.Center;
-			// Adds one and a half half-heights to the offset, putting the tag below the shape; for
-			// a height of 20 the offset grows by 15. Since it uses +=, each call moves the tag
-			// further down.
-			pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
+			// While no offset is stored, puts the tag one and a half half-heights below the
+			// centre; for a height of 20 the offset is 15. A stored offset (a copy's, or one
+			// dragged before) is kept.
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y += this.BoundingRectangle.Height / 2 * 1.5;
 			newEquipmentTagPosition.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = newEquipmentTagPosition;
 			
