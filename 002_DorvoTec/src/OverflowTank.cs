@@ -81,7 +81,10 @@ namespace DorvoTec
 		[Description("Constructor.")]
 		protected OverflowTank(StructuredDeserializationArchive archive)
 			: base(archive)
-		{ }
+		{
+			designPoints = new ConnectionPointCollection(this);
+			designPoints.Add(designpt);
+		}
 		[Description("Serializes the object info part for the element.")]
 		protected override void SerializeObjectInfo(StructuredSerializationArchive archive)
 		{
@@ -173,9 +176,8 @@ namespace DorvoTec
 			{
 				heatloss = archive.ReadObject() as EnergyLoss;
 				heatTransfer = archive.ReadObject() as HeatTransfer;
-				// This replaces the DesignPoint object that the parameterless constructor may have
-				// added to designPoints. The collection and the designpt field can then refer to
-				// different objects.
+				// This replaces the DesignPoint object that the constructor added to designPoints.
+				// The collection and the designpt field can then refer to different objects.
 				designpt = archive.ReadObject() as DesignPoint;
 			}
 			if (objectVersion > (int)DottedVersion.BuildVersion(1, 0, 0, 4))
@@ -968,10 +970,11 @@ typeof(UITypeEditor))
 				}
 			}
 			Point2D p2PTagControlPointLocation = base.BoundingRectangle.Center;
-			// The tag offset is accumulated rather than reset. Each call moves it down by another
-			// 0.75 of the height: half the height times 1.5. For example, a height of 40 moves it
-			// by 30.
-			pTagControlPointOffset.Y += base.BoundingRectangle.Height / 2 * 1.5;
+			// While no offset is stored, the tag goes 0.75 of the height down: half the height
+			// times 1.5. For example, a height of 40 moves it by 30. A stored offset (a copy's, or
+			// one dragged before) is kept.
+			if (pTagControlPointOffset == new Point2D())
+				pTagControlPointOffset.Y += base.BoundingRectangle.Height / 2 * 1.5;
 
 			p2PTagControlPointLocation.Offset(pTagControlPointOffset);
 			pTagControlPointLocation = p2PTagControlPointLocation;
