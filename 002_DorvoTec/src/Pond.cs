@@ -722,10 +722,11 @@ namespace DorvoTec
             }
 
             Point2D pt = this.BoundingRectangle.Center;
-            // The tag is pushed below the center by 1.5 times half the height, i.e. 0.75 of the
-            // height. For a height of 0.75 this is 0.5625. The offset is added to, not reset, so
-            // each call moves the tag further down.
-            this.pTagControlPointOffset.Y = this.pTagControlPointOffset.Y + BoundingRectangle.Height / 2 * 1.5;
+            // While no offset is stored, the tag is pushed below the center by 1.5 times half the
+            // height, i.e. 0.75 of the height. For a height of 0.75 this is 0.5625. A stored
+            // offset (a copy's, or one dragged before) is kept.
+            if (this.pTagControlPointOffset == new Point2D())
+                this.pTagControlPointOffset.Y = this.pTagControlPointOffset.Y + BoundingRectangle.Height / 2 * 1.5;
             pt.Offset(this.pTagControlPointOffset);
             pTagControlPointLocation = pt;
 
