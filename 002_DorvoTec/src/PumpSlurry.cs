@@ -921,10 +921,11 @@ namespace DorvoTec
             }
 
             IxdaLio.CycadDOM.Geometry2D.Point2D tagPosition = BoundingRectangle.Center;
-            // The tag is pushed 1.5 times half the height from the centre; for a 0.5 in high
-            // symbol that is 0.375 in. This adds to the stored offset, so each call moves the tag
-            // further.
-            pTagControlPointOffset.Y = pTagControlPointOffset.Y + (BoundingRectangle.Height / 2.0) * 1.5; ;
+            // While no offset is stored, the tag is pushed 1.5 times half the height from the
+            // centre; for a 0.5 in high symbol that is 0.375 in. A stored offset (a copy's, or one
+            // dragged before) is kept.
+            if (pTagControlPointOffset == new IxdaLio.CycadDOM.Geometry2D.Point2D())
+                pTagControlPointOffset.Y = pTagControlPointOffset.Y + (BoundingRectangle.Height / 2.0) * 1.5; ;
             tagPosition.Offset(pTagControlPointOffset);
             pTagControlPointLocation = tagPosition;
 
