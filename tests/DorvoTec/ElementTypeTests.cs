@@ -158,6 +158,75 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 		}
 
 		[Fact]
+		public void ReopenedUnitsKeepTheirReactionsAndTheirDesignersFindThem()
+		{
+			Document document = new Document();
+			Page page = document.AddPage();
+			FilterPan pan = new FilterPan();
+			OverflowTank tank = new OverflowTank();
+			FilterDrum drum = new FilterDrum();
+			foreach (Element unit in new Element[] { pan, tank, drum })
+			{
+				PageFunctionality.AddElementToPage(page, unit);
+			}
+			pan.ReactionList.ReactionList.Add(new Reaction { ReactionText = "A + B -> C" });
+			tank.ReactionList.ReactionList.Add(new Reaction { ReactionText = "C -> D + E" });
+			// A designer joined to each unit that has a design point.
+			foreach (Element unit in new Element[] { tank, drum })
+			{
+				UnitDesigner designer = new UnitDesigner();
+				DesignConnector connector = new DesignConnector();
+				PageFunctionality.AddElementToPage(page, designer);
+				PageFunctionality.AddElementToPage(page, connector);
+				Assert.True(designer.Glue(connector.PlugPoints[0], designer.ConnectionPoints["Design"]));
+				Assert.True(unit.Glue(connector.PlugPoints[1], unit.ConnectionPoints["Design Point"]));
+			}
+
+			string file = Path.GetTempFileName();
+			try
+			{
+				document.Save(file);
+				Page again = Document.Open(file).Pages[0];
+				Assert.Equal(new[] { "A + B -> C" }, again.Elements.OfType<FilterPan>().Single().ReactionList.ReactionList.Cast<Reaction>().Select(r => r.ReactionText));
+				// As File > Open shows the drawing, each designer finds the unit it is joined to.
+				foreach (UnitDesigner designer in again.Elements.OfType<UnitDesigner>())
+				{
+					designer.GetConnectedDesignPoints();
+				}
+				UnitDesigner tankDesigner = again.Elements.OfType<UnitDesigner>().Single(d => d.DesignPointType == "OverflowTank");
+				Assert.Equal(new[] { "C -> D + E" }, tankDesigner.DesignVariable.ReactionList.ReactionList.Cast<Reaction>().Select(r => r.ReactionText));
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
+		public void PastedUnitsHaveTheirTagWhereTheOriginalHasIt()
+		{
+			Page page = new Document().AddPage();
+			foreach (Type type in new[] { typeof(FilterBelt), typeof(FilterCrossFlow), typeof(FilterDrum), typeof(FilterPan), typeof(FilterPolishing), typeof(FilterSchriebler), typeof(FilterVC), typeof(FilterVariableChamber), typeof(FlashDrum), typeof(MixerSettler), typeof(OverflowTank), typeof(PipeReactor), typeof(Thermocompressor), typeof(PumpDrum), typeof(Pond), typeof(Conveyor), typeof(AutoclaveMiddle), typeof(PumpSlurry) })
+			{
+				Element unit = (Element)Activator.CreateInstance(type);
+				PageFunctionality.AddElementToPage(page, unit);
+				ControlPoint tagPoint = unit.ControlPoints.Cast<ControlPoint>().Single(p => p.FillColor == Color.Yellow);
+				// The tag is dragged 5 mm down and to the right, then the unit is copied and pasted
+				// (the clipboard pastes a copy of its copy).
+				unit.MoveElementPointCallback(tagPoint, new IxdaLio.CycadDOM.Geometry2D.Size2D(5, 5, MeasurementUnitType.Millimeter));
+				Element pasted = (Element)((Element)unit.Clone()).Clone();
+				PageFunctionality.AddElementToPage(page, pasted);
+				Func<Element, SizeF> tag = element =>
+				{
+					PointF at = element.ControlPoints.Cast<ControlPoint>().Single(p => p.FillColor == Color.Yellow).Location.ToPointF(MeasurementUnitType.Millimeter);
+					PointF centre = element.Bounds.Center.ToPointF(MeasurementUnitType.Millimeter);
+					return new SizeF((float)Math.Round(at.X - centre.X, 2), (float)Math.Round(at.Y - centre.Y, 2));
+				};
+				Assert.True(tag(unit) == tag(pasted), type.Name + ": the tag sits at " + tag(unit) + " from the unit, at " + tag(pasted) + " from the pasted one");
+			}
+		}
+
+		[Fact]
 		public void UnitKeepsItsDataPointThroughSaveAndReopen()
 		{
 			Document document = new Document();
