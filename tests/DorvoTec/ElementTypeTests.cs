@@ -120,7 +120,50 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			Assert.Equal(element.Bounds.ToRectangleF(MeasurementUnitType.Millimeter), copy.Bounds.ToRectangleF(MeasurementUnitType.Millimeter));
 		}
 
+		public static IEnumerable<object[]> PfdProcessUnits()
+		{
+			return typeof(CycadProcessPFDLibrary.PFDLibProcessUnitBase).Assembly.GetTypes()
+				.Where(t => typeof(CycadProcessPFDLibrary.PFDLibProcessUnitBase).IsAssignableFrom(t) && t.GetCustomAttributes(typeof(CustomElementTypeAttribute), false).Length > 0)
+				.OrderBy(t => t.Name)
+				.Select(t => new object[] { t });
+		}
+
+		/// <summary>
+		/// Types into the first text sub-row of each of the copy's grid values with sub-rows (a
+		/// duty's value and unit; in a heat loss, whose rows are such values, its rate, area and
+		/// so on), and checks the original's row is as it was.
+		/// </summary>
+		private static void TypeIntoSubRows(IEnumerable<PropertyDescriptor> properties, object original, object copy)
+		{
+			foreach (PropertyDescriptor property in properties)
+			{
+				object value = property.GetValue(copy);
+				if (value == null || value is string || !property.Converter.GetPropertiesSupported())
+				{
+					continue;
+				}
+				PropertyDescriptor[] rows = property.Converter.GetProperties(value).Cast<PropertyDescriptor>().ToArray();
+				PropertyDescriptor row = rows.FirstOrDefault(p => p.PropertyType == typeof(string) && !p.IsReadOnly);
+				if (row == null)
+				{
+					if (value is EnergyLoss)
+					{
+						TypeIntoSubRows(rows, property.GetValue(original), value);
+					}
+					continue;
+				}
+				string before = (string)row.GetValue(property.GetValue(original));
+				row.SetValue(value, "7" + before);
+				Assert.True(before == (string)row.GetValue(property.GetValue(original)), property.Name + "." + row.Name + " of the original changed with the copy's");
+			}
+		}
+
 		[Theory]
+		[InlineData(typeof(AbsorptionColumn))]
+		[InlineData(typeof(AfterSettler))]
+		[InlineData(typeof(AutoclaveFirst))]
+		[InlineData(typeof(BallMill))]
+		[InlineData(typeof(BallMillTrommel))]
 		[InlineData(typeof(CoolingTower))]
 		[InlineData(typeof(CoolingTowerSlurry))]
 		[InlineData(typeof(CrystallizerFC))]
@@ -131,30 +174,21 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 		[InlineData(typeof(Evaporator))]
 		[InlineData(typeof(EvaporatorCalandria))]
 		[InlineData(typeof(EvaporatorFallingFilm))]
+		[InlineData(typeof(HighPressureGrindingRoll))]
+		[InlineData(typeof(JawCrusher))]
+		[InlineData(typeof(Pump))]
+		[InlineData(typeof(PythonScriptUnit))]
+		[InlineData(typeof(RodMill))]
+		[InlineData(typeof(SAGMill))]
+		[InlineData(typeof(SumpFlotation))]
+		[MemberData(nameof(PfdProcessUnits))]
 		public void CopiedUnitEditedInItsSubRowsLeavesTheOriginalAlone(Type type)
 		{
 			Element unit = (Element)Activator.CreateInstance(type, true);
 			PageFunctionality.AddElementToPage(new Document().AddPage(), unit);
+			// Copy and Paste clone the unit.
 			Element copy = (Element)unit.Clone();
-			// Each value of the grid with sub-rows (a duty's value and unit, a heat loss's
-			// fields) is typed into through its first text sub-row of the copy.
-			foreach (PropertyDescriptor property in new CycadElementTypeConverter().GetProperties(null, copy, null))
-			{
-				object value = property.GetValue(copy);
-				if (value == null || value is string || !property.Converter.GetPropertiesSupported())
-				{
-					continue;
-				}
-				PropertyDescriptor row = property.Converter.GetProperties(value).Cast<PropertyDescriptor>()
-					.FirstOrDefault(p => p.PropertyType == typeof(string) && !p.IsReadOnly);
-				if (row == null)
-				{
-					continue;
-				}
-				string before = (string)row.GetValue(property.GetValue(unit));
-				row.SetValue(value, "7" + before);
-				Assert.True(before == (string)row.GetValue(property.GetValue(unit)), property.Name + "." + row.Name + " of the original changed with the copy's");
-			}
+			TypeIntoSubRows(new CycadElementTypeConverter().GetProperties(null, copy, null).Cast<PropertyDescriptor>(), unit, copy);
 		}
 
 		[Fact]
@@ -206,7 +240,8 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 		public void PastedUnitsHaveTheirTagWhereTheOriginalHasIt()
 		{
 			Page page = new Document().AddPage();
-			foreach (Type type in new[] { typeof(FilterBelt), typeof(FilterCrossFlow), typeof(FilterDrum), typeof(FilterPan), typeof(FilterPolishing), typeof(FilterSchriebler), typeof(FilterVC), typeof(FilterVariableChamber), typeof(FlashDrum), typeof(MixerSettler), typeof(OverflowTank), typeof(PipeReactor), typeof(Thermocompressor), typeof(PumpDrum), typeof(Pond), typeof(Conveyor), typeof(AutoclaveMiddle), typeof(PumpSlurry) })
+			foreach (Type type in new[] { typeof(FilterBelt), typeof(FilterCrossFlow), typeof(FilterDrum), typeof(FilterPan), typeof(FilterPolishing), typeof(FilterSchriebler), typeof(FilterVC), typeof(FilterVariableChamber), typeof(FlashDrum), typeof(MixerSettler), typeof(OverflowTank), typeof(PipeReactor), typeof(Thermocompressor), typeof(PumpDrum), typeof(Pond), typeof(Conveyor), typeof(AutoclaveMiddle), typeof(PumpSlurry),
+				typeof(CentrifugeTricanter), typeof(CondensatePot), typeof(Tank), typeof(JawCrusher), typeof(RodMill), typeof(SAGMill), typeof(BallMill), typeof(BallMillTrommel), typeof(HighPressureGrindingRoll) })
 			{
 				Element unit = (Element)Activator.CreateInstance(type);
 				PageFunctionality.AddElementToPage(page, unit);
@@ -249,10 +284,8 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 		}
 
 		[Fact]
-		public void PastedUnitsKeepTheirTagPlaceTheirSeparationsAndTheirOwnValues()
+		public void AbsorptionColumnGroupedAndUngroupedKeepsItsSeparations()
 		{
-			Document document = new Document();
-			Page page = document.AddPage();
 			AbsorptionColumn column = new AbsorptionColumn();
 			foreach (string formula in new[] { "H2O", "SO2" })
 			{
@@ -260,47 +293,32 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 				component.ChemicalFormulaName = formula;
 				column.ComponentsList.Add(component);
 			}
-			CentrifugeTricanter centrifuge = new CentrifugeTricanter();
-			CondensatePot pot = new CondensatePot();
-			AfterSettler settler = new AfterSettler();
-			Element[] units = { column, centrifuge, pot, settler };
+			Page page = new Document().AddPage();
+			Element[] units = { column, new Tank() };
 			foreach (Element unit in units)
 				PageFunctionality.AddElementToPage(page, unit);
 			Assert.Equal(2, column.SeparationsList.Count);
-			IxdaLio.CycadDOM.Geometry2D.Point2D centrifugeTag = centrifuge.EquipmentTagControlPoint, potTag = pot.EquipmentTagControlPoint;
-
-			// Grouped and ungrouped, the units come onto the page again as they were.
+			// Grouped and ungrouped, the column comes onto the page again.
 			ElementFunctionality.UngroupElement(ElementFunctionality.GroupElements(new SimpleElementCollection(units)));
 			Assert.Equal(2, column.SeparationsList.Count);
-			Assert.Equal(centrifugeTag, centrifuge.EquipmentTagControlPoint);
-			Assert.Equal(potTag, pot.EquipmentTagControlPoint);
-
-			// Pasted where the originals are, the copies show their tags where the originals do,
-			// and a value edited on a copy stays on the copy.
-			ElementClipping clipping = new ElementClipping();
-			clipping.CopyElements(new SimpleElementCollection(units));
-			int zOrder = page.Elements.Count;
-			object[] copies = clipping.PasteToPage(page, ref zOrder).ToArray();
-			Assert.Equal(centrifugeTag, ((CentrifugeTricanter)copies[1]).EquipmentTagControlPoint);
-			Assert.Equal(potTag, ((CondensatePot)copies[2]).EquipmentTagControlPoint);
-			((AfterSettler)copies[3]).HeatTransferDuty.EnergyRate = "250";
-			Assert.NotEqual("250", settler.HeatTransferDuty.EnergyRate);
 		}
 
-		[Fact]
-		public void CondensorKeepsItsHeatLossThroughSaveAndReopen()
+		[Theory]
+		[InlineData(typeof(Condensor))]
+		[InlineData(typeof(PumpSump))]
+		public void UnitKeepsItsHeatLossThroughSaveAndReopen(Type type)
 		{
 			Document document = new Document();
-			Condensor condensor = new Condensor();
-			PageFunctionality.AddElementToPage(document.AddPage(), condensor);
-			condensor.HeatLoss.HeatLoss.EnergyRate = "12.5";
+			Element unit = (Element)Activator.CreateInstance(type);
+			PageFunctionality.AddElementToPage(document.AddPage(), unit);
+			Func<Element, EnergyRateAndUnit> heatLoss = element => ((EnergyLoss)type.GetProperty("HeatLoss").GetValue(element, null)).HeatLoss;
+			heatLoss(unit).EnergyRate = "12.5";
 
 			string file = Path.GetTempFileName();
 			try
 			{
 				document.Save(file);
-				Condensor again = (Condensor)Document.Open(file).Pages[0].Elements[0];
-				Assert.Equal(condensor.HeatLoss.HeatLoss.EnergyRate, again.HeatLoss.HeatLoss.EnergyRate);
+				Assert.Equal("12.5", heatLoss(Document.Open(file).Pages[0].Elements[0]).EnergyRate);
 			}
 			finally
 			{

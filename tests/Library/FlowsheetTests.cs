@@ -357,38 +357,6 @@ namespace CycadProcess.Tests.Library
 		}
 
 		[Fact]
-		public void PumpSumpKeepsItsHeatLossWhenReopened()
-		{
-			using (Canvas canvas = new Canvas())
-			{
-				PumpSump pump = Flowsheet.Drop<PumpSump>(canvas, new Point(300, 250));
-				Flowsheet.Set(pump, "HeatLoss", "2.5, kW");
-				PumpSump again = Flowsheet.Reopen(canvas.Document).Pages[0].Elements.OfType<PumpSump>().Single();
-				Assert.Equal(Flowsheet.Shown(pump, "HeatLoss"), Flowsheet.Shown(again, "HeatLoss"));
-				Assert.Equal("2.5", again.HeatLoss.HeatLoss.EnergyRate);
-			}
-		}
-
-		[Fact]
-		public void PastedUnitsHaveAHeatDutyOfTheirOwn()
-		{
-			using (Canvas canvas = new Canvas())
-			{
-				foreach (Element unit in new Element[] { Flowsheet.Drop<PythonScriptUnit>(canvas, new Point(200, 200)), Flowsheet.Drop<Pump>(canvas, new Point(200, 450)),
-					Flowsheet.Drop<AbsorptionColumn>(canvas, new Point(500, 200)), Flowsheet.Drop<AutoclaveFirst>(canvas, new Point(500, 450)), Flowsheet.Drop<SumpFlotation>(canvas, new Point(800, 200)) })
-				{
-					IxdaLio.CycadDOM.Actions.PageFunctionality.CopyElements(new SimpleElementCollection(unit));
-					ClipboardPageFunctionality.Execute(canvas.Viewer, canvas.Page, ClipboardOperation.Paste);
-					Element copy = canvas.Page.Elements[canvas.Page.Elements.Count - 1];
-					Assert.NotSame(unit, copy);
-					Flowsheet.Set(Flowsheet.Property(copy, "HeatTransferDuty").GetValue(copy), "EnergyRate", "5.0");
-					Assert.Equal("5.0, MW", Flowsheet.Shown(copy, "HeatTransferDuty"));
-					Assert.Equal("0.0, MW", Flowsheet.Shown(unit, "HeatTransferDuty"));
-				}
-			}
-		}
-
-		[Fact]
 		public void ASecondConnectorOnAJoinedDesignerIsHeardOnceItsFarEndIsGlued()
 		{
 			using (Canvas canvas = new Canvas())
@@ -625,7 +593,7 @@ namespace CycadProcess.Tests.Library
 		[InlineData(typeof(BallMill))]
 		[InlineData(typeof(BallMillTrommel))]
 		[InlineData(typeof(HighPressureGrindingRoll))]
-		public void MillDeletedAndBackOrPastedKeepsItsDraggedTagAndTheCopyHasValuesOfItsOwn(Type type)
+		public void MillDeletedAndBroughtBackKeepsItsDraggedTag(Type type)
 		{
 			using (Canvas canvas = new Canvas())
 			{
@@ -638,30 +606,16 @@ namespace CycadProcess.Tests.Library
 				canvas.Document.ActionJournal.Undo();
 				Assert.Same(mill, canvas.Page.Elements[0]);
 				Assert.Equal(tag, Flowsheet.Pixels(canvas, mill.ControlPoints[0]));
-
-				// Pasted where it was, the copy has its tag where the mill has it; a value edited
-				// on the copy leaves the mill's as it was.
-				PageFunctionality.CopyElements(new SimpleElementCollection(mill));
-				ClipboardPageFunctionality.Execute(canvas.Viewer, canvas.Page, ClipboardOperation.Paste);
-				Element copy = canvas.Page.Elements[canvas.Page.Elements.Count - 1];
-				Assert.NotSame(mill, copy);
-				Assert.Equal(tag, Flowsheet.Pixels(canvas, copy.ControlPoints[0]));
-				object loss = Flowsheet.Property(mill, "HeatLoss").GetValue(mill);
-				object copiedLoss = Flowsheet.Property(copy, "HeatLoss").GetValue(copy);
-				string shown = Flowsheet.Shown(loss, "HeatLoss");
-				Flowsheet.Set(Flowsheet.Property(copiedLoss, "HeatLoss").GetValue(copiedLoss), "EnergyRate", "25");
-				Assert.NotEqual(shown, Flowsheet.Shown(copiedLoss, "HeatLoss"));
-				Assert.Equal(shown, Flowsheet.Shown(loss, "HeatLoss"));
 			}
 		}
 
 		[Fact]
-		public void DraggedTagsStayWithReopenedMovedUnitsAndPastedCopies()
+		public void DraggedTagsStayWithReopenedMovedUnits()
 		{
 			using (Canvas canvas = new Canvas())
 			{
-				Type[] types = { typeof(Thickener), typeof(ThickenerHighRate), typeof(StreamFlagProduct), typeof(Tank) };
-				Point[] at = { new Point(150, 200), new Point(400, 200), new Point(650, 200), new Point(150, 450) };
+				Type[] types = { typeof(Thickener), typeof(ThickenerHighRate), typeof(StreamFlagProduct) };
+				Point[] at = { new Point(150, 200), new Point(400, 200), new Point(650, 200) };
 				Func<Element, Size> tagOffset = e => (Size)Flowsheet.Pixels(canvas, e.ControlPoints[0]) - (Size)canvas.ToPixels(e.Bounds.Center);
 				Element[] units = new Element[types.Length];
 				Size[] dragged = new Size[types.Length];
@@ -673,16 +627,10 @@ namespace CycadProcess.Tests.Library
 					dragged[i] = tagOffset(units[i]);
 					Assert.Equal(60, dragged[i].Width);
 				}
-				// A pasted copy of the tank keeps the tag where it was dragged (it dropped another 1.5 half-heights).
-				ElementClipping clipping = new ElementClipping();
-				clipping.CopyElement(units[3]);
-				int zOrder = canvas.Page.Elements.Count;
-				Assert.Equal(dragged[3], tagOffset((Element)clipping.PasteToPage(canvas.Page, ref zOrder)[0]));
-
 				// Reopened and moved, each unit takes its tag along (it jumped to the unit's centre).
 				Document reopened = Flowsheet.Reopen(canvas.Document);
 				canvas.Host.Document = reopened;
-				for (int i = 0; i < 3; i++)
+				for (int i = 0; i < types.Length; i++)
 				{
 					Element unit = reopened.Pages[0].Elements[i];
 					unit.Move(new MeasurementUnit(0.5, MeasurementUnitType.Inch), new MeasurementUnit(0.25, MeasurementUnitType.Inch));
@@ -704,6 +652,8 @@ namespace CycadProcess.Tests.Library
 		[InlineData(typeof(Dryer))]
 		[InlineData(typeof(EvaporatorCalandria))]
 		[InlineData(typeof(EvaporatorFallingFilm))]
+		[InlineData(typeof(CentrifugeTricanter))]
+		[InlineData(typeof(CondensatePot))]
 		public void DraggedTagStaysWhereItIsWhenItsUnitIsGroupedAndUngrouped(Type type)
 		{
 			using (Canvas canvas = new Canvas())

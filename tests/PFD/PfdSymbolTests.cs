@@ -107,11 +107,6 @@ namespace CycadProcess.Tests.PFD
 			Assert.Equal("Feed", copy.Text);
 			copy.EquipmentTag = "T-102";
 			Assert.Equal("T-101", symbol.EquipmentTag);
-			if (symbol is PFDLibProcessUnitBase)
-			{
-				((PFDLibProcessUnitBase)copy).HeatTransferDuty.EnergyRate = "5";
-				Assert.Equal("0.0", ((PFDLibProcessUnitBase)symbol).HeatTransferDuty.EnergyRate);
-			}
 		}
 
 		private static Document Reopen(Document document)
