@@ -6,8 +6,8 @@ using System.Xml;
 namespace DorvoTec
 {
     /// <summary>
-    /// Instances are copied with MemberwiseClone, so a clone shares its flow and speed objects with
-    /// the original; changing one of those objects in place shows through both.
+    /// A clone gets its own flow and speed objects, so changing one of them in place leaves the
+    /// original alone.
     /// </summary>
     [Serializable, CycadElement("PumpSpeed"), TypeConverter(typeof(CycadElementTypeConverter))]
 	public class PumpSpeed : ICloneable, IInlineSerialization
@@ -88,7 +88,14 @@ namespace DorvoTec
         /// </summary>
         /// <returns>a copy of this object</returns>
         public object Clone()
-        { return MemberwiseClone(); }
+        {
+            PumpSpeed clone = (PumpSpeed)MemberwiseClone();
+            clone.maximum = (VolumeFlowAndUnit)maximum.Clone();
+            clone.minimum = (VolumeFlowAndUnit)minimum.Clone();
+            clone.flow = (VolumeFlowAndUnit)flow.Clone();
+            clone.speed = (ValueAndPercentage)speed.Clone();
+            return clone;
+        }
         #endregion IInlineSerialization implementation
 
         #region MaximumFlow (VolumeFlowAndUnit) [read/write]
