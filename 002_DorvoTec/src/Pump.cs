@@ -321,7 +321,7 @@ namespace DorvoTec
             (shallowCopy as Pump).HeatLoss = (EnergyLoss)this.heatloss.Clone();
             (shallowCopy as Pump).pTagControlPointLocation = this.pTagControlPointLocation;
 			(shallowCopy as Pump).pTagControlPointOffset = this.pTagControlPointOffset;
-			(shallowCopy as Pump).Speed = this.pumpSpeed;
+			(shallowCopy as Pump).Speed = (PumpSpeed)this.pumpSpeed.Clone();
 			(shallowCopy as Pump).MBStreamIn = (MassBalanceStream)this.mbStreamIn.Clone();
 			(shallowCopy as Pump).MBStreamOut = (MassBalanceStream)this.mbStreamOut.Clone();
         }
