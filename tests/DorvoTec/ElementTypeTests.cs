@@ -146,7 +146,7 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 				PropertyDescriptor row = rows.FirstOrDefault(p => p.PropertyType == typeof(string) && !p.IsReadOnly);
 				if (row == null)
 				{
-					if (value is EnergyLoss)
+					if (value is EnergyLoss || value is PumpSpeed)
 					{
 						TypeIntoSubRows(rows, property.GetValue(original), value);
 					}
