@@ -1807,9 +1807,9 @@ namespace DorvoTec
                 botLeft.Y = this.BoundingRectangle.Bottom;
                 botLeft.X = this.BoundingRectangle.Left;
 
-                Point2D botRiemm = new Point2D();
-                botRiemm.Y = this.BoundingRectangle.Bottom;
-                botRiemm.X = this.BoundingRectangle.Right;
+                Point2D bottomRight = new Point2D();
+                bottomRight.Y = this.BoundingRectangle.Bottom;
+                bottomRight.X = this.BoundingRectangle.Right;
 
 
                 Rectangle2D mainshape = new Rectangle2D(semiTop.X, semiTop.Y, topRight.X - semiTop.X, botRight.Y - semiTop.Y);
@@ -1898,8 +1898,8 @@ namespace DorvoTec
                             Point2D tmptt30 = new Point2D(semiBottom.X + length, semiBottom.Y - length / 2);
                             Point2D tmptt31 = new Point2D(botLeft.X + length * 1.5, botLeft.Y - length * 3 / 8);
                             Point2D tmptt32 = new Point2D(botLeft.X + length / 4, botLeft.Y);
-                            Point2D tmptt33 = new Point2D(botRiemm.X - length, botRiemm.Y - length / 2);
-                            Point2D tmptt34 = new Point2D(botRiemm.X - length * 1.5, botRiemm.Y - length * 3 / 8);
+                            Point2D tmptt33 = new Point2D(bottomRight.X - length, bottomRight.Y - length / 2);
+                            Point2D tmptt34 = new Point2D(bottomRight.X - length * 1.5, bottomRight.Y - length * 3 / 8);
                             Rectangle2D tmptn = new Rectangle2D(tmptt2.X, tmptt2.Y, length / 8, length / 8);
                             Rectangle2D tmptn1 = new Rectangle2D(tmptt3.X, tmptt3.Y, length / 8, length / 8);
                             Rectangle2D tmptn2 = new Rectangle2D(tmptt4.X, tmptt4.Y, length / 8, length / 8);

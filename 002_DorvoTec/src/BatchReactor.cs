@@ -1768,16 +1768,16 @@ namespace DorvoTec
 		/// </summary>
 		private void RotateTag(IRenderEngine engine)
 		{
-			using (Style serifStyleDrameza = new Style())
+			using (Style tagStyle = new Style())
 			{
-				serifStyleDrameza.TextProperties.VerticalAlignment = VerticalAlignment.Bottom;
-				serifStyleDrameza.TextProperties.HorizontalAlignment = StringAlignment.Near;
-				serifStyleDrameza.OutlineProperties.Weight = LineWeight.Thin;
-				using (Font fontDrameza = new Font(Style.TextProperties.Font.Name, Style.TextProperties.Font.Size, Style.TextProperties.Font.Style))
+				tagStyle.TextProperties.VerticalAlignment = VerticalAlignment.Bottom;
+				tagStyle.TextProperties.HorizontalAlignment = StringAlignment.Near;
+				tagStyle.OutlineProperties.Weight = LineWeight.Thin;
+				using (Font tagFont = new Font(Style.TextProperties.Font.Name, Style.TextProperties.Font.Size, Style.TextProperties.Font.Style))
 				{
-					serifStyleDrameza.TextProperties.Font = fontDrameza;
-					engine.Graphics.SetStyle(serifStyleDrameza);
-					IRenderGraphics renderGraphicsDrameza = engine.Graphics;
+					tagStyle.TextProperties.Font = tagFont;
+					engine.Graphics.SetStyle(tagStyle);
+					IRenderGraphics graphics = engine.Graphics;
 					ParagraphText pt = new ParagraphText("", Rectangle2D.Empty);
 					pt.Text = equipmentTag;
 					Size2D maxSize = Rendering.MeasureString(engine,equipmentTag);
@@ -1785,7 +1785,7 @@ namespace DorvoTec
 					// control point whatever its length.
 					pt.BoundingRectangle = new Rectangle2D(EquipmentTagControlPoint.X - maxSize.Width / 2, EquipmentTagControlPoint.Y - maxSize.Height / 2, maxSize.Width, maxSize.Height);
 					Angle rotationAngle = new Angle(0, AngleUnitType.Degree);
-					IRenderGraphicsState oldState = renderGraphicsDrameza.SaveState();
+					IRenderGraphicsState oldState = graphics.SaveState();
 					TransformOperationQueue txQueue = new TransformOperationQueue();
 					Point2D center = new Point2D();
 					if (pt != null)
@@ -1793,11 +1793,11 @@ namespace DorvoTec
 					if(pt == null)
 						return;
 					txQueue.Enqueue(new TransformRotate(rotationAngle, center));
-					renderGraphicsDrameza.Transform = txQueue.GetCompositeMatrix(renderGraphicsDrameza.UnitType);
-					renderGraphicsDrameza.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Millimeter));
-					CoordinateConverter.WorldToPage(this, pt).RenderFill(renderGraphicsDrameza);
-					CoordinateConverter.WorldToPage(this, pt.BoundingRectangle).RenderOutline(renderGraphicsDrameza);
-					renderGraphicsDrameza.RestoreState(oldState);
+					graphics.Transform = txQueue.GetCompositeMatrix(graphics.UnitType);
+					graphics.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Millimeter));
+					CoordinateConverter.WorldToPage(this, pt).RenderFill(graphics);
+					CoordinateConverter.WorldToPage(this, pt.BoundingRectangle).RenderOutline(graphics);
+					graphics.RestoreState(oldState);
 				}
 			}
 		}

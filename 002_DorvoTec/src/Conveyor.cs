@@ -1080,8 +1080,8 @@ namespace DorvoTec
 			// give rollerwidth 0.625 and bodywidth 2.75.
 			rollerwidth = height * 2.5;
 			bodywidth = width - 2 * rollerwidth;
-			double onentyone = 0.5;
-			double twoforty = 0.575;
+			double pulleyInset = 0.5;
+			double pulleyDepth = 0.575;
 
 			double radius = 0.675;
 			double ratio = 0.325;
@@ -1091,25 +1091,25 @@ namespace DorvoTec
 
 			// Belt outline points are placed as fractions of the height and width, measured from
 			// the top corners.
-			pulleylt.X = topLeft.X + height * onentyone;
+			pulleylt.X = topLeft.X + height * pulleyInset;
 			pulleylt.Y = topLeft.Y;
 			pulleyt.X = topLeft.X + width * ratio;
 			pulleyt.Y = topLeft.Y;
-			pulleyrt.X = topRight.X - height * onentyone;
+			pulleyrt.X = topRight.X - height * pulleyInset;
 			pulleyrt.Y = topLeft.Y;
 			pulleyrtb.X = topLeft.X + width * radius;
 			pulleyrtb.Y = topLeft.Y;
 
-			pulleyrb.X = topRight.X - height * onentyone;
+			pulleyrb.X = topRight.X - height * pulleyInset;
 			pulleyrb.Y = topLeft.Y + height;
 
 			pulleylb.X = topRight.X - rollerwidth;
-			pulleylb.Y = topLeft.Y + height * twoforty;
+			pulleylb.Y = topLeft.Y + height * pulleyDepth;
 
 			pulleylef.X = topLeft.X + rollerwidth;
-			pulleylef.Y = topLeft.Y + height * twoforty;
+			pulleylef.Y = topLeft.Y + height * pulleyDepth;
 
-			pulleylbl.X = topLeft.X + height * onentyone;
+			pulleylbl.X = topLeft.X + height * pulleyInset;
 			pulleylbl.Y = topLeft.Y + height;
 
 
@@ -1158,7 +1158,7 @@ namespace DorvoTec
 
 			Arc myArcCT = new Arc(
 				new Rectangle2D(
-				BoundingRectangle.Left + width * onentyone - height * 3 / 20,
+				BoundingRectangle.Left + width * pulleyInset - height * 3 / 20,
 				BoundingRectangle.Top + height * pulleyheight,
 				height * roller, height * roller),
 						90, 360);

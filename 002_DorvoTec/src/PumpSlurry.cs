@@ -182,22 +182,22 @@ namespace DorvoTec
                 heatTransferDeltaT = archive.ReadObject() as TemperatureAndUnit;
             }
             materialsOfConstruction = (eVesselMaterialsOfConstruction)archive.ReadInt32();
-            int mStooped = 0;
+            int count = 0;
             // Legacy design-point block: a count followed by that many points. It is appended to
             // any points the collection already holds.
             if (mFileVersion < DottedVersion.BuildVersion(1, 0, 0, 3))
             {
-                mStooped = archive.ReadInt32();
+                count = archive.ReadInt32();
                 // The collection is created only when there is something to add, so a zero count
                 // leaves a null collection null.
-                if (designPoints == null & mStooped > 0)
+                if (designPoints == null & count > 0)
                 {
                     designPoints = new ConnectionPointCollection(this);
                 }
                 if (designPoints != null)
                 {
                     {
-                        for (Int32 i = 0; i < mStooped; i++)
+                        for (Int32 i = 0; i < count; i++)
                         {
                             designpt = archive.ReadObject() as DesignPoint;
                             if (designPoints != null)
@@ -210,18 +210,18 @@ namespace DorvoTec
             }
             // For every version, the single design point follows the legacy block.
             designpt = archive.ReadObject() as DesignPoint;
-            mStooped = 0;
-            mStooped = archive.ReadInt32();
+            count = 0;
+            count = archive.ReadInt32();
             // Same count-then-items layout as the writer. A zero count adds nothing and does not
             // create the collection.
-            if (dataPoints == null & mStooped > 0)
+            if (dataPoints == null & count > 0)
             {
                 dataPoints = new ConnectionPointCollection(this);
             }
             if (dataPoints != null)
             {
                 {
-                    for (Int32 i = 0; i < mStooped; i++)
+                    for (Int32 i = 0; i < count; i++)
                     {
                         datapt = archive.ReadObject() as DataPoint;
                         if (dataPoints != null)
@@ -232,16 +232,16 @@ namespace DorvoTec
                 }
             }
             datapt = archive.ReadObject() as DataPoint;
-            mStooped = 0;
-            mStooped = archive.ReadInt32();
-            if (controllerPoints == null & mStooped > 0)
+            count = 0;
+            count = archive.ReadInt32();
+            if (controllerPoints == null & count > 0)
             {
                 controllerPoints = new ConnectionPointCollection(this);
             }
             if (controllerPoints != null)
             {
                 {
-                    for (Int32 i = 0; i < mStooped; i++)
+                    for (Int32 i = 0; i < count; i++)
                     {
                         controllerPoint = archive.ReadObject() as ControllerPoint;
                         if (controllerPoints != null)
@@ -1189,12 +1189,12 @@ namespace DorvoTec
             jpoint.Y = BoundingRectangle.Center.Y;
             Geometry2D.Line nint = new Geometry2D.Line(ipoint, jpoint);
 
-            Geometry2D.Polyspline pVenn = new Geometry2D.Polyspline();
+            Geometry2D.Polyspline bodyCircle = new Geometry2D.Polyspline();
             Geometry2D.Arc a = new Geometry2D.Arc(BoundingRectangle, 0, 360);
-            pVenn.AddToTail(a);
+            bodyCircle.AddToTail(a);
             // Fill then outline, so the outline stays visible over the fill.
-            IxdaLio.CycadDOM.Rendering.FillGeometryPrimitive(engine, pVenn);
-            IxdaLio.CycadDOM.Rendering.DrawGeometryPrimitive(engine, pVenn);
+            IxdaLio.CycadDOM.Rendering.FillGeometryPrimitive(engine, bodyCircle);
+            IxdaLio.CycadDOM.Rendering.DrawGeometryPrimitive(engine, bodyCircle);
 
             // The radius line from the bottom-left corner to the centre is drawn last, so it lies
             // on top of the filled circle.

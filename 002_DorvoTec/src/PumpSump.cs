@@ -1276,10 +1276,10 @@ namespace DorvoTec
                 controlheight = BoundingRectangle.Height * 0.1;
                 // Two half-circle arcs with a 0.1-height diameter, joined by straight lines, form
                 // the impeller. It is centred one fifth of the height above the bottom.
-                Rectangle2D RectumBottom = new Rectangle2D(TopCenterPt.X - (outletCtrl / 3 + controlheight), BottomRightPt.Y - (diameter / 5 + controlheight / 2), controlheight, controlheight);
-                Rectangle2D Rectumtop = new Rectangle2D(TopCenterPt.X + (outletCtrl / 3), BottomRightPt.Y - (diameter / 5 + controlheight / 2), controlheight, controlheight);
-                Rendering.DrawArc(engine, Rectumtop, 270, 180);
-                Rendering.DrawArc(engine, RectumBottom, 90, 180);
+                Rectangle2D leftArcBounds = new Rectangle2D(TopCenterPt.X - (outletCtrl / 3 + controlheight), BottomRightPt.Y - (diameter / 5 + controlheight / 2), controlheight, controlheight);
+                Rectangle2D rightArcBounds = new Rectangle2D(TopCenterPt.X + (outletCtrl / 3), BottomRightPt.Y - (diameter / 5 + controlheight / 2), controlheight, controlheight);
+                Rendering.DrawArc(engine, rightArcBounds, 270, 180);
+                Rendering.DrawArc(engine, leftArcBounds, 90, 180);
                 pt1.X = TopCenterPt.X - outletCtrl / 3 - controlheight / 2;
                 pt1.Y = BottomRightPt.Y - (diameter / 5) - (controlheight / 2);
                 pt2.X = TopCenterPt.X + outletCtrl / 3 + controlheight / 2;
@@ -1291,8 +1291,8 @@ namespace DorvoTec
                 pt2.Y = BottomRightPt.Y - (diameter / 5) + (controlheight / 2);
                 Line ln61 = new Line(pt1, pt2);
 
-                Arc Arc1 = new Arc(RectumBottom, 90, 180);
-                Arc Arc2 = new Arc(Rectumtop, 270, 180);
+                Arc Arc1 = new Arc(leftArcBounds, 90, 180);
+                Arc Arc2 = new Arc(rightArcBounds, 270, 180);
 
                 Polyspline plSpline111 = new Polyspline();
                 plSpline111.AddToTail(Arc1);
@@ -1600,9 +1600,9 @@ namespace DorvoTec
                 pdc.Cells[j, 4].HorizontalAlignment = CellHorizontalAlignment.Right;
                 }
             ArrayList strength1 = new ArrayList();
-            foreach (Reaction aaa in this.reactionExtList.ReactionList)
+            foreach (Reaction reaction in this.reactionExtList.ReactionList)
                 {
-                strength1.Add(aaa);
+                strength1.Add(reaction);
                 }
             // The reaction writer continues from the current row and returns the last row it used.
             // One more row is added as a gap.

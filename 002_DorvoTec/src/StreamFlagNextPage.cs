@@ -111,8 +111,8 @@ namespace DorvoTec
         {            
             // A new flag starts with a 0.5 point outline weight; the deserialization constructor
             // skips this so saved styles are kept.
-            var unittype = new MeasurementUnit(0.5, MeasurementUnitType.Point);
-            Style.OutlineProperties.Weight = new LineWeight(unittype);
+            var weight = new MeasurementUnit(0.5, MeasurementUnitType.Point);
+            Style.OutlineProperties.Weight = new LineWeight(weight);
         }
 
 

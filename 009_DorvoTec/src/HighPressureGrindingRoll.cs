@@ -30,8 +30,8 @@ namespace DorvoTec
 		public HighPressureGrindingRoll()
 		{
 			// The default outline weight is 0.75 mm.
-			MeasurementUnit theMUMU = new MeasurementUnit(0.75, MeasurementUnitType.LengthMillimeter);
-			Style.OutlineProperties.Weight = new LineWeight(theMUMU);
+			MeasurementUnit weight = new MeasurementUnit(0.75, MeasurementUnitType.LengthMillimeter);
+			Style.OutlineProperties.Weight = new LineWeight(weight);
 			designPoints = new IxdaLio.CycadDOM.ConnectionPointCollection(this);
 		}
 

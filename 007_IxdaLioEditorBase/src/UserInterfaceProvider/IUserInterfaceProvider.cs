@@ -46,13 +46,13 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 		[Description("Adds a Tab item to the ribbon bar.")]
 		int AddRibbonTabItem(ToolStripTabItem toolStripTabItem, string accelerator);
 		[Description("Creates a toolstrip button.")]
-		IToolbarButton CreateCommandToolStripButton(TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, string accelerator);
+		IToolbarButton CreateCommandToolStripButton(TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, string accelerator);
 		[Description("Creates a command toolbar list.")]
 		IToolStripComboBox CreateCommandToolbarList(int width, string description, bool allowEdit, bool numbersOnly, EventHandler onSelectedIndexChanged, EventHandler onTextChanged, EventHandler onCancelText);
 		[Description("Creates a command office split button.")]
-		IToolbarButton CreateCommandOfficeSplitButton(TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accelerator);
+		IToolbarButton CreateCommandOfficeSplitButton(TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accelerator);
 		[Description("Creates a toolstrip drop down button.")]
-		IToolbarButton CreateCommandToolStripDropDownButton(TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accelerator);
+		IToolbarButton CreateCommandToolStripDropDownButton(TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accelerator);
 		[Description("Creates a tool strip tab item")]
 		ToolStripTabItem CreateToolStripTabItem(string tabName, string accelerator);
 		[Description("Creates a tool strip (ribbon group).")]

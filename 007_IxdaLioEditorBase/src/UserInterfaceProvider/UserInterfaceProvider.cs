@@ -342,7 +342,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 		/// Creates a toolstrip button.
 		/// </summary>
 		[Description("Creates a toolstrip button.")]
-        public IToolbarButton CreateCommandToolStripButton(TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, string accelerator)
+        public IToolbarButton CreateCommandToolStripButton(TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, string accelerator)
 		{
             // Create tool strip button.
 			ToolStripButton button = new ToolStripReleasingButton();
@@ -361,7 +361,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 
             // Set Image and Text Alignment
             button.DisplayStyle = dispStyle;
-            button.TextImageRelation = cuzzins;
+            button.TextImageRelation = textImageRelation;
             button.ImageScaling = ToolStripItemImageScaling.None;
 
             // Add click event handler.
@@ -428,7 +428,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 		/// Creates a command tool strip button.
 		/// </summary>
 		[Description("Creates a command tool strip button.")]
-        public IToolbarButton CreateCommandOfficeSplitButton(TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accelerator)
+        public IToolbarButton CreateCommandOfficeSplitButton(TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accelerator)
 		{
 			// Create tool strip button.
 			OfficeSplitButton2 button = new OfficeSplitButton2();
@@ -444,7 +444,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 			button.Size = new System.Drawing.Size(43, 20);
 			button.Text = text;
             button.DisplayStyle = dispStyle;
-            button.TextImageRelation = cuzzins;
+            button.TextImageRelation = textImageRelation;
             button.ImageScaling = ToolStripItemImageScaling.None;
             // The drop-down text is fixed for every split button made here, whatever its command.
             button.DropDownText = "Select a printer, number of copies and ";
@@ -468,7 +468,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 		/// Creates a toolstrip button.
 		/// </summary>
 		[Description("Creates a toolstrip button.")]
-        public IToolbarButton CreateCommandToolStripDropDownButton(TextImageRelation cuzzins, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accelerator)
+        public IToolbarButton CreateCommandToolStripDropDownButton(TextImageRelation textImageRelation, ToolStripItemDisplayStyle dispStyle, string text, string imageFilename, string description, EventHandler onClick, EventHandler onClickDD, string accelerator)
 		{
 			// Create tool strip button.
 			ToolStripSplitButton button = new ToolStripSplitButton();
@@ -486,7 +486,7 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 
 		    // Set text and image alignment.
             button.DisplayStyle = dispStyle;
-            button.TextImageRelation = cuzzins;
+            button.TextImageRelation = textImageRelation;
             button.ImageScaling = ToolStripItemImageScaling.None;
 
             // Add events.
