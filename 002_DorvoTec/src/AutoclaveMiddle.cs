@@ -2128,10 +2128,10 @@ namespace DorvoTec
             pdc.Cells[rowcount, 1].Font = new Font("Segoe UI", (8), FontStyle.Underline);
             pdc.Cells[rowcount, 1].Text = "Mass Balance";
 
-            double bobo;
+            double evaporationRateValue;
             // An unparsable evaporation rate counts as zero, so its row is left out.
-            double.TryParse(this.evaporationRate.EvaporationRate, out bobo);
-            if (bobo != 0)
+            double.TryParse(this.evaporationRate.EvaporationRate, out evaporationRateValue);
+            if (evaporationRateValue != 0)
             {
                 rowcount++;
                 pdc.Cells[rowcount, 1].Text = "Evaporation Rate";

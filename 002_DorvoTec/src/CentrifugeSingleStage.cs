@@ -1389,7 +1389,7 @@ namespace DorvoTec
 
                 Angle pagerot = new Angle(0, AngleUnitType.Radians);
                 IRenderGraphicsState gs = graphics.SaveState();
-                TransformOperationQueue foos = new TransformOperationQueue();
+                TransformOperationQueue txQueue = new TransformOperationQueue();
                 Point2D pCentre = new Point2D();
 
                 // The block label is centred on the bounding rectangle, using a zero-radian
@@ -1405,8 +1405,8 @@ namespace DorvoTec
                     Rectangle2D borect = new Rectangle2D(this.BoundingRectangle.Center.X - (size.Width / 2.0),this.BoundingRectangle.Center.Y - (size.Height / 2), size.Width, size.Height);
                     pt.BoundingRectangle = this.BoundingRectangle;
                     pCentre = pt.BoundingRectangle.Center;
-                    foos.Enqueue(new TransformRotate(pagerot, pCentre));
-                    graphics.Transform = foos.GetCompositeMatrix(graphics.UnitType);
+                    txQueue.Enqueue(new TransformRotate(pagerot, pCentre));
+                    graphics.Transform = txQueue.GetCompositeMatrix(graphics.UnitType);
 
                     Point2D center = new Point2D();
                     center.X = pt.BoundingRectangle.Center.X;
@@ -1688,7 +1688,7 @@ namespace DorvoTec
 
                     Angle pagerot = new Angle(0, AngleUnitType.Radians);
                     IRenderGraphicsState gs = graphics.SaveState();
-                    TransformOperationQueue foos = new TransformOperationQueue();
+                    TransformOperationQueue txQueue = new TransformOperationQueue();
                     Point2D pCentre = new Point2D();
 
                     if (pt != null)
@@ -1699,8 +1699,8 @@ namespace DorvoTec
                     if (pt == null)
                         return;
 
-                    foos.Enqueue(new TransformRotate(pagerot, pCentre));
-                    graphics.Transform = foos.GetCompositeMatrix(graphics.UnitType);
+                    txQueue.Enqueue(new TransformRotate(pagerot, pCentre));
+                    graphics.Transform = txQueue.GetCompositeMatrix(graphics.UnitType);
 
                     graphics.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(0.5, MeasurementUnitType.Points));
                     CoordinateConverter.WorldToPage(this, pt).RenderFill(graphics);

@@ -1413,11 +1413,11 @@ namespace DorvoTec
 			xl.AppendXmlParameterNode(enlst, "Energy Balance", energyBalance.ToString(), "");
 			xl.AppendXmlParameterNode(enlst, "Heat Duty", heatTransferDuty.EnergyRate, heatTransferDuty.Unit);
 
-			HeatTransfer xxxh = new HeatTransfer();
-			xxxh.XmlHeatTransfer(heatTransfer, enlst);
+			HeatTransfer heatTransferWriter = new HeatTransfer();
+			heatTransferWriter.XmlHeatTransfer(heatTransfer, enlst);
 
-			EnergyLoss elass = new EnergyLoss();
-			elass.XmlHeatLoss(heatloss, enlst);
+			EnergyLoss heatLossWriter = new EnergyLoss();
+			heatLossWriter.XmlHeatLoss(heatloss, enlst);
 
 			paraList.AppendChild(enlst);
 			#endregion

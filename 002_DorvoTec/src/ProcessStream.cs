@@ -843,14 +843,14 @@ namespace DorvoTec
         {
             set
             {
-                Point2D tempity = new Point2D(0.0, 0.0, MeasurementUnitType.Inch);
-                tempity = value;
+                Point2D newLocation = new Point2D(0.0, 0.0, MeasurementUnitType.Inch);
+                newLocation = value;
 
-                if (this.processStreamTagControlPointLocation != tempity)
+                if (this.processStreamTagControlPointLocation != newLocation)
                 {
                     RaisePropertyChangingEvent("processStreamTagControlPointLocation");
                     RaiseSizePositionChangingEvent();
-                    this.processStreamTagControlPointLocation = tempity;
+                    this.processStreamTagControlPointLocation = newLocation;
                     this.InitializeRelativeDistance(processStreamTagControlPointLocation);
                     RaiseSizePositionChangedEvent();
                     RaisePropertyChangedEvent("processStreamTagControlPointLocation");

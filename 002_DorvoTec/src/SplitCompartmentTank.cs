@@ -622,12 +622,12 @@ namespace DorvoTec
 					// A percentage that parses as a number is clamped to 0–100 on the assigned
 					// object itself. For example, "-5" becomes "0.0" and "150" becomes "100.0".
 					// Text that does not parse is stored unchanged.
-					bool teste = double.TryParse(split.Percentage, out temp);
-					if (teste == true && temp < 0.00)
+					bool parsed = double.TryParse(split.Percentage, out temp);
+					if (parsed == true && temp < 0.00)
 					{
 						split.Percentage = "0.0";
 					}
-					if (teste == true && temp > 100.00)
+					if (parsed == true && temp > 100.00)
 					{
 						split.Percentage = "100.0";
 					}

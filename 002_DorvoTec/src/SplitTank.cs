@@ -1589,11 +1589,11 @@ namespace DorvoTec
 
             rowOut = Row + 1;
 
-            System.Collections.ArrayList xxx = new System.Collections.ArrayList();
+            System.Collections.ArrayList reactionsCopy = new System.Collections.ArrayList();
             // This copy of the reactions is built but not used by the write call below.
             foreach(Reaction rx in this.reactionExtList.ReactionList)
             {
-                xxx.Add(rx);
+                reactionsCopy.Add(rx);
             }
 
             rowOut = this.reactionExtList.WriteReactionsPDC(rowOut, pdc, this.reactionExtList.ReactionList);

@@ -1749,8 +1749,8 @@ namespace DorvoTec
 			Cycadxml.AppendXmlParameterNode(root, "Heat Transfer Coefficient", heatTransferCoefficient.HeatTransferCoefficient, heatTransferCoefficient.Unit);
 			Cycadxml.AppendXmlParameterNode(root, "Heating Fluid", heatingFluid.Component, "");
 			Cycadxml.AppendXmlParameterNode(root, "Cooling Fluid", coolingFluid.Component, "");
-			EvaporationRateAndUnit doo = new EvaporationRateAndUnit();
-			doo.XmlWriteEvaporation(evaporationRate, root);
+			EvaporationRateAndUnit evaporationWriter = new EvaporationRateAndUnit();
+			evaporationWriter.XmlWriteEvaporation(evaporationRate, root);
 			reactionExtList.XmlWriteReactions(root);
 			node.AppendChild(root);
         }

@@ -1012,8 +1012,8 @@ namespace DorvoTec {
                 if (measurementVariable.Variable == "Expression") {
                     // Stream IDs inside an expression are remapped to the IDs of linked streams,
                     // so the solver sees the same streams as in the lookups above.
-                    string aaa = CheckForLinkedStreamsInExpression(measurementVariable.Component, psList, psListLinked);
-                    c.AppendXmlParameterNode(mElement, "MeasurementComponent", aaa);
+                    string measurementComponent = CheckForLinkedStreamsInExpression(measurementVariable.Component, psList, psListLinked);
+                    c.AppendXmlParameterNode(mElement, "MeasurementComponent", measurementComponent);
                 } else {
                     c.AppendXmlParameterNode(mElement, "MeasurementComponent", measurementVariable.Component);
                 }

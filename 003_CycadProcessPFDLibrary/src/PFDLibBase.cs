@@ -381,7 +381,7 @@ namespace CycadProcessPFDLibrary
                 if (pt != null)
                 {
                     Size2D sz = Rendering.MeasureString(engine, pt.Text);
-                    Rectangle2D ttt = new Rectangle2D(this.BoundingRectangle.Center.X - sz.Width / 2, this.BoundingRectangle.Center.Y - sz.Height / 2, sz.Width, sz.Height);               //for align
+                    Rectangle2D tagBounds = new Rectangle2D(this.BoundingRectangle.Center.X - sz.Width / 2, this.BoundingRectangle.Center.Y - sz.Height / 2, sz.Width, sz.Height);               //for align
                     pt.BoundingRectangle = this.BoundingRectangle;
 
                     p = pt.BoundingRectangle.Center;
@@ -396,8 +396,8 @@ namespace CycadProcessPFDLibrary
                     // rebuilt around that point at the element's full size, which centres the
                     // text.
                     drawP = GetTransformedPoint(drawP);
-                    ttt = new Rectangle2D(drawP.X - this.BoundingRectangle.Width / 2, drawP.Y - this.BoundingRectangle.Height / 2, this.BoundingRectangle.Width, this.BoundingRectangle.Height);
-                    pt.BoundingRectangle = ttt;
+                    tagBounds = new Rectangle2D(drawP.X - this.BoundingRectangle.Width / 2, drawP.Y - this.BoundingRectangle.Height / 2, this.BoundingRectangle.Width, this.BoundingRectangle.Height);
+                    pt.BoundingRectangle = tagBounds;
 
                     CoordinateConverter.WorldToPage(this, pt).RenderFill(g);
                 }
