@@ -122,11 +122,11 @@ namespace DorvoTec
 			}
 			else
 			{
-				input1 = (ConnectionPoint)ConnectionPoints[0];
-				input2 = (ConnectionPoint)ConnectionPoints[1];
+				input1 = ConnectionPoints[0];
+				input2 = ConnectionPoints[1];
 				for (int i = 0;	i < numberOutputPoints && i + 2 < ConnectionPoints.Count;	i++)
 				{
-					outputPoints[i] = (ConnectionPoint)ConnectionPoints[i + 2];
+					outputPoints[i] = ConnectionPoints[i + 2];
 				}
 			}
 			PositionConnectionPoints();

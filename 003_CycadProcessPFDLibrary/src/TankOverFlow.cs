@@ -414,9 +414,9 @@ namespace CycadProcessPFDLibrary
                     }
                     else
                     {
-                        ((ElementPoint)ConnectionPoints["Inlet"]).PositionType = ElementPointPositionType.Absolute;
+                        ConnectionPoints["Inlet"].PositionType = ElementPointPositionType.Absolute;
                         point.X = -BoundingRectangle.Width * 0.30;
-                        ((ElementPoint)ConnectionPoints["Inlet"]).Offset = new Point2DExtended(point);
+                        ConnectionPoints["Inlet"].Offset = new Point2DExtended(point);
                     }
                     
                 }

@@ -404,8 +404,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public MeasurementUnit WorldToPage(MeasurementUnit value)
 		{
-			MeasurementUnit result = value * this.pageSize.Scale.Value;
-			return result;
+			return value * this.pageSize.Scale.Value;
 		}
 
 		/// <summary>
@@ -445,8 +444,7 @@ namespace IxdaLio.CycadDOM
 		/// </summary>
 		public MeasurementUnit PageToWorld(MeasurementUnit value)
 		{
-			MeasurementUnit result = value / this.pageSize.Scale.Value;
-			return result;
+			return value / this.pageSize.Scale.Value;
 		}
 
 		/// <summary>

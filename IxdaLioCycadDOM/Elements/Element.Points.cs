@@ -927,7 +927,7 @@ namespace IxdaLio.CycadDOM
 			this.ResolveOwnPendingConnections();
 			Page page = this.Page;
 			if (page != null)
-				ResolvePendingConnections((IElementContainer)page);
+				ResolvePendingConnections(page);
 		}
 
 		internal static void ResolvePendingConnections(IElementContainer container)

@@ -371,7 +371,7 @@ namespace IxdaLio.CycadDOM
 			MeasurementUnit size = (MeasurementUnit)UnitPixel.FromPixel((int)this.shapeSize, unitType);
 			Page page = this.Page;
 			if (page != null)
-				size = (MeasurementUnit)page.PageToWorld(size);
+				size = page.PageToWorld(size);
 			return size;
 		}
 

@@ -61,7 +61,7 @@ namespace IxdaLio.CycadDOM
 		public static Point2D WorldToPage(Element element, Point2D point)
 		{
 			Page page = GetPage(element);
-			return (page == null) ? point : (Point2D)page.WorldToPage(point);
+			return (page == null) ? point : page.WorldToPage(point);
 		}
 
 		/// <summary>
@@ -70,7 +70,7 @@ namespace IxdaLio.CycadDOM
 		public static Size2D WorldToPage(Element element, Size2D size)
 		{
 			Page page = GetPage(element);
-			return (page == null) ? size : (Size2D)page.WorldToPage(size);
+			return (page == null) ? size : page.WorldToPage(size);
 		}
 
 		/// <summary>
@@ -79,7 +79,7 @@ namespace IxdaLio.CycadDOM
 		public static MeasurementUnit WorldToPage(Element element, MeasurementUnit length)
 		{
 			Page page = GetPage(element);
-			return (page == null) ? length : (MeasurementUnit)page.WorldToPage(length);
+			return (page == null) ? length : page.WorldToPage(length);
 		}
 
 		/// <summary>
@@ -161,7 +161,7 @@ namespace IxdaLio.CycadDOM
 		public static Point2D PageToWorld(Element element, Point2D point)
 		{
 			Page page = GetPage(element);
-			return (page == null) ? point : (Point2D)page.PageToWorld(point);
+			return (page == null) ? point : page.PageToWorld(point);
 		}
 
 		/// <summary>
@@ -170,7 +170,7 @@ namespace IxdaLio.CycadDOM
 		private static Size2D PageToWorld(Element element, Size2D size)
 		{
 			Page page = GetPage(element);
-			return (page == null) ? size : (Size2D)page.PageToWorld(size);
+			return (page == null) ? size : page.PageToWorld(size);
 		}
 
 		#endregion

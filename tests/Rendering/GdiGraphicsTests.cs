@@ -139,7 +139,7 @@ namespace CycadProcess.Tests.Rendering
 		{
 			using (Bitmap bitmap = new Bitmap(200, 100))
 			{
-				bitmap.SetResolution((float)UnitPixel.PrimaryOutputDeviceDpiX, (float)UnitPixel.PrimaryOutputDeviceDpiY);
+				bitmap.SetResolution(UnitPixel.PrimaryOutputDeviceDpiX, UnitPixel.PrimaryOutputDeviceDpiY);
 				using (Graphics g = Graphics.FromImage(bitmap))
 				using (GdiEngine engine = new RenderToScreenEngine(g, MeasurementUnitType.GdiScreen))
 				{
