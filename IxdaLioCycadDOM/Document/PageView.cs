@@ -72,7 +72,7 @@ namespace IxdaLio.CycadDOM
 		public PageView(Page page)
 		{
 			this.page = page;
-			this.zoomLevel = new ZoomLevel(100d);
+			this.zoomLevel = new ZoomLevel(ZoomLevel.OriginalSize);
 			this.zoomOption = PageZoomOption.None;
 			Rectangle2D display = page.DisplayRectangle;
 			this.renderSize = display.Size;

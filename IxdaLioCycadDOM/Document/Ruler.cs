@@ -199,7 +199,7 @@ namespace IxdaLio.CycadDOM
 
 		private static double ToScreenPixels(MeasurementUnit value, ZoomLevel zoomLevel)
 		{
-			double zoom = zoomLevel == null ? 100d : zoomLevel.Value;
+			double zoom = zoomLevel == null ? ZoomLevel.OriginalSize : zoomLevel.Value;
 			return UnitPixel.ToPixel(value, UnitPixel.PrimaryOutputDeviceDpiX).Value * zoom / 100d;
 		}
 
@@ -224,7 +224,7 @@ namespace IxdaLio.CycadDOM
 				graphics.OutlineProperties = this.outlineProperties;
 				engine.FillRectangle(rect);
 				// The numbers keep their size on screen: the font shrinks as the zoom grows.
-				double zoom = zoomLevel == null || zoomLevel.Value <= 0d ? 100d : zoomLevel.Value;
+				double zoom = zoomLevel == null || zoomLevel.Value <= 0d ? ZoomLevel.OriginalSize : zoomLevel.Value;
 				Font baseFont = this.textProperties.Font ?? TextProperties.DefaultFont;
 				TextProperties labels = new TextProperties();
 				labels.Color = this.textProperties.Color;
