@@ -176,8 +176,7 @@ namespace IxdaLio.DesktopHost
          contentsRenderToScreenEngine.Graphics.RenderArea =
           renderToScreenEngine.Graphics.RenderArea;
          // When only part of the control is dirty, the contents engine renders just that page
-         // area, but the bitmap is cleared as a whole below, so pixels outside the area are lost
-         // until a full contents redraw.
+         // area; the render area clips its graphics, so the Clear below clears only that area.
          if (contentsClipBounds.Size != ClientSize)
          {
           contentsRenderToScreenEngine.Graphics.RenderArea =
