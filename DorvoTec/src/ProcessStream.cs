@@ -2738,6 +2738,7 @@ namespace DorvoTec
             tempP.DisplayOnFlowsheetTable = this.DisplayOnFlowsheetTable;
             
             tempP.processStreamTagAndPosition = (ProcessStreamTagAndPosition)processStreamTagAndPosition.Clone();
+            tempP.processStreamTagAndPosition.Owner = tempP;
 
 
             if (datapt == null)
