@@ -291,12 +291,12 @@ namespace DorvoTec
 			(shallowCopy as TankMixer).equipmentDescription = this.equipmentDescription;
 			(shallowCopy as TankMixer).ProcessType = this.processType;
 			(shallowCopy as TankMixer).heatTransferEquipment = this.heatTransferEquipment;
-			(shallowCopy as TankMixer).heatTransferCoefficient = this.heatTransferCoefficient;
+			(shallowCopy as TankMixer).heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
 			(shallowCopy as TankMixer).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
-			(shallowCopy as TankMixer).heatTransferDeltaT = this.heatTransferDeltaT;
+			(shallowCopy as TankMixer).heatTransferDeltaT = (TemperatureAndUnit)this.heatTransferDeltaT.Clone();
 			(shallowCopy as TankMixer).Style = (Style) this.Style.Clone();
-			(shallowCopy as TankMixer).heatingFluid = this.heatingFluid;
-			(shallowCopy as TankMixer).coolingFluid = this.coolingFluid;
+			(shallowCopy as TankMixer).heatingFluid = this.heatingFluid == null ? null : this.heatingFluid.Clone() as CompositionSelection;
+			(shallowCopy as TankMixer).coolingFluid = this.coolingFluid == null ? null : this.coolingFluid.Clone() as CompositionSelection;
 			(shallowCopy as TankMixer).EquipmentType = this.equipmentType; 
 		}
         //The DesignPoint property is used to retrieve and set the value of the DesignPoint attribute.
