@@ -176,11 +176,13 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 		[InlineData(typeof(EvaporatorFallingFilm))]
 		[InlineData(typeof(HighPressureGrindingRoll))]
 		[InlineData(typeof(JawCrusher))]
+		[InlineData(typeof(ProcessStream))]
 		[InlineData(typeof(Pump))]
 		[InlineData(typeof(PythonScriptUnit))]
 		[InlineData(typeof(RodMill))]
 		[InlineData(typeof(SAGMill))]
 		[InlineData(typeof(SumpFlotation))]
+		[InlineData(typeof(TankMixer))]
 		[MemberData(nameof(PfdProcessUnits))]
 		public void CopiedUnitEditedInItsSubRowsLeavesTheOriginalAlone(Type type)
 		{
