@@ -1111,9 +1111,10 @@ namespace DorvoTec
 
                 var p = this.BoundingRectangle.Center;
                 // The tag is put 1.5 times the half-height away from the centre on Y. For example,
-                // a 2.5 m high unit has the tag 1.875 m away. Only the first add places it; later
-                // adds (grouping, ungrouping) leave the tag where it is.
-                this.pTagControlPointOffset.Y = (this.BoundingRectangle.Height / 2) * 1.5;
+                // a 2.5 m high unit has the tag 1.875 m away. Only the first add places it, and
+                // only when no offset is stored (a pasted copy keeps its own).
+                if (this.pTagControlPointOffset == new Point2D())
+                    this.pTagControlPointOffset.Y = (this.BoundingRectangle.Height / 2) * 1.5;
                 p.Offset(this.pTagControlPointOffset);
 
                 this.pTagControlPointLocation = p;

@@ -913,9 +913,10 @@ namespace DorvoTec
 				Point2D ptLocation = BoundingRectangle.Center;
 
 				// This sets the offset to three-quarters of the box height, placing the tag below
-				// the centre. Only the first add places it; later adds (grouping, ungrouping) leave
-				// the tag where it is.
-				pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
+				// the centre. Only the first add places it, and only when no offset is stored (a
+				// pasted copy keeps its own).
+				if (pTagControlPointOffset == new Point2D())
+					pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
 				ptLocation.Offset(pTagControlPointOffset);
 				pTagControlPointLocation = ptLocation;
 			}

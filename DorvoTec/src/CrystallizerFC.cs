@@ -1042,8 +1042,9 @@ namespace DorvoTec
 				Point2D pos = base.BoundingRectangle.Center;
 				// The tag sits below the centre by three quarters of the unit height; for a 4.5 cm
 				// tall unit that is 3.375 cm. The offset is set to that amount when the unit is
-				// first added to a diagram; later adds (grouping, ungrouping) leave the tag where it is.
-				pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
+				// first added to a diagram with no offset stored (a pasted copy keeps its own).
+				if (pTagControlPointOffset == new Point2D())
+					pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
 				pos.Offset(pTagControlPointOffset);
 				pTagControlPointLocation = pos;
 			}

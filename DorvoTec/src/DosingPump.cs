@@ -938,9 +938,10 @@ namespace DorvoTec
 				Point2D pt = this.BoundingRectangle.Center;
 
 				// Puts the tag below the centre by three quarters of the height; for a 20 mm tall
-				// symbol that is 15 mm. Only the first add places it; later adds (grouping,
-				// ungrouping) leave the tag where it is.
-				pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
+				// symbol that is 15 mm. Only the first add places it, and only when no offset
+				// is stored (a pasted copy keeps its own).
+				if (pTagControlPointOffset == new Point2D())
+					pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
 				pt.Offset(pTagControlPointOffset);
 				pTagControlPointLocation = pt;
 			}

@@ -797,9 +797,10 @@ namespace DorvoTec
                 ConnectionPoints.Add(designpt);
                 Point2D tagLocation = BoundingRectangle.Center;
                 // Puts the tag below the centre by three quarters of the element height; for a 1 cm
-                // high unit the tag sits 0.75 cm below centre. Only the first add places it; later
-                // adds (grouping, ungrouping) leave the tag where it is.
-                pTagControlPointOffset.Y = BoundingRectangle.Height / 2.0 * 1.5;
+                // high unit the tag sits 0.75 cm below centre. Only the first add places it, and
+                // only when no offset is stored (a pasted copy keeps its own).
+                if (pTagControlPointOffset == new Point2D())
+                    pTagControlPointOffset.Y = BoundingRectangle.Height / 2.0 * 1.5;
                 tagLocation.Offset(pTagControlPointOffset);
                 pTagControlPointLocation = tagLocation;
             }

@@ -909,9 +909,10 @@ namespace DorvoTec
                 Point2D pnt = this.BoundingRectangle.Center;
                 // This pushes the tag 0.75 of the bounding height below the centre. For example, a
                 // height of 2 sets the stored Y offset to 1.5. The value is assigned to
-                // pTagControlPointOffset, not added to it, and only on the first add; later adds
-                // (grouping, ungrouping) leave the tag where it is.
-                this.pTagControlPointOffset.Y = (this.BoundingRectangle.Height / 2) * 1.5;
+                // pTagControlPointOffset, not added to it, and only on the first add with no offset
+                // stored (a pasted copy keeps its own).
+                if (this.pTagControlPointOffset == new Point2D())
+                    this.pTagControlPointOffset.Y = (this.BoundingRectangle.Height / 2) * 1.5;
                 pnt.Offset(this.pTagControlPointOffset);
 
                 this.pTagControlPointLocation = pnt;

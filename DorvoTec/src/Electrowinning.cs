@@ -233,7 +233,6 @@ namespace DorvoTec
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
             this.pTagControlPointOffset.X = pTagControlPointLocation.X - BoundingRectangle.Center.X;
             this.pTagControlPointOffset.Y = pTagControlPointLocation.Y - BoundingRectangle.Center.Y;
-            tagOffsetSet = true;
             heatingFluid = archive.ReadObject() as CompositionSelection;
             coolingFluid = archive.ReadObject() as CompositionSelection;
 
@@ -751,11 +750,8 @@ namespace DorvoTec
 
             // We'll make the offset equal to the starting distance to make it more
             // easily seen (otherwise it overlaps the object).
-            if (!tagOffsetSet)
-            {
+            if (pTagControlPointOffset == new Point2D())
                 pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
-                tagOffsetSet = true;
-            }
 
             // The Y offset starts at 0.75 of the height; for a 1.5 inch high unit the
             // tag sits 1.125 inches from the centre after the first add.
@@ -2207,10 +2203,9 @@ namespace DorvoTec
         private ControlPoint pTagControlPoint = null;
         /// <summary>
         /// Offset of the tag from the element centre; set when the tag is dragged, on load, or
-        /// the first time the element is added to a diagram.
+        /// when the element is added to a diagram while none is stored.
         /// </summary>
         private Point2D pTagControlPointOffset;
-        private bool tagOffsetSet = false;
         // ---------------------------------------------------------------------
         // Connection Points
         // ---------------------------------------------------------------------

@@ -510,12 +510,14 @@ namespace DorvoTec
             }
 
             Point2D pt = BoundingRectangle.Center;
-            // On the first add the tag is placed three quarters of the height below the centre.
-            // For a height of 1.5 in, that is 1.125 in below the centre. Later adds keep the
+            // On the first add a tag with no offset stored (a pasted copy keeps its own) is placed
+            // three quarters of the height below the centre. For a height of 1.5 in, that is
+            // 1.125 in below the centre. Later adds keep the
             // current tag location and take the offset from it.
             if (placeTag)
             {
-                pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
+                if (pTagControlPointOffset == new Point2D())
+                    pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
                 pt.Offset(pTagControlPointOffset);
                 pTagControlPointLocation = pt;
             }

@@ -941,9 +941,10 @@ namespace DorvoTec
 
                 Point2D tagLocation = BoundingRectangle.Center;
                 // Puts the tag three quarters of the height below the centre. For a 2.5 m high
-                // symbol, 2.5 / 2 × 1.5 = 1.875 m below the centre. Only the first add places it;
-                // later adds (grouping, ungrouping) leave the tag where it is.
-                pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
+                // symbol, 2.5 / 2 × 1.5 = 1.875 m below the centre. Only the first add places it,
+                // and only when no offset is stored (a pasted copy keeps its own).
+                if (pTagControlPointOffset == new Point2D())
+                    pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
                 tagLocation.Offset(pTagControlPointOffset);
                 pTagControlPointLocation = tagLocation;
             }

@@ -1033,8 +1033,9 @@ namespace DorvoTec
         Point2D center = BoundingRectangle.Center;
         // This puts the tag below the centre by 1.5 times half the height. For an element 2.5
         // high, the tag is placed 1.875 below the centre, which is 0.625 below the bottom edge.
-        // Only the first add places it; later adds (grouping, ungrouping) leave the tag where it is.
-        pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
+        // Only the first add places it, and only when no offset is stored (a pasted copy keeps its own).
+        if (pTagControlPointOffset == new Point2D())
+          pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
         center.Offset(pTagControlPointOffset);
         pTagControlPointLocation = center;
       }
