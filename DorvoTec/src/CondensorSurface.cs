@@ -787,10 +787,10 @@ namespace DorvoTec
 
             Point2D newPoint = this.BoundingRectangle.Center;
 
-            // This moves the tag below the body by three quarters of the height. For a height of
-            // 0.5 units, Y grows by 0.5 / 2 × 1.5 = 0.375. The offset accumulates, so each call to
-            // OnAddToDiagram pushes the tag further down.
-            this.pTagControlPointOffset.Y = this.pTagControlPointOffset.Y + this.BoundingRectangle.Height / 2 * 1.5;
+            // This moves a tag not yet placed below the body by three quarters of the height. For a
+            // height of 0.5 units, Y is 0.5 / 2 × 1.5 = 0.375. A placed tag keeps its offset.
+            if (this.pTagControlPointOffset == new Point2D())
+                this.pTagControlPointOffset.Y = this.BoundingRectangle.Height / 2 * 1.5;
 
             newPoint.Offset(this.pTagControlPointOffset);
             this.pTagControlPointLocation = newPoint;
