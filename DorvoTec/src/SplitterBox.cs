@@ -1165,10 +1165,10 @@ namespace DorvoTec
             }
 
             Point2D p = BoundingRectangle.Center;
-            // This adds three quarters of the height to the stored offset each time the element is
-            // added. For example, a 2 m high box moves the tag 1.5 m below the centre on the first
-            // add.
-            pTagControlPointOffset.Y = pTagControlPointOffset.Y + (BoundingRectangle.Height / 2.0 * 1.5);
+            // A tag not yet placed goes three quarters of the height below the centre. For example,
+            // a 2 m high box moves the tag 1.5 m below the centre. A placed tag keeps its offset.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = BoundingRectangle.Height / 2.0 * 1.5;
            
             p.Offset(pTagControlPointOffset);
             pTagControlPointLocation = p;
