@@ -1070,9 +1070,11 @@ namespace DorvoTec
             }
 
             Point2D pos = BoundingRectangle.Center;
-            // The tag is placed below the symbol by three quarters of its height; for a 2 inch
-            // tall symbol that moves the tag 1.5 inches from the centre.
-            pTagControlPointOffset.Y = pTagControlPointOffset.Y + BoundingRectangle.Height / 2 * 1.5;
+            // A tag not yet placed goes below the symbol by three quarters of its height; for a 2
+            // inch tall symbol that moves the tag 1.5 inches from the centre. A placed tag keeps
+            // its offset.
+            if (pTagControlPointOffset == new Point2D())
+                pTagControlPointOffset.Y = BoundingRectangle.Height / 2 * 1.5;
             pos.Offset( pTagControlPointOffset );
             pTagControlPointLocation = pos;
 
