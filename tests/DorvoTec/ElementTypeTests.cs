@@ -243,7 +243,8 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 		{
 			Page page = new Document().AddPage();
 			foreach (Type type in new[] { typeof(FilterBelt), typeof(FilterCrossFlow), typeof(FilterDrum), typeof(FilterPan), typeof(FilterPolishing), typeof(FilterSchriebler), typeof(FilterVC), typeof(FilterVariableChamber), typeof(FlashDrum), typeof(MixerSettler), typeof(OverflowTank), typeof(PipeReactor), typeof(Thermocompressor), typeof(PumpDrum), typeof(Pond), typeof(Conveyor), typeof(AutoclaveMiddle), typeof(PumpSlurry),
-				typeof(CentrifugeTricanter), typeof(CondensatePot), typeof(Tank), typeof(JawCrusher), typeof(RodMill), typeof(SAGMill), typeof(BallMill), typeof(BallMillTrommel), typeof(HighPressureGrindingRoll) })
+				typeof(CentrifugeTricanter), typeof(CondensatePot), typeof(Tank), typeof(JawCrusher), typeof(RodMill), typeof(SAGMill), typeof(BallMill), typeof(BallMillTrommel), typeof(HighPressureGrindingRoll),
+				typeof(CoolingTower), typeof(CoolingTowerSlurry), typeof(CrystallizerFC), typeof(DosingPump), typeof(DrierRotary), typeof(Dryer), typeof(Electrowinning), typeof(Evaporator), typeof(EvaporatorCalandria), typeof(EvaporatorFallingFilm), typeof(CondensorSurface), typeof(SplitterBox), typeof(PumpStandby) })
 			{
 				Element unit = (Element)Activator.CreateInstance(type);
 				PageFunctionality.AddElementToPage(page, unit);
