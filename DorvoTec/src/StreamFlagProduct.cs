@@ -479,13 +479,13 @@ namespace DorvoTec
             }
             else
             {
-            // Pushes the description label below the flag by 1.5 half-heights; for a 0.6 high flag
-            // the label centre sits 0.45 below the shape centre. This is done only the first time
-            // the element is added to a diagram.
-            pTagControlPointOffset.Y += (BoundingRectangle.Height / 2) * 1.5;
-            pos.Offset(pTagControlPointOffset);
-            pTagControlPointLocation = pos;
-            tagLocationKnown = true;
+                // Pushes the description label below the flag by 1.5 half-heights; for a 0.6 high
+                // flag the label centre sits 0.45 below the shape centre. This is done only the
+                // first time the element is added to a diagram.
+                pTagControlPointOffset.Y += (BoundingRectangle.Height / 2) * 1.5;
+                pos.Offset(pTagControlPointOffset);
+                pTagControlPointLocation = pos;
+                tagLocationKnown = true;
             }
             // Connection point placement depends on the direction, so it is refreshed whenever the
             // element enters a diagram.
