@@ -1113,7 +1113,7 @@ namespace DorvoTec
 
         /// <summary>
         /// The tag point is created once and added to the base list. On later rebuilds the field is
-        /// already set, so it is not added again.
+        /// already set, so the same point is added again.
         /// </summary>
         protected override ControlPointCollection BuildControlPoints()
         {
@@ -1125,8 +1125,8 @@ namespace DorvoTec
                 // point.
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.OriginLocator, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                baseList.Add(pTagControlPoint);
             }
+            baseList.Add(pTagControlPoint);
 
             return baseList;
         }
