@@ -570,8 +570,8 @@ namespace DorvoTec
             {
                 this.pTagControlPoint = new ControlPoint((ElementPointPositionType)12, (IPoint2DExtended)Point2DExtended.Empty);
                 this.pTagControlPoint.FillColor = Color.Yellow;
-                controlPointCollection.Add((ElementPoint)this.pTagControlPoint);
             }
+            controlPointCollection.Add((ElementPoint)this.pTagControlPoint);
             return controlPointCollection;
         }
         public override bool GetElementPointCallbackSupported(ElementPoint elementPoint)
