@@ -870,8 +870,8 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.Offset, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                pts.Add(pTagControlPoint);
             }
+            pts.Add(pTagControlPoint);
 
             return pts;
         }
