@@ -1014,16 +1014,16 @@ namespace DorvoTec
             {
                 this.pTagControlPoint = new ControlPoint(ElementPointPositionType.UserPoint, Point2DExtended.Empty);
                 this.pTagControlPoint.FillColor = System.Drawing.Color.Yellow;
-                points.Add(this.pTagControlPoint);
             }
+            points.Add(this.pTagControlPoint);
 
             if (this.pAgTagControlPoint == null)
             {
                 this.pAgTagControlPoint = new ControlPoint(ElementPointPositionType.UserPoint, Point2DExtended.Empty);
                 this.pAgTagControlPoint.FillColor = System.Drawing.Color.Green;
                 this.pAgTagControlPoint.ShapeSize = ElementPointShapeSize.Large2;
-                points.Add(this.pAgTagControlPoint);
             }
+            points.Add(this.pAgTagControlPoint);
 
             return points;
         }
