@@ -1066,15 +1066,15 @@ namespace DorvoTec
             {
                 this.pTagControlPoint = new ControlPoint(ElementPointPositionType.TopCenter, Point2DExtended.Empty);
                 this.pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(this.pTagControlPoint);
             }
+            controlPoints.Add(this.pTagControlPoint);
             if (this.pAgTagControlPoint == null)
             {
                 this.pAgTagControlPoint = new ControlPoint(ElementPointPositionType.TopCenter, Point2DExtended.Empty);
                 this.pAgTagControlPoint.FillColor = Color.Green;
                 this.pAgTagControlPoint.ShapeSize = ElementPointShapeSize.Large;
-                controlPoints.Add(this.pAgTagControlPoint);
             }
+            controlPoints.Add(this.pAgTagControlPoint);
             return controlPoints;
         }
         #endregion
