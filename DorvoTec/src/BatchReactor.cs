@@ -811,8 +811,8 @@ namespace DorvoTec
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.Absolute, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				col.Add(pTagControlPoint);
 			}
+			col.Add(pTagControlPoint);
 
 			return col;
 		}
