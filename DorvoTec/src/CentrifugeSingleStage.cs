@@ -940,8 +940,8 @@ namespace DorvoTec
             {
                 this.pTagControlPoint = new ControlPoint(ElementPointPositionType.Other, Point2DExtended.Empty);
                 this.pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(this.pTagControlPoint);
             }
+            controlPoints.Add(this.pTagControlPoint);
 
             return controlPoints;
         }
