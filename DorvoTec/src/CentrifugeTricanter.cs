@@ -823,16 +823,16 @@ namespace DorvoTec
 		protected override ControlPointCollection BuildControlPoints()
 		{
 			ControlPointCollection controlPoints = base.BuildControlPoints();
-			// Created only once. Later rebuilds of the control points reuse the field and do not
-			// add it again.
+			// Created only once. Later rebuilds of the control points reuse the field and add it
+			// to the new collection.
 			if (this.pTagControlPoint == null)
 			{
 				// Its location is not stored on the point itself. GetElementPointLocationCallback
 				// returns pTagControlPointLocation whenever this point is asked for.
 				this.pTagControlPoint = new ControlPoint(ElementPointPositionType.Hub, Point2DExtended.Empty);
 				this.pTagControlPoint.FillColor = Color.Yellow;
-				controlPoints.Add(this.pTagControlPoint);
 			}
+			controlPoints.Add(this.pTagControlPoint);
 			return controlPoints;
 		}
 
