@@ -832,7 +832,7 @@ namespace DorvoTec
 
 		/// <summary>
 		/// The yellow tag handle is created once and added to the collection the base builds; later
-		/// rebuilds reuse the same handle object and do not add it again.
+		/// rebuilds reuse the same handle object and add it to the new collection.
 		/// </summary>
 		protected override ControlPointCollection BuildControlPoints()
 		{
@@ -842,8 +842,8 @@ namespace DorvoTec
 			{
 				this.pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
 				this.pTagControlPoint.FillColor = Color.Yellow;
-				cpc.Add(this.pTagControlPoint);
 			}
+			cpc.Add(this.pTagControlPoint);
 
 			return cpc;
 		}
