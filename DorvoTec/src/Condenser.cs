@@ -751,8 +751,8 @@ namespace DorvoTec
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.TopCenter, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = System.Drawing.Color.Yellow;
-				cp.Add(pTagControlPoint);
 			}
+			cp.Add(pTagControlPoint);
 			return (cp);
 		}
 
