@@ -982,8 +982,8 @@ namespace DorvoTec
                 // through GetElementPointLocationCallback, which returns pTagControlPointLocation.
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(pTagControlPoint);
             }
+            controlPoints.Add(pTagControlPoint);
             return controlPoints;
         }
 
