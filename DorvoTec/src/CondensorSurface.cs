@@ -680,15 +680,15 @@ namespace DorvoTec
         protected override ControlPointCollection BuildControlPoints()
         {
             ControlPointCollection points = base.BuildControlPoints();
-            // The tag marker is created only once per instance. It is added to the collection only
-            // on that first build, and its location comes from GetElementPointLocationCallback
+            // The tag marker is created only once per instance. It is added to every collection
+            // that is built, and its location comes from GetElementPointLocationCallback
             // instead of a fixed position type.
             if (pTagControlPoint == null)
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom, IxdaLio.CycadDOM.Geometry2D.Point2DExtended.Empty);
                 pTagControlPoint.FillColor = System.Drawing.Color.Yellow;
-                points.Add(pTagControlPoint);
             }
+            points.Add(pTagControlPoint);
 
             return points;
         }
