@@ -799,8 +799,8 @@ namespace DorvoTec
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.None, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				controlPoints.Add(pTagControlPoint);
 			}
+			controlPoints.Add(pTagControlPoint);
 			return controlPoints;
 		}
 
