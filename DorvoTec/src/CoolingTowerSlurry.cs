@@ -783,8 +783,8 @@ namespace DorvoTec
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.EquipmentTagControlPoint, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				controlPoints.Add(this.pTagControlPoint);
 			}
+			controlPoints.Add(this.pTagControlPoint);
 
 			return controlPoints;
 		}
