@@ -966,15 +966,15 @@ namespace DorvoTec
 			ControlPointCollection cp = base.BuildControlPoints();
 
 			// The tag control point is created once and reused on later rebuilds; it is added to
-			// the collection only on that first call.
+			// every collection that is built.
 			if (pTagControlPoint == null)
 			{
 				// The location comes from GetElementPointLocationCallback, which returns the
 				// stored tag location rather than this empty offset.
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.CenterControl, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				cp.Add(pTagControlPoint);
 			}
+			cp.Add(pTagControlPoint);
 			return cp;
 		}
 
