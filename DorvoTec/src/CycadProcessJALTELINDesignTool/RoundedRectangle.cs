@@ -56,14 +56,14 @@ namespace CycadProcessJALTELINDesignTool
         protected override IxdaLio.CycadDOM.ControlPointCollection BuildControlPoints()
         {
             IxdaLio.CycadDOM.ControlPointCollection ControlPoints = base.BuildControlPoints();
-            // The null check adds the handle only once, so repeated builds do not create extra
-            // rounding handles.
+            // The null check creates the handle only once, so repeated builds add the same
+            // rounding handle.
             if(_RoundingControlPoint == null)
             {
                 _RoundingControlPoint = new IxdaLio.CycadDOM.ControlPoint(ElementPointPositionType.BottomMiddle, Point2DExtended.Empty);
                 _RoundingControlPoint.FillColor = System.Drawing.Color.Yellow;
-                ControlPoints.Add(_RoundingControlPoint);
             }
+            ControlPoints.Add(_RoundingControlPoint);
             return ControlPoints;
         }
         public override bool GetElementPointCallbackSupported(IxdaLio.CycadDOM.ElementPoint elementPoint)
