@@ -1079,8 +1079,8 @@ namespace DorvoTec
 		}
 
 		/// <summary>
-		/// Adds the yellow tag control point only once; later rebuilds reuse the existing instance
-		/// and do not add it again.
+		/// Creates the yellow tag control point only once; later rebuilds add the existing instance
+		/// again.
 		/// </summary>
 		protected override ControlPointCollection BuildControlPoints()
 		{
@@ -1089,8 +1089,8 @@ namespace DorvoTec
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.TopMiddle, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				tCPoints.Add(pTagControlPoint);
 			}
+			tCPoints.Add(pTagControlPoint);
 			return tCPoints;
 		}
 
