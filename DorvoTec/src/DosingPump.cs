@@ -866,8 +866,8 @@ namespace DorvoTec
                 // GetElementPointLocationCallback, which returns the stored tag location.
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.OutsideOffset, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-				cpc.Add(pTagControlPoint);
 			}
+			cpc.Add(pTagControlPoint);
 
 			return cpc;
 		}
