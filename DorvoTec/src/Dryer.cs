@@ -842,14 +842,14 @@ namespace DorvoTec
         {
             ControlPointCollection controlPoints = base.BuildControlPoints();
 
-            // The tag control point is created and added only once. Later rebuilds reuse the same
+            // The tag control point is created only once. Later rebuilds add the same
             // instance, so reference comparisons in the callbacks below keep matching.
             if (this.pTagControlPoint == null)
             {
                 this.pTagControlPoint = new ControlPoint(ElementPointPositionType.Text, Point2DExtended.Empty);
                 this.pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(this.pTagControlPoint);
             }
+            controlPoints.Add(this.pTagControlPoint);
 
             return controlPoints;
         }
