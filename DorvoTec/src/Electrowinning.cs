@@ -586,8 +586,8 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.TopRight, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(pTagControlPoint);
             }
+            controlPoints.Add(pTagControlPoint);
 
             return controlPoints;
         }
