@@ -856,8 +856,8 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.None, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                cpc.Add(pTagControlPoint);
             }
+            cpc.Add(pTagControlPoint);
 
             return cpc;
         }
