@@ -932,16 +932,16 @@ namespace DorvoTec
     {
       //  create and set control points records and default values
       ControlPointCollection arr = base.BuildControlPoints();
-      // The tag control point is created only once. It is added to the collection only on that
-      // first build, and later builds reuse the existing field.
+      // The tag control point is created only once. It is added to the collection on every
+      // build, and later builds reuse the existing field.
       if (pTagControlPoint == null)
       {
         // The point has no fixed position. Its location comes from
         // GetElementPointLocationCallback.
         pTagControlPoint = new ControlPoint(ElementPointPositionType.None, Point2DExtended.Empty);
         pTagControlPoint.FillColor = Color.Yellow;
-        arr.Add(pTagControlPoint);
       }
+      arr.Add(pTagControlPoint);
       return arr;
     }
 
