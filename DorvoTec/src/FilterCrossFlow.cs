@@ -785,8 +785,8 @@ namespace DorvoTec
 				this.pTagControlPoint = new ControlPoint(
 					 ElementPointPositionType.PTag, Point2DExtended.Empty);
 				this.pTagControlPoint.FillColor = System.Drawing.Color.Yellow;
-				controlPoints.Add(this.pTagControlPoint);
 			}
+			controlPoints.Add(this.pTagControlPoint);
 
 			return controlPoints;
 		}
