@@ -1030,8 +1030,8 @@ namespace DorvoTec
 				// because the callbacks below identify it by reference.
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.DecoratorIndependentCallback, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				controlPointCollection.Add (pTagControlPoint);
 			}
+			controlPointCollection.Add (pTagControlPoint);
 
 			// 3. Return.
 			return controlPointCollection;
