@@ -1064,14 +1064,14 @@ namespace DorvoTec
 			ControlPointCollection cpc = base.BuildControlPoints();
 
 			// The tag control point is created only once and is yellow. Later rebuilds reuse it
-			// without adding it again.
+			// and add it again.
 			if (pTagControlPoint == null)
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom,
 					Point2DExtended.Empty);
 				pTagControlPoint.FillColor = System.Drawing.Color.Yellow;
-				cpc.Add(pTagControlPoint);
 			}
+			cpc.Add(pTagControlPoint);
 
 			return cpc;
 		}
