@@ -885,8 +885,8 @@ namespace DorvoTec
 		/// <returns>A ControlPointCollection.</returns>
 		protected override ControlPointCollection BuildControlPoints()
 			{
-			// The tag control point is created and added only once. Later rebuilds return the base
-			// points without a second tag point.
+			// The tag control point is created only once. Later rebuilds add the same tag point to
+			// the base points.
 			ControlPointCollection controlPoints = base.BuildControlPoints();
 			if (pTagControlPoint == null)
 				{
@@ -895,8 +895,8 @@ namespace DorvoTec
 				
 				// Yellow marks the tag handle apart from the ordinary resize handles.
 				pTagControlPoint.FillColor = Color.Yellow;
-				controlPoints.Add(pTagControlPoint);
 				}
+			controlPoints.Add(pTagControlPoint);
 
 			return controlPoints;
 			}
