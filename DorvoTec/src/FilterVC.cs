@@ -560,10 +560,10 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = System.Drawing.Color.Yellow;
-                control_points.Add(pTagControlPoint);
 
 
             }
+            control_points.Add(pTagControlPoint);
             return control_points;
         }
 
