@@ -952,8 +952,8 @@ namespace DorvoTec
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.None, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				controlPointCandidates.Add(pTagControlPoint);
 			}
+			controlPointCandidates.Add(pTagControlPoint);
 
 			return controlPointCandidates;
 		}
