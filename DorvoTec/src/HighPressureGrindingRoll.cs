@@ -768,14 +768,14 @@ namespace DorvoTec
 			ControlPointCollection theControlPoints = base.BuildControlPoints();
 
 			// The tag control point is made once and then reused. Later rebuilds rely on
-			// base.BuildControlPoints for the remaining points and do not add this one again.
+			// base.BuildControlPoints for the remaining points and add this same one again.
 			if (pTagControlPoint == null)
 			{
 				pTagControlPoint =
 					new ControlPoint(ElementPointPositionType.CustomMove, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				theControlPoints.Add(pTagControlPoint);
 			}
+			theControlPoints.Add(pTagControlPoint);
 
 			return theControlPoints;
 		}
