@@ -904,8 +904,8 @@ namespace DorvoTec
                 // given here does not decide where it appears.
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.Undetermined, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(pTagControlPoint);
             }
+            controlPoints.Add(pTagControlPoint);
 
             return controlPoints;
         }
