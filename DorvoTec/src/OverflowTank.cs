@@ -891,8 +891,8 @@ typeof(UITypeEditor))
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				collection.Add(pTagControlPoint);
 			}
+			collection.Add(pTagControlPoint);
 
 
 			return collection;
