@@ -642,14 +642,14 @@ namespace DorvoTec
             ControlPointCollection controlPts = base.BuildControlPoints();
 
 
-            // The yellow tag handle is created only once. Later rebuilds reuse the existing handle
-            // rather than adding a second one.
+            // The yellow tag handle is created only once. Later rebuilds add the existing handle
+            // rather than a second one.
             if (pTagControlPoint == null)
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.TopRight, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                controlPts.Add(pTagControlPoint);
             }
+            controlPts.Add(pTagControlPoint);
 
             return controlPts;
         }
