@@ -3131,8 +3131,8 @@ namespace DorvoTec
 
 				processStreamTagControlPoint.FillColor = Color.Yellow;
 
-				points.Add(processStreamTagControlPoint);
 			}
+			points.Add(processStreamTagControlPoint);
 			return points;
         }
 
