@@ -1347,8 +1347,8 @@ namespace DorvoTec
     }
 
     /// <summary>
-    /// The tag control point is created only once. Later rebuilds of the collection do not add it
-    /// again.
+    /// The tag control point is created only once. Later rebuilds of the collection add the same
+    /// point again.
     /// </summary>
     protected override ControlPointCollection BuildControlPoints()
     {
@@ -1358,8 +1358,8 @@ namespace DorvoTec
         processStreamTagControlPoint = new ControlPoint(ElementPointPositionType.CenterBottom,
                                                         Point2DExtended.Empty);
         processStreamTagControlPoint.FillColor = Color.Yellow;
-        controlPoints.Add(processStreamTagControlPoint);
       }
+      controlPoints.Add(processStreamTagControlPoint);
       return controlPoints;
     }
 
