@@ -1733,8 +1733,8 @@ namespace DorvoTec
 			{
 				this.processStreamTagControlPoint = new ControlPoint(ElementPointPositionType.ElementOffset, Point2DExtended.Empty);
 				this.processStreamTagControlPoint.FillColor = Color.Yellow;
-				pts.Add(processStreamTagControlPoint);
 			} //if (this.processStreamTagControlPoint == null)
+			pts.Add(processStreamTagControlPoint);
 			return pts;
 		} //protected override ControlPointCollection BuildControlPoints()
 
