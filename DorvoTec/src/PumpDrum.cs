@@ -964,8 +964,8 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.UpperLeft, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(pTagControlPoint);
             }
+            controlPoints.Add(pTagControlPoint);
             return controlPoints;
         }
 
