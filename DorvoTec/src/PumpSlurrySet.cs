@@ -988,8 +988,8 @@ namespace DorvoTec
 				pTagControlPoint = new ControlPoint (ElementPointPositionType.Undefined, Point2DExtended.Empty); 
 				
 				pTagControlPoint.FillColor = Color.Yellow;
-				controlPoints.Add(pTagControlPoint);
 			}
+			controlPoints.Add(pTagControlPoint);
 			return controlPoints;
 		}
 
