@@ -978,18 +978,18 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint( ElementPointPositionType.Absolute, Point2DExtended.Empty );
                 pTagControlPoint.FillColor = Color.Yellow;
-                cps.Add( pTagControlPoint );
 
             }
+            cps.Add( pTagControlPoint );
 
             if ( pStandbyTagControlPoint == null )
             {
                 pStandbyTagControlPoint = new ControlPoint( ElementPointPositionType.Absolute, Point2DExtended.Empty );
                 pStandbyTagControlPoint.FillColor = Color.Green;
                 pStandbyTagControlPoint.ShapeSize = ElementPointShapeSize.Small;
-                cps.Add( pStandbyTagControlPoint );
 
             }
+            cps.Add( pStandbyTagControlPoint );
 
             return cps;
         }
