@@ -1176,16 +1176,16 @@ namespace DorvoTec
             {
                 this.pTagControlPoint = new ControlPoint(ElementPointPositionType.Center, Point2DExtended.Empty);
                 this.pTagControlPoint.FillColor = Color.Yellow;
-                controls.Add(this.pTagControlPoint);
             }
+            controls.Add(this.pTagControlPoint);
 
             if (this.pAgTagControlPoint == null)
             {
                 this.pAgTagControlPoint = new ControlPoint(ElementPointPositionType.Center, Point2DExtended.Empty);
                 this.pAgTagControlPoint.FillColor = Color.Green;
                 this.pAgTagControlPoint.ShapeSize = ElementPointShapeSize.Small;
-                controls.Add(this.pAgTagControlPoint);
             }
+            controls.Add(this.pAgTagControlPoint);
 
             return controls;
         }
