@@ -791,8 +791,8 @@ namespace DorvoTec
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.Centre, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = System.Drawing.Color.Yellow;
-				collection.Add(pTagControlPoint);
 			}
+			collection.Add(pTagControlPoint);
 			return collection;
 		}
 		public override bool GetElementPointCallbackSupported(ElementPoint elementPoint)
