@@ -1039,8 +1039,8 @@ namespace DorvoTec
 				// from the bounding rectangle.
 				this.pTagControlPoint = new ControlPoint(ElementPointPositionType.Free, Point2DExtended.Empty);
 				this.pTagControlPoint.FillColor = System.Drawing.Color.Yellow;
-				elementPoints.Add(this.pTagControlPoint);
 			}
+			elementPoints.Add(this.pTagControlPoint);
 			if(this.pAgTagControlPoint == null)
 			{
 				this.pAgTagControlPoint = new ControlPoint(ElementPointPositionType.Free, Point2DExtended.Empty);
@@ -1048,8 +1048,8 @@ namespace DorvoTec
 				// equipment-tag handle.
 				this.pAgTagControlPoint.FillColor = System.Drawing.Color.Green;
 				this.pAgTagControlPoint.ShapeSize = ElementPointShapeSize.Minimum;
-				elementPoints.Add(this.pAgTagControlPoint);
 			}
+			elementPoints.Add(this.pAgTagControlPoint);
 			return elementPoints;
 		}
 		#endregion
