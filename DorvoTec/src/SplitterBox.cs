@@ -1087,8 +1087,8 @@ namespace DorvoTec
                 // empty offset.
                 pTagControlPoint = new ControlPoint( ElementPointPositionType.SouthWest, Point2DExtended.Empty );
                 pTagControlPoint.FillColor = Color.Yellow;
-                rv.Add( pTagControlPoint );
             }
+            rv.Add( pTagControlPoint );
 
             return rv;
         }
