@@ -587,8 +587,8 @@ namespace DorvoTec
                 pTagControlPoint = new ControlPoint
                     (ElementPointPositionType.Floating, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(pTagControlPoint);
             }
+            controlPoints.Add(pTagControlPoint);
 
             
             return controlPoints;
