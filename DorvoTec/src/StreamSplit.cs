@@ -775,8 +775,8 @@ namespace DorvoTec
 				// GetElementPointLocationCallback rather than from the frame.
 				pTagControlPoint = new ControlPoint( ElementPointPositionType.Custom, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				controlPoints.Add (pTagControlPoint);
 			}
+			controlPoints.Add (pTagControlPoint);
 			return controlPoints;
 		}
 
