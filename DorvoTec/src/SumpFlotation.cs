@@ -1101,15 +1101,15 @@ namespace DorvoTec
             {
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.None, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(pTagControlPoint);
             }
+            controlPoints.Add(pTagControlPoint);
             if (pAgTagControlPoint == null)
             {
                 pAgTagControlPoint = new ControlPoint(ElementPointPositionType.None, Point2DExtended.Empty);
                 pAgTagControlPoint.FillColor = Color.Green;
                 pAgTagControlPoint.ShapeSize = ElementPointShapeSize.Small;
-                controlPoints.Add(pAgTagControlPoint);
             }
+            controlPoints.Add(pAgTagControlPoint);
             return (controlPoints);
         }
         public override bool GetElementPointCallbackSupported(ElementPoint elementPoint)
