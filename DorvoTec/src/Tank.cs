@@ -1120,8 +1120,8 @@ namespace DorvoTec
 		/// <returns>Returns collection of the cloned points.</returns>
 		protected override ControlPointCollection BuildControlPoints()
 		{
-			// The two tag handles are created once and added to the base points; later calls skip
-			// them because the fields are already set.
+			// The two tag handles are created once and added to the base points; later calls add
+			// the same handles because the fields are already set.
 			ControlPointCollection points = base.BuildControlPoints(); 
 
 			if( this.pTagControlPoint == null)
@@ -1130,16 +1130,16 @@ namespace DorvoTec
 				// the real position of these handles.
 				this.pTagControlPoint = new ControlPoint(ElementPointPositionType.None, Point2DExtended.Empty);
 				this.pTagControlPoint.FillColor = Color.Yellow;
-				points.Add(this.pTagControlPoint);
 			}
+			points.Add(this.pTagControlPoint);
 
 			if( this.pAgTagControlPoint == null)
 			{
 				this.pAgTagControlPoint = new ControlPoint(ElementPointPositionType.None, Point2DExtended.Empty);
 				this.pAgTagControlPoint.FillColor = Color.Green;
 				this.pAgTagControlPoint.ShapeSize = ElementPointShapeSize.Medium;
-				points.Add(this.pAgTagControlPoint);
 			}
+			points.Add(this.pAgTagControlPoint);
 
 			return points;
 		}
