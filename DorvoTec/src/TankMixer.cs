@@ -786,8 +786,8 @@ namespace DorvoTec
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.Any, Point2DExtended.Empty);
 				pTagControlPoint.FillColor = Color.Yellow;
-				controlPoints.Add(pTagControlPoint);
 			}
+			controlPoints.Add(pTagControlPoint);
 			return controlPoints;
 		}
 
