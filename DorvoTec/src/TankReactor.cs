@@ -1553,8 +1553,8 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// The tag control point is created once and added only on that first build. Later builds
-        /// return the base points without it.
+        /// The tag control point is created once and added on every build. Later builds reuse
+        /// it.
         /// </summary>
         protected override ControlPointCollection BuildControlPoints()
         {
@@ -1567,8 +1567,8 @@ namespace DorvoTec
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom,
                     Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                cpc.Add(pTagControlPoint);
             }
+            cpc.Add(pTagControlPoint);
             return cpc;
         }
 
