@@ -429,7 +429,7 @@ namespace DorvoTec
 
         /// <summary>
         /// The tag control point is created once and added to the collection the base class builds.
-        /// Later rebuilds leave it out of the new collection, because the field is already set.
+        /// Later rebuilds add the same point to the new collection, because the field is already set.
         /// </summary>
         protected override ControlPointCollection BuildControlPoints()
         {
@@ -447,8 +447,8 @@ namespace DorvoTec
                 // - 0 5, 1 is at the right center 
                 pTagControlPoint = new ControlPoint(ElementPointPositionType.Custom, Point2DExtended.Empty);
                 pTagControlPoint.FillColor = Color.Yellow;
-                controlPointCollection.Add(pTagControlPoint);
             }
+            controlPointCollection.Add(pTagControlPoint);
             return controlPointCollection;
         }
 
