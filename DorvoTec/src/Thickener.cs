@@ -952,8 +952,8 @@ namespace DorvoTec
         #region IElementPointClients implementation
 
         /// <summary>
-        /// The yellow tag handle is created only once. Later rebuilds return the base points
-        /// without adding a second tag handle.
+        /// The yellow tag handle is created only once. Later rebuilds add the same handle to
+        /// the base points rather than a second tag handle.
         /// </summary>
         protected override ControlPointCollection BuildControlPoints()
         {
@@ -962,8 +962,8 @@ namespace DorvoTec
             {
                 this.pTagControlPoint = new ControlPoint(ElementPointPositionType.Centroid, Point2DExtended.Empty);
                 this.pTagControlPoint.FillColor = Color.Yellow;
-                controlPoints.Add(pTagControlPoint);
             }
+            controlPoints.Add(pTagControlPoint);
             return controlPoints;
         }
 
