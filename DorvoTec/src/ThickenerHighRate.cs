@@ -840,7 +840,7 @@ namespace DorvoTec
 		}
 
 		/// <summary>
-		/// The tag control point is created only once. Later rebuilds of the base points do not add
+		/// The tag control point is created only once. Later rebuilds of the base points add
 		/// it again.
 		/// </summary>
 		protected override ControlPointCollection BuildControlPoints()
@@ -854,8 +854,8 @@ namespace DorvoTec
 				// GetElementPointLocationCallback, which returns pTagControlPointLocation.
 				this.pTagControlPoint = new ControlPoint(ElementPointPositionType.Centroid, Point2DExtended.Empty);
 				this.pTagControlPoint.FillColor = Color.Yellow;
-				equipmentTagControlPoints.Add(this.pTagControlPoint);
 			}
+			equipmentTagControlPoints.Add(this.pTagControlPoint);
 			
 			return equipmentTagControlPoints;
 		}
