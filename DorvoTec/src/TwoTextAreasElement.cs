@@ -197,14 +197,14 @@ namespace DorvoTec
     protected override ControlPointCollection BuildControlPoints()
     {
       ControlPointCollection list = base.BuildControlPoints();
-      // The control point is created only on the first call, and only that call adds it to the
+      // The control point is created only on the first call, and every call adds it to the
       // returned list.
       if (transversalLineControlPoint == null)
       {
         transversalLineControlPoint = new ControlPoint(ElementPointPositionType.LeftCenter, Point2DExtended.Empty);
         transversalLineControlPoint.FillColor = Color.Yellow;
-        list.Add(transversalLineControlPoint);
 	  }
+      list.Add(transversalLineControlPoint);
       return list;
     }
 
