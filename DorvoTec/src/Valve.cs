@@ -1147,14 +1147,14 @@ namespace DorvoTec
 		{
 			ControlPointCollection controlPoints = base.BuildControlPoints();
 
-			// The tag handle is created and added only once. Later rebuilds do not add it again to
-			// the collection the base returns.
+			// The tag handle is created only once. Later rebuilds add it again to the collection
+			// the base returns.
 			if (pTagControlPoint == null)
 			{
 				pTagControlPoint = new ControlPoint(ElementPointPositionType.EquipmentTag, Point2DExtended.Empty );
 				pTagControlPoint.FillColor = Color.Yellow;
-				controlPoints.Add(pTagControlPoint);
 			}
+			controlPoints.Add(pTagControlPoint);
 		
 			return controlPoints;
 		}
