@@ -212,6 +212,9 @@ namespace DorvoTec
             // even if it is a different object from those put in the collection.
             designpt = archive.ReadObject() as DesignPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places it from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 
             heatloss = archive.ReadObject() as EnergyLoss;
             numberOf = archive.ReadInt32();
