@@ -173,6 +173,9 @@ namespace DorvoTec
             materialsOfConstruction = (eVesselMaterialsOfConstruction)(short)archive.ReadInt32();
             designpt = archive.ReadObject() as DesignPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places it from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             heatTransferDuty = archive.ReadObject() as EnergyRateAndUnit;
             heatloss = archive.ReadObject() as EnergyLoss;
             shaftWork = archive.ReadObject() as Shaftwork;
