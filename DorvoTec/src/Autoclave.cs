@@ -107,7 +107,7 @@ namespace DorvoTec
             archive.WriteObject(this.datapt);
 
             // The tag location is stored as an absolute point. The offset from the centre is not
-            // stored, so after loading it keeps its field value until the tag is dragged again.
+            // stored: it is taken back from the point read, as are the agitator tag's.
             DomSerializationHelper.WritePoint2D(archive, this.pTagControlPointLocation);
             archive.WriteObject(this.heatloss);
             archive.WriteObject(this.heatTransfer);
@@ -209,6 +209,7 @@ namespace DorvoTec
             this.datapt = archive.ReadObject() as DataPoint;
 
             this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 
             this.heatloss = archive.ReadObject() as EnergyLoss;
             this.heatTransfer = archive.ReadObject() as HeatTransfer;
@@ -235,6 +236,7 @@ namespace DorvoTec
                 this.agitatorTag = archive.ReadString();
                 this.agitatorNumberOf = archive.ReadInt32();
                 this.pAgTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+                this.pAgTagControlPointOffset = new Point2D(this.pAgTagControlPointLocation - this.BoundingRectangle.Center);
             }
             else if (dataVersion < DottedVersion.BuildVersion(1, 0, 0, 6))
             {
