@@ -349,6 +349,9 @@ namespace DorvoTec
             }
             datapt = archive.ReadObject() as DataPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tags' offsets are not written: they are taken back from the places read, from
+            // the centre OnSizePositionChanged places them from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             heatingFluid = archive.ReadObject() as CompositionSelection;
             coolingFluid = archive.ReadObject() as CompositionSelection;
             // A plain heat loss value exists only in files of exactly 1.0.0.1. Later files carry
@@ -384,6 +387,7 @@ namespace DorvoTec
                 agitatorTag = archive.ReadString();
                 agitatorNumberOf = archive.ReadInt32();
                 pAgTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+                pAgTagControlPointOffset = new Point2D(pAgTagControlPointLocation - BoundingRectangle.Center);
             }
             else if (version < DottedVersion.BuildVersion(1, 0, 0, 9))
             {
