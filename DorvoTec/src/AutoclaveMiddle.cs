@@ -320,6 +320,9 @@ namespace DorvoTec
             this.designpt = archive.ReadObject() as DesignPoint;
 
             this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tags' offsets are not written: they are taken back from the places read, from
+            // the centre OnSizePositionChanged places them from.
+            this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 
             this.heatingFluid = archive.ReadObject() as CompositionSelection;
             this.coolingFluid = archive.ReadObject() as CompositionSelection;
@@ -359,6 +362,7 @@ namespace DorvoTec
 
                 // point of the tag relative of the bounding rect
                 this.pAgTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+                this.pAgTagControlPointOffset = new Point2D(this.pAgTagControlPointLocation - this.BoundingRectangle.Center);
             }
             else if (version < DottedVersion.BuildVersion(1, 0, 0, 6))
             {
