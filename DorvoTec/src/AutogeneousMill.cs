@@ -248,6 +248,9 @@ namespace DorvoTec
             }
             this.designpt = archive.ReadObject() as DesignPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places it from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             millingModel = (eMillingModel)archive.ReadInt32();
             if (archVersion == DottedVersion.BuildVersion(1, 0, 0, 1))
                 heatLoss = archive.ReadObject() as EnergyRateAndUnit;
