@@ -271,6 +271,9 @@ namespace DorvoTec
 			}
 			designpt = archive.ReadObject() as DesignPoint;
 			pTagControlPointLocation = archive.ReadPoint2D();
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// location OnSizePositionChanged places it from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - Location);
 			millingModel = (eMillingModel)archive.ReadInt32();
 
 
