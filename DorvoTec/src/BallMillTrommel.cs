@@ -254,6 +254,9 @@ namespace DorvoTec
 
             designpt = archive.ReadObject() as DesignPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // location OnSizePositionChanged places it from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - Location);
             millingModel = (eMillingModel)(Int16)archive.ReadInt32();
 
 
