@@ -200,6 +200,9 @@ namespace DorvoTec
 			agitationEquipment = (eAgitatorType)archive.ReadInt32();
 			materialsOfConstruction = (eVesselMaterialsOfConstruction)archive.ReadInt32();
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places it from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 			if (major > DottedVersion.BuildVersion(1, 0, 0, 1))
 			{
 				heatingFluid = archive.ReadString();
