@@ -143,6 +143,9 @@ namespace DorvoTec
 			this.streamOut = archive.ReadInt32();
 			this.washWaterRatio = archive.ReadDouble();
 			this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places it from.
+			this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 			if (version > DottedVersion.BuildVersion(1, 0, 0, 0))
 				this.suspendedSolids = archive.ReadDouble();
 			if (version > DottedVersion.BuildVersion(1, 0, 0, 1))
