@@ -218,6 +218,9 @@ namespace DorvoTec
 			// always writes this object.
 			this.designpt = archive.ReadObject() as DesignPoint;
 			this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places it from.
+			this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 			this.pcSolids = archive.ReadObject() as ValueAndPercentage;
 			this.backWashRatio = archive.ReadDouble();
 			this.thickenerModel = (eThickenerModel)archive.ReadInt32();
