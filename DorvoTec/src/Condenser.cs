@@ -189,6 +189,9 @@ namespace DorvoTec
 
 			this.materialsOfConstruction = (eVesselMaterialsOfConstruction)archive.ReadInt32();
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places it from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 			this.heatingFluid = archive.ReadString();
 
 			this.coolingFluid = archive.ReadObject() as CompositionSelection;
