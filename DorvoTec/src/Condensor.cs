@@ -287,6 +287,9 @@ namespace DorvoTec
             // after the design point list.
             designpt = archive.ReadObject() as DesignPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places it from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 
             // Heating and cooling fluids exist only in archives older than 1.0.0.2. For newer
             // files the field initializers are kept.
