@@ -187,6 +187,9 @@ namespace DorvoTec
             heatTransferDuty = archive.ReadObject() as EnergyRateAndUnit;
             materialsOfConstruction = (eVesselMaterialsOfConstruction)archive.ReadInt32();
             pTagControlPointLocation = IxdaLio.CycadDOM.DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places it from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             heatloss = archive.ReadObject() as EnergyLoss;
             heatTransfer = archive.ReadObject() as HeatTransfer;
             vesselOrientation = (eVesselOrientation)archive.ReadInt32();
