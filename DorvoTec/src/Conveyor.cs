@@ -213,6 +213,9 @@ namespace DorvoTec
 
 			#region Version 2.1.04
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places it from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 			#endregion Version 2.1.04
 			#region Version 2.1.05
 			if (version == DottedVersion.BuildVersion(1, 0, 0, 1))
