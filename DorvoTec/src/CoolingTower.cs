@@ -244,6 +244,9 @@ namespace DorvoTec
             // unit's own design point, whatever the loop left in the field.
             this.designpt = archive.ReadObject() as DesignPoint;
             this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places it from.
+            this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 
             this.heatloss = archive.ReadObject() as EnergyLoss;
 
