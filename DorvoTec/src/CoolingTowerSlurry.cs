@@ -202,6 +202,9 @@ namespace DorvoTec
 			// separately written point.
 			this.designpt = archive.ReadObject() as DesignPoint;
 			this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places it from.
+			this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 			heatloss = archive.ReadObject() as EnergyLoss;
 			coolingTowerModel = (eCoolingTowerModel)(Int16)archive.ReadInt32();
 
