@@ -404,6 +404,9 @@ namespace DorvoTec
 
 			// The equipment control point location
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places it from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 
 			this.heatLoss = archive.ReadObject() as EnergyLoss;
 			this.heatTransfer = archive.ReadObject() as HeatTransfer;
