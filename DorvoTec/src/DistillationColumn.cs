@@ -179,6 +179,9 @@ namespace DorvoTec
 			datapt = archive.ReadObject() as DataPoint;
 
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places it from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 			
 			count = 0;
 			count = archive.ReadInt32();
