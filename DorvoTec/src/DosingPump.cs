@@ -174,8 +174,8 @@ namespace DorvoTec
             }
             archive.WriteObject(controllerPoint);
 
-            // Only the tag location is stored; the tag offset is not written and is rebuilt from
-            // the bounding rectangle when the element is added to a diagram.
+            // Only the tag location is stored; the tag offset is not written and is taken back
+            // from the location read, from the centre OnSizePositionChanged places it from.
             DomSerializationHelper.WritePoint2D(archive, pTagControlPointLocation);
             archive.Write(numberOf);
             archive.Write(equipmentType);
@@ -275,6 +275,7 @@ namespace DorvoTec
             }
             controllerPoint = archive.ReadObject() as ControllerPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             
             if (v > DottedVersion.BuildVersion(1, 0, 0, 0))
             {
