@@ -149,6 +149,9 @@ namespace DorvoTec
             processUnitID = archive.ReadInt32();
             solidsMoisture = archive.ReadObject() as ValueAndPercentage;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places it from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             suspendedSolids = archive.ReadDouble();
             temperature = archive.ReadObject() as TemperatureAndUnit;
             pressure = archive.ReadObject() as PressureAndUnit;
