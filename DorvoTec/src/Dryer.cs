@@ -150,6 +150,9 @@ namespace DorvoTec
             this.processUnitID = archive.ReadInt32();
             this.solidsMoisture = archive.ReadObject() as ValueAndPercentage;
             this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places it from.
+            this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
             this.suspendedSolids = archive.ReadDouble();
             this.temperature = archive.ReadObject() as TemperatureAndUnit;
             this.pressure = archive.ReadObject() as PressureAndUnit;
