@@ -1509,7 +1509,8 @@ namespace DorvoTec
         private int numberOf = 1;
 
         /// <summary>
-        /// This starts as the default Point2D and is set when the element is added to a diagram.
+        /// This starts as the default Point2D and is set when the element is added to a diagram
+        /// or read.
         /// </summary>
         private Point2D pTagControlPointOffset;
 
@@ -1677,6 +1678,9 @@ namespace DorvoTec
 
             designpt = archive.ReadObject() as DesignPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places it from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             heatloss = archive.ReadObject() as EnergyLoss;
             heatTransfer = archive.ReadObject() as HeatTransfer;
             steamEconomy = archive.ReadDouble();
