@@ -287,6 +287,9 @@ namespace DorvoTec
       // replaces designpt with a separate deserialized instance.
       designpt = archive.ReadObject() as DesignPoint;
       pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+      // The tag's offset is not written: it is taken back from the place read, from the
+      // centre OnSizePositionChanged places it from.
+      pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
       heatLoss = archive.ReadObject() as EnergyLoss;
       steamEconomy = archive.ReadDouble();
       heatTransfer = archive.ReadObject() as HeatTransfer;
