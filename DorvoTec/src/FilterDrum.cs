@@ -158,6 +158,9 @@ namespace DorvoTec
 			suspendedSolids = archive.ReadDouble();
 
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places it from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 			area = archive.ReadObject() as AreaAndUnit;
 			temperature = archive.ReadObject() as TemperatureAndUnit;
 			pressure = archive.ReadObject() as PressureAndUnit;
