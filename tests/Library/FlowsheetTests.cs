@@ -614,14 +614,26 @@ namespace CycadProcess.Tests.Library
 		{
 			using (Canvas canvas = new Canvas())
 			{
-				Type[] types = { typeof(Thickener), typeof(ThickenerHighRate), typeof(StreamFlagProduct) };
-				Point[] at = { new Point(150, 200), new Point(400, 200), new Point(650, 200) };
+				Type[] types = {
+					typeof(Thickener), typeof(ThickenerHighRate), typeof(StreamFlagProduct),
+					typeof(AbsorptionColumn), typeof(AfterSettler), typeof(Ausmelt), typeof(Autoclave),
+					typeof(AutoclaveFirst), typeof(AutoclaveMiddle), typeof(AutogeneousMill), typeof(BallMill),
+					typeof(BallMillTrommel), typeof(BatchReactor), typeof(CentrifugeSingleStage),
+					typeof(CentrifugeTricanter), typeof(ClarifierPinnedBed), typeof(CondensatePot), typeof(Condenser),
+					typeof(Condensor), typeof(CondensorBarometric), typeof(CondensorSurface), typeof(Conveyor),
+					typeof(CoolingTower), typeof(CoolingTowerSlurry), typeof(CrystallizerFC),
+					typeof(DistillationColumn), typeof(DosingPump), typeof(DrierRotary), typeof(Dryer),
+					typeof(Evaporator), typeof(EvaporatorCalandria), typeof(EvaporatorFallingFilm), typeof(FilterBelt),
+					typeof(FilterCrossFlow), typeof(FilterDrum)
+				};
 				Func<Element, Size> tagOffset = e => (Size)Flowsheet.Pixels(canvas, e.ControlPoints[0]) - (Size)canvas.ToPixels(e.Bounds.Center);
 				Element[] units = new Element[types.Length];
 				Size[] dragged = new Size[types.Length];
 				for (int i = 0; i < types.Length; i++)
 				{
-					units[i] = Flowsheet.Drop(canvas.Viewer, Flowsheet.Library.FindElementType(types[i]), at[i]);
+					// Three a row, the rows close (the units overlap; each tag is dragged while its unit is selected).
+					Point at = new Point(150 + 250 * (i % 3), 200 + 20 * (i / 3));
+					units[i] = Flowsheet.Drop(canvas.Viewer, Flowsheet.Library.FindElementType(types[i]), at);
 					Point tag = Flowsheet.Pixels(canvas, units[i].ControlPoints[0]);
 					canvas.Drag(tag, new Point(tag.X + 60, tag.Y + 30));
 					dragged[i] = tagOffset(units[i]);
