@@ -118,7 +118,7 @@ namespace DorvoTec
             // The write order below is the archive format; DeserializeObjectInfo reads the same
             // fields in the same order, so any field added, removed or moved must change both
             // methods and the version passed to WriteVersion and ReadVersion.
-            archive.WriteVersion(2,0,0,2);
+            archive.WriteVersion(2,0,0,3);
             archive.Write(this.processUnitID);
             archive.Write(separationsList.Count);
             for (int i = 0; i < separationsList.Count; ++i)
@@ -159,6 +159,7 @@ namespace DorvoTec
             archive.WriteObject(massPull);
             archive.Write(this.active);
             archive.WriteObject(datapt);
+            archive.Write((int)materialsOfConstruction);
 
         }
 
@@ -170,7 +171,7 @@ namespace DorvoTec
         protected override void DeserializeObjectInfo(StructuredDeserializationArchive archive)
         {
             base.DeserializeObjectInfo(archive);
-            int serialversion = archive.ReadVersion(2,0,0,2);
+            int serialversion = archive.ReadVersion(2,0,0,3);
 
             processUnitID= archive.ReadInt32();
             int numItems = archive.ReadInt32();
@@ -240,6 +241,10 @@ namespace DorvoTec
             if (serialversion > DottedVersion.BuildVersion(2, 0, 0, 1))
             {
                 datapt = archive.ReadObject() as DataPoint;
+            }
+            if (serialversion > DottedVersion.BuildVersion(2, 0, 0, 2))
+            {
+                materialsOfConstruction = (eVesselMaterialsOfConstruction)archive.ReadInt32();
             }
 
         }
