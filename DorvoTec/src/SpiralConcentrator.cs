@@ -1779,6 +1779,7 @@ namespace DorvoTec
             clone.Model = this.spiralModel;
             clone.DrawAsBlock = this.drawAsBlock;
             clone.EquipmentType = this.equipmentType;
+            clone.MaterialsOfConstruction = this.materialsOfConstruction;
         
             clone.pTagControlPointLocation = this.pTagControlPointLocation;
             clone.pTagControlPointOffset = this.pTagControlPointOffset;
