@@ -135,7 +135,7 @@ namespace DorvoTec
             // The version written here is what DeserializeObjectInfo compares against its
             // thresholds. Every field below must be read back in the same order and with the same
             // types, so a new field goes at the end with a version bump.
-            archive.WriteVersion(2, 0, 0, 7);
+            archive.WriteVersion(2, 0, 0, 8);
 
             //version 1.0.0.0
             archive.WriteObject(reactionExtList);
@@ -196,6 +196,9 @@ namespace DorvoTec
             //Version 1.0.0.5 and later
             archive.Write(active);
 
+            //Version 2.0.0.8 and later
+            archive.Write((int)materialsOfConstruction);
+
 
         }
         /// <summary>
@@ -207,7 +210,7 @@ namespace DorvoTec
         {
             base.DeserializeObjectInfo(archive);
 
-            int version = archive.ReadVersion(2, 0, 0, 7);
+            int version = archive.ReadVersion(2, 0, 0, 8);
 
             int i = 0;
             if (version < DottedVersion.BuildVersion(2, 0, 0, 0))
@@ -317,6 +320,12 @@ namespace DorvoTec
             {
                 equipmentType = archive.ReadString();
                 active = archive.ReadBoolean();
+            }
+
+            //Version 2.0.0.8 and later
+            if (version >= DottedVersion.BuildVersion(2, 0, 0, 8))
+            {
+                materialsOfConstruction = (eVesselMaterialsOfConstruction)archive.ReadInt32();
             }
 
         }
