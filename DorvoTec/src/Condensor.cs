@@ -354,6 +354,7 @@ namespace DorvoTec
             (shallowCopy as Condensor).Size = this.Size;
             (shallowCopy as Condensor).EquipmentType = equipmentType;
             (shallowCopy as Condensor).HeatTransfer = (HeatTransfer)heatTransfer.Clone();
+            (shallowCopy as Condensor).MaterialsOfConstruction = materialsOfConstruction;
             (shallowCopy as Condensor).pTagControlPointLocation = pTagControlPointLocation;
             (shallowCopy as Condensor).pTagControlPointOffset = pTagControlPointOffset;
 
