@@ -128,7 +128,7 @@ namespace DorvoTec
             base.SerializeObjectInfo(archive);
 			// The version written here must rise whenever a field is added at the end, and
 			// DeserializeObjectInfo needs a matching "version >" gate for it.
-			archive.WriteVersion(2, 0, 0, 5);
+			archive.WriteVersion(2, 0, 0, 6);
 			// The write order below is the read order in DeserializeObjectInfo; reordering or
 			// inserting a field in the middle breaks loading of every saved file.
 			archive.Write(processUnitID);
@@ -149,6 +149,7 @@ namespace DorvoTec
 			archive.WriteObject(reactionExtList);
 			archive.Write(equipmentTag);
 			archive.Write(equipmentDescription);
+			archive.Write((int)materialsOfConstruction);
 		}
 
 		/// <summary>
@@ -162,7 +163,7 @@ namespace DorvoTec
 			// Files whose stored version is above 1.0.0.N carry the fields added after N; each
 			// gate has to match the order SerializeObjectInfo writes them, or later reads shift
 			// onto the wrong bytes.
-			int version = archive.ReadVersion(2, 0, 0, 5);
+			int version = archive.ReadVersion(2, 0, 0, 6);
 			processUnitID = archive.ReadInt32();
 			// The "as" casts leave the field null when the stored object has another type, and
 			// later property reads such as cakeMoisture.Percentage would then throw.
@@ -200,6 +201,10 @@ namespace DorvoTec
 			{
 				equipmentTag = archive.ReadString();
 				equipmentDescription = archive.ReadString();
+			}
+			if (version > DottedVersion.BuildVersion(2, 0, 0, 5))
+			{
+				materialsOfConstruction = (eVesselMaterialsOfConstruction)archive.ReadInt32();
 			}
 		}
 
