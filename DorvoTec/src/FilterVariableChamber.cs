@@ -233,6 +233,7 @@ namespace DorvoTec
 			(shallowCopy as FilterVariableChamber).Size = Size;
 
 			(shallowCopy as FilterVariableChamber).EquipmentType = equipmentType;
+			(shallowCopy as FilterVariableChamber).MaterialsOfConstruction = materialsOfConstruction;
 
 			(shallowCopy as FilterVariableChamber).pTagControlPointLocation = pTagControlPointLocation;
 			(shallowCopy as FilterVariableChamber).pTagControlPointOffset = pTagControlPointOffset;
