@@ -647,25 +647,26 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// Unlike the other value types this writes only the percentage, not the unit. A reader
-        /// must consume exactly these fields in this order, so adding the unit here needs a
-        /// matching change in Deserialize.
+        /// Writes the percentage, then the unit (from 2.0.0.1). A reader must consume exactly
+        /// these fields in this order.
         /// </summary>
         public void Serialize(StructuredSerializationArchive archive)
         {
-            archive.WriteVersion(2, 0, 0, 0);
+            archive.WriteVersion(2, 0, 0, 1);
             archive.Write(percentage);
+            archive.Write(unit);
         }
 
         /// <summary>
-        /// Only the percentage text is read back, matching what Serialize writes, so Unit is not
-        /// restored from the archive and keeps whatever the instance already held, "%" on a fresh
-        /// object.
+        /// Reads what Serialize writes. Files before 2.0.0.1 hold no unit, so Unit keeps "%"
+        /// for them.
         /// </summary>
         public void Deserialize(StructuredDeserializationArchive archive)
         {
-            archive.ReadVersion(2, 0, 0, 0);
+            int version = archive.ReadVersion(2, 0, 0, 1);
             percentage = archive.ReadString();
+            if (version > DottedVersion.BuildVersion(2, 0, 0, 0))
+                unit = archive.ReadString();
         }
         bool deserializing;
 
