@@ -42,13 +42,14 @@ namespace DorvoTec
 		}
 
 		/// <summary>
-		/// Only the fraction is written. Unit is not stored, so a loaded object keeps its default
-		/// unit, "fraction".
+		/// The fraction is written, then the unit (from 2.0.0.1); files before 2.0.0.1 hold no
+		/// unit, so a loaded object keeps its default unit, "fraction".
 		/// </summary>
 		public void Serialize(StructuredSerializationArchive archive) {
-			archive.WriteVersion(2, 0, 0, 0);
+			archive.WriteVersion(2, 0, 0, 1);
 
 			archive.Write(fraction);
+			archive.Write(unit);
 
 
 		}
@@ -57,9 +58,11 @@ namespace DorvoTec
 		/// Must read in the same version and order as Serialize writes.
 		/// </summary>
 		public void Deserialize(StructuredDeserializationArchive archive) {
-			archive.ReadVersion(2, 0, 0, 0);
+			int version = archive.ReadVersion(2, 0, 0, 1);
 
 			fraction = archive.ReadString();
+			if (version > DottedVersion.BuildVersion(2, 0, 0, 0))
+				unit = archive.ReadString();
 
 		}
 
