@@ -89,7 +89,14 @@ namespace CycadProcessPFDLibrary
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
 			base.CloneInternals(shallowCopy, resetNontransferableData);
-			
+			// The copy gets the model and copies of its own of the values and rates.
+			FlotationBase copy = (FlotationBase)shallowCopy;
+			copy.flotationModel = flotationModel;
+			copy.massPull = (ValueAndPercentage)massPull.Clone();
+			copy.flotationRates = (FlotationRatesList)flotationRates.Clone();
+			copy.water = (WaterInConcentrateCalculation)water.Clone();
+			copy.gassingRate = (VolumeFlowAndUnit)gassingRate.Clone();
+			copy.frothSurfaceArea = (AreaAndUnit)frothSurfaceArea.Clone();
 		}
 
 		[CycadElementAttribute]
