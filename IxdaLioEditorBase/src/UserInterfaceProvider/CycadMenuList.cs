@@ -200,11 +200,8 @@ namespace IxdaLio.EditorBase.UserInterfaceProvider
 			}
 			set
 			{
-				// Returns early when the value is unchanged, so check marks are not refreshed. For
-				// example, with index 2 selected, SetValues creates unchecked items, and setting 2
-				// again still leaves every item unchecked.
-				if (value == selectedIndex)
-					return;
+				// The check marks are refreshed even when the value is unchanged, since a click or
+				// SetValues changes the selection or the items without them.
 				selectedIndex = value;
 				// Checks only the sub-item at the new index. A value of -1, or one past the last
 				// item, leaves every sub-item unchecked.
