@@ -328,5 +328,51 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 				File.Delete(file);
 			}
 		}
+
+		[Theory]
+		[InlineData(typeof(SpiralConcentrator))]
+		[InlineData(typeof(Condensor))]
+		[InlineData(typeof(FilterVariableChamber))]
+		public void UnitKeepsItsMaterialsOfConstructionThroughSaveAndReopen(Type type)
+		{
+			Document document = new Document();
+			Element unit = (Element)Activator.CreateInstance(type);
+			PageFunctionality.AddElementToPage(document.AddPage(), unit);
+			PropertyInfo materials = type.GetProperty("MaterialsOfConstruction");
+			materials.SetValue(unit, eVesselMaterialsOfConstruction.RubberLinedMildSteel, null);
+
+			string file = Path.GetTempFileName();
+			try
+			{
+				document.Save(file);
+				Assert.Equal(eVesselMaterialsOfConstruction.RubberLinedMildSteel, materials.GetValue(Document.Open(file).Pages[0].Elements[0], null));
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+			// A copy has the materials too.
+			Assert.Equal(eVesselMaterialsOfConstruction.RubberLinedMildSteel, materials.GetValue(unit.Clone(), null));
+		}
+
+		[Fact]
+		public void PercentageKeepsItsUnitThroughSaveAndReopen()
+		{
+			Document document = new Document();
+			SpiralConcentrator spiral = new SpiralConcentrator();
+			PageFunctionality.AddElementToPage(document.AddPage(), spiral);
+			spiral.MassPull.Unit = "mass %";
+
+			string file = Path.GetTempFileName();
+			try
+			{
+				document.Save(file);
+				Assert.Equal("mass %", ((SpiralConcentrator)Document.Open(file).Pages[0].Elements[0]).MassPull.Unit);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
 	}
 }

@@ -100,6 +100,7 @@ namespace CycadProcess.Tests.Dynamic
 			DailyWeatherConditions weather = new DailyWeatherConditions { Weather = eWeatherModel.Exposed };
 			weather.MaximumTemperature.Temperature = "31";
 			weather.SolarAttenuation.Fraction = "0.7";
+			weather.SolarAttenuation.Unit = "mass fraction";
 
 			HeapDimensions dimensionsAgain = RoundTrip(dimensions);
 			HeapBulkProperties bulkAgain = RoundTrip(bulk);
@@ -113,6 +114,7 @@ namespace CycadProcess.Tests.Dynamic
 			Assert.Equal(eWeatherModel.Exposed, weatherAgain.Weather);
 			Assert.Equal("31.0000", weatherAgain.MaximumTemperature.Temperature);
 			Assert.Equal("0.7", weatherAgain.SolarAttenuation.Fraction);
+			Assert.Equal("mass fraction", weatherAgain.SolarAttenuation.Unit);
 			Assert.Equal("-60.0000", weatherAgain.MinimumNightSkyTemperature.Temperature);
 		}
 

@@ -189,6 +189,22 @@ namespace CycadProcess.Tests.PFD
 		}
 
 		[Fact]
+		public void CopiedFlotationCellKeepsItsValuesAndRatesAndHasItsOwn()
+		{
+			PFDLibTagBase cell = Place("FlotationCell1", new Document().AddPage());
+			DorvoTec.IFlotationCell flotation = (DorvoTec.IFlotationCell)cell;
+			((DorvoTec.VolumeFlowAndUnit)Get(cell, "GassingRate")).VolumeFlow = "12";
+			((DorvoTec.WaterInConcentrateCalculation)Get(cell, "WaterInConcentrate")).SolidsContent = "30";
+			flotation.FlotationRates.SeparationList.Add(new DorvoTec.Separation("CuFeS2", "s", "Chalcopyrite", "0.95", "1.2"));
+
+			object copy = cell.Clone();
+			Assert.Equal("12", ((DorvoTec.VolumeFlowAndUnit)Get(copy, "GassingRate")).VolumeFlow);
+			Assert.Equal("30", ((DorvoTec.WaterInConcentrateCalculation)Get(copy, "WaterInConcentrate")).SolidsContent);
+			((DorvoTec.IFlotationCell)copy).FlotationRates.SeparationList[0].Expression2 = "2.5";
+			Assert.Equal("1.2", flotation.FlotationRates.SeparationList[0].Expression2);
+		}
+
+		[Fact]
 		public void FlotationCellWritesItsSeparationsAndRatesToItsParameterList()
 		{
 			Document document = new Document();
