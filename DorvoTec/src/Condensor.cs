@@ -135,7 +135,7 @@ namespace DorvoTec
             // The version written here is what DeserializeObjectInfo compares against its
             // thresholds. Every field below must be read back in the same order and with the same
             // types, so a new field goes at the end with a version bump.
-            archive.WriteVersion(2, 0, 0, 7);
+            archive.WriteVersion(2, 0, 0, 8);
 
             //version 1.0.0.0
             archive.WriteObject(reactionExtList);
@@ -196,6 +196,9 @@ namespace DorvoTec
             //Version 1.0.0.5 and later
             archive.Write(active);
 
+            //Version 2.0.0.8 and later
+            archive.Write((int)materialsOfConstruction);
+
 
         }
         /// <summary>
@@ -207,7 +210,7 @@ namespace DorvoTec
         {
             base.DeserializeObjectInfo(archive);
 
-            int version = archive.ReadVersion(2, 0, 0, 7);
+            int version = archive.ReadVersion(2, 0, 0, 8);
 
             int i = 0;
             if (version < DottedVersion.BuildVersion(2, 0, 0, 0))
@@ -322,6 +325,12 @@ namespace DorvoTec
                 active = archive.ReadBoolean();
             }
 
+            //Version 2.0.0.8 and later
+            if (version >= DottedVersion.BuildVersion(2, 0, 0, 8))
+            {
+                materialsOfConstruction = (eVesselMaterialsOfConstruction)archive.ReadInt32();
+            }
+
         }
         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
         {
@@ -348,6 +357,7 @@ namespace DorvoTec
             (shallowCopy as Condensor).Size = this.Size;
             (shallowCopy as Condensor).EquipmentType = equipmentType;
             (shallowCopy as Condensor).HeatTransfer = (HeatTransfer)heatTransfer.Clone();
+            (shallowCopy as Condensor).MaterialsOfConstruction = materialsOfConstruction;
             (shallowCopy as Condensor).pTagControlPointLocation = pTagControlPointLocation;
             (shallowCopy as Condensor).pTagControlPointOffset = pTagControlPointOffset;
 
