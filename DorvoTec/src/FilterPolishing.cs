@@ -100,6 +100,9 @@ namespace DorvoTec
             washingEfficiency = archive.ReadObject() as ValueAndPercentage;
             suspendedSolids = archive.ReadDouble();
             this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places the tag from.
+            this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
             // Fields not present in older files keep the defaults set by their field initialisers.
             if ((double)version > DottedVersion.BuildVersion(1, 0, 0, 0))
             {
