@@ -177,6 +177,9 @@ namespace DorvoTec
 			this.washingEfficiency = archive.ReadObject() as ValueAndPercentage;
 			this.suspendedSolids = archive.ReadDouble();
 			this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places the tag from.
+			this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 
 			//new with 11.1.1
 			if (version > DottedVersion.BuildVersion(1, 0, 0, 0))
