@@ -111,6 +111,9 @@ namespace DorvoTec
             this.washWaterRatio = archive.ReadDouble();						// 1.0
 
             this.pTagControlPointLocation = IxdaLio.CycadDOM.DomSerializationHelper.ReadPoint2D(archive);	// 1.0
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places the tag from.
+            this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
             // Older archives stop after the tag location; numberOf then keeps its initial value of
             // 1.
             if (version > DottedVersion.BuildVersion(1, 0, 0, 0))
