@@ -198,6 +198,9 @@ namespace DorvoTec
 			designpt = archive.ReadObject() as DesignPoint;
              
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // Location OnSizePositionChanged places the tag from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - this.Location);
 			millingModel = (eMillingModel)archive.ReadInt32();
             if (version == DottedVersion.BuildVersion(1, 0, 0, 1))
             {
