@@ -236,6 +236,9 @@ namespace DorvoTec
             // the write order.
             designpt = archive.ReadObject() as DesignPoint;
             pTagControlPointLocation =  DomSerializationHelper.ReadPoint2D( archive ); 
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places the tag from.
+            this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 
             crushingModel=(eMillingModel)(Int16)archive.ReadInt32();
 
