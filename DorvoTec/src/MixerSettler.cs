@@ -271,9 +271,9 @@ namespace DorvoTec
             }
             
             // The tag position is restored as saved; pTagControlPointOffset is not serialised, so
-            // it stays at its default until the tag is dragged or the element is added to a
-            // diagram.
+            // it is taken back from it, from the centre OnSizePositionChanged places the tag from.
             this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
             this.heatingFluid = archive.ReadObject() as CompositionSelection;
             this.coolingFluid = archive.ReadObject() as CompositionSelection;
             // The checks from here on use "greater than", so each field appears in files written
