@@ -145,6 +145,9 @@ namespace DorvoTec
 			this.equipmentTag = archive.ReadString();
 			this.equipmentDescription = archive.ReadString();
 			this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places the tag from.
+			this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 			int nrOverflow = archive.ReadInt32();
 			for (int i = 0; i < nrOverflow; i++)
 			{
