@@ -286,6 +286,9 @@ namespace DorvoTec
 			designpt = archive.ReadObject() as DesignPoint;
 			
 			this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places the tag from.
+			this.pTagControlPointOffset = new Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 			
 			if(version == DottedVersion.BuildVersion(1, 0, 0, 1))
 			{
