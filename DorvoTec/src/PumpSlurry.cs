@@ -253,6 +253,9 @@ namespace DorvoTec
             }
             controllerPoint = archive.ReadObject() as ControllerPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places the tag from.
+            pTagControlPointOffset = new Geometry2D.Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             if (mFileVersion == DottedVersion.BuildVersion(1, 0, 0, 1))
             {
                 heatLoss = archive.ReadObject() as EnergyRateAndUnit;
