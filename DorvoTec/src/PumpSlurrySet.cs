@@ -332,6 +332,9 @@ namespace DorvoTec
 			// here to stay aligned.
 			controllerPoint =  (ControllerPoint)archive.ReadObject() as ControllerPoint;  
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places the tag from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 			if(BuildVersion == DottedVersion.BuildVersion(1, 0, 0, 1))
 			{
 				heatLoss = (EnergyRateAndUnit)archive.ReadObject() as EnergyRateAndUnit;
