@@ -299,6 +299,9 @@ namespace DorvoTec
 
 
             this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D( archive );
+            // The tags' offsets are not written: they are taken back from the places read, from the
+            // centre OnSizePositionChanged places the tags from.
+            this.pTagControlPointOffset = new Point2D( this.pTagControlPointLocation - BoundingRectangle.Center );
 
             heatloss = archive.ReadObject() as EnergyLoss;
             shaftWork = archive.ReadObject() as Shaftwork;
@@ -308,6 +311,7 @@ namespace DorvoTec
             standbyTag = archive.ReadString();
 
             this.pStandbyTagControlPointLocation = DomSerializationHelper.ReadPoint2D( archive );
+            this.pStandbyTagControlPointOffset = new Point2D( this.pStandbyTagControlPointLocation - BoundingRectangle.Center );
 
             if ( streamVersion > DottedVersion.BuildVersion( 1, 0, 0, 0 ) )
             {
