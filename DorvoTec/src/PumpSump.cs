@@ -133,6 +133,9 @@ namespace DorvoTec
             datapt = archive.ReadObject() as DataPoint;
             controllerPoint = archive.ReadObject() as ControllerPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places the tag from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             heatloss = archive.ReadObject() as EnergyLoss;
             shaftWork = archive.ReadObject() as Shaftwork;
             if (version > DottedVersion.BuildVersion(1, 0, 0, 0))
