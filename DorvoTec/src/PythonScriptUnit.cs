@@ -317,6 +317,9 @@ namespace DorvoTec
             }
             datapt = archive.ReadObject() as DataPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tags' offsets are not written: they are taken back from the places read, from the
+            // centre OnSizePositionChanged places the tags from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 
             heatloss = archive.ReadObject() as EnergyLoss;
             heatTransfer = archive.ReadObject() as HeatTransfer;
@@ -346,6 +349,7 @@ namespace DorvoTec
                 pAgTagControlPointLocation.X = this.BoundingRectangle.Center.X;
                 pAgTagControlPointLocation.Y = this.BoundingRectangle.Center.Y;
             }
+            pAgTagControlPointOffset = new Point2D(pAgTagControlPointLocation - BoundingRectangle.Center);
             if (minorVersion > DottedVersion.BuildVersion(1, 0, 0, 7))
                 active = archive.ReadBoolean();
             if (minorVersion > DottedVersion.BuildVersion(2, 0, 0, 7))
