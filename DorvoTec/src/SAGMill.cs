@@ -253,6 +253,9 @@ namespace DorvoTec
 
 			designpt = archive.ReadObject() as DesignPoint;
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places the tag from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 
 			millingModel = (eMillingModel) archive.ReadInt32();
 
