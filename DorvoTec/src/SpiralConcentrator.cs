@@ -204,6 +204,9 @@ namespace DorvoTec
             int count;
             int i1;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places the tag from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             count = 0;
             count = archive.ReadInt32();
             // The collection is rebuilt here because the deserialization constructor skips the
