@@ -88,6 +88,9 @@ namespace DorvoTec
 			equipmentTag = archive.ReadString();
 			equipmentDescription = archive.ReadString();
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places the tag from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 			split = archive.ReadObject() as ValueAndPercentage;
 			volume = archive.ReadObject() as VolumeAndUnit;
 			temperature = archive.ReadObject() as TemperatureAndUnit;
