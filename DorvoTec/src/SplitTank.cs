@@ -171,6 +171,9 @@ namespace DorvoTec
 			this.equipmentTag = archive.ReadString();
 			this.equipmentDescription = archive.ReadString();
 			this.pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tags' offsets are not written: they are taken back from the places read, from the
+			// centre OnSizePositionChanged places the tags from.
+			this.pTagControlPointOffset = new Geometry2D.Point2D(this.pTagControlPointLocation - this.BoundingRectangle.Center);
 			int Splitcount = archive.ReadInt32();
 
 			// The splits are appended to the existing list, which is empty for a newly
@@ -229,6 +232,7 @@ namespace DorvoTec
 				this.agitatorTag = archive.ReadString();
 				this.agitatorNumberOf = archive.ReadInt32();
 				this.pAgTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+				this.pAgTagControlPointOffset = new Geometry2D.Point2D(this.pAgTagControlPointLocation - this.BoundingRectangle.Center);
 			}
 			if(version > DottedVersion.BuildVersion(1, 0, 0, 7))
 			{
