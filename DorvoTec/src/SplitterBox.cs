@@ -86,6 +86,9 @@ namespace DorvoTec
             equipmentTag = archive.ReadString();
             equipmentDescription = archive.ReadString();
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places the tag from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             // The number of Split entries comes from the count written ahead of them.
             int myIntsize = archive.ReadInt32();
             for (int i = 0; i < myIntsize; i++)
