@@ -188,6 +188,9 @@ namespace DorvoTec
             streamFlagTag = archive.ReadString();
             nextPage = archive.ReadString();
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places the tag from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 
             // The connection point added in OnAddToDiagram is persisted by the base class, so
             // input1 is rebound to the last deserialized connection point rather than keeping the
