@@ -107,6 +107,9 @@ namespace DorvoTec
 			// The saved tag position is read back last, so any new field has to be written after
 			// it and read after it as well.
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places the tag from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 		}
 		#endregion
 
