@@ -238,6 +238,9 @@ namespace DorvoTec
 			{
 				equipmentTag = archive.ReadString();
 				pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+				// The tag's offset is not written: it is taken back from the place read, from the
+				// centre OnSizePositionChanged places the tag from.
+				pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 			}
 			if (version > DottedVersion.BuildVersion (1,0,0,2))
 				active = archive.ReadBoolean();
