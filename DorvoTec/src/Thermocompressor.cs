@@ -1429,6 +1429,9 @@ namespace DorvoTec
             heatTransferDuty = archive.ReadObject() as EnergyRateAndUnit;
             materialsOfConstruction = (eVesselMaterialsOfConstruction)archive.ReadInt32();
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+            // The tag's offset is not written: it is taken back from the place read, from the
+            // centre OnSizePositionChanged places the tag from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             heatloss = archive.ReadObject() as EnergyLoss;
             heatTransfer = archive.ReadObject() as HeatTransfer;
             vesselOrientation = (eVesselOrientation)archive.ReadInt32();
