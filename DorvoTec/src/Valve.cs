@@ -367,6 +367,9 @@ namespace DorvoTec
 			// aligned for the tag location that follows.
 			controllerPoint = archive.ReadObject() as ControllerPoint;
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places the tag from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 			if (ver == DottedVersion.BuildVersion(1, 0, 0, 1))
 			{
 				heatLoss = archive.ReadObject() as EnergyRateAndUnit;
