@@ -254,6 +254,9 @@ namespace DorvoTec
 			
             designpt = archive.ReadObject() as DesignPoint;
 			pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
+			// The tag's offset is not written: it is taken back from the place read, from the
+			// centre OnSizePositionChanged places the tag from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 			heatingFluid = archive.ReadObject() as CompositionSelection;
 			coolingFluid = archive.ReadObject() as CompositionSelection;
 			if (a > DottedVersion.BuildVersion(1, 0, 0, 0))
