@@ -919,9 +919,17 @@ namespace DorvoTec
 			Point2D tagOffset = new Point2D();
 			tagOffset.X = new MeasurementUnit(0.5, MeasurementUnitType.Inches);
 			tagOffset.Y = new MeasurementUnit(0.5, MeasurementUnitType.Inches);
-			// The tag starts 0.5 inch right of the left edge and 0.5 inch beyond the bottom edge.
-			pTagControlPointLocation.X = BoundingRectangle.Left + tagOffset.X ;
-			pTagControlPointLocation.Y = BoundingRectangle.Bottom + tagOffset.Y;
+			// The tag starts 0.5 inch right of the left edge and 0.5 inch beyond the bottom edge,
+			// kept as its offset from the centre, which OnSizePositionChanged places it from; a tag
+			// with an offset (a pasted copy's) keeps it.
+			if (pTagControlPointOffset == new Point2D())
+			{
+				pTagControlPointLocation.X = BoundingRectangle.Left + tagOffset.X ;
+				pTagControlPointLocation.Y = BoundingRectangle.Bottom + tagOffset.Y;
+				pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
+			}
+			pTagControlPointLocation = BoundingRectangle.Center;
+			pTagControlPointLocation.Offset(pTagControlPointOffset);
 
 			PositionConnectionPoints();
 		}        
@@ -931,8 +939,8 @@ namespace DorvoTec
 		protected override void OnSizePositionChanged(System.EventArgs e)
 		{
 			base.OnSizePositionChanged(e);
-			// The tag is placed at the centre plus the stored offset; until the tag has been moved
-			// that offset has not been set here.
+			// The tag is placed at the centre plus the stored offset (set on the first add or by a
+			// drag of the tag).
 			Point2D newPTagControlPointLocation = new Point2D(BoundingRectangle.Center.X, BoundingRectangle.Center.Y);
 			newPTagControlPointLocation.X += pTagControlPointOffset.X;
 			newPTagControlPointLocation.Y += pTagControlPointOffset.Y;
