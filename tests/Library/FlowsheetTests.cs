@@ -616,6 +616,12 @@ namespace CycadProcess.Tests.Library
 			{
 				Type[] types = { typeof(Thickener), typeof(ThickenerHighRate), typeof(StreamFlagProduct) };
 				Point[] at = { new Point(150, 200), new Point(400, 200), new Point(650, 200) };
+				// Filters, pumps, mills, tanks, flags and valves too, dropped across the page (they overlap).
+				Type[] more = { typeof(FilterPan), typeof(FilterPolishing), typeof(FilterSchriebler), typeof(FilterVC), typeof(FilterVariableChamber), typeof(FlashDrum), typeof(HighPressureGrindingRoll), typeof(JawCrusher),
+					typeof(MixerSettler), typeof(OverflowTank), typeof(PipeReactor), typeof(Pond), typeof(Pump), typeof(PumpDrum), typeof(PumpSlurry), typeof(PumpSlurrySet), typeof(PumpStandby), typeof(PumpSump), typeof(PythonScriptUnit),
+					typeof(RodMill), typeof(SAGMill), typeof(SpiralConcentrator), typeof(SplitCompartmentTank), typeof(SplitTank), typeof(SplitterBox), typeof(StreamFlagNextPage), typeof(StreamFlagPrevPage), typeof(StreamSplit), typeof(TankMixer), typeof(Thermocompressor), typeof(Valve) };
+				at = at.Concat(more.Select((t, i) => new Point(120 + i % 6 * 120, 120 + i / 6 * 90))).ToArray();
+				types = types.Concat(more).ToArray();
 				Func<Element, Size> tagOffset = e => (Size)Flowsheet.Pixels(canvas, e.ControlPoints[0]) - (Size)canvas.ToPixels(e.Bounds.Center);
 				Element[] units = new Element[types.Length];
 				Size[] dragged = new Size[types.Length];
@@ -623,10 +629,14 @@ namespace CycadProcess.Tests.Library
 				{
 					units[i] = Flowsheet.Drop(canvas.Viewer, Flowsheet.Library.FindElementType(types[i]), at[i]);
 					Point tag = Flowsheet.Pixels(canvas, units[i].ControlPoints[0]);
+					Size start = tagOffset(units[i]);
 					canvas.Drag(tag, new Point(tag.X + 60, tag.Y + 30));
 					dragged[i] = tagOffset(units[i]);
-					Assert.Equal(60, dragged[i].Width);
+					Assert.True(start.Width + 60 == dragged[i].Width, types[i].Name);
 				}
+				// (Their other tags, the standby pump's and the split tank's, go along as well.)
+				Func<Element, Size[]> tags = e => e.ControlPoints.Cast<ElementPoint>().Select(p => (Size)Flowsheet.Pixels(canvas, p) - (Size)canvas.ToPixels(e.Bounds.Center)).ToArray();
+				Size[][] before = units.Select(tags).ToArray();
 				// Reopened and moved, each unit takes its tag along (it jumped to the unit's centre).
 				Document reopened = Flowsheet.Reopen(canvas.Document);
 				canvas.Host.Document = reopened;
@@ -636,6 +646,7 @@ namespace CycadProcess.Tests.Library
 					unit.Move(new MeasurementUnit(0.5, MeasurementUnitType.Inch), new MeasurementUnit(0.25, MeasurementUnitType.Inch));
 					Assert.Equal(dragged[i], tagOffset(unit));
 				}
+				Assert.Equal(before, reopened.Pages[0].Elements.Cast<Element>().Select(tags));
 				// The reopened flag turned round moves the point a stream glues to (another point moved).
 				StreamFlagProduct flag = (StreamFlagProduct)reopened.Pages[0].Elements[2];
 				flag.Direction = eFlipped.RightToLeft;
