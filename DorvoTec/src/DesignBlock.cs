@@ -1245,11 +1245,9 @@ namespace DorvoTec
 					measurementVariable.Unit = var.Unit;
 
 					measurementPointType="ProcessUnit";
-					// j is the index of the matched data point, but here it indexes the connected
-					// element list.
-					measurementPoint =  connectedMeasureElt[j].Description;
-					measurementPointID = ((IProcessUnit)(connectedMeasureElt[j])).ProcessUnitID.ToString();
-					if(connectedMeasureElt[j] is IProcessUnit)this.designPointTag = ((IProcessUnit)connectedMeasureElt[j]).EquipmentTag;
+					measurementPoint =  connectedMeasureElt[i].Description;
+					measurementPointID = ((IProcessUnit)(connectedMeasureElt[i])).ProcessUnitID.ToString();
+					if(connectedMeasureElt[i] is IProcessUnit)this.measurementPointTag = ((IProcessUnit)connectedMeasureElt[i]).EquipmentTag;
 				}
 			}
 
@@ -1295,42 +1293,42 @@ namespace DorvoTec
 						DesignValueAndUnit var = fpoint.Design;
 						designVariable = var;
 						designPoint="ProcessUnit";
-						designPointID = ((IProcessUnit)(connectedDesignElt[j])).ProcessUnitID.ToString();
-						if(connectedDesignElt[j] is IReactor)
+						designPointID = ((IProcessUnit)(connectedDesignElt[i])).ProcessUnitID.ToString();
+						if(connectedDesignElt[i] is IReactor)
 						{
-							var.ReactionList = ((IReactor)connectedDesignElt[j]).ReactionList;
+							var.ReactionList = ((IReactor)connectedDesignElt[i]).ReactionList;
 						}
-						if(connectedDesignElt[j] is ISeparator)
+						if(connectedDesignElt[i] is ISeparator)
 						{
-							designVariable.ComponentList = ((ISeparator)connectedDesignElt[j]).ComponentsList;
+							designVariable.ComponentList = ((ISeparator)connectedDesignElt[i]).ComponentsList;
 						}
-						if(connectedDesignElt[j] is IProcessUnit)
+						if(connectedDesignElt[i] is IProcessUnit)
 						{
-							designPointTag = ((IProcessUnit)connectedDesignElt[j]).EquipmentTag;
+							designPointTag = ((IProcessUnit)connectedDesignElt[i]).EquipmentTag;
 						}
 
 						// The type name is taken from the text after the first dot of ToString,
 						// for example "Lib.Mixer" gives "Mixer". A string with no dot makes
 						// extract1[1] throw.
 						string[] extract1 = new string[2]{"",""};
-						extract1 = ((IProcessUnit)connectedDesignElt[j]).ToString().Split('.');
+						extract1 = ((IProcessUnit)connectedDesignElt[i]).ToString().Split('.');
 						designPointType = extract1[1];
 
 						// IStreamSplit and ISeparator are tested before IProcessUnit, so the more
 						// specific variable wins. This order must be kept.
-						if(connectedDesignElt[j] is IStreamSplit)
+						if(connectedDesignElt[i] is IStreamSplit)
 						{
 							designVariable.Variable = "Split Fraction";
 						}
-						else if(connectedDesignElt[j] is ISeparator)
+						else if(connectedDesignElt[i] is ISeparator)
 						{
 							designVariable.Variable = "Separation";
 						}
-						else if(connectedDesignElt[j] is IProcessUnit)
+						else if(connectedDesignElt[i] is IProcessUnit)
 						{
 							designVariable.Variable = "Reaction";
 						}
-						else if(connectedDesignElt[j] is ProcessStream)
+						else if(connectedDesignElt[i] is ProcessStream)
 						{
 							designVariable.Variable = "Flow";
 						}
