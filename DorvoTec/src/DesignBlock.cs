@@ -1536,9 +1536,7 @@ namespace DorvoTec
 								measurementPointType ="ProcessStream";
 								this.measurementPoint =  ((ProcessStream)c.Owner).Description;
 								measurementPointID = ((ProcessStream)c.Owner).ProcessStreamID.ToString();
-								// The tag is set to the stream ID, while OnConnected uses
-								// ProcessStreamTag.
-								measurementPointTag = ((ProcessStream)c.Owner).ProcessStreamID.ToString();
+								measurementPointTag = ((ProcessStream)c.Owner).ProcessStreamTag;
 								return;
 							}
 						}
