@@ -756,7 +756,7 @@ namespace DorvoTec
 					measurementPointID = j.ToString();
 				}
 			}
-			if (this.designPointType=="ProcessUnit")
+			if (this.designPoint=="ProcessUnit")
 			{
 				j = int.Parse(this.designPointID);
 				if(j>=removed)
