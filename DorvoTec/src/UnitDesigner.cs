@@ -1358,8 +1358,6 @@ namespace DorvoTec {
                                 dpLocation++;
                             }
 
-                            // The element is taken from the measured list at the position of the
-                            // matched data point, not at i.
                             if(dFound && dpPoint != null) {
                                 if(dpPoint.Name == "Data Point") {
 
@@ -1374,16 +1372,12 @@ namespace DorvoTec {
                                     }
                                     measurementVariable.Variable = dataMeasurement.Variable;
                                     measurementVariable.Unit = dataMeasurement.Unit;
-                                    measurementPointType = eUnitDesignerConnection.ProcessStream;
-                                    measurementPoint = measurement[dpLocation].Description;
+                                    measurementPointType = eUnitDesignerConnection.ProcessUnit;
+                                    measurementPoint = measurement[i].Description;
                                     // The measured element must implement IProcessUnit here, or
                                     // the cast throws.
-                                    measurementPointID = ((IProcessUnit)measurement[dpLocation]).ProcessUnitID.ToString();
-                                    measurementPointTag = ((IProcessUnit)measurement[dpLocation]).EquipmentTag;
-                                    if(measurement[dpLocation] is IProcessUnit) {
-                                        designPointTag = ((IProcessUnit)measurement[dpLocation]).EquipmentTag;
-                                        
-                                    }
+                                    measurementPointID = ((IProcessUnit)measurement[i]).ProcessUnitID.ToString();
+                                    measurementPointTag = ((IProcessUnit)measurement[i]).EquipmentTag;
                                 }
                             }
                         }
@@ -1444,32 +1438,32 @@ namespace DorvoTec {
                                     designVariable = newDesignVariable;
                                 }
                                 designPoint = "ProcessUnit";
-                                designPointID = ((IProcessUnit)design[dpLocation]).ProcessUnitID.ToString();
-                                processUnitID = ((IProcessUnit)design[dpLocation]).ProcessUnitID;
+                                designPointID = ((IProcessUnit)design[i]).ProcessUnitID.ToString();
+                                processUnitID = ((IProcessUnit)design[i]).ProcessUnitID;
 
-                                if(design[dpLocation] is IReactor) {
-                                    designVariable.ReactionList = ((IReactor)design[dpLocation]).ReactionList;
+                                if(design[i] is IReactor) {
+                                    designVariable.ReactionList = ((IReactor)design[i]).ReactionList;
                                 }
-                                if(design[dpLocation] is ISeparator) {
-                                    designVariable.ComponentList = ((ISeparator)design[dpLocation]).ComponentsList;
+                                if(design[i] is ISeparator) {
+                                    designVariable.ComponentList = ((ISeparator)design[i]).ComponentsList;
                                 }
-                                if(design[dpLocation] is IProcessUnit) {
-                                    designPointTag = ((IProcessUnit)design[dpLocation]).EquipmentTag;
+                                if(design[i] is IProcessUnit) {
+                                    designPointTag = ((IProcessUnit)design[i]).EquipmentTag;
                                 }
                                 string[] tempS = new string[] { "", "" };
                                 // The type name is the second part of the element's ToString split
                                 // on '.', so that text must contain a dot or this indexing throws.
-                                tempS = design[dpLocation].ToString().Split('.');
+                                tempS = design[i].ToString().Split('.');
                                 designPointType = tempS[1];
                                 // The order matters: split and separator are checked before the
                                 // general process unit, which falls back to Reaction.
-                                if(design[dpLocation] is IStreamSplit) {
+                                if(design[i] is IStreamSplit) {
                                     designVariable.Variable = "Split Fraction";
-                                } else if(design[dpLocation] is ISeparator) {
+                                } else if(design[i] is ISeparator) {
                                     designVariable.Variable = "Separation";
-                                } else if(design[dpLocation] is IProcessUnit) {
+                                } else if(design[i] is IProcessUnit) {
                                     designVariable.Variable = "Reaction";
-                                } else if(design[dpLocation] is ProcessStream) {
+                                } else if(design[i] is ProcessStream) {
                                     designVariable.Variable = "Flow";
                                 }
                             }
