@@ -838,15 +838,14 @@ namespace DorvoTec {
             }
         }
         public void ProcessUnitRemoved(int removed) {
-            // Same condition and arithmetic as ProcessStreamRemoved; it checks stream-type points,
-            // not unit-type points.
-            if(measurementPointType == eUnitDesignerConnection.ProcessStream && int.Parse(measurementPointID) >= removed) {
+            // Same arithmetic as ProcessStreamRemoved, for unit-type points.
+            if(measurementPointType == eUnitDesignerConnection.ProcessUnit && int.Parse(measurementPointID) >= removed) {
                 int newmeasurementID = int.Parse(measurementPointID);
                 newmeasurementID--;
                 measurementPointID = newmeasurementID.ToString();
             }
 
-            if(designPointType == "ProcessStream" && int.Parse(designPointID) >= removed) {
+            if(designPoint == "ProcessUnit" && int.Parse(designPointID) >= removed) {
                 int newdesignID = int.Parse(designPointID);
                 newdesignID--;
                 designPointID = newdesignID.ToString();
