@@ -1715,7 +1715,6 @@ namespace DorvoTec
 
             cycXml.AppendXmlParameterNode(parameterNode, "Fines Carryover", finesCarryover.Percentage, "");
 
-            reactionExtList.XmlWriteReactions(parameterNode);
             Separation sep = new Separation();
             sep.XmlWriteSeparations(separationsList, parameterNode);
 
@@ -1733,8 +1732,6 @@ namespace DorvoTec
             el.XmlHeatLoss(heatloss, parameterNode1);
 
             parameterNode.AppendChild(parameterNode1);
-            // ReactionExtList writes its reactions into parameterNode a second time here, after
-            // the energy balance list.
             reactionExtList.XmlWriteReactions(parameterNode);
 
             node.AppendChild(parameterNode);
