@@ -67,7 +67,9 @@ namespace DorvoTec
                 // The version is written after the base data. DeserializeObjectInfo must read it
                 // back at the same place and with the same numbers.
                 base.SerializeObjectInfo(archive);
-                archive.WriteVersion(2, 0, 0, 0);
+                archive.WriteVersion(2, 0, 0, 1);
+                archive.Write(undoableProperty);
+                archive.Write(processUnitID);
 	    }
 
 
@@ -81,7 +83,13 @@ namespace DorvoTec
 	    {
                 // Reads in the same order that SerializeObjectInfo writes.
                 base.DeserializeObjectInfo(archive);
-                archive.ReadVersion(2, 0, 0, 0);
+                int version = archive.ReadVersion(2, 0, 0, 1);
+                // Files before 2.0.0.1 lack both values and keep their defaults.
+                if (version >= DottedVersion.BuildVersion(2, 0, 0, 1))
+                {
+                    undoableProperty = archive.ReadString();
+                    processUnitID = archive.ReadInt32();
+                }
 	    }
 
 
