@@ -287,6 +287,18 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 		}
 
 		[Fact]
+		public void BlackBoxKeepsItsValuesThroughSaveAndReopen()
+		{
+			Document document = new Document();
+			BlackBox box = new BlackBox { UndoableProperty = "feed bin", ProcessUnitID = 7 };
+			PageFunctionality.AddElementToPage(document.AddPage(), box);
+
+			BlackBox again = (BlackBox)CycadProcess.Tests.Library.Flowsheet.Reopen(document).Pages[0].Elements[0];
+			Assert.Equal("feed bin", again.UndoableProperty);
+			Assert.Equal(7, again.ProcessUnitID);
+		}
+
+		[Fact]
 		public void AbsorptionColumnGroupedAndUngroupedKeepsItsSeparations()
 		{
 			AbsorptionColumn column = new AbsorptionColumn();

@@ -192,6 +192,20 @@ namespace CycadProcess.Tests.Reporting
 		}
 
 		[Fact]
+		public void SolverFileHoldsTheReactionsOfAnAusmeltOnce()
+		{
+			Ausmelt ausmelt = new Ausmelt();
+			PageFunctionality.AddElementToPage(this.page, ausmelt);
+			ausmelt.EquipmentTag = "F-101";
+			ausmelt.ReactionList.ReactionList.Add(new Reaction { ReactionText = "C + O2 -> CO2" });
+
+			XmlDocument xml = SolverFile.Write(this.document);
+
+			XmlNode reactions = Assert.Single(xml.SelectNodes("Project/ProcessUnitList/ProcessUnit[ParameterList/EquipmentTag='F-101']/ParameterList/ReactionList").Cast<XmlNode>());
+			Assert.Equal("C + O2 -> CO2", reactions.SelectSingleNode("Reaction/Name").InnerText);
+		}
+
+		[Fact]
 		public void SolverFileHoldsEachJoinedControllerWithTheNumberIdAndTagOfItsStreamAndUnit()
 		{
 			UnitDesigner designer = new UnitDesigner(), loose = new UnitDesigner();
@@ -233,6 +247,48 @@ namespace CycadProcess.Tests.Reporting
 			Assert.Equal(new[] { "1", "S-2" }, new[] { "MeasurementPointID", "MeasurementPointTag" }.Select(n => watched.SelectSingleNode("Parameter[Name='" + n + "']/Value").InnerText));
 			Assert.Equal(this.tank.ProcessUnitID.ToString(), xml.SelectSingleNode("Project/TimerControllerList/TimerController[TimerControllerID='" + timer.TimerControllerID + "']/ParameterList/Parameter[Name='ControlPointID']/Value").InnerText);
 			Assert.Equal(this.tank.ProcessUnitID.ToString(), xml.SelectSingleNode("Project/RampControllerList/RampController[RampControllerID='" + ramp.RampControllerID + "']/ParameterList/Parameter[Name='ControlPointID']/Value").InnerText);
+		}
+
+		[Fact]
+		public void SolverFileHoldsTheUnitLastJoinedToEachPointOfADesignBlockAndAUnitDesigner()
+		{
+			DesignBlock block = new DesignBlock();
+			UnitDesigner designer = new UnitDesigner();
+			PageFunctionality.AddElementToPage(this.page, block);
+			PageFunctionality.AddElementToPage(this.page, designer);
+			SolverFile.NumberElements(this.document);
+			// Each point is joined to two units: the second, not the first in the list, is taken.
+			foreach (Element controller in new Element[] { block, designer })
+			{
+				Connect(this.pump.DesignPoint, controller.ConnectionPoints["Design"]);
+				Connect(this.tank.DesignPoint, controller.ConnectionPoints["Design"]);
+				Connect(this.tank.Datapoint, controller.ConnectionPoints["Measurement"]);
+				Connect(this.pump.Datapoint, controller.ConnectionPoints["Measurement"]);
+			}
+
+			XmlDocument xml = SolverFile.Write(this.document);
+
+			string pump = this.pump.ProcessUnitID.ToString(), tank = this.tank.ProcessUnitID.ToString();
+			XmlNodeList controllers = xml.SelectNodes("Project/DesignBlockList/DesignBlock | Project/UnitDesignerList/UnitDesigner");
+			Assert.Equal(2, controllers.Count);
+			foreach (XmlNode node in controllers)
+			{
+				Assert.Equal(new[] { pump, "ProcessUnit", tank, "Tank" },
+					new[] { "MeasurementPointNum", "MeasurementPointType", "DesignPointID", "DesignPointType" }.Select(n => node.SelectSingleNode("*/Parameter[Name='" + n + "']/Value").InnerText));
+			}
+			Assert.Equal(new[] { "P-101", "T-101", "P-101", "T-101" }, new[] { block.MeasurementPointTag, block.DesignPointTag, designer.MeasurementPointTag, designer.DesignPointTag });
+		}
+
+		[Fact]
+		public void DesignBlockDesigningAUnitTakesTheTagOfTheStreamItMeasures()
+		{
+			DesignBlock block = new DesignBlock();
+			PageFunctionality.AddElementToPage(this.page, block);
+			this.transfer.ToggleDataPointCollection();
+			Connect(this.tank.DesignPoint, block.ConnectionPoints["Design"]);
+			Connect(this.transfer.Datapoint, block.ConnectionPoints["Measurement"]);
+
+			Assert.Equal(new[] { "S-2", "T-101" }, new[] { block.MeasurementPointTag, block.DesignPointTag });
 		}
 
 		[Fact]
