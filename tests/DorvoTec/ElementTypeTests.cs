@@ -353,16 +353,7 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			PropertyInfo materials = type.GetProperty("MaterialsOfConstruction");
 			materials.SetValue(unit, eVesselMaterialsOfConstruction.RubberLinedMildSteel, null);
 
-			string file = Path.GetTempFileName();
-			try
-			{
-				document.Save(file);
-				Assert.Equal(eVesselMaterialsOfConstruction.RubberLinedMildSteel, materials.GetValue(Document.Open(file).Pages[0].Elements[0], null));
-			}
-			finally
-			{
-				File.Delete(file);
-			}
+			Assert.Equal(eVesselMaterialsOfConstruction.RubberLinedMildSteel, materials.GetValue(CycadProcess.Tests.Library.Flowsheet.Reopen(document).Pages[0].Elements[0], null));
 			// A copy has the materials too.
 			Assert.Equal(eVesselMaterialsOfConstruction.RubberLinedMildSteel, materials.GetValue(unit.Clone(), null));
 		}
@@ -375,16 +366,7 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			PageFunctionality.AddElementToPage(document.AddPage(), spiral);
 			spiral.MassPull.Unit = "mass %";
 
-			string file = Path.GetTempFileName();
-			try
-			{
-				document.Save(file);
-				Assert.Equal("mass %", ((SpiralConcentrator)Document.Open(file).Pages[0].Elements[0]).MassPull.Unit);
-			}
-			finally
-			{
-				File.Delete(file);
-			}
+			Assert.Equal("mass %", ((SpiralConcentrator)CycadProcess.Tests.Library.Flowsheet.Reopen(document).Pages[0].Elements[0]).MassPull.Unit);
 		}
 	}
 }
