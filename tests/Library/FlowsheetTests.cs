@@ -634,8 +634,9 @@ namespace CycadProcess.Tests.Library
 				Size[] dragged = new Size[types.Length];
 				for (int i = 0; i < types.Length; i++)
 				{
-					// Three a row, the rows close (the units overlap; each tag is dragged while its unit is selected).
-					Point at = new Point(150 + 250 * (i % 3), 200 + 20 * (i / 3));
+					// Five a row, the rows close (the units overlap; each tag is dragged while its unit is
+					// selected), so that every tag and where it is dragged to lie inside the viewer.
+					Point at = new Point(100 + 170 * (i % 5), 150 + 20 * (i / 5));
 					units[i] = Flowsheet.Drop(canvas.Viewer, Flowsheet.Library.FindElementType(types[i]), at);
 					Point tag = Flowsheet.Pixels(canvas, units[i].ControlPoints[0]);
 					Size start = tagOffset(units[i]);
