@@ -1616,30 +1616,30 @@ namespace DorvoTec {
                     double densityvalue = 0;
 
                     // On a parse failure TryParse sets its output to 0, so unreadable or empty
-                    // text stores 0 rather than keeping the old value. Parsing uses the current
-                    // culture, matching the ToString calls in the export, so a file read on a
-                    // machine with a different decimal separator can parse differently.
-                    double.TryParse(componentnode.InnerText, out densityvalue);
+                    // text stores 0 rather than keeping the old value. Numbers are read with the
+                    // invariant culture, as the export writes them; a decimal comma, as files
+                    // exported with a comma culture's format hold, is read as the decimal point.
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out densityvalue);
                     Density = densityvalue;
                 }
                 if (componentnode.Name.ToLower() == "enthalpy")
                 {
                     double enthalpyvalue = 0.0;
 
-                    double.TryParse(componentnode.InnerText, out enthalpyvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out enthalpyvalue);
                     Enthalpy = enthalpyvalue;
                 }
                 if (componentnode.Name.ToLower() == "entropy")
                 {
                     double entropyvalue = 0;
 
-                    double.TryParse(componentnode.InnerText, out entropyvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out entropyvalue);
                     Entropy = entropyvalue;
                 }
                 if (componentnode.Name.ToLower() == "gibbsfreeenergy")
                 {
                     double Zvalue = 0;
-                    double.TryParse(componentnode.InnerText, out Zvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out Zvalue);
                     GibbsFreeEnergy = Zvalue;
                 }
                 if (componentnode.Name.ToLower() == "equationheatcapacity")
@@ -1653,7 +1653,7 @@ namespace DorvoTec {
                 if (componentnode.Name.ToLower() == "heatcapacitya")
                 {
                     double heatcapacityAvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatcapacityAvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatcapacityAvalue);
                     // Most numeric fields are assigned directly, bypassing the property setters.
                     // The setters only compare and assign anyway, so the result is the same.
                     heatCapacityA = heatcapacityAvalue;
@@ -1661,349 +1661,349 @@ namespace DorvoTec {
                 if (componentnode.Name.ToLower() == "heatcapacityb")
                 {
                     double heatcapacityBvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatcapacityBvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatcapacityBvalue);
                     heatCapacityB = heatcapacityBvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatcapacityc")
                 {
                     double heatcapacityCvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatcapacityCvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatcapacityCvalue);
                     heatCapacityC = heatcapacityCvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatcapacityd")
                 {
                     double heatcapacityDvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatcapacityDvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatcapacityDvalue);
                     heatCapacityD = heatcapacityDvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatcapacitye")
                 {
                     double heatcapacityEvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatcapacityEvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatcapacityEvalue);
                     heatCapacityE = heatcapacityEvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatcapacityf")
                 {
                     double heatcapacityFvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatcapacityFvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatcapacityFvalue);
                     heatCapacityF = heatcapacityFvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatcapacityg")
                 {
                     double heatcapacityGvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatcapacityGvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatcapacityGvalue);
                     heatCapacityG = heatcapacityGvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatcapacityh")
                 {
                     double heatcapacityHvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatcapacityHvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatcapacityHvalue);
                     heatCapacityH = heatcapacityHvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatcapacityi")
                 {
                     double heatcapacityIvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatcapacityIvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatcapacityIvalue);
                     heatCapacityI = heatcapacityIvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatcapacityj")
                 {
                     double heatcapacityJvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatcapacityJvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatcapacityJvalue);
                     heatCapacityJ = heatcapacityJvalue;
                 }
                 if (componentnode.Name.ToLower() == "gibbsa")
                 {
                     double gibbsAvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out gibbsAvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out gibbsAvalue);
                     gibbsA = gibbsAvalue;
                 }
                 if (componentnode.Name.ToLower() == "gibbsb")
                 {
                     double gibbsBvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out gibbsBvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out gibbsBvalue);
                     gibbsB = gibbsBvalue;
                 }
                 if (componentnode.Name.ToLower() == "gibbsc")
                 {
                     double gibbsCvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out gibbsCvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out gibbsCvalue);
                     gibbsC = gibbsCvalue;
                 }
                 if (componentnode.Name.ToLower() == "gibbsd")
                 {
                     double gibbsDvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out gibbsDvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out gibbsDvalue);
                     gibbsD = gibbsDvalue;
                 }
                 if (componentnode.Name.ToLower() == "gibbse")
                 {
                     double gibbsEvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out gibbsEvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out gibbsEvalue);
                     gibbsE = gibbsEvalue;
                 }
                 if (componentnode.Name.ToLower() == "gibbsf")
                 {
                     double gibbsFvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out gibbsFvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out gibbsFvalue);
                     gibbsF = gibbsFvalue;
                 }
                 if (componentnode.Name.ToLower() == "gibbsg")
                 {
                     double gibbsGvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out gibbsGvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out gibbsGvalue);
                     gibbsG = gibbsGvalue;
                 }
                 if (componentnode.Name.ToLower() == "lc0")
                 {
                     double lc0value = 0.0;
-                    double.TryParse(componentnode.InnerText, out lc0value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out lc0value);
                     lc0 = lc0value;
                 }
                 if (componentnode.Name.ToLower() == "lc1")
                 {
                     double lc1value = 0.0;
-                    double.TryParse(componentnode.InnerText, out lc1value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out lc1value);
                     lc1 = lc1value;
                 }
                 if (componentnode.Name.ToLower() == "lc2")
                 {
                     double lc2value = 0.0;
-                    double.TryParse(componentnode.InnerText, out lc2value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out lc2value);
                     lc2 = lc2value;
                 }
                 if (componentnode.Name.ToLower() == "lc3")
                 {
                     double lc3value = 0.0;
-                    double.TryParse(componentnode.InnerText, out lc3value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out lc3value);
                     lc3 = lc3value;
                 }
                 if (componentnode.Name.ToLower() == "lc4")
                 {
                     double lc4value = 0.0;
-                    double.TryParse(componentnode.InnerText, out lc4value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out lc4value);
                     lc4 = lc4value;
                 }
                 if (componentnode.Name.ToLower() == "lctmax")
                 {
                     double lctmaxvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out lctmaxvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out lctmaxvalue);
                     lcTmax = lctmaxvalue;
                 }
                 if (componentnode.Name.ToLower() == "lctmin")
                 {
                     double lctminvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out lctminvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out lctminvalue);
                     lcTmin = lctminvalue;
                 }
                 if (componentnode.Name.ToLower() == "lcwmax")
                 {
                     double lcwmaxvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out lcwmaxvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out lcwmaxvalue);
                     lcwmax = lcwmaxvalue;
                 }
                 if (componentnode.Name.ToLower() == "meltingpoint")
                 {
                     double meltingpointvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out meltingpointvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out meltingpointvalue);
                     meltingPoint = meltingpointvalue;
                 }
                 if (componentnode.Name.ToLower() == "boilingpoint")
                 {
                     double boilingpointvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out boilingpointvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out boilingpointvalue);
                     boilingPoint = boilingpointvalue;
                 }
                 if (componentnode.Name.ToLower() == "temperaturemin")
                 {
                     double temperatureminvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out temperatureminvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out temperatureminvalue);
                     temperatureMin = temperatureminvalue;
                 }
                 if (componentnode.Name.ToLower() == "temperaturemax")
                 {
                     double temperaturemaxvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out temperaturemaxvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out temperaturemaxvalue);
                     temperatureMax = temperaturemaxvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatdilutiona")
                 {
                     double heatdilutionavalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatdilutionavalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatdilutionavalue);
                     heatDilutionA = heatdilutionavalue;
                 }
                 if (componentnode.Name.ToLower() == "heatdilutionb")
                 {
                     double heatdilutionbvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatdilutionbvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatdilutionbvalue);
                     heatDilutionB = heatdilutionbvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatdilutionc")
                 {
                     double heatdilutioncvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatdilutioncvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatdilutioncvalue);
                     heatDilutionC = heatdilutioncvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatdilutiond")
                 {
                     double heatdilutiondvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatdilutiondvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatdilutiondvalue);
                     heatDilutionD = heatdilutiondvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatdilutione")
                 {
                     double heatdilutionevalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatdilutionevalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatdilutionevalue);
                     heatDilutionE = heatdilutionevalue;
                 }
                 if (componentnode.Name.ToLower() == "heatdilutionf")
                 {
                     double heatdilutionfvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatdilutionfvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatdilutionfvalue);
                     heatDilutionF = heatdilutionfvalue;
                 }
                 if (componentnode.Name.ToLower() == "heatdilutiong")
                 {
                     double heatdilutiongvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out heatdilutiongvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out heatdilutiongvalue);
                     heatDilutionG = heatdilutiongvalue;
                 }
                 if (componentnode.Name.ToLower() == "antoinea")
                 {
                     double antoineavalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out antoineavalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out antoineavalue);
                     antoineA = antoineavalue;
                 }
                 if (componentnode.Name.ToLower() == "antoineb")
                 {
                     double antoinebvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out antoinebvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out antoinebvalue);
                     antoineB = antoinebvalue;
                 }
                 if (componentnode.Name.ToLower() == "antoinec")
                 {
                     double antoinecvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out antoinecvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out antoinecvalue);
                     antoineC = antoinecvalue;
                 }
                 if (componentnode.Name.ToLower() == "antoinetmin")
                 {
                     double antoinetminvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out antoinetminvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out antoinetminvalue);
                     antoineTmin = antoinetminvalue;
                 }
                 if (componentnode.Name.ToLower() == "antoinetmax")
                 {
                     double antoinetmaxvalue = 0.0;
-                    double.TryParse(componentnode.InnerText, out antoinetmaxvalue);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out antoinetmaxvalue);
                     antoineTmax = antoinetmaxvalue;
                 }
                 if (componentnode.Name.ToLower() == "lccp1")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcCp1 = value;
                 }
                 if (componentnode.Name.ToLower() == "lccp2")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcCp2 = value;
                 }
                 if (componentnode.Name.ToLower() == "lccp3")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcCp3 = value;
                 }
                 if (componentnode.Name.ToLower() == "lccp4")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcCp4 = value;
                 }
                 if (componentnode.Name.ToLower() == "lccp5")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcCp5 = value;
                 }
                 if (componentnode.Name.ToLower() == "lccp6")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcCp6 = value;
                 }
                 if (componentnode.Name.ToLower() == "lccptmax")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcCpTMax = value;
                 }
                 if (componentnode.Name.ToLower() == "lccptmin")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcCpTMin = value;
                 }
                 if (componentnode.Name.ToLower() == "lccpwmax")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcCpWMax = value;
                 }
                 if (componentnode.Name.ToLower() == "lcv1")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcV1 = value;
                 }
                 if (componentnode.Name.ToLower() == "lcv2")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcV2 = value;
                 }
                 if (componentnode.Name.ToLower() == "lcv3")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcV3 = value;
                 }
                 if (componentnode.Name.ToLower() == "lcv4")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcV4 = value;
                 }
                 if (componentnode.Name.ToLower() == "lcv5")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcV5 = value;
                 }
                 if (componentnode.Name.ToLower() == "lcv6")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcV6 = value;
                 }
                 if (componentnode.Name.ToLower() == "lcvtmax")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcVTMax = value;
                 }
                 if (componentnode.Name.ToLower() == "lcvtmin")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcVTMin = value;
                 }
                 if (componentnode.Name.ToLower() == "lcvwmax")
                 {
                     double value = 0.0;
-                    double.TryParse(componentnode.InnerText, out value);
+                    double.TryParse(componentnode.InnerText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
                     lcVWMax = value;
                 }
             }
@@ -2066,22 +2066,22 @@ namespace DorvoTec {
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "Density", string.Empty);
-            // Numbers are written with the current culture's format. Import reads them back with
-            // the same culture rules.
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(Density.ToString()));
+            // Numbers are written with the invariant culture, so the file reads the same on any
+            // machine.
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(Density.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "Enthalpy", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(Enthalpy.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(Enthalpy.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "Entropy", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(Entropy.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(Entropy.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "GibbsFreeEnergy", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(GibbsFreeEnergy.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(GibbsFreeEnergy.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "EquationHeatCapacity", string.Empty);
@@ -2089,242 +2089,242 @@ namespace DorvoTec {
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatCapacityA", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityA.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityA.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatCapacityB", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityB.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityB.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatCapacityC", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityC.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityC.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatCapacityD", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityD.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityD.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatCapacityE", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityE.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityE.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatCapacityF", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityF.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityF.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatCapacityG", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityG.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityG.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatCapacityH", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityH.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityH.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatCapacityI", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityI.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityI.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatCapacityJ", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityJ.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(heatCapacityJ.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "gibbsA", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsA.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsA.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "gibbsB", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsB.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsB.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "gibbsC", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsC.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsC.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "gibbsD", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsD.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsD.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "gibbsE", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsE.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsE.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "gibbsF", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsF.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsF.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "gibbsG", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsG.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(gibbsG.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lc0", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lc0.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lc0.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lc1", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lc1.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lc1.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lc2", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lc2.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lc2.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lc3", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lc3.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lc3.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lc4", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lc4.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lc4.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcTmax", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcTmax.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcTmax.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcTmin", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcTmin.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcTmin.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcwmax", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcwmax.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcwmax.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "meltingPoint", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(meltingPoint.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(meltingPoint.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "boilingPoint", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(boilingPoint.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(boilingPoint.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "temperatureMin", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(temperatureMin.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(temperatureMin.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "temperatureMax", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(temperatureMax.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(temperatureMax.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             // heatDilutionCheck and exoEndo have no element in this export. An import into a fresh
             // instance leaves them at false and 1.
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatdilutiona", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionA.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionA.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatdilutionb", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionB.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionB.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatdilutionc", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionC.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionC.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatdilutiond", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionD.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionD.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatdilutione", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionE.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionE.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatdilutionf", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionF.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionF.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "heatdilutiong", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionG.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(HeatDilutionG.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "antoinea", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(antoineA.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(antoineA.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "antoineb", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(antoineB.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(antoineB.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "antoinec", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(antoineC.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(antoineC.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "antoinetmin", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(antoineTmin.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(antoineTmin.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "antoinetmax", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(antoineTmax.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(antoineTmax.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lccp1", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp1.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp1.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lccp2", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp2.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp2.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lccp3", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp3.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp3.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lccp4", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp4.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp4.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lccp5", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp5.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp5.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lccp6", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp6.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCp6.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lccptmax", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCpTMax.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCpTMax.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lccptmin", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCpTMin.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCpTMin.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lccpwmax", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCpWMax.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcCpWMax.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcv1", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV1.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV1.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcv2", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV2.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV2.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcv3", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV3.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV3.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcv4", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV4.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV4.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcv5", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV5.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV5.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcv6", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV6.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcV6.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcvtmax", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcVTMax.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcVTMax.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcvtmin", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcVTMin.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcVTMin.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
             childnode = componentXMLdocument.CreateElement(string.Empty, "lcvwmax", string.Empty);
-            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcVWMax.ToString()));
+            childnode.AppendChild(componentXMLdocument.CreateTextNode(lcVWMax.ToString(CultureInfo.InvariantCulture)));
             newComponent.AppendChild(childnode);
 
 
