@@ -634,7 +634,7 @@ namespace DorvoTec
 			cycadXml.AppendXmlParameterNode(subNode, "Project Process Engineer", ProjectProcessEngineer, "");
 			cycadXml.AppendXmlParameterNode(subNode, "Project Engineering Company", ProjectEngineeringCompany, "");
 
-			cycadXml.AppendXmlParameterNode(subNode, "file name", @"C:\sample.xml", "");
+			cycadXml.AppendXmlParameterNode(subNode, "file name", Document == null ? "" : Document.FileName, "");
 			node.AppendChild(subNode);
 
 		}
