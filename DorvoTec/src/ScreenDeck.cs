@@ -58,7 +58,7 @@ namespace DorvoTec
 		/// </summary>
 		public void Serialize(StructuredSerializationArchive archive)
 		{
-			archive.WriteVersion(2, 0, 0, 4); 		// 2.0.0.4
+			archive.WriteVersion(2, 0, 0, 5); 		// 2.0.0.5
 			
 			archive.WriteObject(oversize);
 			archive.WriteObject(oversize_moisture);
@@ -90,18 +90,22 @@ namespace DorvoTec
 			archive.WriteObject(wirethickness);
 			archive.WriteObject(screen_area);
 			archive.Write(angle);
+
+			// One new line for new version 2.0.0.5
+			archive.Write(use_simulation_feedrate);
 			
 		}
 
 		/// <summary>
 		/// Items missing from older files keep their field initializer values because those
 		/// initializers still run for this object. An older file leaves wire thickness, screen area
-		/// and undersize efficiency as fresh empty objects and the angle at 0.
+		/// and undersize efficiency as fresh empty objects, the angle at 0 and the simulation feedrate
+		/// unused.
 		/// </summary>
 		public void Deserialize(StructuredDeserializationArchive archive)
 		{
 			// Read the version number and save it
-			int deserialized_version = archive.ReadVersion(2, 0, 0, 4);
+			int deserialized_version = archive.ReadVersion(2, 0, 0, 5);
 
 			// Each "as" cast gives null instead of throwing if the archive holds an object of
 			// another type.
@@ -140,6 +144,12 @@ namespace DorvoTec
 				wirethickness = archive.ReadObject() as LengthAndUnit;
 				screen_area = archive.ReadObject() as AreaAndUnit;
 				angle = archive.ReadDouble();
+			}
+
+			// One new line for new version 2.0.0.5
+			if (deserialized_version > DottedVersion.BuildVersion(2, 0, 0, 4))
+			{
+				use_simulation_feedrate = archive.ReadBoolean();
 			}
 		}
 
