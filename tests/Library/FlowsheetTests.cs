@@ -455,6 +455,37 @@ namespace CycadProcess.Tests.Library
 		}
 
 		[Fact]
+		public void ComponentsFileKeepsItsValuesBetweenMachinesOfEitherDecimalSeparator()
+		{
+			Document document = new Document();
+			document.Components = new System.Collections.ArrayList { new ProcessComponent { ChemicalFormulaName = "H2O", Density = 1.5, HeatCapacityA = 0.25 } };
+			Func<double[]> values = () => document.Components.Cast<ProcessComponent>().Select(c => new[] { c.Density, c.HeatCapacityA }).Single();
+			System.Globalization.CultureInfo before = System.Threading.Thread.CurrentThread.CurrentCulture;
+			try
+			{
+				// Written on a decimal-comma machine, read on a decimal-point one, and back.
+				foreach (string[] machines in new[] { new[] { "de-DE", "en-US" }, new[] { "en-US", "de-DE" } })
+				{
+					System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(machines[0]);
+					System.Xml.XmlDocument file = ComponentsFile.Write(document);
+					System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(machines[1]);
+					ComponentsFile.Read(document, file);
+					Assert.Equal(new[] { 1.5, 0.25 }, values());
+				}
+				// A file that a decimal-comma machine wrote with its own format, read on a decimal-point one.
+				System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+				System.Xml.XmlDocument written = new System.Xml.XmlDocument();
+				written.LoadXml("<ComponentList><Component><ChemicalFormulaName>H2O</ChemicalFormulaName><Density>1,5</Density><heatCapacityA>0,25</heatCapacityA></Component></ComponentList>");
+				ComponentsFile.Read(document, written);
+				Assert.Equal(new[] { 1.5, 0.25 }, values());
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = before;
+			}
+		}
+
+		[Fact]
 		public void DesignersOpenedFromTheFileMenuListTheReactionsOfTheirTankAndKeepTheOnePicked()
 		{
 			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cyc");

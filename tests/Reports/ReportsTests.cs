@@ -189,6 +189,20 @@ namespace CycadProcess.Tests.Reporting
 			Assert.Equal(3, streams.Cast<XmlNode>().Select(s => s.SelectSingleNode("ProcessStreamID").InnerText).Distinct().Count());
 			Assert.Equal("30", streams[0].SelectSingleNode("ParameterList/Parameter[Name='Total Mass Liquid']/Value").InnerText);
 			Assert.Equal("SteadyState", xml.SelectSingleNode("Project/ProjectTable/Module").InnerText);
+
+			// A project table on the page names the file the drawing was saved to.
+			PageFunctionality.AddElementToPage(this.page, new ProjectTable());
+			string file = Path.GetTempFileName();
+			try
+			{
+				this.document.Save(file);
+				xml = SolverFile.Write(this.document);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+			Assert.Equal(file, xml.SelectSingleNode("Project/ProjectTable/ParameterList/Parameter[Name='file name']/Value").InnerText);
 		}
 
 		[Fact]

@@ -73,6 +73,14 @@ namespace CycadProcess.Tests.Serialization
 		}
 
 		[Fact]
+		public void ScreenDeckKeepsTheUseOfTheSimulationFeedrateThroughSaveAndReopen()
+		{
+			Holder loaded = (Holder)RoundTrip(new Holder("Screen") { Extra = new DorvoTec.ScreenDeck { UseSimulationFeedrate = true } });
+
+			Assert.True(((DorvoTec.ScreenDeck)loaded.Extra).UseSimulationFeedrate);
+		}
+
+		[Fact]
 		public void DataNewerThanTheReaderIsRefused()
 		{
 			MemoryStream stream = new MemoryStream();
