@@ -404,14 +404,11 @@ namespace DorvoTec
 
 
 			
-			// Read with no version check, so every archive this reader accepts has to contain a
-			// valve position at this point.
-			this.valvePosition = archive.ReadObject() as ValvePosition;
-			
-			// The mass-balance streams appear only in archives newer than 2.0.0.6. Older files
-			// keep the default empty streams.
+			// The valve position and the mass-balance streams appear only in archives newer than
+			// 2.0.0.6. Older files keep the default position and empty streams.
 			if (ver > DottedVersion.BuildVersion(2,0,0,6))
 			{
+				this.valvePosition = archive.ReadObject() as ValvePosition;
 				this.mbStreamIn = archive.ReadObject() as MassBalanceStream;
 				this.mbStreamOut = archive.ReadObject() as MassBalanceStream;
 			}
