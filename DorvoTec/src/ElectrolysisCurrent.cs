@@ -90,13 +90,19 @@ namespace DorvoTec
         #region ICloneable Members
 
         /// <summary>
-        /// This is a shallow copy. The clone shares the same unit objects, component list and
-        /// ObjectId as the original, so editing a unit value through one instance is seen by the
-        /// other.
+        /// The clone gets its own unit objects; it shares the component list and ObjectId with
+        /// the original.
         /// </summary>
         public object Clone()
         {
-            return MemberwiseClone();
+            ElectrolysisCurrent clone = (ElectrolysisCurrent)MemberwiseClone();
+            clone.current = (CurrentAndUnit)current.Clone();
+            clone.currentEfficiency = (ValueAndPercentage)currentEfficiency.Clone();
+            clone.conductivity = (ElectricalConductivityAndUnit)conductivity.Clone();
+            clone.electrodeGap = (LengthAndUnit)electrodeGap.Clone();
+            clone.electrodeArea = (AreaAndUnit)electrodeArea.Clone();
+            clone.cellVoltage = (VoltageAndUnit)cellVoltage.Clone();
+            return clone;
         }
         #endregion
 
