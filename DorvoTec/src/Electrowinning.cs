@@ -303,6 +303,7 @@ namespace DorvoTec
             ((Electrowinning)shallowCopy).equipmentDescription = this.equipmentDescription;
             ((Electrowinning)shallowCopy).ProcessType = this.processType;
             ((Electrowinning)shallowCopy).heatTransferEquipment = this.heatTransferEquipment;
+            ((Electrowinning)shallowCopy).heatTransfer = (HeatTransfer)this.heatTransfer.Clone();
             ((Electrowinning)shallowCopy).heatTransferCoefficient = (HeatTransferAndUnit)this.heatTransferCoefficient.Clone();
             ((Electrowinning)shallowCopy).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
             ((Electrowinning)shallowCopy).heatTransferDeltaT = (TemperatureAndUnit)this.heatTransferDeltaT.Clone();
