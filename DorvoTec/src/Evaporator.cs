@@ -1731,6 +1731,8 @@ namespace DorvoTec
             (shallowCopy as Evaporator).Style = (Style)Style.Clone();
             (shallowCopy as Evaporator).Size = Size;
             (shallowCopy as Evaporator).heatloss = (EnergyLoss)heatloss.Clone();
+            (shallowCopy as Evaporator).HeatTransfer = (HeatTransfer)heatTransfer.Clone();
+            (shallowCopy as Evaporator).BoilingPointRise = (TemperatureAndUnit)boilingPointRise.Clone();
             (shallowCopy as Evaporator).steamEconomy = steamEconomy;
             (shallowCopy as Evaporator).EquipmentType = equipmentType;
             (shallowCopy as Evaporator).pTagControlPointLocation = pTagControlPointLocation;
