@@ -1745,6 +1745,10 @@ namespace DorvoTec
 			((FilterDrum)shallowCopy).Area = ((AreaAndUnit)this.Area.Clone());
 			((FilterDrum)shallowCopy).Temperature = ((TemperatureAndUnit)this.Temperature.Clone());
 			((FilterDrum)shallowCopy).Pressure = ((PressureAndUnit)this.Pressure.Clone());
+			((FilterDrum)shallowCopy).CakeMoisture = ((ValueAndPercentage)this.cakeMoisture.Clone());
+			((FilterDrum)shallowCopy).WashingEfficiency = ((ValueAndPercentage)this.washingEfficiency.Clone());
+			((FilterDrum)shallowCopy).HeatTransferDuty = ((EnergyRateAndUnit)this.heatTransferDuty.Clone());
+			((FilterDrum)shallowCopy).HeatLoss = ((EnergyLoss)this.heatloss.Clone());
 			((FilterDrum)shallowCopy).EnergyBalance = this.energyBalance;
 			((FilterDrum)shallowCopy).designMode = this.designMode;
 			((FilterDrum)shallowCopy).equipmentTag = this.equipmentTag;
