@@ -130,8 +130,8 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 
 		/// <summary>
 		/// Types into the first text sub-row of each of the copy's grid values with sub-rows (a
-		/// duty's value and unit; in a heat loss, whose rows are such values, its rate, area and
-		/// so on), and checks the original's row is as it was.
+		/// duty's value and unit; in a heat loss or an electrolysis current, whose rows are such
+		/// values, its rate, area, current and so on), and checks the original's row is as it was.
 		/// </summary>
 		private static void TypeIntoSubRows(IEnumerable<PropertyDescriptor> properties, object original, object copy)
 		{
@@ -144,9 +144,9 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 				}
 				PropertyDescriptor[] rows = property.Converter.GetProperties(value).Cast<PropertyDescriptor>().ToArray();
 				PropertyDescriptor row = rows.FirstOrDefault(p => p.PropertyType == typeof(string) && !p.IsReadOnly);
-				if (row == null)
+				if (row == null || value is ElectrolysisCurrent)
 				{
-					if (value is EnergyLoss || value is PumpSpeed)
+					if (value is EnergyLoss || value is PumpSpeed || value is ElectrolysisCurrent)
 					{
 						TypeIntoSubRows(rows, property.GetValue(original), value);
 					}
@@ -191,6 +191,53 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			// Copy and Paste clone the unit.
 			Element copy = (Element)unit.Clone();
 			TypeIntoSubRows(new CycadElementTypeConverter().GetProperties(null, copy, null).Cast<PropertyDescriptor>(), unit, copy);
+		}
+
+		/// <summary>
+		/// The first text sub-row of each of these grid values, or, in a value with none (a heat
+		/// loss), of each of its own values, with the object the row belongs to.
+		/// </summary>
+		private static IEnumerable<KeyValuePair<PropertyDescriptor, object>> FirstTextRows(IEnumerable<PropertyDescriptor> properties, object owner)
+		{
+			foreach (PropertyDescriptor property in properties)
+			{
+				object value = property.GetValue(owner);
+				if (value == null || value is string || !property.Converter.GetPropertiesSupported())
+				{
+					continue;
+				}
+				PropertyDescriptor[] rows = property.Converter.GetProperties(value).Cast<PropertyDescriptor>().ToArray();
+				PropertyDescriptor row = rows.FirstOrDefault(p => p.PropertyType == typeof(string) && !p.IsReadOnly);
+				if (row != null)
+				{
+					yield return new KeyValuePair<PropertyDescriptor, object>(row, value);
+					continue;
+				}
+				foreach (KeyValuePair<PropertyDescriptor, object> inner in FirstTextRows(rows, value))
+				{
+					yield return inner;
+				}
+			}
+		}
+
+		[Theory]
+		[InlineData(typeof(Electrowinning), "HeatTransfer")]
+		[InlineData(typeof(Evaporator), "HeatTransfer", "BoilingPointRise")]
+		[InlineData(typeof(FilterDrum), "CakeMoisture", "WashingEfficiency", "HeatTransferDuty", "HeatLoss")]
+		public void CopiedUnitKeepsWhatWasTypedIntoItsSubRows(Type type, params string[] names)
+		{
+			Element unit = (Element)Activator.CreateInstance(type, true);
+			PageFunctionality.AddElementToPage(new Document().AddPage(), unit);
+			PropertyDescriptor[] properties = new CycadElementTypeConverter().GetProperties(null, unit, null).Cast<PropertyDescriptor>().Where(p => names.Contains(p.Name)).ToArray();
+			Assert.Equal(names.Length, properties.Length);
+			foreach (KeyValuePair<PropertyDescriptor, object> row in FirstTextRows(properties, unit))
+			{
+				row.Key.SetValue(row.Value, "7" + (string)row.Key.GetValue(row.Value));
+			}
+
+			// Copy and Paste clone the unit.
+			Element copy = (Element)unit.Clone();
+			Assert.Equal(FirstTextRows(properties, unit).Select(row => row.Key.Name + " " + row.Key.GetValue(row.Value)), FirstTextRows(properties, copy).Select(row => row.Key.Name + " " + row.Key.GetValue(row.Value)));
 		}
 
 		[Fact]
