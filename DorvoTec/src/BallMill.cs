@@ -272,8 +272,8 @@ namespace DorvoTec
 			designpt = archive.ReadObject() as DesignPoint;
 			pTagControlPointLocation = archive.ReadPoint2D();
 			// The tag's offset is not written: it is taken back from the place read, from the
-			// location OnSizePositionChanged places it from.
-			pTagControlPointOffset = new Point2D(pTagControlPointLocation - Location);
+			// centre OnSizePositionChanged places it from.
+			pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
 			millingModel = (eMillingModel)archive.ReadInt32();
 
 
@@ -870,9 +870,9 @@ namespace DorvoTec
                 base.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inches), new MeasurementUnit(2, MeasurementUnitType.Inches));
             }
 
-            // The tag is placed relative to Location here but relative to the bounding box centre
-            // in MoveElementPointCallback and OnAddToDiagram.
-            Point2D tagLoc = new Point2D(this.Location.X, this.Location.Y);
+            // The tag is placed relative to the bounding box centre, as MoveElementPointCallback
+            // and OnAddToDiagram measure it.
+            Point2D tagLoc = new Point2D(this.BoundingRectangle.Center.X, this.BoundingRectangle.Center.Y);
 
             tagLoc.X += pTagControlPointOffset.X;
             tagLoc.Y += pTagControlPointOffset.Y;
