@@ -255,8 +255,8 @@ namespace DorvoTec
             designpt = archive.ReadObject() as DesignPoint;
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
             // The tag's offset is not written: it is taken back from the place read, from the
-            // location OnSizePositionChanged places it from.
-            pTagControlPointOffset = new Point2D(pTagControlPointLocation - Location);
+            // centre OnSizePositionChanged places it from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - BoundingRectangle.Center);
             millingModel = (eMillingModel)(Int16)archive.ReadInt32();
 
 
@@ -974,9 +974,9 @@ namespace DorvoTec
             if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
                 base.Size = new Size2D(new MeasurementUnit(2.0, MeasurementUnitType.Inch), new MeasurementUnit(2.0, MeasurementUnitType.Inch));
 
-            // The tag location is rebuilt from the element location plus the stored offset, so the
-            // tag follows the unit when it is moved or resized.
-            Point2D locWithOffset = new Point2D(Location.X, Location.Y);
+            // The tag location is rebuilt from the bounding-rectangle center plus the stored offset,
+            // so the tag follows the unit when it is moved or resized.
+            Point2D locWithOffset = new Point2D(base.BoundingRectangle.Center.X, base.BoundingRectangle.Center.Y);
             locWithOffset.X = locWithOffset.X + pTagControlPointOffset.X;
             locWithOffset.Y = locWithOffset.Y + pTagControlPointOffset.Y;
             pTagControlPointLocation = locWithOffset;
