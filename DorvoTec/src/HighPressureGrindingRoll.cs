@@ -199,8 +199,8 @@ namespace DorvoTec
              
             pTagControlPointLocation = DomSerializationHelper.ReadPoint2D(archive);
             // The tag's offset is not written: it is taken back from the place read, from the
-            // Location OnSizePositionChanged places the tag from.
-            pTagControlPointOffset = new Point2D(pTagControlPointLocation - this.Location);
+            // centre OnSizePositionChanged places the tag from.
+            pTagControlPointOffset = new Point2D(pTagControlPointLocation - this.BoundingRectangle.Center);
 			millingModel = (eMillingModel)archive.ReadInt32();
             if (version == DottedVersion.BuildVersion(1, 0, 0, 1))
             {
@@ -810,8 +810,8 @@ namespace DorvoTec
 		}
 
 		/// <summary>
-		/// The offset is stored relative to the bounding-box centre. OnSizePositionChanged,
-		/// however, adds it to Location, so the tag position depends on which anchor was last used.
+		/// The offset is stored relative to the bounding-box centre, from which
+		/// OnSizePositionChanged places the tag again.
 		/// </summary>
 		public override void MoveElementPointCallback(ElementPoint elementPoint, Size2D offset)
 		{
@@ -861,9 +861,9 @@ namespace DorvoTec
                 this.Size = new Size2D(new MeasurementUnit(2, MeasurementUnitType.Inches),
                     new MeasurementUnit(2, MeasurementUnitType.Inches));
             }
-		    // The tag follows the element by keeping its stored offset from Location, so moving
+		    // The tag follows the element by keeping its stored offset from the centre, so moving
 		    // the unit carries the tag with it.
-		    Point2D pos = new Point2D(this.Location.X, this.Location.Y);
+		    Point2D pos = new Point2D(this.BoundingRectangle.Center.X, this.BoundingRectangle.Center.Y);
 		    pos.X += pTagControlPointOffset.X;
 		    pos.Y += pTagControlPointOffset.Y;
             pTagControlPointLocation = pos;
