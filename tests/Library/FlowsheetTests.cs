@@ -609,6 +609,38 @@ namespace CycadProcess.Tests.Library
 			}
 		}
 
+		[Theory]
+		[InlineData(typeof(RodMill))]
+		[InlineData(typeof(SAGMill))]
+		[InlineData(typeof(BallMill))]
+		[InlineData(typeof(BallMillTrommel))]
+		[InlineData(typeof(HighPressureGrindingRoll))]
+		public void MillWithItsPinPointMovedTakesItsDraggedTagAlong(Type type)
+		{
+			using (Canvas canvas = new Canvas())
+			{
+				Element mill = Flowsheet.Drop(canvas.Viewer, Flowsheet.Library.FindElementType(type), new Point(250, 250));
+				// The mill turns about its top-left corner (its Location), not its centre.
+				mill.PinPoint = new ElementPinPoint(ElementPointPositionType.TopLeft);
+				Point tag = Flowsheet.Pixels(canvas, mill.ControlPoints[0]);
+				canvas.Drag(tag, new Point(tag.X + 60, tag.Y + 30));
+				tag = new Point(tag.X + 60, tag.Y + 30);
+				// The tag is dropped under the mouse, and moved 40 px right, the mill takes it along (it
+				// jumped up and left by half the mill's size).
+				Assert.Equal(tag, Flowsheet.Pixels(canvas, mill.ControlPoints[0]));
+				Point body = canvas.ToPixels(mill.Bounds.Center);
+				canvas.Drag(new Point(body.X - 30, body.Y + 20), new Point(body.X + 10, body.Y + 20));
+				Assert.Equal(new Point(tag.X + 40, tag.Y), Flowsheet.Pixels(canvas, mill.ControlPoints[0]));
+				// Reopened (the pin stays where it was saved) and moved, it takes its tag along as well.
+				Size offset = (Size)Flowsheet.Pixels(canvas, mill.ControlPoints[0]) - (Size)canvas.ToPixels(mill.Bounds.Center);
+				Document reopened = Flowsheet.Reopen(canvas.Document);
+				canvas.Host.Document = reopened;
+				mill = reopened.Pages[0].Elements[0];
+				mill.Move(new MeasurementUnit(0.5, MeasurementUnitType.Inch), new MeasurementUnit(0.25, MeasurementUnitType.Inch));
+				Assert.Equal(offset, (Size)Flowsheet.Pixels(canvas, mill.ControlPoints[0]) - (Size)canvas.ToPixels(mill.Bounds.Center));
+			}
+		}
+
 		[Fact]
 		public void DraggedTagsStayWithReopenedMovedUnits()
 		{
