@@ -1242,9 +1242,7 @@ namespace DorvoTec
 									}
 									if (f.State == "(aq)")
 									{
-										// For "(aq)" this divides by liquid mass, whereas
-										// UpdateMeasurement divides by liquid volume.
-										composition = f.Flowrate / tempPS.MBStream.StreamTotalMassLiquid * 1000;
+										composition = f.Flowrate / tempPS.MBStream.VolmetricFlowLiquid * 1000;
 									}
 									measurement2Value = composition.ToString();
 								}
@@ -1381,6 +1379,8 @@ namespace DorvoTec
 			bool match = false;
 			for (int con = 0; con < connectedElements.Count; con++)
 			{
+				if (!(connectedElements[con] is IDataPointContainer))
+					continue;
 				ConnectionPointCollection dpList = ((IDataPointContainer)connectedElements[con]).Datapoints;
 				int count = 0;
 				match = false;
@@ -1412,10 +1412,8 @@ namespace DorvoTec
 					this.measurementVariable.Variable = tempV.Variable;
 					this.measurementVariable.Unit = tempV.Unit;
 					measurementPointType = "ProcessUnit";
-					// count is the data point index, but it is also used here to index
-					// connectedElements.
-					measurementPoint = connectedElements[count].Description;
-					measurementPointID = ((IProcessUnit)connectedElements[count]).ProcessUnitID.ToString();
+					measurementPoint = connectedElements[con].Description;
+					measurementPointID = ((IProcessUnit)connectedElements[con]).ProcessUnitID.ToString();
 				}
 			}
 		}
