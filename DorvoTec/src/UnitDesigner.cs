@@ -824,8 +824,8 @@ namespace DorvoTec {
         public void ProcessStreamRemoved(int removed) {
             // Stream IDs above a removed stream move down by one, so a stored ID equal to or above
             // the removed one is decremented; for an ID of 7 and a removed 5 the result is 6.
-            // int.Parse throws if the ID is empty or not a number.
-            if(measurementPointType == eUnitDesignerConnection.ProcessStream && int.Parse(measurementPointID) >= removed) {
+            // A designer not joined yet (stream type by default, empty ID) is left as it is.
+            if(measurementPointType == eUnitDesignerConnection.ProcessStream && measurementPointID != "" && int.Parse(measurementPointID) >= removed) {
                 int newmeasurementID = int.Parse(measurementPointID);
                 newmeasurementID--;
                 measurementPointID = newmeasurementID.ToString();
