@@ -860,8 +860,9 @@ namespace DorvoTec
                 // Look for the data point the connector is plugged into
                 for (count = 0; count < inputConnectedElements.Count; count++)
                 {
-                    // The "as" cast gives null for an element that is not an IDataPointContainer,
-                    // and reading Datapoints from it then throws.
+                    // An element that is not an IDataPointContainer has no data points to look in.
+                    if (!(inputConnectedElements[count] is IDataPointContainer))
+                        continue;
                     connectionPoints = (inputConnectedElements[count] as IDataPointContainer).Datapoints;
                     if (connectionPoints != null)
                     {
