@@ -615,7 +615,8 @@ namespace DorvoTec
                 // stopping at the first match.
                 for (j = 0; j < ((CollectionBase)ds).Count; j++)
                 {
-                    
+                    if (!(ds[j] is IDataPointContainer))
+                        continue;
                     igcp = ((IDataPointContainer)ds[j]).Datapoints;
 
                     if (igcp != null)
