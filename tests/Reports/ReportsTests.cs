@@ -250,12 +250,14 @@ namespace CycadProcess.Tests.Reporting
 		}
 
 		[Fact]
-		public void SolverFileHoldsTheUnitLastJoinedToEachPointOfADesignBlockAndAUnitDesigner()
+		public void SolverFileHoldsTheUnitLastJoinedToEachPointOfADesignBlockAUnitDesignerAndAWatch()
 		{
 			DesignBlock block = new DesignBlock();
 			UnitDesigner designer = new UnitDesigner();
+			Watch watch = new Watch();
 			PageFunctionality.AddElementToPage(this.page, block);
 			PageFunctionality.AddElementToPage(this.page, designer);
+			PageFunctionality.AddElementToPage(this.page, watch);
 			SolverFile.NumberElements(this.document);
 			// Each point is joined to two units: the second, not the first in the list, is taken.
 			foreach (Element controller in new Element[] { block, designer })
@@ -265,6 +267,12 @@ namespace CycadProcess.Tests.Reporting
 				Connect(this.tank.Datapoint, controller.ConnectionPoints["Measurement"]);
 				Connect(this.pump.Datapoint, controller.ConnectionPoints["Measurement"]);
 			}
+			// A unit with no data points, joined to the watch first, is passed over.
+			BallMill mill = new BallMill();
+			PageFunctionality.AddElementToPage(this.page, mill);
+			Connect(mill.DesignPoint, watch.ConnectionPoints["Measurement"]);
+			Connect(this.tank.Datapoint, watch.ConnectionPoints["Measurement"]);
+			Connect(this.pump.Datapoint, watch.ConnectionPoints["Measurement"]);
 
 			XmlDocument xml = SolverFile.Write(this.document);
 
@@ -277,6 +285,50 @@ namespace CycadProcess.Tests.Reporting
 					new[] { "MeasurementPointNum", "MeasurementPointType", "DesignPointID", "DesignPointType" }.Select(n => node.SelectSingleNode("*/Parameter[Name='" + n + "']/Value").InnerText));
 			}
 			Assert.Equal(new[] { "P-101", "T-101", "P-101", "T-101" }, new[] { block.MeasurementPointTag, block.DesignPointTag, designer.MeasurementPointTag, designer.DesignPointTag });
+			XmlNode watched = xml.SelectSingleNode("Project/WatchList/Watch[WatchID='" + watch.WatchID + "']/MeasurementParameterList");
+			Assert.Equal(new[] { pump, "ProcessUnit" }, new[] { "MeasurementPointID", "MeasurementPointType" }.Select(n => watched.SelectSingleNode("Parameter[Name='" + n + "']/Value").InnerText));
+		}
+
+		[Fact]
+		public void WatchGivesAnAqueousComponentsConcentrationInItsStreamAlikeOnBothItsPoints()
+		{
+			Watch watch = new Watch();
+			PageFunctionality.AddElementToPage(this.page, watch);
+			SolverFile.NumberElements(this.document);
+			this.transfer.ToggleDataPointCollection();
+			// 2 t/h of copper sulphate in 40 t/h of liquid, 50 m3/h of it: 40 g/L.
+			this.transfer.MBStream.StreamTotalMassLiquid = 40;
+			this.transfer.MBStream.VolmetricFlowLiquid = 50;
+			this.transfer.MBStream.FlowList.Add(new Flow(2, "CuSO4", "(aq)", "t/h", "CuSO4", "CuSO4", ""));
+			Connect(this.transfer.Datapoint, watch.ConnectionPoints["Measurement"]);
+			Connect(this.transfer.Datapoint, watch.ConnectionPoints["Measurement2"]);
+			foreach (VariableValueAndUnit measured in new[] { watch.MeasurementVariable, watch.Measurement2Variable })
+			{
+				measured.Variable = "Composition";
+				measured.Component = "CuSO4(aq)";
+			}
+
+			watch.UpdateMeasurement();
+			watch.UpdateMeasurement2();
+
+			Assert.Equal(new[] { "40", "40" }, new[] { watch.MeasurementValue, watch.Measurement2Value });
+		}
+
+		[Fact]
+		public void RemovingAStreamRenumbersTheStreamADesignerMeasuresAndLeavesAnUnjoinedDesignerAlone()
+		{
+			UnitDesigner designer = new UnitDesigner(), loose = new UnitDesigner();
+			PageFunctionality.AddElementToPage(this.page, designer);
+			PageFunctionality.AddElementToPage(this.page, loose);
+			SolverFile.NumberElements(this.document);
+			this.transfer.ToggleDataPointCollection();
+			Connect(designer.ConnectionPoints["Measurement"], this.transfer.Datapoint);
+			Assert.True(this.feed.ProcessStreamID < this.transfer.ProcessStreamID);
+
+			foreach (UnitDesigner removedFrom in new[] { designer, loose })
+				removedFrom.ProcessStreamRemoved(this.feed.ProcessStreamID);
+
+			Assert.Equal(new[] { (this.transfer.ProcessStreamID - 1).ToString(), "" }, new[] { designer.MeasurementPointID, loose.MeasurementPointID });
 		}
 
 		[Fact]
