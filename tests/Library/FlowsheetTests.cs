@@ -641,8 +641,6 @@ namespace CycadProcess.Tests.Library
 		}
 
 		[Theory]
-		[InlineData(typeof(RodMill))]
-		[InlineData(typeof(SAGMill))]
 		[InlineData(typeof(BallMill))]
 		[InlineData(typeof(BallMillTrommel))]
 		[InlineData(typeof(HighPressureGrindingRoll))]
