@@ -1293,6 +1293,9 @@ namespace DorvoTec
 			{
 				return;
 			}
+			clone.equipmentTag = this.equipmentTag;
+			clone.equipmentDescription = this.equipmentDescription;
+			clone.equipmentType = this.equipmentType;
 			// Copies drawAsBlock through the property, which raises change events and places the
 			// clone's connection points again to suit the copied form.
 			clone.DrawAsBlock = this.drawAsBlock;
