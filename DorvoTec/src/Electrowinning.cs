@@ -312,6 +312,10 @@ namespace DorvoTec
             ((Electrowinning)shallowCopy).coolingFluid = (CompositionSelection)this.coolingFluid.Clone();
             ((Electrowinning)shallowCopy).electrolysisCurrent = (ElectrolysisCurrent)this.electrolysisCurrent.Clone();
             ((Electrowinning)shallowCopy).EquipmentType = this.equipmentType;
+            ((Electrowinning)shallowCopy).HeatLoss = (EnergyLoss)this.heatloss.Clone();
+            ((Electrowinning)shallowCopy).MaterialsOfConstruction = this.materialsOfConstruction;
+            ((Electrowinning)shallowCopy).NumberOf = this.numberOf;
+            ((Electrowinning)shallowCopy).DrawAsBlock = this.drawAsBlock;
 
 
             ((Electrowinning)shallowCopy).pTagControlPointLocation = pTagControlPointLocation;
