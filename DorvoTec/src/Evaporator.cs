@@ -1735,6 +1735,9 @@ namespace DorvoTec
             (shallowCopy as Evaporator).BoilingPointRise = (TemperatureAndUnit)boilingPointRise.Clone();
             (shallowCopy as Evaporator).steamEconomy = steamEconomy;
             (shallowCopy as Evaporator).EquipmentType = equipmentType;
+            (shallowCopy as Evaporator).MaterialsOfConstruction = materialsOfConstruction;
+            (shallowCopy as Evaporator).NumberOf = numberOf;
+            (shallowCopy as Evaporator).DrawAsBlock = drawAsBlock;
             (shallowCopy as Evaporator).pTagControlPointLocation = pTagControlPointLocation;
             (shallowCopy as Evaporator).pTagControlPointOffset = pTagControlPointOffset;
         }
