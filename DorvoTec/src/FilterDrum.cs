@@ -1757,6 +1757,11 @@ namespace DorvoTec
 			((FilterDrum)shallowCopy).Style = (Style)((BaseStyleProperty)Style).Clone();
 			((FilterDrum)shallowCopy).Size = Size;
 			((FilterDrum)shallowCopy).EquipmentType = equipmentType;
+			((FilterDrum)shallowCopy).WashWaterRatio = washWaterRatio;
+			((FilterDrum)shallowCopy).SuspendedSolids = suspendedSolids;
+			((FilterDrum)shallowCopy).MaterialsOfConstruction = materialsOfConstruction;
+			((FilterDrum)shallowCopy).NumberOf = numberOf;
+			((FilterDrum)shallowCopy).DrawAsBlock = drawAsBlock;
 			((FilterDrum)shallowCopy).pTagControlPointLocation = pTagControlPointLocation;
 			((FilterDrum)shallowCopy).pTagControlPointOffset = pTagControlPointOffset;
 
