@@ -220,24 +220,37 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			}
 		}
 
+		/// <summary>
+		/// Each named grid value is typed into: "Name=text" into its own row, a plain name into
+		/// the first text sub-row of the value (or of each of its own values).
+		/// </summary>
 		[Theory]
-		[InlineData(typeof(Electrowinning), "HeatTransfer")]
-		[InlineData(typeof(Evaporator), "HeatTransfer", "BoilingPointRise")]
-		[InlineData(typeof(FilterDrum), "CakeMoisture", "WashingEfficiency", "HeatTransferDuty", "HeatLoss")]
-		public void CopiedUnitKeepsWhatWasTypedIntoItsSubRows(Type type, params string[] names)
+		[InlineData(typeof(DistributorUnit), "EquipmentTag=D-101", "EquipmentDescription=Feed split", "EquipmentType=Header")]
+		[InlineData(typeof(Electrowinning), "HeatTransfer", "HeatLoss", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
+		[InlineData(typeof(Evaporator), "HeatTransfer", "BoilingPointRise", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
+		[InlineData(typeof(FilterDrum), "CakeMoisture", "WashingEfficiency", "HeatTransferDuty", "HeatLoss", "WashWaterRatio=2.5", "SuspendedSolids=40", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
+		public void CopiedUnitKeepsWhatWasTypedIntoItsRows(Type type, params string[] names)
 		{
 			Element unit = (Element)Activator.CreateInstance(type, true);
 			PageFunctionality.AddElementToPage(new Document().AddPage(), unit);
-			PropertyDescriptor[] properties = new CycadElementTypeConverter().GetProperties(null, unit, null).Cast<PropertyDescriptor>().Where(p => names.Contains(p.Name)).ToArray();
-			Assert.Equal(names.Length, properties.Length);
+			PropertyDescriptorCollection grid = new CycadElementTypeConverter().GetProperties(null, unit, null);
+			PropertyDescriptor[] properties = grid.Cast<PropertyDescriptor>().Where(p => names.Contains(p.Name)).ToArray();
+			string[] typed = names.Where(n => n.Contains("=")).ToArray();
+			Assert.Equal(names.Length - typed.Length, properties.Length);
 			foreach (KeyValuePair<PropertyDescriptor, object> row in FirstTextRows(properties, unit))
 			{
 				row.Key.SetValue(row.Value, "7" + (string)row.Key.GetValue(row.Value));
+			}
+			foreach (string text in typed)
+			{
+				PropertyDescriptor row = grid[text.Split('=')[0]];
+				row.SetValue(unit, row.Converter.ConvertFromInvariantString(text.Split('=')[1]));
 			}
 
 			// Copy and Paste clone the unit.
 			Element copy = (Element)unit.Clone();
 			Assert.Equal(FirstTextRows(properties, unit).Select(row => row.Key.Name + " " + row.Key.GetValue(row.Value)), FirstTextRows(properties, copy).Select(row => row.Key.Name + " " + row.Key.GetValue(row.Value)));
+			Assert.Equal(typed, typed.Select(text => text.Split('=')[0]).Select(name => name + "=" + grid[name].Converter.ConvertToInvariantString(grid[name].GetValue(copy))));
 		}
 
 		[Fact]
