@@ -1733,6 +1733,7 @@ namespace DorvoTec
             (shallowCopy as Evaporator).heatloss = (EnergyLoss)heatloss.Clone();
             (shallowCopy as Evaporator).HeatTransfer = (HeatTransfer)heatTransfer.Clone();
             (shallowCopy as Evaporator).BoilingPointRise = (TemperatureAndUnit)boilingPointRise.Clone();
+            (shallowCopy as Evaporator).EvaporationRate = (EvaporationRateAndUnit)evaporationRate.Clone();
             (shallowCopy as Evaporator).steamEconomy = steamEconomy;
             (shallowCopy as Evaporator).EquipmentType = equipmentType;
             (shallowCopy as Evaporator).MaterialsOfConstruction = materialsOfConstruction;
