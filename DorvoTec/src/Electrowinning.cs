@@ -313,6 +313,7 @@ namespace DorvoTec
             ((Electrowinning)shallowCopy).electrolysisCurrent = (ElectrolysisCurrent)this.electrolysisCurrent.Clone();
             ((Electrowinning)shallowCopy).EquipmentType = this.equipmentType;
             ((Electrowinning)shallowCopy).HeatLoss = (EnergyLoss)this.heatloss.Clone();
+            ((Electrowinning)shallowCopy).EvaporationRate = (EvaporationRateAndUnit)this.evaporationRate.Clone();
             ((Electrowinning)shallowCopy).MaterialsOfConstruction = this.materialsOfConstruction;
             ((Electrowinning)shallowCopy).NumberOf = this.numberOf;
             ((Electrowinning)shallowCopy).DrawAsBlock = this.drawAsBlock;
