@@ -226,8 +226,8 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 		/// </summary>
 		[Theory]
 		[InlineData(typeof(DistributorUnit), "EquipmentTag=D-101", "EquipmentDescription=Feed split", "EquipmentType=Header")]
-		[InlineData(typeof(Electrowinning), "HeatTransfer", "HeatLoss", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
-		[InlineData(typeof(Evaporator), "HeatTransfer", "BoilingPointRise", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
+		[InlineData(typeof(Electrowinning), "HeatTransfer", "HeatLoss", "EvaporationRate", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
+		[InlineData(typeof(Evaporator), "HeatTransfer", "BoilingPointRise", "EvaporationRate", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
 		[InlineData(typeof(FilterDrum), "CakeMoisture", "WashingEfficiency", "HeatTransferDuty", "HeatLoss", "WashWaterRatio=2.5", "SuspendedSolids=40", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
 		public void CopiedUnitKeepsWhatWasTypedIntoItsRows(Type type, params string[] names)
 		{
