@@ -928,12 +928,13 @@ namespace DorvoTec
 
 					measureString += this.measurement2Variable.Value + " " + this.measurement2Variable.Unit;
 
-					// The required ratio is guarded against a zero divisor in the same way. The
-					// first required value is parsed without a check, so it must be numeric.
+					// The required ratio is guarded against a zero divisor in the same way. An empty
+					// first required value counts as 0, as an empty measured value does.
 					if (this.measurement2Variable.Value != null && this.measurement2Variable.Value != "" && double.Parse(this.measurement2Variable.Value) != 0)
 					{
 						double val = 0.0;
-						val = double.Parse(this.measurementVariable.Value) / double.Parse(this.measurement2Variable.Value);
+						if (this.measurementVariable.Value != null && this.measurementVariable.Value != "")
+							val = double.Parse(this.measurementVariable.Value) / double.Parse(this.measurement2Variable.Value);
 						drawString = string.Format(format, val);
 					}
 					else
@@ -1099,13 +1100,14 @@ namespace DorvoTec
 									measurementValue = composition.ToString();
 								}
 								DorvoTec.Composition elem1 = (DorvoTec.Composition)tempPS.MBStream.ElementLiquidList[i];
-								// This rewrites the state on the stream's own list entry to
-								// "(aq)", and the change remains after this call.
-								if (elem1.State == "(l)")
+								// A liquid entry is matched as "(aq)"; the stream's own entry
+								// keeps its state.
+								string state1 = elem1.State;
+								if (state1 == "(l)")
 								{
-									elem1.State = "(aq)";
+									state1 = "(aq)";
 								}
-								if (elem1.ChemicalFormulaName + elem1.State == measurementVariable.Component)
+								if (elem1.ChemicalFormulaName + state1 == measurementVariable.Component)
 								{
 									composition = ((DorvoTec.Composition)tempPS.MBStream.ElementLiquidList[i]).CompositionMass / tempPS.MBStream.VolmetricFlowLiquid * 1000;
 									measurementValue = composition.ToString();
@@ -1259,13 +1261,14 @@ namespace DorvoTec
 									measurement2Value = composition.ToString();
 								}
 								DorvoTec.Composition elem1 = (DorvoTec.Composition)tempPS.MBStream.ElementLiquidList[i];
-								// This sets the stream's shared list entry back to "(l)", the
-								// opposite of the rewrite in UpdateMeasurement.
-								if (elem1.State == "(aq)")
+								// A liquid entry is matched as "(l)", the opposite of the match in
+								// UpdateMeasurement; the stream's own entry keeps its state.
+								string state1 = elem1.State;
+								if (state1 == "(aq)")
 								{
-									elem1.State = "(l)";
+									state1 = "(l)";
 								}
-								if (elem1.ChemicalFormulaName + elem1.State == measurement2Variable.Component)
+								if (elem1.ChemicalFormulaName + state1 == measurement2Variable.Component)
 								{
 									composition = ((DorvoTec.Composition)tempPS.MBStream.ElementLiquidList[i]).CompositionMass / tempPS.MBStream.VolmetricFlowLiquid * 1000;
 									measurement2Value = composition.ToString();
@@ -1309,11 +1312,12 @@ namespace DorvoTec
 						tempFromPS = ((DorvoTec.Composition)ps.MBStream.ElementSolidList[i]).CompositionMass;
 					}
 					DorvoTec.Composition elem1 = (DorvoTec.Composition)ps.MBStream.ElementLiquidList[i];
-					if (elem1.State == "(aq)")
+					string state1 = elem1.State;
+					if (state1 == "(aq)")
 					{
-						elem1.State = "(l)";
+						state1 = "(l)";
 					}
-					if (elem1.ChemicalFormulaName + elem1.State == measurement2Variable.Component)
+					if (elem1.ChemicalFormulaName + state1 == measurement2Variable.Component)
 					{
 						tempFromPS = ((DorvoTec.Composition)ps.MBStream.ElementLiquidList[i]).CompositionMass;
 					}
@@ -1339,11 +1343,12 @@ namespace DorvoTec
 									tempToPS = ((DorvoTec.Composition)tempPS.MBStream.ElementSolidList[i]).CompositionMass;
 								}
 								DorvoTec.Composition elem1 = (DorvoTec.Composition)tempPS.MBStream.ElementLiquidList[i];
-								if (elem1.State == "(aq)")
+								string state1 = elem1.State;
+								if (state1 == "(aq)")
 								{
-									elem1.State = "(l)";
+									state1 = "(l)";
 								}
-								if (elem1.ChemicalFormulaName + elem1.State == measurement2Variable.Component)
+								if (elem1.ChemicalFormulaName + state1 == measurement2Variable.Component)
 								{
 									tempToPS = ((DorvoTec.Composition)tempPS.MBStream.ElementLiquidList[i]).CompositionMass;
 								}
@@ -1486,12 +1491,10 @@ namespace DorvoTec
 		{
 
 			base.OnConnectedToPlugPoint(connectionPoint, plugPoint);
-			// The value and text are refreshed before the fields below are set, so this refresh
-			// uses the stream ID from before this connection.
+			// The value and text are refreshed after the fields below are set, so this refresh
+			// uses the stream of this connection.
 			if (plugPoint != null && connectionPoint.Type == ConnectionPointType.Input && connectionPoint.Name == "Measurement")
 			{
-				UpdateMeasurement();
-				UpdateText();
 				if (plugPoint.Owner is RoutingConnector)
 				{
 					PlugPointCollection connectingPoints = plugPoint.Owner.PlugPoints;
@@ -1525,13 +1528,13 @@ namespace DorvoTec
 						}
 					}
 				}
+				UpdateMeasurement();
+				UpdateText();
 			}
-			// Connecting the second input turns on ratio or conversion display. measurement2 is
-			// set only after UpdateText2 has run, so that call still draws the single-value text.
+			// Connecting the second input turns on ratio or conversion display. measurement2 and
+			// the second stream's fields are set before UpdateText2 runs, so it draws the ratio text.
 			if (plugPoint != null && connectionPoint.Type == ConnectionPointType.Input && connectionPoint.Name == "Measurement2")
 			{
-				UpdateMeasurement2();
-				UpdateText2();
 				measurement2 = true;
 				if (plugPoint.Owner is RoutingConnector)
 				{
@@ -1564,6 +1567,8 @@ namespace DorvoTec
 						}
 					}
 				}
+				UpdateMeasurement2();
+				UpdateText2();
 			}
 			this.Invalidate();
 		}
