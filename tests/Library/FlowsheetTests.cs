@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using CycadProcessJALTELINDesignTool;
 using CycadProcessPFDLibrary;
@@ -289,6 +290,19 @@ namespace CycadProcess.Tests.Library
 				Flowsheet.DragOnto(canvas, measured.PlugPoints[0], stream.Datapoint);
 				Flowsheet.DragOnto(canvas, measured.PlugPoints[1], watch.ConnectionPoints["Measurement"]);
 				Assert.Equal("ProcessStream", watch.MeasurementPointType);
+				// The watch shows the stream at once, and the ratio once a second is joined, also
+				// with the first required value left empty.
+				Func<string> shown = () => ((ParagraphText)typeof(Watch).GetField("pText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(watch)).Text;
+				string tag = stream.ProcessStreamTag;
+				Assert.StartsWith(" Stream " + tag + "\n Temperature: \t 0.000", shown());
+				DesignConnector second = Flowsheet.Drop<DesignConnector>(canvas, new Point(300, 350));
+				Flowsheet.DragOnto(canvas, second.PlugPoints[0], stream.Datapoint);
+				Flowsheet.DragOnto(canvas, second.PlugPoints[1], watch.ConnectionPoints["Measurement2"]);
+				Assert.StartsWith("Stream " + tag + " Temperature/Stream " + tag + " Temperature", shown());
+				watch.Measurement2Variable.Value = "2";
+				watch.MeasurementVariable.Value = "";
+				Assert.Equal("", watch.MeasurementVariable.Value);
+				Assert.EndsWith("Celcius/2 Celcius = 0.000\n", shown());
 
 				Page page = Flowsheet.Reopen(canvas.Document).Pages[0];
 				Assert.Equal("ProcessStream", page.Elements.OfType<Watch>().Single().MeasurementPointType);

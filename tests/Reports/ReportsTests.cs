@@ -328,6 +328,36 @@ namespace CycadProcess.Tests.Reporting
 			Assert.Equal(new[] { "40", "40" }, new[] { watch.MeasurementValue, watch.Measurement2Value });
 		}
 
+		[Theory]
+		[InlineData("Measurement", "Element Composition", "(l)", "Cu(aq)", "40")]
+		[InlineData("Measurement2", "Element Composition", "(aq)", "Cu(l)", "40")]
+		[InlineData("Measurement2", "Conversion", "(aq)", "Cu(l)", "0")]
+		public void WatchMeasuringAnElementInTheLiquidLeavesTheStreamsOwnStateAlone(string point, string variable, string state, string component, string value)
+		{
+			Watch watch = new Watch();
+			PageFunctionality.AddElementToPage(this.page, watch);
+			SolverFile.NumberElements(this.document);
+			this.transfer.ToggleDataPointCollection();
+			// 2 t/h of copper in 50 m3/h of liquid: 40 g/L, matched as "(aq)" on the first point
+			// and as "(l)" on the second; none of it is lost from the stream to itself.
+			this.transfer.MBStream.VolmetricFlowLiquid = 50;
+			Composition liquid = new Composition(0, "Cu", "Cu", state, "%", 2, "t/h");
+			this.transfer.MBStream.ElementSolidList.Add(new Composition(0, "Cu", "Cu", "(s)", "%", 0, "t/h"));
+			this.transfer.MBStream.ElementLiquidList.Add(liquid);
+			this.transfer.MBStream.ElementGasList.Add(new Composition(0, "Cu", "Cu", "(g)", "%", 0, "t/h"));
+			Connect(this.transfer.Datapoint, watch.ConnectionPoints["Measurement"]);
+			Connect(this.transfer.Datapoint, watch.ConnectionPoints["Measurement2"]);
+			bool first = point == "Measurement";
+			VariableValueAndUnit measured = first ? watch.MeasurementVariable : watch.Measurement2Variable;
+			measured.Variable = variable;
+			measured.Component = component;
+
+			watch.UpdateMeasurement();
+			watch.UpdateMeasurement2();
+
+			Assert.Equal(new[] { value, state }, new[] { first ? watch.MeasurementValue : watch.Measurement2Value, liquid.State });
+		}
+
 		[Fact]
 		public void RemovingAStreamRenumbersTheStreamADesignerMeasuresAndLeavesAnUnjoinedDesignerAlone()
 		{
