@@ -1159,7 +1159,7 @@ namespace DorvoTec {
         }
         /// <summary>
         /// Expression references have the form "{id,…". Each segment after a '{' is parsed up to
-        /// its first comma and rewritten to the mapped ID when the mapping succeeds.
+        /// its first comma, and that ID is rewritten to the mapped ID when the mapping succeeds.
         /// </summary>
         private string CheckForLinkedStreamsInExpression(string expression, ArrayList psList, ArrayList psListLinked) {
             //if there are brackets in the expression check if the numbers in it have streams that are linked.
@@ -1173,10 +1173,8 @@ namespace DorvoTec {
                     if(num > -1) {
                         int newNum = matchIDwithID(num, psList, psListLinked);
                         if(newNum > -1) {
-                            // The rebuilt segment keeps only the part before the second comma;
-                            // Split already removed the braces, and unmapped segments lose their
-                            // leading '{' when joined.
-                            bIn[i] = "{" + newNum.ToString() + "," + numIn[1];
+                            // Only the ID is replaced; the rest of the segment is kept.
+                            bIn[i] = newNum.ToString() + bIn[i].Substring(numIn[0].Length);
                         }
                     }
                 }
@@ -1189,7 +1187,8 @@ namespace DorvoTec {
             } else {
                 i = 0;
                 while(i < bIn.Length) {
-                    fin += bIn[i];
+                    // Every segment after the first gets back the '{' that Split removed.
+                    fin += (i > 0 ? "{" : "") + bIn[i];
                     i++;
                 }
             }
