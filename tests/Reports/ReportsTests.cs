@@ -236,6 +236,9 @@ namespace CycadProcess.Tests.Reporting
 			Connect(timer.ConnectionPoints["Control"], this.tank.DesignPoint);
 			Connect(ramp.ConnectionPoints["Control"], this.tank.DesignPoint);
 			Connect(this.transfer.Datapoint, watch.ConnectionPoints["Measurement"]);
+			// An expression keeps every brace and all the text of its stream references, one with no comma too.
+			designer.MeasurementVariable.Variable = "Expression";
+			string expression = designer.MeasurementVariable.Component = "{" + this.transfer.ProcessStreamID + ",Flow,t/hr}/{99,Flow}+{" + this.transfer.ProcessStreamID;
 
 			// The designer joined to nothing says so and is left out.
 			string warning = null;
@@ -250,8 +253,8 @@ namespace CycadProcess.Tests.Reporting
 
 			// S-2, the tank's outlet, is the second stream written.
 			XmlNode measured = xml.SelectSingleNode("Project/UnitDesignerList/UnitDesigner[UnitDesignerID='" + designer.UnitDesignerID + "']/MeasurementParameterList");
-			Assert.Equal(new[] { "1", this.transfer.ProcessStreamID.ToString(), "S-2", "Temperature" },
-				new[] { "MeasurementPointNum", "MeasurementPointID", "MeasurementPointTag", "MeasurementVariable" }.Select(n => measured.SelectSingleNode("Parameter[Name='" + n + "']/Value").InnerText));
+			Assert.Equal(new[] { "1", this.transfer.ProcessStreamID.ToString(), "S-2", "Expression", expression },
+				new[] { "MeasurementPointNum", "MeasurementPointID", "MeasurementPointTag", "MeasurementVariable", "MeasurementComponent" }.Select(n => measured.SelectSingleNode("Parameter[Name='" + n + "']/Value").InnerText));
 			XmlNode design = measured.SelectSingleNode("../DesignParameterList");
 			Assert.Equal(new[] { this.tank.ProcessUnitID.ToString(), "Tank", "Reaction" },
 				new[] { "DesignPointID", "DesignPointType", "DesignPointVariable" }.Select(n => design.SelectSingleNode("Parameter[Name='" + n + "']/Value").InnerText));
