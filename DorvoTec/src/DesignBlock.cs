@@ -29,7 +29,8 @@ namespace DorvoTec
 			MeasurementUnit penWidth = new MeasurementUnit(0.75,MeasurementUnitType.Point);
 			Style.OutlineProperties.Weight = new LineWeight(penWidth);
 			Style.OutlineProperties.Color = System.Drawing.Color.MediumOrchid;
-
+			this.designVariable.Variable ="Flow";
+			this.designVariable.Unit ="t/hr";
         }
         #endregion
 
@@ -1049,8 +1050,6 @@ namespace DorvoTec
 			i=1;
 			while(i<expr.Length)
 			{
-				// innerIds[1] is read after a successful parse, so each brace must be followed by
-				// "id,". A reference with no comma would index past the end.
 				string[] innerIds = expr[i].Split(',');
 				int Id=-1;
 				if(Int32.TryParse(innerIds[0],out Id))
@@ -1060,14 +1059,13 @@ namespace DorvoTec
 						int InnerId = matchIDwithID(Id,psList,psListLinked);
 						if(InnerId>-1)
 						{
-							expr[i] = "{"+InnerId.ToString()+","+innerIds[1];
+							// Only the ID is replaced; the rest of the segment is kept.
+							expr[i] = InnerId.ToString()+expr[i].Substring(innerIds[0].Length);
 						}
 					}
 				}
 				i++;
 			}
-			// Splitting on '{' removes the braces, so a segment that was not rewritten is rejoined
-			// without its brace. Only rewritten segments get "{" back.
 			string returnExpresion ="";
 			if(expr.Length==1)
 			{
@@ -1078,7 +1076,8 @@ namespace DorvoTec
 				i=0;
 				while(i<expr.Length)
 				{
-					returnExpresion+=expr[i];
+					// Every segment after the first gets back the '{' that Split removed.
+					returnExpresion+=(i>0?"{":"")+expr[i];
 					i++;
 				}
 			}
@@ -1409,15 +1408,13 @@ namespace DorvoTec
         }
 
         /// <summary>
-        /// The design variable defaults to Flow in t/hr whenever the block is added to a diagram,
-        /// which overwrites what was loaded. Connection points are added only once, so a reload
-        /// does not duplicate them.
+        /// Connection points are added only once, so a reload does not duplicate them. The design
+        /// variable (Flow in t/hr for a new block) is left as it is, so a pasted, regrouped or
+        /// reloaded block keeps its own.
         /// </summary>
         protected override void OnAddToDiagram(Document document)
 		{
 			base.OnAddToDiagram (document);
-			this.designVariable.Variable ="Flow";
-			this.designVariable.Unit ="t/hr";
 
 			if( this.ConnectionPoints.Count == 0 ) {
 				this.ConnectionPoints.Add( input1 );
@@ -1569,16 +1566,8 @@ namespace DorvoTec
 								if(((ProcessStream)c.Owner).DesignPoint !=null)
 								{
 									DesignValueAndUnit var  = ((ProcessStream)c.Owner).DesignPoint.Design;
-									if(var.Component !="" && var.Component != "Enter component")
-									{
-										// Here designPointType holds a "variable, unit[,
-										// component]" label, not a type name as in OnConnected.
-										designPointType=var.Variable+", "+var.Unit+", "+var.Component;
-									}
-									else
-									{
-										designPointType=var.Variable+", "+var.Unit;
-									}
+									designPoint = ((ProcessStream)c.Owner).Description;
+									designPointType = "ProcessStream";
 									designVariable = var;
 									designPointID = ((ProcessStream)c.Owner).ProcessStreamID.ToString();
 									designPointTag = ((ProcessStream)c.Owner).ProcessStreamTag.ToString();
