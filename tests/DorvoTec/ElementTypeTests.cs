@@ -325,6 +325,18 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 		}
 
 		[Fact]
+		public void PastedDesignBlockKeepsItsDesignVariable()
+		{
+			Page page = new Document().AddPage();
+			DesignBlock block = new DesignBlock();
+			PageFunctionality.AddElementToPage(page, block);
+			block.DesignVariable.Variable = "Evaporation Rate";
+			DesignBlock pasted = (DesignBlock)((Element)block.Clone()).Clone();
+			PageFunctionality.AddElementToPage(page, pasted);
+			Assert.Equal("Evaporation Rate", pasted.DesignVariable.Variable);
+		}
+
+		[Fact]
 		public void UnitKeepsItsDataPointThroughSaveAndReopen()
 		{
 			Document document = new Document();

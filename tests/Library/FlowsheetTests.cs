@@ -281,9 +281,9 @@ namespace CycadProcess.Tests.Library
 				DesignBlock block = Flowsheet.Drop<DesignBlock>(canvas, new Point(450, 450));
 
 				DesignConnector design = Flowsheet.Drop<DesignConnector>(canvas, new Point(450, 300));
-				Flowsheet.DragOnto(canvas, design.PlugPoints[1], stream.DesignPoint);
 				Flowsheet.DragOnto(canvas, design.PlugPoints[0], block.ConnectionPoints["Design"]);
-				Assert.Equal(stream.ProcessStreamTag, block.DesignPointTag);
+				Flowsheet.DragOnto(canvas, design.PlugPoints[1], stream.DesignPoint);
+				Assert.Equal(new[] { stream.ProcessStreamTag, "ProcessStream", "ProcessStream" }, new[] { block.DesignPointTag, block.DesignPoint, block.DesignPointType });
 
 				DesignConnector measured = Flowsheet.Drop<DesignConnector>(canvas, new Point(150, 300));
 				Flowsheet.DragOnto(canvas, measured.PlugPoints[0], stream.Datapoint);

@@ -287,6 +287,9 @@ namespace CycadProcess.Tests.Reporting
 			Connect(mill.DesignPoint, watch.ConnectionPoints["Measurement"]);
 			Connect(this.tank.Datapoint, watch.ConnectionPoints["Measurement"]);
 			Connect(this.pump.Datapoint, watch.ConnectionPoints["Measurement"]);
+			// The block's expression keeps every brace and all the text of its stream references, one with no comma too.
+			block.MeasurementVariable.Variable = "Expression";
+			string expression = block.MeasurementVariable.Component = "{" + this.transfer.ProcessStreamID + ",Flow,t/hr}/{99,Flow}+{" + this.transfer.ProcessStreamID;
 
 			XmlDocument xml = SolverFile.Write(this.document);
 
@@ -299,6 +302,7 @@ namespace CycadProcess.Tests.Reporting
 					new[] { "MeasurementPointNum", "MeasurementPointType", "DesignPointID", "DesignPointType" }.Select(n => node.SelectSingleNode("*/Parameter[Name='" + n + "']/Value").InnerText));
 			}
 			Assert.Equal(new[] { "P-101", "T-101", "P-101", "T-101" }, new[] { block.MeasurementPointTag, block.DesignPointTag, designer.MeasurementPointTag, designer.DesignPointTag });
+			Assert.Equal(expression, xml.SelectSingleNode("Project/DesignBlockList/DesignBlock/*/Parameter[Name='MeasurementComponent']/Value").InnerText);
 			XmlNode watched = xml.SelectSingleNode("Project/WatchList/Watch[WatchID='" + watch.WatchID + "']/MeasurementParameterList");
 			Assert.Equal(new[] { pump, "ProcessUnit" }, new[] { "MeasurementPointID", "MeasurementPointType" }.Select(n => watched.SelectSingleNode("Parameter[Name='" + n + "']/Value").InnerText));
 		}
