@@ -946,6 +946,8 @@ namespace DorvoTec
                 {
                     RaisePropertyChangingEvent("DisplayTag", false);
                     displayTag = value;
+                    if (ProcessStreamTagAndPosition != null)
+                        processStreamTagAndPosition.DisplayTag = displayTag;
                     RaisePropertyChangedEvent("DisplayTag", false);
                 }
             }
