@@ -1297,8 +1297,8 @@ namespace DorvoTec
       }
       ProcessStreamClone copyMe = shallowCopy as ProcessStreamClone;
 
-      // The copy is given this stream's FlowList object by assignment, not a rebuilt list.
-      copyMe.MBStream.FlowList = this.MBStream.FlowList;
+      // The copy is given its own copy of this stream's mass balance stream and flows.
+      copyMe.MBStream = (MassBalanceStream)this.MBStream.Clone();
       copyMe.processStreamTagControlPointLocation = GetInvertedPoint(ProcessStreamTagControlPoint);
       copyMe.firstTimeCreation = firstTimeCreation;
       copyMe.ProcessStreamTag = this.ProcessStreamTag;
