@@ -744,13 +744,15 @@ namespace DorvoTec
             base.CloneInternals(shallowCopy, resetNontransferableData);
 
             // Beyond the base data, a copy receives only the tag, the description and the label
-            // location.
+            // location and offset.
             if (!(shallowCopy is StreamFlagFeed))
                 return;
             (shallowCopy as StreamFlagFeed).StreamFlagTag = streamFlagTag;
             (shallowCopy as StreamFlagFeed).StreamFlagDescription = streamFlagDescription;
 
             (shallowCopy as StreamFlagFeed).pTagControlPointLocation = pTagControlPointLocation;
+            (shallowCopy as StreamFlagFeed).pTagControlPointOffset = pTagControlPointOffset;
+            (shallowCopy as StreamFlagFeed).tagOffsetInitialised = tagOffsetInitialised;
         }
 
         public override bool CanEditText()
