@@ -304,7 +304,7 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			Page page = new Document().AddPage();
 			foreach (Type type in new[] { typeof(FilterBelt), typeof(FilterCrossFlow), typeof(FilterDrum), typeof(FilterPan), typeof(FilterPolishing), typeof(FilterSchriebler), typeof(FilterVC), typeof(FilterVariableChamber), typeof(FlashDrum), typeof(MixerSettler), typeof(OverflowTank), typeof(PipeReactor), typeof(Thermocompressor), typeof(PumpDrum), typeof(Pond), typeof(Conveyor), typeof(AutoclaveMiddle), typeof(PumpSlurry),
 				typeof(CentrifugeTricanter), typeof(CondensatePot), typeof(Tank), typeof(JawCrusher), typeof(RodMill), typeof(SAGMill), typeof(BallMill), typeof(BallMillTrommel), typeof(HighPressureGrindingRoll),
-				typeof(CoolingTower), typeof(CoolingTowerSlurry), typeof(CrystallizerFC), typeof(DosingPump), typeof(DrierRotary), typeof(Dryer), typeof(Electrowinning), typeof(Evaporator), typeof(EvaporatorCalandria), typeof(EvaporatorFallingFilm), typeof(CondensorSurface), typeof(SplitterBox), typeof(PumpStandby) })
+				typeof(CoolingTower), typeof(CoolingTowerSlurry), typeof(CrystallizerFC), typeof(DosingPump), typeof(DrierRotary), typeof(Dryer), typeof(Electrowinning), typeof(Evaporator), typeof(EvaporatorCalandria), typeof(EvaporatorFallingFilm), typeof(CondensorSurface), typeof(SplitterBox), typeof(PumpStandby), typeof(StreamFlagFeed) })
 			{
 				Element unit = (Element)Activator.CreateInstance(type);
 				PageFunctionality.AddElementToPage(page, unit);
@@ -322,6 +322,25 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 				};
 				Assert.True(tag(unit) == tag(pasted), type.Name + ": the tag sits at " + tag(unit) + " from the unit, at " + tag(pasted) + " from the pasted one");
 			}
+		}
+
+		[Fact]
+		public void CopiedStreamCloneResetLeavesTheOriginalsFlows()
+		{
+			ProcessStreamClone stream = new ProcessStreamClone();
+			stream.MBStream.FlowList.Add(new Flow(12.5, "H2O", "Liquid", "t/hr", "H2O", "Water", ""));
+			((ProcessStreamClone)stream.Clone()).ResetFlow();
+			Assert.Equal(12.5, ((Flow)stream.MBStream.FlowList[0]).Flowrate);
+		}
+
+		[Fact]
+		public void StreamTagHiddenStaysHiddenInItsTagRow()
+		{
+			ProcessStream stream = new ProcessStream();
+			stream.DisplayTag = false;
+			// The tag row is what the grid shows, the file keeps and the stream reads back.
+			Assert.False(stream.ProcessStreamTagAndPosition.DisplayTag);
+			Assert.False(stream.DisplayTag);
 		}
 
 		[Fact]
