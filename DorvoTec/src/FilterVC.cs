@@ -1035,6 +1035,10 @@ namespace DorvoTec
             // copy only.
             if (!(shallowCopy is FilterVC))
                 return;
+            (shallowCopy as FilterVC).reactionExtList = (ReactionExtList)reactionExtList.Clone();
+            (shallowCopy as FilterVC).cakeMoisture = (ValueAndPercentage)cakeMoisture.Clone();
+            (shallowCopy as FilterVC).washWaterRatio = washWaterRatio;
+            (shallowCopy as FilterVC).numberOf = numberOf;
             (shallowCopy as FilterVC).equipmentTag = equipmentTag;
             (shallowCopy as FilterVC).equipmentDescription = equipmentDescription;
             (shallowCopy as FilterVC).Style = (IxdaLio.CycadDOM.Style)Style.Clone();
