@@ -2152,8 +2152,8 @@ namespace DorvoTec
                         ///?<param name="resetNontransferableData">??Indicates whether or not to reset transfer data.</param>
                         protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
-			// The value objects are cloned, so editing the copy's volume, temperature, pressure or
-			// heat loss leaves this unit alone.
+			// The value objects are cloned, so editing the copy's volume, temperature, pressure,
+			// motor power, heat duty, heat loss or reactions leaves this unit alone.
 			base.CloneInternals (shallowCopy, resetNontransferableData);
 			if(shallowCopy is SplitTank)
 			{
@@ -2171,6 +2171,9 @@ namespace DorvoTec
 				((SplitTank)shallowCopy).agitationEquipment = this.agitationEquipment;
 				((SplitTank)shallowCopy).EquipmentType = this.equipmentType;
 				((SplitTank)shallowCopy).HeatLoss = (EnergyLoss)this.heatloss.Clone();
+				((SplitTank)shallowCopy).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+				((SplitTank)shallowCopy).energyBalance = this.energyBalance;
+				((SplitTank)shallowCopy).reactionExtList = (ReactionExtList)this.reactionExtList.Clone();
 				((SplitTank)shallowCopy).NumberOf = this.numberOf;
 				((SplitTank)shallowCopy).DrawAsBlock = this.drawAsBlock;
 				((SplitTank)shallowCopy).EquipmentType = this.equipmentType;
