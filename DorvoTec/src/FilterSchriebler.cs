@@ -1488,6 +1488,16 @@ namespace DorvoTec
 			(shallowCopy as FilterSchriebler).Area = (AreaAndUnit)this.Area.Clone();
 			(shallowCopy as FilterSchriebler).Temperature = (TemperatureAndUnit)this.Temperature.Clone();
 			(shallowCopy as FilterSchriebler).Pressure = (PressureAndUnit)this.Pressure.Clone();	
+			(shallowCopy as FilterSchriebler).reactionExtList = (ReactionExtList)this.reactionExtList.Clone();
+			(shallowCopy as FilterSchriebler).CakeMoisture = (ValueAndPercentage)this.cakeMoisture.Clone();
+			(shallowCopy as FilterSchriebler).WashingEfficiency = (ValueAndPercentage)this.washingEfficiency.Clone();
+			(shallowCopy as FilterSchriebler).HeatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+			(shallowCopy as FilterSchriebler).HeatLoss = (EnergyLoss)this.heatloss.Clone();
+			(shallowCopy as FilterSchriebler).WashWaterRatio = this.washWaterRatio;
+			(shallowCopy as FilterSchriebler).SuspendedSolids = this.suspendedSolids;
+			(shallowCopy as FilterSchriebler).NumberOf = this.numberOf;
+			(shallowCopy as FilterSchriebler).MaterialsOfConstruction = this.materialsOfConstruction;
+			(shallowCopy as FilterSchriebler).DrawAsBlock = this.drawAsBlock;
 			(shallowCopy as FilterSchriebler).EnergyBalance = this.energyBalance;
 			(shallowCopy as FilterSchriebler).designMode = this.designMode;
 			(shallowCopy as FilterSchriebler).equipmentTag = this.equipmentTag;
