@@ -2289,7 +2289,8 @@ typeof(UITypeEditor))
 
 		/// <summary>
 		/// Copies the tank settings onto a clone. Volume, temperature, pressure and style are
-		/// cloned. motorPower is cloned too, so each tank has its own PowerAndUnit.
+		/// cloned. motorPower, the reactions and the energy balance values are cloned too, so each
+		/// tank has its own.
 		/// </summary>
 		protected override void CloneInternals(BaseObject shallowCopy, bool resetNontransferableData)
 		{
@@ -2313,6 +2314,13 @@ typeof(UITypeEditor))
 
 			(shallowCopy as OverflowTank).materialsOfConstruction = this.materialsOfConstruction;
 			(shallowCopy as OverflowTank).motorPower = (PowerAndUnit)this.motorPower.Clone();
+			(shallowCopy as OverflowTank).reactionExtList = (ReactionExtList)this.reactionExtList.Clone();
+			(shallowCopy as OverflowTank).heatTransferDuty = (EnergyRateAndUnit)this.heatTransferDuty.Clone();
+			(shallowCopy as OverflowTank).energyBalance = this.energyBalance;
+			(shallowCopy as OverflowTank).heatloss = (EnergyLoss)this.heatloss.Clone();
+			(shallowCopy as OverflowTank).heatTransfer = (HeatTransfer)this.heatTransfer.Clone();
+			(shallowCopy as OverflowTank).shaftWork = (Shaftwork)this.shaftWork.Clone();
+			(shallowCopy as OverflowTank).numberOf = this.numberOf;
 			(shallowCopy as OverflowTank).agitationEquipment = this.agitationEquipment;
 
 			(shallowCopy as OverflowTank).EquipmentType = this.equipmentType;
