@@ -229,6 +229,10 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 		[InlineData(typeof(Electrowinning), "HeatTransfer", "HeatLoss", "EvaporationRate", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
 		[InlineData(typeof(Evaporator), "HeatTransfer", "BoilingPointRise", "EvaporationRate", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
 		[InlineData(typeof(FilterDrum), "CakeMoisture", "WashingEfficiency", "HeatTransferDuty", "HeatLoss", "WashWaterRatio=2.5", "SuspendedSolids=40", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
+		[InlineData(typeof(FilterSchriebler), "CakeMoisture", "WashingEfficiency", "HeatTransferDuty", "HeatLoss", "WashWaterRatio=2.5", "SuspendedSolids=40", "MaterialsOfConstruction=Titanium", "NumberOf=2", "DrawAsBlock=True")]
+		[InlineData(typeof(FilterVC), "CakeMoisture", "WashWaterRatio=2.5", "NumberOf=2")]
+		[InlineData(typeof(OverflowTank), "HeatTransfer", "HeatLoss", "ShaftWork", "HeatTransferDuty", "EnergyBalance=Adiabatic", "NumberOf=2")]
+		[InlineData(typeof(SplitTank), "HeatTransferDuty", "EnergyBalance=Adiabatic")]
 		public void CopiedUnitKeepsWhatWasTypedIntoItsRows(Type type, params string[] names)
 		{
 			Element unit = (Element)Activator.CreateInstance(type, true);
@@ -251,6 +255,22 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			Element copy = (Element)unit.Clone();
 			Assert.Equal(FirstTextRows(properties, unit).Select(row => row.Key.Name + " " + row.Key.GetValue(row.Value)), FirstTextRows(properties, copy).Select(row => row.Key.Name + " " + row.Key.GetValue(row.Value)));
 			Assert.Equal(typed, typed.Select(text => text.Split('=')[0]).Select(name => name + "=" + grid[name].Converter.ConvertToInvariantString(grid[name].GetValue(copy))));
+		}
+
+		[Theory]
+		[InlineData(typeof(FilterSchriebler))]
+		[InlineData(typeof(FilterVC))]
+		[InlineData(typeof(OverflowTank))]
+		[InlineData(typeof(SplitTank))]
+		public void CopiedUnitKeepsItsReactionsInAListOfItsOwn(Type type)
+		{
+			Element unit = (Element)Activator.CreateInstance(type, true);
+			PropertyInfo reactions = type.GetProperty("ReactionList");
+			((ReactionExtList)reactions.GetValue(unit, null)).ReactionList.Add(new Reaction { ReactionText = "C + O2 -> CO2" });
+			// Copy and Paste clone the unit.
+			ReactionExtList copied = (ReactionExtList)reactions.GetValue(unit.Clone(), null);
+			Assert.NotSame(reactions.GetValue(unit, null), copied);
+			Assert.Equal("C + O2 -> CO2", Assert.Single(copied.ReactionList).ReactionText);
 		}
 
 		[Fact]
