@@ -230,6 +230,12 @@ namespace DorvoTec
 						HeatTransferPoint cp = archive.ReadObject() as HeatTransferPoint;
 						if (heatTransferPoints != null)
 							heatTransferPoints.Add(cp);
+						// The inlet is written first, the outlet second: the redraw moves and removes
+						// the restored points.
+						if (i == 0)
+							heatTransferPtIn = cp;
+						else
+							heatTransferPtOut = cp;
 					}
 				}
 			}
@@ -850,9 +856,10 @@ namespace DorvoTec
             MeasurementUnit lineUnit = new MeasurementUnit(0.75, MeasurementUnitType.Millimeter);
 			Style.OutlineProperties.Weight = new LineWeight(lineUnit);
 					
-            // The default symbol is 1.5 inches wide by 2.5 inches high, replacing any size set before the
-            // element was added.
-            base.Size = new Size2D(new Point2D { X = new MeasurementUnit(1.5, MeasurementUnitType.Inches), Y = new MeasurementUnit(2.5, MeasurementUnitType.Inches) });
+            // The default symbol is 1.5 inches wide by 2.5 inches high, for a size still in pixels (not
+            // sized yet); a pasted or re-added unit keeps the size it has.
+            if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
+                base.Size = new Size2D(new Point2D { X = new MeasurementUnit(1.5, MeasurementUnitType.Inches), Y = new MeasurementUnit(2.5, MeasurementUnitType.Inches) });
 
             Point2DExtended offset = new Point2DExtended(new Point2D { X = new MeasurementUnit(0.1, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches) });
             // The five inlets sit along the left side at 0.1 inch steps from 0.1 to 0.5 inch, all 0.25 inch
@@ -900,18 +907,24 @@ namespace DorvoTec
 				ConnectionPoints.Add(gasOut);
             }
 			
-			// Add the heat transfer points
-			heatTransferPoints = new ConnectionPointCollection(this);
+			// Add the heat transfer points; a unit added again (its delete undone, or ungrouped) keeps its own
+			if (heatTransferPoints == null)
+				heatTransferPoints = new ConnectionPointCollection(this);
 			heatTransferPtIn = new HeatTransferPoint(ConnectionPointType.Inlet, ElementPointPositionType.HeatTransfer);
 			heatTransferPtOut = new HeatTransferPoint(ConnectionPointType.Outlet, ElementPointPositionType.HeatTransfer);
 			heatTransferPtIn.Name = "Heat Transfer Inlet";
 			heatTransferPtOut.Name = "Heat Transfer Outlet";
-			// The collection was just created, so this count is always zero and both heat-transfer
-			// points are always added.
+			// A new collection takes both new heat-transfer points; a kept one gives its own back, so
+			// the redraw moves and removes those and adds no second pair.
 			if (heatTransferPoints.Count == 0)
 			{
 				heatTransferPoints.Add(heatTransferPtIn);
 				heatTransferPoints.Add(heatTransferPtOut);
+			}
+			else
+			{
+				heatTransferPtIn = (HeatTransferPoint)heatTransferPoints[0];
+				heatTransferPtOut = (HeatTransferPoint)heatTransferPoints[1];
 			}
 
 
