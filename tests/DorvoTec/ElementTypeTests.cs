@@ -419,6 +419,34 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 		}
 
 		[Fact]
+		public void ResizedTankMixerWithCoilsKeepsItsSizeAndOnePairOfHeatTransferPointsReopenedPastedAndUngrouped()
+		{
+			Document document = new Document();
+			TankMixer mixer = new TankMixer();
+			PageFunctionality.AddElementToPage(document.AddPage(), mixer);
+			mixer.Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(3, 4, MeasurementUnitType.Inches);
+			mixer.HeatTransferEquipment = eHeatTransferEquipment.Coils;
+			// Drawn, the coils put their inlet and outlet among the unit's points.
+			CycadProcess.Tests.Library.Flowsheet.Ink(document.Pages[0]);
+			Page page = CycadProcess.Tests.Library.Flowsheet.Reopen(document).Pages[0];
+			TankMixer again = (TankMixer)page.Elements[0];
+			// Without heat transfer equipment the reopened unit's points go.
+			again.HeatTransferEquipment = eHeatTransferEquipment.None;
+			CycadProcess.Tests.Library.Flowsheet.Ink(page);
+			Assert.Empty(again.ConnectionPoints.OfType<HeatTransferPoint>());
+
+			again.HeatTransferEquipment = eHeatTransferEquipment.Coils;
+			TankMixer pasted = (TankMixer)again.Clone();
+			PageFunctionality.AddElementToPage(page, pasted);
+			CycadProcess.Tests.Library.Flowsheet.Ink(page);
+			// Grouped and ungrouped, the reopened unit comes onto the page again.
+			ElementFunctionality.UngroupElement(ElementFunctionality.GroupElements(new SimpleElementCollection(new Element[] { again, pasted })));
+			CycadProcess.Tests.Library.Flowsheet.Ink(page);
+			Assert.Equal(new[] { 3.0, 4.0, 3.0, 4.0 }, new[] { again.Size.Width.Inch, again.Size.Height.Inch, pasted.Size.Width.Inch, pasted.Size.Height.Inch });
+			Assert.Equal(2, again.ConnectionPoints.OfType<HeatTransferPoint>().Count());
+		}
+
+		[Fact]
 		public void PercentageKeepsItsUnitThroughSaveAndReopen()
 		{
 			Document document = new Document();
