@@ -778,7 +778,8 @@ namespace DorvoTec
 
         /// <summary>
         /// Appends a MeasurementParameterList node and a DesignParameterList node to the given
-        /// node. It returns false, appending nothing, when a non-stream point ID is not an integer.
+        /// node. It returns false, appending nothing, when a non-stream point ID is not an integer
+        /// or a stream point has no ID.
         /// psList holds the page's streams and psListLinked holds streams linked from other pages.
         /// </summary>
         public bool XmlDesignBlock(XmlNode node, XmlDocument doc, ArrayList psList, ArrayList psListLinked)
@@ -822,10 +823,10 @@ namespace DorvoTec
                 measurementPoint, "");
 
             // This tests measurementPoint, which holds a description, not measurementPointType.
-            // The stream branch is taken only when that text equals "ProcessStream". The branch
-            // calls int.Parse, which throws on a non-numeric ID, while the other branch uses
-            // TryParse.
-            if (measurementPoint == "ProcessStream")
+            // The stream branch is taken only when that text equals "ProcessStream" and there is a
+            // stream ID; a pasted block has the text but no ID, so, like a block measuring
+            // nothing, it fails the TryParse of the other branch and is left out.
+            if (measurementPoint == "ProcessStream" && measurementPointID != "")
             {
                 numb = this.matchIDwithNumber(int.Parse(measurementPointID), psList, psListLinked);
                 tag = this.matchIDwithTag(int.Parse(measurementPointID), psList, psListLinked);
@@ -899,7 +900,8 @@ namespace DorvoTec
 
             // numb and id still hold the measurement values at this point. They are overwritten on
             // every path that goes on.
-            if( designPoint == "ProcessStream" )
+            // A stream design point without its ID (a pasted block) is left out the same way.
+            if( designPoint == "ProcessStream" && designPointID != "" )
             {
                 numb = matchIDwithNumber(int.Parse(designPointID), psList, psListLinked);
                 id = matchIDwithID(int.Parse(designPointID), psList, psListLinked);
@@ -939,7 +941,7 @@ namespace DorvoTec
 
 			if(designVariable.Variable == "Reaction" || measurementVariable.Variable =="Extent" || measurementVariable.Variable =="Extent")
 				cycadxml.AppendXmlParameterNode(fdmlDesignParam, "Reaction", designVariable.Component, "");
-			if(designVariable.Variable == "Separation Factor" )
+			if(designVariable.Variable == "Separation" )
 				cycadxml.AppendXmlParameterNode(fdmlDesignParam, "Component", designVariable.Component, "");
 
 
