@@ -395,6 +395,30 @@ namespace CycadProcess.Tests.Reporting
 		}
 
 		[Fact]
+		public void SolverFileLeavesOutADesignBlockPastedFromOneJoinedToAStreamAndHoldsTheComponentOfASeparation()
+		{
+			DesignBlock block = new DesignBlock();
+			SpiralConcentrator spiral = new SpiralConcentrator();
+			PageFunctionality.AddElementToPage(this.page, block);
+			PageFunctionality.AddElementToPage(this.page, spiral);
+			SolverFile.NumberElements(this.document);
+			this.transfer.ToggleDataPointCollection();
+			Connect(this.transfer.Datapoint, block.ConnectionPoints["Measurement"]);
+			Connect(block.ConnectionPoints["Design"], this.transfer.DesignPoint);
+			// Its pasted copies are joined to nothing, until the second's measurement is joined to the pump.
+			DesignBlock pasted = (DesignBlock)block.Clone(), measuring = (DesignBlock)block.Clone();
+			PageFunctionality.AddElementToPage(this.page, pasted);
+			PageFunctionality.AddElementToPage(this.page, measuring);
+			Connect(this.pump.Datapoint, measuring.ConnectionPoints["Measurement"]);
+			Connect(spiral.DesignPoint, block.ConnectionPoints["Design"]);
+			block.DesignVariable.Component = "SiO2(s)";
+
+			XmlDocument xml = SolverFile.Write(this.document);
+			Assert.Equal(new[] { block.DesignBlockID.ToString(), "Separation", "SiO2(s)" }, new[] { "DesignBlockID", "*/Parameter[Name='DesignPointVariable']/Value", "*/Parameter[Name='Component']/Value" }
+				.Select(p => xml.SelectNodes("Project/DesignBlockList/DesignBlock/" + p).Cast<XmlNode>().Single().InnerText));
+		}
+
+		[Fact]
 		public void FlowEditedInTheFileComesBackOnTheStreamWithItsTagAsItWas()
 		{
 			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
