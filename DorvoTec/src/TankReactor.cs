@@ -280,6 +280,12 @@ namespace DorvoTec
                     HeatTransferPoint ht = archive.ReadObject() as HeatTransferPoint;
                     if (heatTransferPoints != null)
                         heatTransferPoints.Add(ht);
+                    // The inlet is written first, the outlet second: the redraw moves and removes
+                    // the restored points.
+                    if (i == 0)
+                        heatTransferPtIn = ht;
+                    else
+                        heatTransferPtOut = ht;
                 }
             }
             
@@ -1634,60 +1640,67 @@ namespace DorvoTec
 			base.OnAddToDiagram (document);
 
 			Style.OutlineProperties.Weight = new LineWeight(new MeasurementUnit(3.0/4.0, MeasurementUnitType.Points));
-			// The default size is 1.5 by 2.5 inches, which gives r = 0.75 inches in DrawShape.
+			// The default size is 1.5 by 2.5 inches, which gives r = 0.75 inches in DrawShape, for a size
+			// still in pixels (not sized yet); a pasted or re-added unit keeps the size it has.
 			Size2D size = new Size2D(new Point2D(){X = new MeasurementUnit(1.5, MeasurementUnitType.Inches), Y = new MeasurementUnit(2.5, MeasurementUnitType.Inches)});
-            base.Size = size;
+            if (base.Size.GetUnitType() == MeasurementUnitType.Pixel)
+                base.Size = size;
 
 
-            // The main inlet sits 0.1 inches right of and 0.25 inches below the top-left corner.
-            Point2DExtended inLocation = new Point2DExtended(new Point2D()
-                        {X = new MeasurementUnit(0.1, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches)});
-            input1 = new ConnectionPoint(ConnectionPointType.Input,
-				ElementPointPositionType.LeftTop, inLocation);
-            input1.Name = "Main Inlet";
-            ConnectionPoints.Add(input1);
+            // A unit added again (its delete undone, or ungrouped) keeps the points it has; only a
+            // unit without any gets new ones.
+            if (ConnectionPoints.Count == 0)
+            {
+                // The main inlet sits 0.1 inches right of and 0.25 inches below the top-left corner.
+                Point2DExtended inLocation = new Point2DExtended(new Point2D()
+                            {X = new MeasurementUnit(0.1, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches)});
+                input1 = new ConnectionPoint(ConnectionPointType.Input,
+					ElementPointPositionType.LeftTop, inLocation);
+                input1.Name = "Main Inlet";
+                ConnectionPoints.Add(input1);
 
-			// The main outlet and the vent are both placed from LeftBottom with a negative X
-			// offset, 0.1 and 0.25 inches.
-			Point2DExtended outLocation = new Point2DExtended(new Point2D(){X = new MeasurementUnit(-0.1, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches)});
+				// The main outlet and the vent are both placed from LeftBottom with a negative X
+				// offset, 0.1 and 0.25 inches.
+				Point2DExtended outLocation = new Point2DExtended(new Point2D(){X = new MeasurementUnit(-0.1, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches)});
             
-			output1 = new ConnectionPoint(ConnectionPointType.Output,
-				ElementPointPositionType.LeftBottom, outLocation);
-            output1.Name = "Main Outlet";
-            ConnectionPoints.Add(output1);
+				output1 = new ConnectionPoint(ConnectionPointType.Output,
+					ElementPointPositionType.LeftBottom, outLocation);
+                output1.Name = "Main Outlet";
+                ConnectionPoints.Add(output1);
 
-            gasIn = new ConnectionPoint(ConnectionPointType.Input,
-				ElementPointPositionType.CenterTop);
-            gasIn.Name = "Gas In";
-            ConnectionPoints.Add(gasIn);
+                gasIn = new ConnectionPoint(ConnectionPointType.Input,
+					ElementPointPositionType.CenterTop);
+                gasIn.Name = "Gas In";
+                ConnectionPoints.Add(gasIn);
 
-            Point2DExtended gasOutLocation = new Point2DExtended(new Point2D() { X = new MeasurementUnit(-0.25, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches)});
+                Point2DExtended gasOutLocation = new Point2DExtended(new Point2D() { X = new MeasurementUnit(-0.25, MeasurementUnitType.Inches), Y = new MeasurementUnit(0.25, MeasurementUnitType.Inches)});
 
-            gasOut = new ConnectionPoint(ConnectionPointType.Output,
-                ElementPointPositionType.LeftBottom, gasOutLocation);
-            gasOut.Name = "Vent";
-            ConnectionPoints.Add(gasOut);
+                gasOut = new ConnectionPoint(ConnectionPointType.Output,
+                    ElementPointPositionType.LeftBottom, gasOutLocation);
+                gasOut.Name = "Vent";
+                ConnectionPoints.Add(gasOut);
 
-            // The heat transfer points are created and kept in their own collection. DrawShape
-            // adds them to ConnectionPoints only when coils are selected.
-            heatTransferPoints = new ConnectionPointCollection(this);
-            heatTransferPtIn = new HeatTransferPoint(ConnectionPointType.Input,
-                ElementPointPositionType.LeftMiddle);
-            heatTransferPtOut = new HeatTransferPoint(ConnectionPointType.Output,
-                ElementPointPositionType.LeftMiddle);
-            heatTransferPtIn.Name = "Heat Transfer Inlet";
-            heatTransferPtOut.Name = "Heat Transfer Outlet";
-            heatTransferPoints.Add(heatTransferPtIn);
-            heatTransferPoints.Add(heatTransferPtOut);
-            designpt= new DesignPoint(ConnectionPointType.Input,
-                   ElementPointPositionType.CenterBottom);
-            // The design point shares this element's component list object.
-            designpt.ComponentsList = componentsList;
-            designpt.Name = "Design Point";
-            designPoints = new ConnectionPointCollection(this);
-            designPoints.Add(designpt);
-            // The design point is in both designPoints and ConnectionPoints.
-            ConnectionPoints.Add(designpt);
+                // The heat transfer points are created and kept in their own collection. DrawShape
+                // adds them to ConnectionPoints only when coils are selected.
+                heatTransferPoints = new ConnectionPointCollection(this);
+                heatTransferPtIn = new HeatTransferPoint(ConnectionPointType.Input,
+                    ElementPointPositionType.LeftMiddle);
+                heatTransferPtOut = new HeatTransferPoint(ConnectionPointType.Output,
+                    ElementPointPositionType.LeftMiddle);
+                heatTransferPtIn.Name = "Heat Transfer Inlet";
+                heatTransferPtOut.Name = "Heat Transfer Outlet";
+                heatTransferPoints.Add(heatTransferPtIn);
+                heatTransferPoints.Add(heatTransferPtOut);
+                designpt= new DesignPoint(ConnectionPointType.Input,
+                       ElementPointPositionType.CenterBottom);
+                // The design point shares this element's component list object.
+                designpt.ComponentsList = componentsList;
+                designpt.Name = "Design Point";
+                designPoints = new ConnectionPointCollection(this);
+                designPoints.Add(designpt);
+                // The design point is in both designPoints and ConnectionPoints.
+                ConnectionPoints.Add(designpt);
+            }
             Point2D tagControlPosition;
 
             tagControlPosition = new Point2D(0.5, 0.5, MeasurementUnitType.Inches);
