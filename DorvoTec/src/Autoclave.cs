@@ -182,6 +182,13 @@ namespace DorvoTec
                 }
             }
 
+            // The restored heat transfer points are the ones the redraw moves and removes.
+            foreach (ConnectionPoint cp in this.ConnectionPoints)
+                if (cp is HeatTransferPoint && cp.Type == ConnectionPointType.Input)
+                    this.heatTransferPtIn = (HeatTransferPoint)cp;
+                else if (cp is HeatTransferPoint)
+                    this.heatTransferPtOut = (HeatTransferPoint)cp;
+
             count = 0;
             count = archive.ReadInt32();
 
