@@ -298,6 +298,13 @@ namespace DorvoTec
                 }
             }
 
+            // The restored heat transfer points are the ones the redraw moves and removes.
+            foreach (ConnectionPoint cp in ConnectionPoints)
+                if (cp is HeatTransferPoint && cp.Type == ConnectionPointType.Inlet)
+                    heatTransferPtIn = (HeatTransferPoint)cp;
+                else if (cp is HeatTransferPoint)
+                    heatTransferPtOut = (HeatTransferPoint)cp;
+
             ic = 0;
             ic = archive.ReadInt32();
             // Unlike the heat transfer points, the design point collection is always created, even
