@@ -294,6 +294,12 @@ namespace DorvoTec
                     {
                         this.heatTransferPoints.Add(ctp);
                     }
+                    // The inlet is written first, the outlet second: the redraw moves and removes
+                    // the restored points.
+                    if (i == 0)
+                        this.heatTransferPtIn = ctp;
+                    else
+                        this.heatTransferPtOut = ctp;
                 }
             }
             #endregion
