@@ -1659,6 +1659,13 @@ namespace DorvoTec
                 }
             }
 
+            // The restored heat transfer points are the ones the redraw moves and removes.
+            foreach (ConnectionPoint cp in ConnectionPoints)
+                if (cp is HeatTransferPoint && cp.Type == ConnectionPointType.In)
+                    heatTransferPtIn = (HeatTransferPoint)cp;
+                else if (cp is HeatTransferPoint)
+                    heatTransferPtOut = (HeatTransferPoint)cp;
+
             no = 0;
             no = archive.ReadInt32();
             if ((designPoints == null) && (no > 0))
