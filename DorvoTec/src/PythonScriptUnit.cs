@@ -285,6 +285,15 @@ namespace DorvoTec
                     }
                 }
             }
+
+            // The restored heat transfer points are the ones PositionConnectionPoints moves and
+            // removes.
+            foreach (ConnectionPoint cp in this.ConnectionPoints)
+                if (cp is HeatTransferPoint && cp.Type == ConnectionPointType.Inlet)
+                    this.heatTransferPtIn = (HeatTransferPoint)cp;
+                else if (cp is HeatTransferPoint)
+                    this.heatTransferPtOut = (HeatTransferPoint)cp;
+
             // The design point count is followed by n DesignPoint objects, and then by one more
             // separate DesignPoint. The separate one matches the archive.WriteObject(designpt)
             // call in SerializeObjectInfo.
