@@ -469,25 +469,54 @@ namespace CycadProcess.Tests.DorvoTecAssembly
 			Assert.Equal(eVesselMaterialsOfConstruction.RubberLinedMildSteel, materials.GetValue(unit.Clone(), null));
 		}
 
-		[Fact]
-		public void ResizedTankMixerWithCoilsKeepsItsSizeAndOnePairOfHeatTransferPointsReopenedPastedAndUngrouped()
+		/// <summary>
+		/// Sets the unit's heat transfer equipment: in its HeatTransfer row (as the grid does) and in
+		/// its own property, where it has them.
+		/// </summary>
+		private static void Equip(Element unit, eHeatTransferEquipment equipment)
+		{
+			PropertyInfo row = unit.GetType().GetProperty("HeatTransfer");
+			if (row != null)
+				((HeatTransfer)row.GetValue(unit, null)).HeatTransferEquipment = equipment;
+			PropertyInfo own = unit.GetType().GetProperty("HeatTransferEquipment");
+			if (own != null)
+				own.SetValue(unit, equipment, null);
+		}
+
+		[Theory]
+		[InlineData(typeof(Autoclave))]
+		[InlineData(typeof(AutoclaveFirst))]
+		[InlineData(typeof(AutoclaveMiddle))]
+		[InlineData(typeof(Evaporator))]
+		[InlineData(typeof(PythonScriptUnit))]
+		[InlineData(typeof(Tank))]
+		[InlineData(typeof(TankMixer))]
+		[InlineData(typeof(TankReactor))]
+		public void ResizedUnitWithCoilsKeepsItsSizeAndOnePairOfHeatTransferPointsReopenedPastedAndUngrouped(Type type)
 		{
 			Document document = new Document();
-			TankMixer mixer = new TankMixer();
-			PageFunctionality.AddElementToPage(document.AddPage(), mixer);
-			mixer.Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(3, 4, MeasurementUnitType.Inches);
-			mixer.HeatTransferEquipment = eHeatTransferEquipment.Coils;
-			// Drawn, the coils put their inlet and outlet among the unit's points.
+			Custom2DElement unit = (Custom2DElement)Activator.CreateInstance(type);
+			Equip(unit, eHeatTransferEquipment.Coils);
+			PageFunctionality.AddElementToPage(document.AddPage(), unit);
+			unit.Size = new IxdaLio.CycadDOM.Geometry2D.Size2D(3, 4, MeasurementUnitType.Inches);
+			// Drawn (a script unit: added), the coils put their inlet and outlet among the unit's points.
 			CycadProcess.Tests.Library.Flowsheet.Ink(document.Pages[0]);
 			Page page = CycadProcess.Tests.Library.Flowsheet.Reopen(document).Pages[0];
-			TankMixer again = (TankMixer)page.Elements[0];
-			// Without heat transfer equipment the reopened unit's points go.
-			again.HeatTransferEquipment = eHeatTransferEquipment.None;
+			Custom2DElement again = (Custom2DElement)page.Elements[0];
 			CycadProcess.Tests.Library.Flowsheet.Ink(page);
-			Assert.Empty(again.ConnectionPoints.OfType<HeatTransferPoint>());
+			Assert.Equal(2, again.ConnectionPoints.OfType<HeatTransferPoint>().Count());
+			// Without heat transfer equipment the reopened unit's points go at the next redraws (a
+			// script unit moves its points only when it is added).
+			if (!(again is PythonScriptUnit))
+			{
+				Equip(again, eHeatTransferEquipment.None);
+				CycadProcess.Tests.Library.Flowsheet.Ink(page);
+				CycadProcess.Tests.Library.Flowsheet.Ink(page);
+				Assert.Empty(again.ConnectionPoints.OfType<HeatTransferPoint>());
+				Equip(again, eHeatTransferEquipment.Coils);
+			}
 
-			again.HeatTransferEquipment = eHeatTransferEquipment.Coils;
-			TankMixer pasted = (TankMixer)again.Clone();
+			Custom2DElement pasted = (Custom2DElement)again.Clone();
 			PageFunctionality.AddElementToPage(page, pasted);
 			CycadProcess.Tests.Library.Flowsheet.Ink(page);
 			// Grouped and ungrouped, the reopened unit comes onto the page again.
